@@ -1,0 +1,31 @@
+namespace DORSAVEL.GENESIS.Bootstrapper
+{
+    using System;
+
+    /// <summary>
+    /// This enum identifies the check result
+    /// </summary>
+    [Serializable]
+    internal enum ECheckResult
+    {
+        /// <summary>
+        /// success
+        /// </summary>
+        Success,
+
+        /// <summary>
+        /// error
+        /// </summary>
+        Error,
+
+        /// <summary>
+        /// Check is not applicable
+        /// </summary>
+        NotExecutable,
+
+        /// <summary>
+        /// Not yet executed.
+        /// </summary>
+        NotYetExecuted
+    }
+}

@@ -1,0 +1,33 @@
+using System;
+
+namespace Dorsavel.Chap.CodingFramework.LogViewerCL
+{
+	public struct Highlight
+    {
+        public bool   Used;
+        public string Text;
+        public int    Color;
+        public string Attribute;
+    };
+
+	/// <summary>
+	/// Flag values are powers of two, so several can be combined.
+	/// </summary>
+	[Flags]
+	public enum UpdateType
+	{
+		None				= 0,
+		Removal				= 1,
+		Addition			= 2,
+		Modification		= 4,
+	};
+
+	public struct WinInfo
+    {
+        public int Left;
+        public int Top;
+        public int Width;
+        public int Height;
+        public int WindowState;
+    };
+}

@@ -1,0 +1,14 @@
+namespace Dorsavel.ETKA2LHandler.DataModelObjects
+{
+    /// <summary>
+    /// Serialized by name, so these identifiers must match the XML exactly.
+    /// </summary>
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.8.9037.0")]
+    [global::System.SerializableAttribute()]
+    public enum byteOrder {
+        
+        BYTE_ORDER_MSB_FIRST,
+        
+        BYTE_ORDER_MSB_LAST,
+    }
+}

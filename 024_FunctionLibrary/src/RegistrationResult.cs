@@ -1,0 +1,13 @@
+namespace FunctionLibrary
+{
+    /// <summary>
+    /// Outcome of registering a component file; only RegistrationOK means success.
+    /// </summary>
+    public enum RegistrationResult
+    {
+        RegistrationOK,
+        FileNotFound,
+        FileNoCOMServer,
+        RegistrationFailed
+    };
+}

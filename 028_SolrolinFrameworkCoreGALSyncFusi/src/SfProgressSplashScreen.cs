@@ -1,0 +1,76 @@
+#region Using
+
+using System.Diagnostics;
+using System.Threading;
+using System.Windows.Forms;
+using Solrolin.Framework.Core.GAL;
+
+#endregion
+
+namespace Solrolin.Framework.Core.GAL.SyncFusionUI
+{
+    /// <summary>
+    /// Shows a plain splash form on its own UI thread so the main thread can keep loading. State is
+    /// static, so all instances share one splash window.
+    /// </summary>
+    public class SfProgressSplashScreen : ISplashScreen
+    {
+        private static Thread s_thread;
+        private static Form s_splashScreen;
+
+        public SfProgressSplashScreen()
+        {
+        }
+
+        /// <summary>
+        /// Application.Run with no form keeps a message loop alive on this thread so the form shown
+        /// just before stays responsive.
+        /// </summary>
+        private static void ThreadProc()
+        {
+            s_splashScreen.Show();
+            Application.Run();
+        }
+
+        public void ShowWindow()
+        {
+            // A second ShowWindow while a splash is up does nothing.
+            if (s_splashScreen == null)
+            {
+                s_splashScreen = new SfProgressSplashScreenForm();
+                s_thread = new Thread(new ThreadStart(ThreadProc));
+                // Windows Forms requires a single-threaded apartment on the thread that owns the
+                // form.
+                s_thread.SetApartmentState(ApartmentState.STA);
+                // Background thread, so a splash still running never keeps the process alive at
+                // exit.
+                s_thread.IsBackground = true;
+                s_thread.Start();
+            }
+        }
+
+        /// <summary>
+        /// Compiled in only for DEBUG builds, where a topmost splash would cover the debugger.
+        /// </summary>
+        [Conditional("DEBUG")]
+        private static void DisableTopMost()
+        {
+            s_splashScreen.TopMost = false;
+        }
+
+        public void CloseWindow()
+        {
+            if (s_splashScreen != null)
+            {
+                s_splashScreen.Hide();
+                s_splashScreen.Dispose();
+                // The form is hidden and disposed from the caller's thread, then the message loop
+                // thread is aborted; both statics are cleared so ShowWindow can start a new
+                // splash.
+                s_thread.Abort();
+                s_splashScreen = null;
+                s_thread = null;
+            }
+        }
+    }
+}

@@ -1,0 +1,97 @@
+namespace DORSAVEL.XCT.BLC.Model
+{
+	using System;
+	using System.Xml;
+	using DORSAVEL.XCT.BLC.Model.Interfaces;
+
+	public class DataFreezeFeatureModel : IDataFreezeFeatureModel
+	{
+		#region fields
+
+		private string displayId;
+
+		private DataFreezeFeatureType featureType;
+
+		private bool isOptional;
+
+		private bool isMultiple;
+
+		private string key;
+
+		private IDataFreezeFeatureValueModel[] values;
+		#endregion
+
+		#region new members
+
+		public string DisplayId => this.displayId;
+
+		public DataFreezeFeatureType FeatureType => this.featureType;
+
+		public bool IsOptional => this.isOptional;
+
+		public bool IsMultiple => this.isMultiple;
+
+		public string Key => this.key;
+
+		public IDataFreezeFeatureValueModel[] Values => this.values;
+		#endregion
+
+		#region public methods
+		/// <summary>
+		/// Type must match a DataFreezeFeatureType member name exactly, otherwise Enum.Parse
+		/// throws.
+		/// </summary>
+		public void Load(XmlElement root)
+		{
+			foreach (XmlNode child in root.ChildNodes)
+			{
+				string name = child.Name;
+
+				if (name == "Key")
+				{
+					this.key = child.InnerText;
+				}
+				else if (name == "DisplayId")
+				{
+					this.displayId = child.InnerText;
+				}
+				else if (name == "Type")
+				{
+					this.featureType = (DataFreezeFeatureType)Enum.Parse(typeof(DataFreezeFeatureType), child.InnerText);
+				}
+				else if (name == "IsOptional")
+				{
+					this.isOptional = bool.Parse(child.InnerText);
+				}
+				else if (name == "IsMultiple")
+				{
+					this.isMultiple = bool.Parse(child.InnerText);
+				}
+				else if (name == "Values")
+				{
+					this.LoadValues(child as XmlElement);
+				}
+			}
+		}
+		#endregion
+
+		#region private methods
+		private void LoadValues(XmlElement root)
+		{
+			// The array is sized from all child nodes, so a comment or whitespace node in Values
+			// becomes an entry loaded from a null element.
+			this.values = new IDataFreezeFeatureValueModel[root.ChildNodes.Count];
+
+			for (int i = 0; i < root.ChildNodes.Count; i++)
+			{
+				var child = root.ChildNodes[i];
+
+				var value = new DataFreezeFeatureValueModel();
+				value.Load(child as XmlElement);
+
+				this.values[i] = value;
+			}
+		}
+		#endregion
+	}
+}

@@ -1,0 +1,37 @@
+using System;
+using System.Xml;
+using DORSAVEL.XCT.BLC.Model.Interface;
+
+namespace DORSAVEL.XCT.BLC.Model
+{
+    public class MltFeatureState : IMltFeatureState
+    {
+        private String featureKey;
+        private String featureValue;
+
+        public String FeatureKey
+        {
+            get
+            {
+                return featureKey;
+            }
+        }
+
+        public String FeatureValue
+        {
+            get
+            {
+                return featureValue;
+            }
+        }
+
+        /// <summary>
+        /// Both Key and Value are required, otherwise NullReferenceException.
+        /// </summary>
+        public void Load(XmlNode root)
+        {
+            featureKey = root.SelectSingleNode("Key").InnerText;
+            featureValue = root.SelectSingleNode("Value").InnerText;
+        }
+    }
+}

@@ -1,0 +1,21 @@
+namespace DORSAVEL.XCT.BLC.Model
+{
+    /// <summary>
+    /// DefaultRasterTriggerSource
+    /// </summary>
+    public enum DefaultRasterTriggerSource
+    {
+        /// <summary>
+        /// The hardware
+        /// </summary>
+        Hardware,
+        /// <summary>
+        /// The trace
+        /// </summary>
+        Trace,
+        /// <summary>
+        /// The timer
+        /// </summary>
+        Timer
+    }
+}

@@ -1,0 +1,11 @@
+namespace DORSAVEL.XCT.BLC.Model
+{
+    /// <summary>
+    /// Decides in which user mode a monitoring variable is shown. See DisplayVariable.
+    /// </summary>
+    public enum EXetkMonVarUserMode
+    {
+        Standard,
+        Extended
+    }
+}

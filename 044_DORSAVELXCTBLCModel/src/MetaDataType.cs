@@ -1,0 +1,15 @@
+using System;
+
+namespace DORSAVEL.XCT.BLC.Model
+{
+    /// <summary>
+    /// Kind of a flash metadata entry.
+    /// </summary>
+    public enum MetaDataType
+    {
+        Version,
+        Text,
+        Number,
+        ConfigFeature
+    }
+}

@@ -1,0 +1,12 @@
+namespace DORSAVEL.XCT.BLC.Model
+{
+	/// <summary>
+	/// Trace target. None means no trace.
+	/// </summary>
+	public enum TraceType
+	{
+		None,
+		Trace2Ram,
+		Trace2Pin
+	}
+}

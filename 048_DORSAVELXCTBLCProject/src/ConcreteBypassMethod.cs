@@ -1,0 +1,9 @@
+using FL = FunctionLibrary;
+
+namespace DORSAVEL.XCT.BLC.Project
+{
+   /// <summary>
+   /// Raised when a bypass method is activated or deactivated.
+   /// </summary>
+   public delegate void ConcreteBypassHandler (IConcreteBypassMethod method);
+}

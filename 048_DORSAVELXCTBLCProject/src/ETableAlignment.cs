@@ -1,0 +1,13 @@
+namespace DORSAVEL.XCT.BLC.Project
+{
+   /// <summary>
+   /// The numeric value is not the byte count: Alignment2Byte is 0 and Alignment16Byte is 3.
+   /// </summary>
+   public enum ETableAlignment
+   {
+      Alignment2Byte,
+      Alignment4Byte,
+      Alignment8Byte,
+      Alignment16Byte,
+   }
+}

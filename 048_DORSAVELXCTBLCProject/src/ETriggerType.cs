@@ -1,0 +1,11 @@
+namespace DORSAVEL.XCT.BLC.Project
+{
+   /// <summary>
+   /// Direct is 0 and so the default trigger type.
+   /// </summary>
+   public enum ETriggerType
+   {
+      Direct,
+      Indirect,
+   }
+}
