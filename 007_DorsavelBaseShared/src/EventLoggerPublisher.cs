@@ -13,7 +13,7 @@ namespace Dorsavel.Base.Shared
     /// <summary>
     /// EventLogger
     /// </summary>
-    public class EventLoggerPublisher : ILoggerPublisher
+    public partial class EventLoggerPublisher : ILoggerPublisher
     {
         #region Fields
 
