@@ -14,7 +14,7 @@ namespace Cfw.Logging
         Guid("48E24567-46AE-4E83-AB12-E6293DDBAA4B"), 
         InterfaceType( ComInterfaceType.InterfaceIsIUnknown)
     ]
-    public interface ILogger
+    public partial interface ILogger
     {
         // Configuration
         [ MethodImpl( MethodImplOptions.InternalCall)][return:MarshalAs(UnmanagedType.BStr)]

@@ -182,7 +182,7 @@ namespace Dorsavel.Chap.CodingFramework.LogViewerCL
                      attributes = new List<string>(ll.Attributes);
                      m_lbAttribute = new ListBoxHandler("Attribute", m_tableA, attributes);
                      m_lbAttribute.LabelSorted = false;
-                     m_Config.GetFilter(ref m_lbAttribute);
+                     m_Config.GetFilter(m_lbAttribute);
                      break;
                   }
                }
@@ -275,8 +275,8 @@ namespace Dorsavel.Chap.CodingFramework.LogViewerCL
             m_lbCategory.LabelSorted = true;
             m_lbModule = new ListBoxHandler("Module", modules, true);
             m_lbModule.LabelSorted = true;
-            m_Config.GetFilter(ref m_lbCategory);
-            m_Config.GetFilter(ref m_lbModule);
+            m_Config.GetFilter(m_lbCategory);
+            m_Config.GetFilter(m_lbModule);
          }
       }
 
