@@ -285,7 +285,7 @@ namespace Dorsavel.Chap.CodingFramework.LogViewerGui
             //reset column heads if required
             if (resetColumns)
             {
-                Clear();
+                Columns.Clear(); // Clear() in virtual mode: items come from the buffer; Mono refuses Items.Clear() there
                 SelectedIndices.Clear();
             }
 
@@ -466,7 +466,7 @@ namespace Dorsavel.Chap.CodingFramework.LogViewerGui
             {
                 throw new ArgumentException("ListViewVirtualListSizeInvalidArgument");
             }
-            _internalVirtualListSizeField.SetValue(this, size); //this is the magic trick...
+            if (_internalVirtualListSizeField != null) _internalVirtualListSizeField.SetValue(this, size); else VirtualListSize = size; //this is the magic trick... (Mono has no such field: the property sets the size)
             if (IsHandleCreated && VirtualMode && !DesignMode)
             {
                 SendMessage(4143, size, 2);

@@ -167,7 +167,7 @@ namespace Dorsavel.Chap.CodingFramework.LogViewerGui
             checkHighlightWarnings.Checked = m_Logger.LogViewSettings.warning.Used;
             pnlHighlights.HighlightCollectionChanged += pnlHighlights_CollectionChanged;
             {
-                var highlights = m_Logger.LogViewSettings.highlights;
+                IEnumerable<Highlight> highlights = m_Logger.LogViewSettings.highlights;
                 if (m_Logger.LogViewSettings.highlights.Count < c_DefaultHighlightControlCount)
                 {
                     // This pads the saved highlights to c_DefaultHighlightControlCount editable
@@ -1568,13 +1568,13 @@ namespace Dorsavel.Chap.CodingFramework.LogViewerGui
 
         private void rBNone_CheckedChanged(object sender, EventArgs e)
         {
-            m_LoggingSettings.FilterType = CLogConfiguration.CFilter.TFilter.TypeNone;
+            m_LoggingSettings.FilterType = CLogConfiguration.CFilter.TFilter.None;
             ChangeCategoryCheckBoxEnabledStates(false);
         }
 
         private void rBCategory_CheckedChanged(object sender, EventArgs e)
         {
-            m_LoggingSettings.FilterType = CLogConfiguration.CFilter.TFilter.TypeCategory;
+            m_LoggingSettings.FilterType = CLogConfiguration.CFilter.TFilter.Category;
             ChangeCategoryCheckBoxEnabledStates(true);
         }
 
@@ -2091,7 +2091,7 @@ namespace Dorsavel.Chap.CodingFramework.LogViewerGui
             m_LoggingSettings.CategoryMask = 15;
             m_LoggingSettings.FlushLevel = 1;
             m_LoggingSettings.MaxFileSize = 100 * 1024 * 1024;
-            m_LoggingSettings.FilterType = CLogConfiguration.CFilter.TFilter.TypeCategory;
+            m_LoggingSettings.FilterType = CLogConfiguration.CFilter.TFilter.Category;
 
             nUDFlushLevel.Value = m_LoggingSettings.FlushLevel;
             nUDMaxFileSize.Value = m_LoggingSettings.MaxFileSize / 1024 / 1024;

@@ -1,7 +1,7 @@
 /* Stand-in for the kernel32.dll INI profile functions (GetPrivateProfileInt,
  * GetPrivateProfileString, WritePrivateProfileString), on plain text files in the Windows INI
  * layout: "[section]" lines and "key=value" lines, names compared without case. Strings arrive
- * as 8-bit (ANSI/UTF-8) text; backslashes in file paths are taken as '/'. */
+ * as 8-bit (ANSI/UTF-8) text. */
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
@@ -10,9 +10,13 @@
 
 typedef struct { char **v; int n; int cap; } lines_t;
 
+/* Windows paths: backslashes become '/', and a drive letter is dropped as MONO_IOMAP does
+ * ("C:\\ProgramData\\x.ini" is /ProgramData/x.ini). */
 static void norm_path(const char *in, char *out, size_t size)
 {
     size_t i;
+    if (((in[0] >= 'A' && in[0] <= 'Z') || (in[0] >= 'a' && in[0] <= 'z')) && in[1] == ':')
+        in += 2;
     for (i = 0; in[i] && i + 1 < size; i++)
         out[i] = in[i] == '\\' ? '/' : in[i];
     out[i] = '\0';

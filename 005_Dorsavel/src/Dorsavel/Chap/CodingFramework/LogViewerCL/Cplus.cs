@@ -20,6 +20,10 @@ namespace Dorsavel.Chap.CodingFramework.LogViewerCL
 		Removal				= 1,
 		Addition			= 2,
 		Modification		= 4,
+		// Lines were removed (a file was replaced or emptied): the panels then rebuild the list
+		// from the start; MainPanel tests this as Select, MainPanelNew as LogFlushed.
+		Select				= Removal,
+		LogFlushed			= Removal,
 	};
 
 	public struct WinInfo
