@@ -6,7 +6,6 @@ using DORSAVEL.GENESIS.Logger;
 using Dorsavel.Genesis.BootstrapperConfiguration;
 using System.Diagnostics.CodeAnalysis;
 using DORSAVEL.GENESIS.Bootstrapper.Interfaces;
-using DORSAVEL.GENESIS.Bootstrapper.InstallerPackageChecks;
 
 namespace DORSAVEL.GENESIS.Bootstrapper
 {

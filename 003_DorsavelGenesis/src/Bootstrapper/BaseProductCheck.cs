@@ -104,7 +104,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
 
 #pragma warning disable 612
             // Only Success maps to Success; every other configured value gives Error.
-            ResultIfCheckNotExecutable = checkBaseProduct.SearchBaseProduct.resultIfCheckNotExecutable == SearchBaseProductResultIfCheckNotExecutable.Success ? ECheckResult.Success : ECheckResult.Error;
+            ResultIfCheckNotExecutable = checkBaseProduct.SearchBaseProduct.resultIfCheckNotExecutable == BoolType.@true ? ECheckResult.Success : ECheckResult.Error;
 #pragma warning restore 612
 
             // One RegistryCheck per configured entry, in the same order.

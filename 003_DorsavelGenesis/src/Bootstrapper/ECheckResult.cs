@@ -6,7 +6,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
     /// This enum identifies the check result
     /// </summary>
     [Serializable]
-    internal enum ECheckResult
+    public enum ECheckResult
     {
         /// <summary>
         /// success
@@ -26,6 +26,10 @@ namespace DORSAVEL.GENESIS.Bootstrapper
         /// <summary>
         /// Not yet executed.
         /// </summary>
-        NotYetExecuted
+        NotYetExecuted,
+
+        Succeeded = Success,
+
+        True = Success
     }
 }

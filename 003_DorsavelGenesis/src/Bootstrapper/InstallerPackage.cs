@@ -656,7 +656,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
 
             // retVal starts at 0 and only becomes non-zero through the post-install result or an
             // exception. A package that needs no install therefore returns true.
-            return retVal == (int)ErrorCode.Success;
+            return retVal == (int)ErrorCode.OK;
         }
 
         private bool HandleUninstallPreviousSharedResult(EUninstallPreviousVersionResult uninstallPreviousSharedResult, InstallationProgressPage ipp)
@@ -672,7 +672,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
                 // was removed successfully.
                 int returnCode = Installer.Instance.InstallPackage(this);
 
-                if (returnCode != (int)ErrorCode.Success)
+                if (returnCode != (int)ErrorCode.OK)
                 {
                     this.NotifyFailedPackageExecution(ipp, returnCode);
 
@@ -715,7 +715,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
 
         private int GetResultOfPostInstall(InstallationProgressPage ipp)
         {
-            int retVal = (int)ErrorCode.Success;
+            int retVal = (int)ErrorCode.OK;
 
             // Every failing feature is logged and notified, not just the first one. The result
             // stays -1 if any of them failed.
@@ -755,7 +755,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
         {
             // An error code that is already set is kept. UnknownError fills in only when nothing
             // more specific was recorded.
-            if (BootstrapperLogic.Instance.GlobalVariables.GlobalErrorCode == (int)ErrorCode.Success)
+            if (BootstrapperLogic.Instance.GlobalVariables.GlobalErrorCode == (int)ErrorCode.OK)
             {
                 BootstrapperLogic.Instance.GlobalVariables.GlobalErrorCode = (int)ErrorCode.UnknownError;
             }
@@ -994,7 +994,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
                 {
                     Installer.CacheData(this);
                     int ret = Installer.RepairPackage(this);
-                    if (ret != (int)ErrorCode.Success)
+                    if (ret != (int)ErrorCode.OK)
                     {
                         if (ipp != null)
                         {
@@ -1017,7 +1017,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
 
                         // This is always false at this point, because the surrounding branch only
                         // runs on failure.
-                        return ret == (int)ErrorCode.Success;
+                        return ret == (int)ErrorCode.OK;
                     }
 
                     iprm.RegisterPackage(this);
@@ -1039,7 +1039,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
             }
             catch (Exception e)
             {
-                if (BootstrapperLogic.Instance.GlobalVariables.GlobalErrorCode == (int)ErrorCode.Success)
+                if (BootstrapperLogic.Instance.GlobalVariables.GlobalErrorCode == (int)ErrorCode.OK)
                 {
                     BootstrapperLogic.Instance.GlobalVariables.GlobalErrorCode = (int)ErrorCode.UnknownError;
                 }
@@ -1050,7 +1050,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
                     e);
             }
 
-            return retVal == (int)ErrorCode.Success;
+            return retVal == (int)ErrorCode.OK;
         }
 
         private bool DoesItSatisfySelectiveRepair(ESelectiveInstallType selectiveInstallType)
@@ -1107,7 +1107,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
                             return EUninstallPreviousVersionResult.ExecutedButHigherVersionInstalled;
                         }
 
-                        if (returnCode != (int)ErrorCode.Success)
+                        if (returnCode != (int)ErrorCode.OK)
                         {
                             // The installer's code is published globally so that callers which
                             // read GlobalErrorCode report the real failure instead of a generic
@@ -1179,7 +1179,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
                     {
                         if (!feature.UninstallDependencies(page))
                         {
-                            if (BootstrapperLogic.Instance.GlobalVariables.GlobalErrorCode == (int)ErrorCode.Success)
+                            if (BootstrapperLogic.Instance.GlobalVariables.GlobalErrorCode == (int)ErrorCode.OK)
                             {
                                 BootstrapperLogic.Instance.GlobalVariables.GlobalErrorCode = (int)ErrorCode.UnknownError;
                             }
@@ -1192,7 +1192,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
                     // children.
                     if (string.IsNullOrEmpty(this.UninstallationCommand))
                     {
-                        return retVal == (int)ErrorCode.Success;
+                        return retVal == (int)ErrorCode.OK;
                     }
 
                     // handle dependent packages
@@ -1201,7 +1201,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
                         retVal = (int)BootstrapperLogic.Instance.GlobalVariables.GlobalErrorCode;
                     }
 
-                    return retVal == (int)ErrorCode.Success;
+                    return retVal == (int)ErrorCode.OK;
                 }
 
                 InstallationProgressMonitor.ScheduleNextPackage(this);
@@ -1226,7 +1226,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
                 // Actual Msi/Exe call and reference counting
                 int returnCode = Installer.Instance.UninstallPackage(this);
 
-                if (returnCode != (int)ErrorCode.Success)
+                if (returnCode != (int)ErrorCode.OK)
                 {
                     if (ipp != null)
                     {
@@ -1262,7 +1262,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
 
                     // On a real failure this returns false. With the accepted 1619 code it returns
                     // true, but without the cleanup below.
-                    return retVal == (int)ErrorCode.Success;
+                    return retVal == (int)ErrorCode.OK;
                 }
 
                 InstallationProgressMonitor.UpdatePackageInfo(this);
@@ -1279,7 +1279,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
                 {
                     if (!feature.Uninstall(page))
                     {
-                        if (BootstrapperLogic.Instance.GlobalVariables.GlobalErrorCode == (int)ErrorCode.Success)
+                        if (BootstrapperLogic.Instance.GlobalVariables.GlobalErrorCode == (int)ErrorCode.OK)
                         {
                             BootstrapperLogic.Instance.GlobalVariables.GlobalErrorCode = (int)ErrorCode.UnknownError;
                         }
@@ -1299,7 +1299,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
             }
             catch (Exception e)
             {
-                if (BootstrapperLogic.Instance.GlobalVariables.GlobalErrorCode == (int)ErrorCode.Success)
+                if (BootstrapperLogic.Instance.GlobalVariables.GlobalErrorCode == (int)ErrorCode.OK)
                 {
                     BootstrapperLogic.Instance.GlobalVariables.GlobalErrorCode = (int)ErrorCode.UnknownError;
                 }
@@ -1310,7 +1310,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
                     e);
             }
 
-            return retVal == (int)ErrorCode.Success;
+            return retVal == (int)ErrorCode.OK;
         }
 
         /// <summary>
@@ -2500,7 +2500,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
                         // From Windows 7 on, the path segment "\DORSAVEL\" becomes "\DORSAVEL ",
                         // which merges it with the following folder name. Example:
                         // "Programs\DORSAVEL\Tools" becomes "Programs\DORSAVEL Tools".
-                        if (OsInfo.WindowsVersion >= OsInfo.EWindowsVersion.Windows7)
+                        if (OsInfo.WindowsVersion >= EWindowsVersion.Windows7)
                         {
                             packageVariable.defaultvalue = packageVariable.defaultvalue.Replace(Path.DirectorySeparatorChar + "DORSAVEL" + Path.DirectorySeparatorChar, Path.DirectorySeparatorChar + "DORSAVEL" + " ");
                         }
@@ -2773,7 +2773,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
                 {
                     if (!instPack.Uninstall(page))
                     {
-                        if (BootstrapperLogic.Instance.GlobalVariables.GlobalErrorCode == (int)ErrorCode.Success)
+                        if (BootstrapperLogic.Instance.GlobalVariables.GlobalErrorCode == (int)ErrorCode.OK)
                         {
                             BootstrapperLogic.Instance.GlobalVariables.GlobalErrorCode = (int)ErrorCode.UnknownError;
                         }
@@ -2783,7 +2783,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
                 }
             }
 
-            return retVal == (int)ErrorCode.Success;
+            return retVal == (int)ErrorCode.OK;
         }
     }
 }

@@ -4,7 +4,7 @@ using System.IO;
 using System.Reflection;
 using System.Resources;
 
-using Bootstrapper;
+using DORSAVEL.GENESIS.Bootstrapper;
 using DORSAVEL.GENESIS.Logger;
 using Dorsavel.Genesis.BootstrapperConfiguration;
 using Utilities.Common;

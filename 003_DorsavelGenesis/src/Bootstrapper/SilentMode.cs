@@ -51,7 +51,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
 
             // Zero selected packages is only a warning and the run continues, because the service
             // MSI is still installed.
-            if (BootstrapperLogic.Instance.NumberOfPackagesToProcess() == 0)
+            if (((BootstrapperLogic)BootstrapperLogic.Instance).NumberOfPackagesToProcess() == 0)
             {
                 LogWriter.WriteLogWarning("Silent mode detected nothing to be installed because nothing is 'selected', only service MSI will be installed.");
             }
@@ -325,7 +325,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
         {
             var installationInProgressCheck = new Checks.InstallationInProgressCheck();
             installationInProgressCheck.Execute();
-            if (installationInProgressCheck.Result != EInstallationCheck.CheckPassed)
+            if (installationInProgressCheck.Result != ECheckResult.Success)
             {
                 return (int)EExitReturnType.PreviousSetupStillInProgress;
             }
@@ -338,7 +338,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
             var pendingRestartCheck = new Checks.PendingRestartCheck();
 
             pendingRestartCheck.Execute();
-            if (pendingRestartCheck.Result != EInstallationCheck.CheckPassed)
+            if (pendingRestartCheck.Result != ECheckResult.Success)
             {
                 return (int)EExitReturnType.PreviousInstallationPendingRestart;
             }
@@ -354,7 +354,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
             installationFrequencyCheck.Deserialize(null); // This is needed to convert the frequency value from int to EInstallationExecutionFrequency
             installationFrequencyCheck.Execute();
 
-            if (installationFrequencyCheck.Result != EInstallationCheck.CheckPassed)
+            if (installationFrequencyCheck.Result != ECheckResult.Success)
             {
                 LogWriter.WriteLogError("Setup canceled. Second execution not allowed!");
                 return (int)EExitReturnType.PackageBlocksSetup;
@@ -368,7 +368,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
             var administratorRightsCheck = new AdministratorRightsCheck();
             administratorRightsCheck.Execute();
 
-            if (administratorRightsCheck.Result != EInstallationCheck.CheckPassed)
+            if (administratorRightsCheck.Result != ECheckResult.Success)
             {
                 LogWriter.WriteLogError("Setup canceled. Administrative rights not available!");
                 return (int)EExitReturnType.NoAdministratorRights;
@@ -382,7 +382,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
             var pathLengthCheck = new PathLengthCheck();
             pathLengthCheck.Execute();
 
-            if (pathLengthCheck.Result != EInstallationCheck.CheckPassed)
+            if (pathLengthCheck.Result != ECheckResult.Success)
             {
                 LogWriter.WriteLogError("Setup canceled. Maximum path length exceeded!");
                 return (int)EExitReturnType.PathLengthsMustNotExceedMaxPath;
@@ -582,7 +582,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
             var checkSumCheck = new Checks.ChecksumCheck();
             checkSumCheck.Execute();
 
-            if (checkSumCheck.Result != EInstallationCheck.CheckPassed)
+            if (checkSumCheck.Result != ECheckResult.Success)
             {
                 return (int)EExitReturnType.NotValidSignatureOfSetupMsi;
             }

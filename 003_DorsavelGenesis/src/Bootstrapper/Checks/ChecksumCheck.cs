@@ -9,7 +9,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper.Checks
     using System.Xml.Serialization;
     using Dorsavel.Genesis.BootstrapperCreator;
     using DORSAVEL.GENESIS.Logger;
-    using Utilities.Common;
+    using global::Utilities.Common;
     using WebInstaller.Common;
 
     /// <summary>

@@ -3,7 +3,6 @@ namespace DORSAVEL.GENESIS.Bootstrapper.Checks
     using System.Globalization;
     using DORSAVEL.GENESIS.Bootstrapper.Utilities;
     using DORSAVEL.GENESIS.Logger;
-    using SystemInformation = DORSAVEL.GENESIS.Bootstrapper.Utilities.SystemInformation;
 
     /// <summary>
     /// Class contains the checking for another installation in progress

@@ -1,7 +1,7 @@
 namespace DORSAVEL.GENESIS.Bootstrapper.Utilities
 {
     using System;
-    using Utilities.Common;
+    using global::Utilities.Common;
 
     /// <summary>
     /// Class implementation for registry key compatible with registry API's for linux.

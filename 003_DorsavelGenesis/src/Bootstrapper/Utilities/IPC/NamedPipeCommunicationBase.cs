@@ -4,7 +4,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper.Utilities.IPC
     using System.Runtime.InteropServices;
     using System.Text;
     using DORSAVEL.GENESIS.Bootstrapper.Checks;
-    using Utilities.Common;
+    using global::Utilities.Common;
 
     /// <summary>
     /// Class which hold base functionalities for Named pipe communication.
