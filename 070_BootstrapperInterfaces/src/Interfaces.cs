@@ -6,7 +6,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper.Interfaces
     using System.Collections.Specialized;
     using System.Globalization;
 
-    public interface IInstallerPackage
+    public interface IInstallerPackage : IPackage
     {
         bool AvailabilityTest { get; }
         void CalculateUserSelection();
@@ -47,7 +47,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper.Interfaces
         bool Uninstall(IWizardPage page);
         string UninstallationCommand { get; set; }
         bool UninstallationNeeded { get; }
-        ESelectionState UserSelection { get; }
+        ESelectionState UserSelection { get; set; }
         string Version { get; }
         bool Visible { get; }
         string DisplayNameInEnglish { get; }
@@ -77,7 +77,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper.Interfaces
         string RememberPendingRebootCompatibilityMode { get; set; }
         string RememberPendingRebootProductName { get; set; }
         bool RememberPendingRebootUseX64Registry { get; set; }
-        int RestartDelayTime { get; }
+        int RestartDelayTime { get; set; }
         bool RestartNeededAfterInstall { get; set; }
         bool RestartNeededImmediately { get; set; }
         bool RollBack { get; set; }
@@ -101,7 +101,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper.Interfaces
         bool WaitForPendingRestart { get; }
     }
 
-    public interface IPackageFeature
+    public interface IPackageFeature : IPackage
     {
         bool CanBeInstalled { get; set; }
         IList<IInstallerPackage> Dependencies { get; }
@@ -127,7 +127,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper.Interfaces
     {
         IList<ELocale> AllowedLanguages { get; }
         ELocale CurrentLocale { get; }
-        string GetBestTranslation(string id);
+        string GetBestTranslation(string key);
         string GetDefaultTranslation(string id);
         Dictionary<ELocale, string> GetTranslatedMessageWithCultureInfo(IFormatProvider formatProvider, string id, params string[] parameters);
         string SwitchLanguage(ELocale locale);
@@ -145,7 +145,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper.Interfaces
     public interface IBootstrapperLogic
     {
         IBootstrapperConfiguration BootstrapperConfiguration { get; }
-        ILocaleManager CreateLocaleManager(Type type);
+        ILocaleManager CreateLocaleManager(Type type = null);
         IInstallerPackage GetSetupPackage();
         IGlobalVariables GlobalVariables { get; }
         int LoadBootstrapperConfiguration(string[] args);
@@ -197,10 +197,11 @@ namespace DORSAVEL.GENESIS.Bootstrapper.Interfaces
         bool AvoidBackCoupling { get; set; }
         bool CanBeInstalled { get; }
         ESelectionState DefaultSelection { get; }
-        string Description { get; set; }
+        string Description { get; }
         string ID { get; }
         bool InstallationImportanceMandatory { get; }
-        ESelectionState UserSelection { get; }
+        ESelectionState UserSelection { get; set; }
+        bool IsInstalled { get; }
     }
 
     public interface IWizardPageWithCustomFocus : IWizardPage

@@ -390,6 +390,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
         internal enum EStateMachine
         {
             NotExecuted,
+            PathExecuted,
             SearchExecuted,
             FilteringExecuted,
             CheckExecuted

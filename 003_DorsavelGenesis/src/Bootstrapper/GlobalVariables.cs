@@ -40,7 +40,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
 
         public bool HelpPage { get; set; }
 
-        internal bool UnitTest { get; set; }
+        public bool UnitTest { get; set; }
         internal bool DryRun { get; set; }
         internal bool SystemTest { get; set; }
 

@@ -2464,7 +2464,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
                     }
 
                     packageCustomWizardPageConfiguration.FromFeature = wp.fromFeature;
-                    packageCustomWizardPageConfiguration.pageExecutionContext = wp.pageExecutionContext;
+                    packageCustomWizardPageConfiguration.pageExecutionContext = (ExecutionMode)wp.pageExecutionContext;
 
                     this.CustomWizardPages.Add(packageCustomWizardPageConfiguration);
                 }

@@ -81,7 +81,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
 
             this.Operator = GetOperatorFromEnum(checkParallelInstallation.compareOperator);
 
-            this.ResultIfCheckNotExecutable = checkParallelInstallation.resultIfCheckNotExecutable == ECheckResult.Success ? ECheckResult.Success : ECheckResult.Error;
+            this.ResultIfCheckNotExecutable = checkParallelInstallation.resultIfCheckNotExecutable == BoolType.@true ? ECheckResult.Success : ECheckResult.Error;
 
             base.Deserialize(rootDataModelObject);
         }

@@ -696,7 +696,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
         /// </summary>
         protected virtual IRegistryKey RootRegistryKey()
         {
-            var baseKey = RegistryKey.OpenBaseKey(this.KeyRoot, this.CheckRegistryView);
+            var baseKey = Microsoft.Win32.RegistryKey.OpenBaseKey(this.KeyRoot, this.CheckRegistryView);
             return new DorsavelRegistryKey(baseKey);
         }
 

@@ -418,13 +418,13 @@ namespace Dorsavel.Genesis.BootstrapperConfiguration
         [XmlAttribute]
         public string errorMessage { get; set; }
         [XmlAttribute]
-        public BoolType executeOnInstall { get; set; }
+        public bool executeOnInstall { get; set; }
         [XmlAttribute]
-        public BoolType executeOnUninstall { get; set; }
+        public bool executeOnUninstall { get; set; }
         [XmlAttribute]
-        public BoolType executeOnModify { get; set; }
+        public bool executeOnModify { get; set; }
         [XmlAttribute]
-        public BoolType executeOnRepair { get; set; }
+        public bool executeOnRepair { get; set; }
     }
 
     [System.SerializableAttribute()]
@@ -511,14 +511,10 @@ namespace Dorsavel.Genesis.BootstrapperConfiguration
     }
 
     [System.SerializableAttribute()]
-    public partial class CommandLineWithResultCheckComplexType
+    public partial class CommandLineWithResultCheckComplexType : CommandLineComplexType
     {
         [XmlAttribute]
-        public string applicationFullPath { get; set; }
-        [XmlAttribute]
-        public BoolType checkForReturn { get; set; }
-        [XmlAttribute]
-        public string parameters { get; set; }
+        public bool checkForReturn { get; set; }
     }
 
     [System.SerializableAttribute()]

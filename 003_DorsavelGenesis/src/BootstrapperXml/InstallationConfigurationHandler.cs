@@ -23,7 +23,7 @@ namespace DORSAVEL.Genesis.BootstrapperXml
     /// <summary>
     /// Encryption key
     /// </summary>
-    private const string edkey = "CHANGEME";
+    internal const string edkey = "CHANGEME";
     /// <summary>
     /// Variables for the number of warnings and errors
     /// </summary>

@@ -51,13 +51,4 @@ namespace Utilities.Common
 namespace DORSAVEL.GENESIS.Bootstrapper
 {
     using System;
-    public class ProgressEventArgs : EventArgs { }
-    internal class InternalComponentsTreeBase : InternalBasePage { }
-    public class WizardPageContainer : System.Windows.Forms.UserControl { }
-    internal class PageObjectForSorting { }
-    internal class InstallerPackageReferenceManager { }
-}
-namespace DORSAVEL.GENESIS.Bootstrapper.WizardPages
-{
-    public class TreeViewExt : System.Windows.Forms.TreeView { }
 }
