@@ -31,6 +31,7 @@ namespace Syncfusion.Windows.Forms.Tools {
       GradientStartColor = GradientEndColor = TubeStartColor = TubeEndColor = SystemColors.Highlight;
       BackGradientStartColor = BackGradientEndColor = BackTubeStartColor = BackTubeEndColor = SystemColors.Control;
       SegmentWidth = 12;
+      Border3DStyle = Border3DStyle.Sunken;
     }
 
     public void BeginInit() {
@@ -78,6 +79,8 @@ namespace Syncfusion.Windows.Forms.Tools {
       set { m_textVisible = value; Invalidate(); }
     }
 
+    /// <summary>The 3D look of the border when BorderStyle is Fixed3D.</summary>
+    public Border3DStyle Border3DStyle { get; set; }
     public Color BorderColor { get; set; }
     public Color FontColor { get; set; }
     public Color GradientStartColor { get; set; }
@@ -132,7 +135,9 @@ namespace Syncfusion.Windows.Forms.Tools {
         string text = string.Format("{0}%", (long)100 * (m_value - m_minimum) / range);
         TextRenderer.DrawText(g, text, Font, bounds, FontColor, TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter);
       }
-      if (m_borderStyle != BorderStyle.None) {
+      if (m_borderStyle == BorderStyle.Fixed3D) {
+        ControlPaint.DrawBorder3D(g, bounds, Border3DStyle);
+      } else if (m_borderStyle != BorderStyle.None) {
         using (Pen pen = new Pen(BorderColor)) {
           g.DrawRectangle(pen, bounds.X, bounds.Y, bounds.Width - 1, bounds.Height - 1);
         }

@@ -67,9 +67,10 @@ namespace Syncfusion.Windows.Forms.Tools {
 
     public string ThemeName { get; set; }
 
-    public Size BeforeTouchSize {
-      get { return Size; }
-      set { Size = value; }
+    /// <summary>The splitter width outside touch mode.</summary>
+    public int BeforeTouchSize {
+      get { return SplitterWidth; }
+      set { SplitterWidth = value; }
     }
 
     protected override void OnPaint(PaintEventArgs e) {

@@ -24,6 +24,9 @@ namespace Syncfusion.Windows.Forms.Tools.XPMenus {
     private ImageList m_largeImageList;
     private int m_imageIndex = -1;
     private int m_categoryIndex = -1;
+    private string m_barName = string.Empty;
+    private bool m_showToolTipInPopUp = true;
+    private bool m_sizeToFit;
     [NonSerialized] private MainFrameBarManager m_manager;
     [NonSerialized] private List<ToolStripItem> m_views;
 
@@ -119,6 +122,24 @@ namespace Syncfusion.Windows.Forms.Tools.XPMenus {
     public int CategoryIndex {
       get { return m_categoryIndex; }
       set { m_categoryIndex = value; }
+    }
+
+    /// <summary>The design name of the item.</summary>
+    public string BarName {
+      get { return m_barName; }
+      set { m_barName = value ?? string.Empty; }
+    }
+
+    /// <summary>Whether the tool tip also shows when the item is in a drop-down menu.</summary>
+    public bool ShowToolTipInPopUp {
+      get { return m_showToolTipInPopUp; }
+      set { m_showToolTipInPopUp = value; UpdateViews(); }
+    }
+
+    /// <summary>Whether a tool bar button takes the size of its content.</summary>
+    public bool SizeToFit {
+      get { return m_sizeToFit; }
+      set { m_sizeToFit = value; UpdateViews(); }
     }
 
     /// <summary>The manager the item is shown by (set when it is added to the manager's Items or shown on a bar).</summary>
@@ -237,10 +258,16 @@ namespace Syncfusion.Windows.Forms.Tools.XPMenus {
       view.Visible = m_visible;
       view.ToolTipText = m_tooltip;
       view.Image = image;
+      if (m_sizeToFit) {
+        view.AutoSize = true;
+      }
       ToolStripMenuItem menuItem = view as ToolStripMenuItem;
       if (menuItem != null) {
         menuItem.Text = Text;
         menuItem.Checked = m_checked;
+        if (!m_showToolTipInPopUp && menuItem.IsOnDropDown) {
+          menuItem.ToolTipText = null;
+        }
         Keys keys = m_shortcut == Shortcut.None ? Keys.None : (Keys)m_shortcut;
         if (keys == Keys.None || ToolStripManager.IsValidShortcut(keys)) {
           menuItem.ShortcutKeys = keys;

@@ -6,6 +6,7 @@ namespace Syncfusion.Windows.Forms {
     Office2003,
     Office2007,
     Office2010,
+    OfficeXP,
     Whidbey
   }
 }
