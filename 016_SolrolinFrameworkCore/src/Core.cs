@@ -19,7 +19,10 @@ namespace Solrolin.Framework.Core
         /// <summary>
         /// Ignores all simple nodes. Handles only ordered items.
         /// </summary>
-        OrderedItemsOnly
+        OrderedItemsOnly,
+
+        /// <summary>Orders all nodes, plain ones adapted (name the solver uses).</summary>
+        AllNodes = AdaptSimpleNodes
     }
 
     /// <summary>Represents the item color.</summary>
@@ -45,6 +48,9 @@ namespace Solrolin.Framework.Core
 
       /// <summary>The application will run in a automated mode.</summary>
       Automated,
+
+      /// <summary>The application runs with its own user interface (name the callers use).</summary>
+      StandAlone = Application,
     }
 
     /// <summary>

@@ -44,6 +44,20 @@ namespace Solrolin.Framework.Core
     /// Throw as soon as an error occurs.
     /// </summary>
     OnErrorThrow,
+
+    /// <summary>Names the callers use for throwing on an error.</summary>
+    Throw = OnErrorThrow,
+    ThrowException = OnErrorThrow,
+    THROW_EXCEPTION = OnErrorThrow,
+
+    /// <summary>Names the callers use for carrying on after an error (the error is logged).</summary>
+    ShowError = OnErrorResume,
+    Ignore = OnErrorResume,
+    Return = OnErrorResume,
+    MessageIfFail = OnErrorResume,
+    ContinueWithWarning = OnErrorResume,
+    Log = OnErrorResume,
+    LogAndContinue = OnErrorResume,
   }
 
   /// <summary>
@@ -64,5 +78,22 @@ namespace Solrolin.Framework.Core
     ApplicationLoggingFolder,
     PersonalFolder,
     XmlSchemaDirectory,
+
+    /// <summary>Folder of the application's start files (plug-in descriptions, Template).</summary>
+    Start,
+    Base,
+    Root,
+    /// <summary>Per-user application folder (settings files, window layout).</summary>
+    Home,
+    UserApplication,
+    UserSettings,
+    ApplicationData,
+    /// <summary>Folders the application may set to its own places.</summary>
+    TemporaryFiles,
+    ApplicationTemp,
+    LogFiles,
+    ApplicationLog,
+    FrameworkLog,
+    UserDocuments,
   }
 }

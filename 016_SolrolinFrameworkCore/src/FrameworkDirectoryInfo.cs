@@ -26,6 +26,21 @@ namespace Solrolin.Framework.Core {
 			// Copies the root path already stored above instead of resolving it again.
 			m_directoryDictionary[FrameworkDirectory.XmlSchemaDirectory]		= m_directoryDictionary[FrameworkDirectory.ApplicationRootDirectory];
 			m_directoryDictionary[FrameworkDirectory.PersonalFolder]		    = GetPersonalFolder();
+			// The names the applications use: start files beside the application, per-user files in
+			// the user's storage area, logs in its Logfiles folder.
+			m_directoryDictionary[FrameworkDirectory.Start]				= m_directoryDictionary[FrameworkDirectory.ApplicationRootDirectory];
+			m_directoryDictionary[FrameworkDirectory.Base]				= m_directoryDictionary[FrameworkDirectory.ApplicationRootDirectory];
+			m_directoryDictionary[FrameworkDirectory.Root]				= m_directoryDictionary[FrameworkDirectory.ApplicationRootDirectory];
+			m_directoryDictionary[FrameworkDirectory.Home]				= m_directoryDictionary[FrameworkDirectory.UserRelatedStorageArea];
+			m_directoryDictionary[FrameworkDirectory.UserApplication]	= m_directoryDictionary[FrameworkDirectory.UserRelatedStorageArea];
+			m_directoryDictionary[FrameworkDirectory.UserSettings]		= m_directoryDictionary[FrameworkDirectory.UserRelatedStorageArea];
+			m_directoryDictionary[FrameworkDirectory.ApplicationData]	= m_directoryDictionary[FrameworkDirectory.UserRelatedStorageArea];
+			m_directoryDictionary[FrameworkDirectory.TemporaryFiles]	= m_directoryDictionary[FrameworkDirectory.TempDirectory];
+			m_directoryDictionary[FrameworkDirectory.ApplicationTemp]	= m_directoryDictionary[FrameworkDirectory.TempDirectory];
+			m_directoryDictionary[FrameworkDirectory.LogFiles]			= m_directoryDictionary[FrameworkDirectory.SessionLoggingFolder];
+			m_directoryDictionary[FrameworkDirectory.ApplicationLog]	= m_directoryDictionary[FrameworkDirectory.SessionLoggingFolder];
+			m_directoryDictionary[FrameworkDirectory.FrameworkLog]		= m_directoryDictionary[FrameworkDirectory.SessionLoggingFolder];
+			m_directoryDictionary[FrameworkDirectory.UserDocuments]		= m_directoryDictionary[FrameworkDirectory.PersonalFolder];
 		}
 
 		/// <exception cref="KeyNotFoundException"></exception>

@@ -19,6 +19,14 @@ namespace Solrolin.Framework.Core {
 			private static Dictionary<Type, object> s_objectTable = new Dictionary<Type, object>();
 			private GOT() { }
 
+			/// <summary>
+			/// Opens empty tables for a new application.
+			/// </summary>
+			internal static void Initialize() {
+				s_pathTable = new Dictionary<Type, string>();
+				s_objectTable = new Dictionary<Type, object>();
+			}
+
 			internal static void Shutdown() {
 				// After this, every GOT call throws NullReferenceException, and Get logs it and
 				// returns null.

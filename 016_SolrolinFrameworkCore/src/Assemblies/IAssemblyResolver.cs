@@ -25,5 +25,11 @@ namespace Solrolin.Framework.Core.Assemblies
 
     /// <summary>Multi level</summary>
     Recursive,
+
+    /// <summary>Names the callers use.</summary>
+    Search = Flat,
+    DoNotInludeSubFolders = Flat,
+    SearchSubdirsTooIfNotExists = Recursive,
+    IncludeSubFolders = Recursive,
   }
 }

@@ -9,6 +9,10 @@ namespace Solrolin.Framework.Core.Extensions
         Flat,
 
         /// <summary>Multi level</summary>
-        Recursive
+        Recursive,
+
+        /// <summary>Single level; names the callers use.</summary>
+        Deferred = Flat,
+        Singleton = Flat,
     }
 }

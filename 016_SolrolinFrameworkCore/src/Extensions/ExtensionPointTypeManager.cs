@@ -5,7 +5,6 @@ using System.IO;
 using System.Reflection;
 using Solrolin.Framework.Core.ExceptionHandling;
 using Solrolin.Framework.Core.Logging;
-using Solrolin.Framework.Core.Collections;
 
 namespace Solrolin.Framework.Core.Extensions
 {

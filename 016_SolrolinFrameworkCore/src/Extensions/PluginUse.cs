@@ -10,5 +10,8 @@ namespace Solrolin.Framework.Core.Extensions
 
     /// <summary>The plugin is required. </summary>
     Required,
+
+    /// <summary>The plugin belongs to the application itself (default of the V2.2 format).</summary>
+    Application,
   }
 }

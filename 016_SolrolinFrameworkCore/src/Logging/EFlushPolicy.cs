@@ -24,5 +24,10 @@ namespace Solrolin.Framework.Core.Logging
 		/// The file manipulation is synchronous; each write causes a &quot;flush to disk&quot;.
 		/// </summary>
 		FlushToDisk,
+
+		/// <summary>Names the callers use: the last buffer level each flush reaches.</summary>
+		StreamWriter = FlushWriter,
+		Filestream = FlushStream,
+		FileCache = FlushToDisk,
 	}
 }

@@ -698,7 +698,7 @@ namespace Solrolin.Framework.Core.Logging
                         // Get the reference to the FileStream
                         FileStream fs = m_logStream as FileStream;
                         if (fs != null)
-                            FlushFileBuffers(fs.SafeFileHandle);
+                            fs.Flush(true);
                     }
                 }
             }

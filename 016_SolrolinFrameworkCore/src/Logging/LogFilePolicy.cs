@@ -30,5 +30,15 @@ namespace Solrolin.Framework.Core.Logging
 		/// If there are more than 5 WorkingLogFile was found in order of time first moved file is deleted.
 		/// </summary>
 		SplitAndMove,
+
+		/// <summary>
+		/// The file is created anew on each start; when it exceeds the given limit it is
+		/// overwritten from the start.
+		/// </summary>
+		OverwriteAfterRestart,
+
+		/// <summary>Names the callers use for the unlimited policy.</summary>
+		NoPolicy = Unlimited,
+		Default = Unlimited,
 	}
 }

@@ -14,5 +14,8 @@ namespace Solrolin.Framework.Core.Logging
 		/// Writes the current date time as a timestamp
 		/// </summary>
 		Timestamp,
+
+		/// <summary>Writes the current time as a timestamp (name the callers use).</summary>
+		UTC = Timestamp,
 	}
 }

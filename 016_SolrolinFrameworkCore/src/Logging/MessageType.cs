@@ -24,5 +24,9 @@ namespace Solrolin.Framework.Core.Logging
 		///The log entry is a debugging information.
 		/// </summary>
 		Debug,
+
+		/// <summary>Names the callers use.</summary>
+		ERROR = Error,
+		StatusLine = Info,
 	}
 }

@@ -24,5 +24,10 @@ namespace Solrolin.Framework.Core.Logging
 		/// All entries are logged.
 		/// </summary>
 		Debug, // most error prone but also most informative value
+
+		/// <summary>Names the callers use.</summary>
+		Warning = ErrorWarning,
+		Info = ErrorWarningInfo,
+		Deep = Debug,
 	}
 }

@@ -1,0 +1,9 @@
+namespace Solrolin.Framework.Core.MVC
+{
+	/// <summary>
+	/// A controller a view holds (see IView.AddController/GetController).
+	/// </summary>
+	public interface IController
+	{
+	}
+}
