@@ -50,6 +50,17 @@ namespace Solrolin.Framework.Core.Logging
 
 
 		/// <summary>
+		/// Creates a file observer for all levels with timestamps, 1024 KB at most and a 16 KB
+		/// history, and opens the given file.
+		/// </summary>
+		/// <param name="fullPath">The path of the log file.</param>
+		/// <param name="filePolicy">The file policy</param>
+		public LogFileObserver(string fullPath, LogFilePolicy filePolicy)
+			: this(fullPath, filePolicy, ObserverDepth.Debug, 1024, 16, LogTimePolicy.Timestamp)
+		{
+		}
+
+		/// <summary>
 		/// Creates a file observer and opens the given file.
 		/// </summary>
 		/// <param name="fullPath">The path of the log file.</param>
