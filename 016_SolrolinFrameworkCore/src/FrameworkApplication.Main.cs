@@ -16,10 +16,13 @@ using Solrolin.Framework.Core.Logging;
 namespace Solrolin.Framework.Core {
 	/// <summary>
 	/// The application of the framework (one per process at a time). Run goes through the states
-	/// Initialize (OnInitialize: main plug-in description, splash screen, SearchPlugins,
-	/// LoadPlugins), Autostart (the commands under "Application.Autostart"), Startup (OnStartup)
-	/// and Run (the command at "Application.EntryPoint"), then shuts down. Quit asks the
-	/// ApplicationShutdownRequestEvent subscribers and the shutdown handler first.
+	/// Initialize (OnInitialize: the main plug-in description, the splash screen at
+	/// "Application.SplashScreen", SearchPlugins: the *.plugin.xml files in the locations of the
+	/// app.config section "SearchPath" (SearchPathConfigurationHandler), else in the application
+	/// root directory, LoadPlugins), Autostart (the IAutostartCommand/ICommand objects under
+	/// "Application.Autostart"), Startup (OnStartup) and Run (the IEntryPointCommand or ICommand at
+	/// "Application.EntryPoint"), then shuts down. Quit asks the ApplicationShutdownRequestEvent
+	/// subscribers and the shutdown handler first.
 	/// </summary>
 	public abstract class FrameworkApplication {
 		/// <summary>
@@ -43,10 +46,10 @@ namespace Solrolin.Framework.Core {
 		/// <summary>The log service of the framework log (DefaultApplicationLog writes there).</summary>
 		internal const string c_logServiceId = "Solrolin.Framework.Core.Logging";
 		/// <summary>The app.config section (SearchPathConfigurationHandler) with the plug-in search paths.</summary>
-		public const string SearchPathSectionName = "SearchPath";
-		public const string SplashScreenPath = "Application.SplashScreen";
-		public const string AutostartPath = "Application.Autostart";
-		public const string EntryPointPath = "Application.EntryPoint";
+		private const string SearchPathSectionName = "SearchPath";
+		private const string SplashScreenPath = "Application.SplashScreen";
+		private const string AutostartPath = "Application.Autostart";
+		private const string EntryPointPath = "Application.EntryPoint";
 
 		internal static FrameworkApplication s_instance;
 
@@ -101,18 +104,6 @@ namespace Solrolin.Framework.Core {
 			get { return m_applicationContext.Name; }
 		}
 
-		public FrameworkApplicationContext ApplicationContext {
-			get { return m_applicationContext; }
-		}
-
-		public string[] CommandLineArgs {
-			get { return m_commandLineArgs; }
-		}
-
-		public State CurrentState {
-			get { return m_state.State; }
-		}
-
 		public IExtensionManager GetExtensionManager() {
 			return m_extensionManager;
 		}
@@ -136,12 +127,6 @@ namespace Solrolin.Framework.Core {
 
 		protected void SetDirectory(FrameworkDirectory directory, string path) {
 			m_directoryInfo[directory] = path;
-		}
-
-		/// <summary>Replaces the handler that decides a shutdown request.</summary>
-		protected void SetShutdownHandler(IFrameworkApplicationShutdownHandler handler) {
-			Check.EnsureNotNull(handler, "Shutdown handler required!");
-			m_shutdownHandler = handler;
 		}
 
 		public void Run() {

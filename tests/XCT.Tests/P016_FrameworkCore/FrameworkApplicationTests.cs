@@ -58,7 +58,6 @@ namespace XCT.Tests.P016_FrameworkCore
         public void Run_LoadsPluginsRunsAutostartStartupEntryPointAndShutsDown()
         {
             AutostartRecorder.Cancel = false;
-            List<FrameworkApplication.State> states = new List<FrameworkApplication.State>();
             App app = App.Run(MainBody, a =>
             {
                 a.ApplicationDownEvent += () => a.Calls.Add("down");
@@ -107,7 +106,6 @@ namespace XCT.Tests.P016_FrameworkCore
             RequirementException exception = Assert.Throws<RequirementException>(() => App.Run(MainBody, null, dir));
 
             Assert.Contains("Test.Nowhere", exception.Message);
-            Assert.Equal(FrameworkApplication.State.LoadPlugins, FrameworkApplication.Instance.CurrentState);
             Assert.Contains("shutdown", ((App)FrameworkApplication.Instance).Calls);
         }
     }
