@@ -7,8 +7,9 @@ using Microsoft.Win32;
 namespace Solrolin.Framework.Core
 {
 	/// <summary>
-	/// The path functions of the platform (the shell's Path* functions), written in managed code
-	/// for '\'-separated paths so they behave alike on every platform. '/' is read as '\'.
+	/// The path functions of the platform (the shell's Path* functions), written in managed code.
+	/// They read '\' and '/' alike; a path that holds '/' on a platform that separates with '/'
+	/// keeps '/' in the results, every other path gets '\'.
 	/// </summary>
 	public static class PlatformAPI
 	{
@@ -20,10 +21,25 @@ namespace Solrolin.Framework.Core
 		}
 
 		/// <summary>
+		/// The separator the results of a path get (see the class comment).
+		/// </summary>
+		private static char SeparatorOf(string path)
+		{
+			return (Path.DirectorySeparatorChar == '/' && path != null && path.IndexOf('/') >= 0) ? '/' : c_separator;
+		}
+
+		private static string Normalize(string path, char separator)
+		{
+			return path == null ? null : path.Replace(separator == '/' ? c_separator : '/', separator);
+		}
+
+		/// <summary>
 		/// Returns the root part of a path: "\\server\share\", "C:\", "C:" or "\"; empty if none.
 		/// </summary>
 		private static string GetRoot(string path)
 		{
+			if (SeparatorOf(path) == '/')
+				return path.StartsWith("/", StringComparison.Ordinal) ? "/" : string.Empty;
 			path = Normalize(path);
 			if (path.StartsWith(@"\\", StringComparison.Ordinal))
 			{
@@ -81,10 +97,11 @@ namespace Solrolin.Framework.Core
 		/// </summary>
 		public static string PathAppend(string path, string more)
 		{
-			path = Normalize(path) ?? string.Empty;
-			more = (Normalize(more) ?? string.Empty).TrimStart(c_separator);
-			if (path.Length != 0 && more.Length != 0 && !path.EndsWith(@"\", StringComparison.Ordinal))
-				path += c_separator;
+			char separator = SeparatorOf(path);
+			path = Normalize(path, separator) ?? string.Empty;
+			more = (Normalize(more, separator) ?? string.Empty).TrimStart(separator);
+			if (path.Length != 0 && more.Length != 0 && path[path.Length - 1] != separator)
+				path += separator;
 			return PathCanonicalize(path + more);
 		}
 
@@ -94,14 +111,15 @@ namespace Solrolin.Framework.Core
 		/// </summary>
 		public static string PathCanonicalize(string path)
 		{
-			path = Normalize(path);
 			if (string.IsNullOrEmpty(path))
 				return @"\";
+			char separator = SeparatorOf(path);
+			path = Normalize(path, separator);
 			string root = GetRoot(path);
 			string rest = path.Substring(root.Length);
-			bool trailing = rest.EndsWith(@"\", StringComparison.Ordinal);
+			bool trailing = rest.Length != 0 && rest[rest.Length - 1] == separator;
 			List<string> parts = new List<string>();
-			foreach (string part in rest.Split(c_separator))
+			foreach (string part in rest.Split(separator))
 			{
 				if (part.Length == 0 || part == ".")
 					continue;
@@ -113,10 +131,10 @@ namespace Solrolin.Framework.Core
 				}
 				parts.Add(part);
 			}
-			string result = root + string.Join(@"\", parts.ToArray());
+			string result = root + string.Join(separator.ToString(), parts.ToArray());
 			if (trailing && parts.Count != 0)
-				result += c_separator;
-			return result.Length == 0 ? @"\" : result;
+				result += separator;
+			return result.Length == 0 ? separator.ToString() : result;
 		}
 
 		/// <summary>
@@ -125,8 +143,9 @@ namespace Solrolin.Framework.Core
 		/// </summary>
 		public static string PathCommonPrefix(string path1, string path2)
 		{
-			string[] parts1 = Normalize(path1).Split(c_separator);
-			string[] parts2 = Normalize(path2).Split(c_separator);
+			char separator = SeparatorOf(path1);
+			string[] parts1 = Normalize(path1, separator).Split(separator);
+			string[] parts2 = Normalize(path2, separator).Split(separator);
 			int count = 0;
 			while (count < parts1.Length && count < parts2.Length && string.Compare(parts1[count], parts2[count], StringComparison.OrdinalIgnoreCase) == 0)
 			{
@@ -134,10 +153,10 @@ namespace Solrolin.Framework.Core
 			}
 			if (count == 0)
 				return string.Empty;
-			string prefix = string.Join(@"\", parts1, 0, count);
-			// A bare drive gets its backslash back ("C:" -> "C:\").
-			if (prefix.Length == 2 && prefix[1] == ':')
-				prefix += c_separator;
+			string prefix = string.Join(separator.ToString(), parts1, 0, count);
+			// A bare drive or the Unix root gets its separator back ("C:" -> "C:\", "" -> "/").
+			if ((prefix.Length == 2 && prefix[1] == ':') || (prefix.Length == 0 && separator == '/'))
+				prefix += separator;
 			return prefix;
 		}
 
@@ -146,9 +165,10 @@ namespace Solrolin.Framework.Core
 		/// </summary>
 		public static string PathFindFileName(string path)
 		{
-			path = Normalize(path);
-			int end = path.EndsWith(@"\", StringComparison.Ordinal) ? path.Length - 1 : path.Length;
-			int start = Math.Max(path.LastIndexOf(c_separator, Math.Max(end - 1, 0)), path.LastIndexOf(':', Math.Max(end - 1, 0))) + 1;
+			char separator = SeparatorOf(path);
+			path = Normalize(path, separator);
+			int end = (path.Length != 0 && path[path.Length - 1] == separator) ? path.Length - 1 : path.Length;
+			int start = Math.Max(path.LastIndexOf(separator, Math.Max(end - 1, 0)), path.LastIndexOf(':', Math.Max(end - 1, 0))) + 1;
 			if (end == 0)
 				return path;
 			return path.Substring(start);
@@ -160,8 +180,9 @@ namespace Solrolin.Framework.Core
 		/// </summary>
 		public static string PathFindNextComponent(string path)
 		{
-			path = Normalize(path);
-			int index = path.IndexOf(c_separator);
+			char separator = SeparatorOf(path);
+			path = Normalize(path, separator);
+			int index = path.IndexOf(separator);
 			return index < 0 ? string.Empty : path.Substring(index + 1);
 		}
 
@@ -370,8 +391,9 @@ namespace Solrolin.Framework.Core
 		{
 			if (!PathIsSameRoot(path1, path2))
 				return null;
-			string[] from = PathCanonicalize(path1).TrimEnd(c_separator).Split(c_separator);
-			string[] to = PathCanonicalize(path2).Split(c_separator);
+			char separator = SeparatorOf(path1);
+			string[] from = Normalize(PathCanonicalize(path1), separator).TrimEnd(separator).Split(separator);
+			string[] to = Normalize(PathCanonicalize(path2), separator).Split(separator);
 			int common = 0;
 			while (common < from.Length && common < to.Length && string.Compare(from[common], to[common], StringComparison.OrdinalIgnoreCase) == 0)
 			{
@@ -386,12 +408,12 @@ namespace Solrolin.Framework.Core
 			{
 				for (int i = common; i < from.Length; ++i)
 				{
-					result.Append(i == common ? ".." : @"\..");
+					result.Append(i == common ? ".." : separator + "..");
 				}
 			}
 			for (int i = common; i < to.Length; ++i)
 			{
-				result.Append(c_separator).Append(to[i]);
+				result.Append(separator).Append(to[i]);
 			}
 			return result.ToString();
 		}

@@ -1,3 +1,4 @@
+using System;
 using Solrolin.Framework.Core;
 using Solrolin.Framework.Core.ExceptionHandling;
 using Xunit;
@@ -14,16 +15,21 @@ namespace XCT.Tests.P016_FrameworkCore
         [Fact]
         public void NewAndTry_HandOutWhatThePluginRegisters()
         {
-            App.Run(s_body, a =>
+            // The assembly named relative to the application root directory (the temp folder).
+            string dir = App.NewDir();
+            string relative = Uri.UnescapeDataString(new Uri(dir + "/").MakeRelativeUri(new Uri(typeof(Recorder).Assembly.Location)).ToString());
+            string body = s_body + App.Extension("Test", "<Reflect extension=\"Relative\" type=\"" + typeof(Recorder).FullName + "\" assembly=\"" + relative + "\"/>");
+            App.Run(body, a =>
             {
                 Assert.IsType<Recorder>(SAF.New<Recorder>("Test.Item"));
+                Assert.IsType<Recorder>(SAF.New<Recorder>("Test.Relative"));
                 Assert.NotSame(SAF.New<Recorder>("Test.Item"), SAF.Try<Recorder>("Test.Item"));
 
                 Assert.Null(SAF.Try<Recorder>("Test.Missing"));
                 Assert.Null(SAF.Try<Recorder>("Test.Broken"));
                 Assert.Throws<ExtensionNodeNotFoundException>(() => SAF.New<Recorder>("Test.Missing"));
                 Assert.Throws<FrameworkException>(() => SAF.New<Recorder>("Test.Broken"));
-            });
+            }, dir);
         }
 
         [Fact]
