@@ -49,8 +49,8 @@ namespace Solrolin.Framework.Core
       /// <summary>The application will run in a automated mode.</summary>
       Automated,
 
-      /// <summary>The application runs with its own user interface (name the callers use).</summary>
-      StandAlone = Application,
+      /// <summary>The application runs on its own with its user interface (message loop).</summary>
+      StandAlone,
     }
 
     /// <summary>
