@@ -13,7 +13,8 @@ namespace ValreRex.ASAP2.Parser
             V1_6,
             V1_61,
             V1_7,
-            V1_71
+            V1_71,
+            V16xx = V1_61
         }
 
         private unsafe MemoryManager* memoryManager;

@@ -7,7 +7,7 @@ namespace ValreRex.ASAP2.Parser
     /// Two symbols are the same only if they share one native string pointer. Identity comes from
     /// the handle, not from the text, so two equal texts at different addresses compare unequal.
     /// </summary>
-    public struct Asap2Symbol
+    public partial struct Asap2Symbol
     {
         unsafe char* pchString;
         string mString;
@@ -67,7 +67,7 @@ namespace ValreRex.ASAP2.Parser
     /// <summary>
     /// Wraps a native enum member pointer. Equality and hashing use only that pointer.
     /// </summary>
-    public struct Asap2EnumMember
+    public partial struct Asap2EnumMember
     {
         unsafe EnumMemberDefinition* pEnumMember;
         internal unsafe Asap2EnumMember(EnumMemberDefinition* pSchemeEnumMember)
@@ -92,7 +92,7 @@ namespace ValreRex.ASAP2.Parser
     /// <summary>
     /// An enum scheme begins with its name symbol, so the first field is read as SymbolData.
     /// </summary>
-    public struct Asap2EnumType
+    public partial struct Asap2EnumType
     {
         unsafe EnumScheme* pEnum;
 
@@ -131,7 +131,7 @@ namespace ValreRex.ASAP2.Parser
     /// <summary>
     /// Wraps a native block scheme pointer. Its first field is the name symbol of the type.
     /// </summary>
-    public struct Asap2BlockType
+    public partial struct Asap2BlockType
     {
         unsafe BlockScheme* pScheme;
 
@@ -193,7 +193,7 @@ namespace ValreRex.ASAP2.Parser
     /// Wraps a native element scheme pointer. Its first field points back to the block scheme that
     /// owns it.
     /// </summary>
-    public struct Asap2ElementType
+    public partial struct Asap2ElementType
     {
         unsafe ElementScheme* pScheme;
 

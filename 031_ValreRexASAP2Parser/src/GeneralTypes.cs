@@ -4,7 +4,7 @@ namespace ValreRex.ASAP2.Parser
     /// <summary>
     /// Wraps a native file-set pointer. Equality and hashing use only that pointer.
     /// </summary>
-    public struct FileSet
+    public partial struct FileSet
     {
         unsafe internal FileSet(FileSetHandle *pFileSet)
         {
@@ -31,7 +31,7 @@ namespace ValreRex.ASAP2.Parser
     /// <summary>
     /// Wraps native file information. Its first field points to the parent entry.
     /// </summary>
-    public struct FileInfo
+    public partial struct FileInfo
     {
         private unsafe FileInfoHandle* pFileInfo;
 
@@ -68,7 +68,7 @@ namespace ValreRex.ASAP2.Parser
     /// A block pairs a scheme with a data pointer. The memory manager is carried along but is not
     /// used in this file.
     /// </summary>
-    public struct Asap2Block
+    public partial struct Asap2Block
     {
         unsafe internal BlockScheme* schemeHandle;
         unsafe internal byte* dataPointer;
