@@ -1,5 +1,5 @@
-namespace ETK_Interface
-{
+// Global namespace: the users name these generated classes as global::<name>.
+
     using System.Xml.Serialization;
     #pragma warning disable
     
@@ -1240,5 +1240,4 @@ namespace ETK_Interface
             }
         }
     }
-}
 #pragma warning restore

@@ -1,5 +1,5 @@
 using System;
-using ValreRex.Asap2Parser;
+using ValreRex.ASAP2.Parser;
 
 /// <summary>
 /// Port type of an address section of an A2L file.

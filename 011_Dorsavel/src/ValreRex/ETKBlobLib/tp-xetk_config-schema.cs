@@ -1,5 +1,5 @@
-namespace ValreRex.ETKBlobLib
-{
+// Global namespace: the users name these generated classes as global::<name>.
+
 using System.Xml.Serialization;
 
 /// <remarks/>
@@ -1177,5 +1177,4 @@ public partial class TP_BLOBRESERVED_MEMORY {
             this.eTK_XETK_REFField = value;
         }
     }
-}
 }

@@ -1,5 +1,5 @@
-namespace ValreRex.QuaneRix
-{
+// Global namespace: the users name these generated classes as global::<name>.
+
     using System;
     
     
@@ -113,4 +113,3 @@ namespace ValreRex.QuaneRix
             }
         }
     }
-}

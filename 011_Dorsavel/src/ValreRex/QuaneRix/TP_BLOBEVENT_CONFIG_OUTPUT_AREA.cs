@@ -1,5 +1,5 @@
-namespace ValreRex.QuaneRix
-{
+// Global namespace: the users name these generated classes as global::<name>.
+
     using System;
     
     
@@ -112,4 +112,3 @@ namespace ValreRex.QuaneRix
             }
         }
     }
-}

@@ -1,5 +1,5 @@
-namespace Dorsavel.ETKA2LHandler.DataModelObjects
-{
+// Global namespace: the users name these generated classes as global::<name>.
+
     /// <summary>
     /// The XML text is the member name, so renaming a member breaks existing files.
     /// </summary>
@@ -15,4 +15,3 @@ namespace Dorsavel.ETKA2LHandler.DataModelObjects
         
         ALIGNMENT_16_BYTE,
     }
-}

@@ -1,5 +1,5 @@
-namespace Dorsavel.ETKA2LHandler.DataModelObjects
-{
+// Global namespace: the users name these generated classes as global::<name>.
+
     /// <summary>
     /// The member names are the XML values, so DYNAMIC, FIXED and NOT_USED must keep their
     /// spelling.
@@ -15,4 +15,3 @@ namespace Dorsavel.ETKA2LHandler.DataModelObjects
         
         NOT_USED,
     }
-}

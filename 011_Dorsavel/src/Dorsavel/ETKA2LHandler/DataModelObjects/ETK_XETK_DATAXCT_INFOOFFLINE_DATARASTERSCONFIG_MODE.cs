@@ -1,5 +1,5 @@
-namespace Dorsavel.ETKA2LHandler.DataModelObjects
-{
+// Global namespace: the users name these generated classes as global::<name>.
+
     /// <summary>
     /// Explicit values fix the numeric mapping to 0 and 1, while the XML still uses the names.
     /// </summary>
@@ -12,4 +12,3 @@ namespace Dorsavel.ETKA2LHandler.DataModelObjects
         
         FIXED = 1,
     }
-}

@@ -1,5 +1,5 @@
-namespace Dorsavel.ETKA2LHandler.DataModelObjects
-{
+// Global namespace: the users name these generated classes as global::<name>.
+
     /// <summary>
     /// The XML stores the member name, so reordering members is harmless but renaming them is not.
     /// </summary>
@@ -14,4 +14,3 @@ namespace Dorsavel.ETKA2LHandler.DataModelObjects
         
         ERASE,
     }
-}

@@ -1,5 +1,5 @@
-namespace Dorsavel.ETKA2LHandler.DataModelObjects
-{
+// Global namespace: the users name these generated classes as global::<name>.
+
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.8.9037.0")]
     [global::System.SerializableAttribute()]
     [global::System.Diagnostics.DebuggerStepThroughAttribute()]
@@ -166,4 +166,3 @@ namespace Dorsavel.ETKA2LHandler.DataModelObjects
             }
         }
     }
-}

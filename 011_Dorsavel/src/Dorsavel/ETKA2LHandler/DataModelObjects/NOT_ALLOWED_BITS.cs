@@ -1,5 +1,5 @@
-namespace Dorsavel.ETKA2LHandler.DataModelObjects
-{
+// Global namespace: the users name these generated classes as global::<name>.
+
     /// <summary>
     /// The names appear verbatim in the XML, so renaming a member breaks reading existing data.
     /// </summary>
@@ -15,4 +15,3 @@ namespace Dorsavel.ETKA2LHandler.DataModelObjects
         
         NOT_ALLOWED_64_BITS,
     }
-}

@@ -1,5 +1,5 @@
-namespace Dorsavel.ETKA2LHandler.DataModelObjects
-{
+// Global namespace: the users name these generated classes as global::<name>.
+
     /// <summary>
     /// The XML holds the member name, so keep these names unchanged when editing.
     /// </summary>
@@ -16,4 +16,3 @@ namespace Dorsavel.ETKA2LHandler.DataModelObjects
         
         NO_8BYTES,
     }
-}

@@ -1,5 +1,5 @@
-namespace Dorsavel.ETKA2LHandler.DataModelObjects
-{
+// Global namespace: the users name these generated classes as global::<name>.
+
     /// <summary>
     /// The leading underscore exists because C# identifiers cannot start with a digit. Without an
     /// XmlEnum mapping, the XML text includes the underscore.
@@ -15,4 +15,3 @@ namespace Dorsavel.ETKA2LHandler.DataModelObjects
         
         _8BYTES,
     }
-}

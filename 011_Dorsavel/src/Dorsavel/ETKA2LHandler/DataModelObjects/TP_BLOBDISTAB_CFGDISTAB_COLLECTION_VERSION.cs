@@ -1,5 +1,5 @@
-namespace Dorsavel.ETKA2LHandler.DataModelObjects
-{
+// Global namespace: the users name these generated classes as global::<name>.
+
     /// <summary>
     /// Only these two names deserialize; any other value in the XML makes XmlSerializer throw.
     /// </summary>
@@ -12,4 +12,3 @@ namespace Dorsavel.ETKA2LHandler.DataModelObjects
         
         ACCUMULATED_VERSION_1,
     }
-}

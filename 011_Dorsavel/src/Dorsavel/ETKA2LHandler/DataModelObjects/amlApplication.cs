@@ -1,5 +1,5 @@
-namespace Dorsavel.ETKA2LHandler.DataModelObjects
-{
+// Global namespace: the users name these generated classes as global::<name>.
+
     /// <summary>
     /// The member names are the serialized values, so renaming breaks the file format.
     /// </summary>
@@ -11,4 +11,3 @@ namespace Dorsavel.ETKA2LHandler.DataModelObjects
         
         BYPASS,
     }
-}

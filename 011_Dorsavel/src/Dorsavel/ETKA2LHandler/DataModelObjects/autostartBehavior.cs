@@ -1,5 +1,5 @@
-namespace Dorsavel.ETKA2LHandler.DataModelObjects
-{
+// Global namespace: the users name these generated classes as global::<name>.
+
     /// <summary>
     /// The names are written to and read from XML as they stand.
     /// </summary>
@@ -13,4 +13,3 @@ namespace Dorsavel.ETKA2LHandler.DataModelObjects
         
         ALWAYS_RP,
     }
-}

@@ -1,5 +1,5 @@
-namespace Dorsavel.ETKA2LHandler.DataModelObjects
-{
+// Global namespace: the users name these generated classes as global::<name>.
+
     /// <summary>
     /// Serialized by name, so these identifiers must match the XML exactly.
     /// </summary>
@@ -11,4 +11,3 @@ namespace Dorsavel.ETKA2LHandler.DataModelObjects
         
         BYTE_ORDER_MSB_LAST,
     }
-}

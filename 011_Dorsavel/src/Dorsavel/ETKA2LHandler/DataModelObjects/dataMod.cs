@@ -1,5 +1,5 @@
-namespace Dorsavel.ETKA2LHandler.DataModelObjects
-{
+// Global namespace: the users name these generated classes as global::<name>.
+
     /// <summary>
     /// Only these two names are accepted when reading the XML.
     /// </summary>
@@ -11,4 +11,3 @@ namespace Dorsavel.ETKA2LHandler.DataModelObjects
         
         DAT_MOD_WORD,
     }
-}
