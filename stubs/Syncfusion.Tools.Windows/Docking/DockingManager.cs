@@ -70,7 +70,7 @@ namespace Syncfusion.Windows.Forms.Tools {
       set { m_hostControl = value; }
     }
 
-    /// <summary>A dock layout in the form SaveDockState writes, applied to the controls as they dock.</summary>
+    /// <summary>A dock layout in the form SaveDockState writes, applied to the controls as they dock (an empty stream holds none).</summary>
     public MemoryStream DockLayoutStream { get; set; }
 
     public bool ShowToolTips {
