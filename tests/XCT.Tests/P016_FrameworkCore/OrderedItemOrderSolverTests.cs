@@ -1,0 +1,32 @@
+using System.Collections.Generic;
+using Solrolin.Framework.Core;
+using Solrolin.Framework.Core.Extensions;
+using Xunit;
+using App = XCT.Tests.P016_FrameworkCore.TestApplication;
+
+namespace XCT.Tests.P016_FrameworkCore
+{
+    [Collection("FrameworkApplication")]
+    public class OrderedItemOrderSolverTests
+    {
+        private static string Ordered(string name, string order)
+        {
+            return "<OrderedReflect extension=\"" + name + "\" type=\"" + typeof(Recorder).FullName + "\" assembly=\"" + typeof(Recorder).Assembly.Location + "\" " + order + "/>";
+        }
+
+        [Fact]
+        public void Solve_OrdersItemsByAfterAndBefore()
+        {
+            string xml = App.Extension("Test.Menu", Ordered("C", "after=\"B\""), Ordered("B", "after=\"A\""), Ordered("A", ""), Ordered("D", "before=\"A\""));
+            App.Run(xml, a =>
+            {
+                List<string> names = new List<string>();
+                foreach (IExtensionManagerNode node in new OrderedItemOrderSolver().Solve(SAF.GetNode("Test.Menu")))
+                    names.Add(node.ExtensionName);
+
+                Assert.Equal(new[] { "D", "A", "B", "C" }, names);
+                Assert.IsType<Recorder>(SAF.New<Recorder>("Test.Menu.D"));
+            });
+        }
+    }
+}
