@@ -24,7 +24,8 @@ namespace Solrolin.Framework.Services.ResourceService
 	{
 		private ApplicationDownEventHandler m_applicationDownEventHandler;
 		private List<ResourceManager> m_resourceManagers = new List<ResourceManager>();
-		private List<IPlugin> m_readPlugins = new List<IPlugin>();
+		/// <summary>The plug-ins are only ever appended, so the ones read are the first ones.</summary>
+		private int m_readPluginCount;
 		private CultureInfo m_culture = CultureInfo.CurrentUICulture;
 
 		public ResourceService()
@@ -141,14 +142,15 @@ namespace Solrolin.Framework.Services.ResourceService
 			lock (m_resourceManagers)
 			{
 				List<IPlugin>.Enumerator plugins = FrameworkApplication.Instance.GetExtensionManager().Plugins;
+				int index = 0;
 				while (plugins.MoveNext())
 				{
 					IPlugin plugin = plugins.Current;
-					if (m_readPlugins.Contains(plugin))
+					if (index++ < m_readPluginCount)
 					{
 						continue;
 					}
-					m_readPlugins.Add(plugin);
+					m_readPluginCount = index;
 					if (plugin.Resources == null)
 					{
 						continue;
