@@ -42,14 +42,6 @@ namespace Solrolin.Framework.Core.Logging
 
 
 		/// <summary>
-		/// Flushes the operating system cache for the handle to disk. Used only when FlushPolicy
-		/// reaches FileCache.
-		/// </summary>
-		[DllImport("kernel32.dll", SetLastError=true)]
-		private static extern bool FlushFileBuffers(SafeFileHandle handle);
-
-
-		/// <summary>
 		/// Creates a file observer for all levels with timestamps, 1024 KB at most and a 16 KB
 		/// history, and opens the given file.
 		/// </summary>
@@ -706,7 +698,8 @@ namespace Solrolin.Framework.Core.Logging
                     
                     if (FlushPolicy >= EFlushPolicy.FileCache)
                     {
-                        // Get the reference to the FileStream
+                        // Get the reference to the FileStream; Flush(true) also writes the
+                        // operating system cache to disk.
                         FileStream fs = m_logStream as FileStream;
                         if (fs != null)
                             fs.Flush(true);
