@@ -15,18 +15,13 @@ namespace Syncfusion.Windows.Forms.Grid
             styleInfo = new GridStyleInfo { Kind = GridStyleKind.Base };
         }
 
-        public GridBaseStyle(string name, bool system)
+        internal GridBaseStyle(string name)
             : this()
         {
             Name = name;
-            System = system;
         }
 
         public string Name { get; set; }
-
-        public bool System { get; set; }
-
-        public string Description { get; set; }
 
         /// <summary>The properties this base style gives.</summary>
         public GridStyleInfo StyleInfo => styleInfo;
@@ -52,9 +47,7 @@ namespace Syncfusion.Windows.Forms.Grid
             }
         }
 
-        public int Count => styles.Count;
-
-        public void Add(GridBaseStyle style)
+        internal void Add(GridBaseStyle style)
         {
             if (style == null || style.Name == null)
             {
@@ -73,8 +66,6 @@ namespace Syncfusion.Windows.Forms.Grid
                 Add(style);
             }
         }
-
-        public bool Contains(string name) => name != null && styles.ContainsKey(name);
 
         public IEnumerator<GridBaseStyle> GetEnumerator() => styles.Values.GetEnumerator();
 

@@ -36,6 +36,7 @@ namespace Syncfusion.Windows.Forms.Grid
         private readonly GridCellRendererBase staticRenderer;
         private ToolStripDropDown dropDown;
         private string pendingChoice;
+        private PopupCloseType? requestedCloseType;
 
         private int topRowIndex = 1;
         private int leftColIndex = 1;
@@ -152,22 +153,18 @@ namespace Syncfusion.Windows.Forms.Grid
 
         public GridStyleInfoRowColIndexer RowStyles => model.RowStyles;
 
-        public GridStyleInfoRowColIndexer ColStyles => model.ColStyles;
-
-        public GridStyleInfo TableStyle => model.TableStyle;
-
         public GridCellModelCollection CellModels => model.CellModels;
+
+        /// <summary>Column sizes and hiding (same as Model.Cols).</summary>
+        public GridModelRowColOperations Cols => model.Cols;
+
+        /// <summary>Row sizes and hiding (same as Model.Rows).</summary>
+        public GridModelRowColOperations Rows => model.Rows;
 
         public int DefaultRowHeight
         {
             get => model.RowHeights.DefaultSize;
             set => model.RowHeights.DefaultSize = value;
-        }
-
-        public int DefaultColWidth
-        {
-            get => model.ColWidths.DefaultSize;
-            set => model.ColWidths.DefaultSize = value;
         }
 
         public int GetRowHeight(int rowIndex) => model.RowHeights.ScreenSize(rowIndex);
@@ -231,10 +228,6 @@ namespace Syncfusion.Windows.Forms.Grid
         [Browsable(false)]
         public bool VScroll => vScrollBar.Visible;
 
-        /// <summary>True while the horizontal scroll bar is shown.</summary>
-        [Browsable(false)]
-        public bool HScroll => hScrollBar.Visible;
-
         public BorderStyle BorderStyle
         {
             get => borderStyle;
@@ -263,22 +256,6 @@ namespace Syncfusion.Windows.Forms.Grid
         public bool OptimizeDrawBackground { get; set; }
 
         public bool ShowRowHeaderErroricon { get; set; }
-
-        /// <summary>The first scrolled row shown below the header row.</summary>
-        [Browsable(false)]
-        public int TopRowIndex
-        {
-            get => topRowIndex;
-            set => SetTopRowIndex(value);
-        }
-
-        /// <summary>The first scrolled column shown right of the header column.</summary>
-        [Browsable(false)]
-        public int LeftColIndex
-        {
-            get => leftColIndex;
-            set => SetLeftColIndex(value);
-        }
 
         /// <summary>The size of the cell area: the control without its border and the shown scroll bars.</summary>
         public new Size ClientSize
@@ -520,7 +497,7 @@ namespace Syncfusion.Windows.Forms.Grid
         }
 
         /// <summary>The client rectangle of a cell, or Rectangle.Empty when it is not on screen.</summary>
-        public Rectangle RangeInfoToRectangle(GridRangeInfo range)
+        internal Rectangle RangeInfoToRectangle(GridRangeInfo range)
         {
             if (range == null || range.IsEmpty)
             {
@@ -544,7 +521,7 @@ namespace Syncfusion.Windows.Forms.Grid
             return Rectangle.Intersect(result, bounds);
         }
 
-        public Rectangle RowColToRect(int rowIndex, int colIndex) => RangeInfoToRectangle(GridRangeInfo.Cell(rowIndex, colIndex));
+        internal Rectangle RowColToRect(int rowIndex, int colIndex) => RangeInfoToRectangle(GridRangeInfo.Cell(rowIndex, colIndex));
 
         /// <summary>The cell under a client point. False (and -1, -1) when the point is on no cell.</summary>
         public bool PointToRowCol(Point point, out int rowIndex, out int colIndex)
@@ -731,7 +708,7 @@ namespace Syncfusion.Windows.Forms.Grid
         }
 
         /// <summary>Scrolls so that the cell is fully on screen.</summary>
-        public void ScrollCellInView(int rowIndex, int colIndex)
+        internal void ScrollCellInView(int rowIndex, int colIndex)
         {
             Rectangle bounds = GridBounds;
             if (rowIndex >= 1)
@@ -796,7 +773,7 @@ namespace Syncfusion.Windows.Forms.Grid
         internal GridStyleInfo GetViewStyleInfo(int rowIndex, int colIndex)
         {
             GridStyleInfo cell = model.GetCellInfo(rowIndex, colIndex);
-            GridStyleInfo view = new GridStyleInfo(cell)
+            GridStyleInfo view = new GridStyleInfo(cell.OwnValues)
             {
                 Model = model,
                 RowIndex = rowIndex,
@@ -1433,7 +1410,8 @@ namespace Syncfusion.Windows.Forms.Grid
             if (dropDown != null && dropDown.Visible)
             {
                 pendingChoice = null;
-                dropDown.Close(reason == PopupCloseType.Done ? ToolStripDropDownCloseReason.ItemClicked : ToolStripDropDownCloseReason.Keyboard);
+                requestedCloseType = reason;
+                dropDown.Close(ToolStripDropDownCloseReason.CloseCalled);
             }
         }
 
@@ -1450,8 +1428,9 @@ namespace Syncfusion.Windows.Forms.Grid
         private void OnDropDownClosed(object sender, ToolStripDropDownClosedEventArgs e)
         {
             PopupCloseType type = pendingChoice != null ? PopupCloseType.Done
-                : e.CloseReason == ToolStripDropDownCloseReason.AppClicked || e.CloseReason == ToolStripDropDownCloseReason.AppFocusChange
-                    ? PopupCloseType.Deactivated : PopupCloseType.Canceled;
+                : requestedCloseType ?? (e.CloseReason == ToolStripDropDownCloseReason.AppClicked
+                    || e.CloseReason == ToolStripDropDownCloseReason.AppFocusChange ? PopupCloseType.Deactivated : PopupCloseType.Canceled);
+            requestedCloseType = null;
             FinishDropDown(type);
         }
 
@@ -1632,6 +1611,15 @@ namespace Syncfusion.Windows.Forms.Grid
             int fromRow = CurrentCell.RowIndex, fromCol = CurrentCell.ColIndex;
             int targetRow = Math.Max(1, Math.Min(rowCount, row + dRow * steps));
             int targetCol = Math.Max(1, Math.Min(colCount, col + dCol * steps));
+            if (model.Options.WrapCellBehavior == GridWrapCellBehavior.WrapGrid && steps == 1 && dCol != 0 && targetCol == fromCol)
+            {
+                // Past the last (first) column the current cell goes on in the first (last) column of the next
+                // (previous) row; past the end of the grid it wraps round to the other end.
+                targetCol = dCol > 0 ? 1 : colCount;
+                targetRow = fromRow + dCol;
+                if (targetRow > rowCount) targetRow = 1;
+                if (targetRow < 1) targetRow = rowCount;
+            }
             if (key == Keys.Left && fromCol == 1 && Properties.RowHeaders) targetCol = 0;
             // A cell that refuses to become current (disabled or cancelled) is skipped in the direction of the move.
             while (targetRow >= 1 && targetRow <= rowCount && targetCol >= 0 && targetCol <= colCount)

@@ -22,22 +22,13 @@ namespace Syncfusion.Windows.Forms.Grid
         public int ColIndex { get; internal set; }
 
         /// <summary>True when the grid has a current cell.</summary>
-        public bool HasCurrentCell => RowIndex >= 0 && ColIndex >= 0;
+        internal bool HasCurrentCell => RowIndex >= 0 && ColIndex >= 0;
 
         /// <summary>True while the user edits the cell.</summary>
         public bool IsEditing { get; internal set; }
 
-        /// <summary>True when the cell's editor holds a value that differs from the cell.</summary>
-        public bool IsModified => IsEditing && grid.EditorModified;
-
         /// <summary>The renderer of the current cell's type.</summary>
         public GridCellRendererBase Renderer { get; internal set; }
-
-        /// <summary>The current cell as a range (Empty when there is none).</summary>
-        public GridRangeInfo RangeInfo => HasCurrentCell ? GridRangeInfo.Cell(RowIndex, ColIndex) : GridRangeInfo.Empty;
-
-        /// <summary>Starts editing the current cell when its type, Enabled and ReadOnly allow it.</summary>
-        public bool BeginEdit() => grid.BeginEditCurrentCell(null, false);
 
         /// <summary>
         /// Ends the edit: saves the entered value to the cell (through SaveCellInfo) and raises
@@ -45,36 +36,10 @@ namespace Syncfusion.Windows.Forms.Grid
         /// </summary>
         public bool EndEdit() => grid.EndEditCurrentCell();
 
-        /// <summary>Ends the edit and drops the entered value.</summary>
-        public void CancelEdit() => grid.CancelEditCurrentCell();
-
         public bool MoveTo(int rowIndex, int colIndex) => grid.MoveCurrentCell(rowIndex, colIndex, GridSetCurrentCellOptions.None);
 
         public bool MoveTo(int rowIndex, int colIndex, GridSetCurrentCellOptions options) =>
             grid.MoveCurrentCell(rowIndex, colIndex, options);
-
-        /// <summary>Leaves the grid without a current cell (ending an edit first).</summary>
-        public bool Deactivate(bool discardChanges)
-        {
-            if (IsEditing)
-            {
-                if (discardChanges)
-                {
-                    CancelEdit();
-                }
-                else if (!EndEdit())
-                {
-                    return false;
-                }
-            }
-            RowIndex = -1;
-            ColIndex = -1;
-            grid.InvalidateCells();
-            return true;
-        }
-
-        /// <summary>Opens the drop-down list of a combo box cell.</summary>
-        public void ShowDropDown() => grid.ShowDropDownOfCurrentCell();
 
         /// <summary>Closes the drop-down list, if it is open.</summary>
         public void CloseDropDown(PopupCloseType reason) => grid.CloseDropDownOfCurrentCell(reason);

@@ -12,11 +12,7 @@ namespace Syncfusion.Windows.Forms.Grid
     {
         Standard,
         None,
-        Solid,
-        Dotted,
-        Dashed,
-        DashDot,
-        DashDotDot
+        Solid
     }
 
     public enum GridHorizontalAlignment
@@ -64,7 +60,6 @@ namespace Syncfusion.Windows.Forms.Grid
         Disabled,
         Enabled,
         Automatic,
-        Shared,
         DetectIfShared
     }
 
@@ -74,9 +69,7 @@ namespace Syncfusion.Windows.Forms.Grid
     {
         None = 0,
         OnDemandCalculation = 1,
-        MergeColumnsInRow = 2,
-        MergeRowsInColumn = 4,
-        SkipHiddenCells = 8
+        MergeColumnsInRow = 2
     }
 
     /// <summary>The direction a cell may merge with its neighbours.</summary>
@@ -84,17 +77,18 @@ namespace Syncfusion.Windows.Forms.Grid
     public enum GridMergeCellDirection
     {
         None = 0,
-        ColumnsInRow = 1,
-        RowsInColumn = 2,
-        Both = ColumnsInRow | RowsInColumn
+        ColumnsInRow = 1
     }
 
-    /// <summary>Editable lets the user type any text, Exclusive only a choice of the list.</summary>
+    /// <summary>
+    /// Editable lets the user type any text, Exclusive allows only a choice of the list; Resizable is an editable
+    /// cell whose list the user may make larger.
+    /// </summary>
     public enum GridDropDownStyle
     {
         Editable,
         Exclusive,
-        AutoComplete
+        Resizable
     }
 
     [Flags]
@@ -102,9 +96,7 @@ namespace Syncfusion.Windows.Forms.Grid
     {
         None = 0,
         NoShrinking = 1,
-        IncludeHeaders = 2,
-        ResizeCoveredCells = 4,
-        IncludeCellsWithinCoveredRange = 8
+        IncludeHeaders = 2
     }
 
     [Flags]
@@ -112,8 +104,7 @@ namespace Syncfusion.Windows.Forms.Grid
     {
         None = 0,
         ScrollInView = 1,
-        SetFocus = 2,
-        BeginEndUpdate = 4
+        SetFocus = 2
     }
 
     /// <summary>Why rows or columns are being resized.</summary>
@@ -122,8 +113,7 @@ namespace Syncfusion.Windows.Forms.Grid
         MouseDown,
         ResizingMouse,
         MouseUp,
-        DoubleClick,
-        Cancel
+        DoubleClick
     }
 
     /// <summary>The part of the grid a point hits (<see cref="GridControlBase.HitTest"/> returns these as int).</summary>
@@ -138,12 +128,11 @@ namespace Syncfusion.Windows.Forms.Grid
         public const int HorizontalScrollbar = 32;
     }
 
-    /// <summary>Where the current cell goes when the arrow keys leave the last row or column.</summary>
+    /// <summary>Where the current cell goes when the arrow keys leave the last or first column: WrapGrid goes on
+    /// in the next or previous row.</summary>
     public enum GridWrapCellBehavior
     {
         Disable,
-        WrapRow,
-        NextControlInForm,
         WrapGrid
     }
 

@@ -35,30 +35,8 @@ namespace Syncfusion.Windows.Forms.Grid
             set => owner.SetValue(GridStyleInfo.KeyFontBold, value);
         }
 
-        public bool Italic
-        {
-            get => (bool)owner.GetValue(GridStyleInfo.KeyFontItalic);
-            set => owner.SetValue(GridStyleInfo.KeyFontItalic, value);
-        }
-
-        public bool Underline
-        {
-            get => (bool)owner.GetValue(GridStyleInfo.KeyFontUnderline);
-            set => owner.SetValue(GridStyleInfo.KeyFontUnderline, value);
-        }
-
         /// <summary>The drawing font made of these settings.</summary>
-        public Font GdipFont
-        {
-            get
-            {
-                FontStyle style = FontStyle.Regular;
-                if (Bold) style |= FontStyle.Bold;
-                if (Italic) style |= FontStyle.Italic;
-                if (Underline) style |= FontStyle.Underline;
-                return GridFontCache.Get(Facename, Size, style);
-            }
-        }
+        internal Font GdipFont => GridFontCache.Get(Facename, Size, Bold ? FontStyle.Bold : FontStyle.Regular);
     }
 
     /// <summary>Fonts are shared between cells of the same settings, so painting creates each only once.</summary>

@@ -9,7 +9,7 @@ using Syncfusion.Drawing;
 namespace Syncfusion.Windows.Forms.Grid
 {
     /// <summary>
-    /// Holds the cells of a grid: their values and styles, the row, column, table and base styles, the row and
+    /// Holds the cells of a grid: their values and styles, the row and base styles, the row and
     /// column counts and sizes, the selection and the merge settings. The control it belongs to asks it for each
     /// cell; the control's QueryCellInfo, SaveCellInfo, QueryRowCount and QueryColCount steps let a subclass or
     /// handler supply or take the data instead.
@@ -18,7 +18,6 @@ namespace Syncfusion.Windows.Forms.Grid
     {
         private readonly Dictionary<long, Dictionary<string, object>> cells = new Dictionary<long, Dictionary<string, object>>();
         private readonly Dictionary<int, GridStyleInfo> rowStyles = new Dictionary<int, GridStyleInfo>();
-        private readonly Dictionary<int, GridStyleInfo> colStyles = new Dictionary<int, GridStyleInfo>();
         private int rowCount;
         private int colCount;
 
@@ -26,9 +25,7 @@ namespace Syncfusion.Windows.Forms.Grid
         {
             BaseStylesMap = new GridBaseStylesMap(this);
             AddSystemBaseStyles();
-            TableStyle = new GridStyleInfo { Model = this, Kind = GridStyleKind.Table };
             RowStyles = new GridStyleInfoRowColIndexer(this, rowStyles, GridStyleKind.Row);
-            ColStyles = new GridStyleInfoRowColIndexer(this, colStyles, GridStyleKind.Column);
             ColWidths = new GridColWidthsCollection(this);
             RowHeights = new GridRowHeightsCollection(this);
             Cols = new GridModelRowColOperations(ColWidths);
@@ -48,11 +45,7 @@ namespace Syncfusion.Windows.Forms.Grid
 
         public GridBaseStylesMap BaseStylesMap { get; }
 
-        public GridStyleInfo TableStyle { get; }
-
         public GridStyleInfoRowColIndexer RowStyles { get; }
-
-        public GridStyleInfoRowColIndexer ColStyles { get; }
 
         public GridColWidthsCollection ColWidths { get; }
 
@@ -147,19 +140,6 @@ namespace Syncfusion.Windows.Forms.Grid
             }
         }
 
-        /// <summary>Sets the value of every cell in the range at once (a range of one cell is the usual case).</summary>
-        public void ChangeCells(GridRangeInfo range, GridStyleInfo style)
-        {
-            GridRangeInfo cellsRange = range.ExpandRange(0, 0, RowCount, ColCount);
-            for (int row = cellsRange.Top; row <= cellsRange.Bottom; row++)
-            {
-                for (int col = cellsRange.Left; col <= cellsRange.Right; col++)
-                {
-                    SaveCellStyle(row, col, style.OwnValues);
-                }
-            }
-        }
-
         internal GridStyleInfo GetCellInfo(int rowIndex, int colIndex)
         {
             Dictionary<string, object> stored;
@@ -229,24 +209,12 @@ namespace Syncfusion.Windows.Forms.Grid
             }
         }
 
-        /// <summary>Removes the stored data of all cells.</summary>
-        public void ClearCells()
-        {
-            cells.Clear();
-            StylesChanged();
-        }
-
         internal bool TryGetInherited(GridStyleInfo style, string key, out object value)
         {
             if (style.Kind == GridStyleKind.Cell)
             {
                 GridStyleInfo rowStyle;
                 if (rowStyles.TryGetValue(style.RowIndex, out rowStyle) && rowStyle.TryGetLocal(key, out value, 0))
-                {
-                    return true;
-                }
-                GridStyleInfo colStyle;
-                if (colStyles.TryGetValue(style.ColIndex, out colStyle) && colStyle.TryGetLocal(key, out value, 0))
                 {
                     return true;
                 }
@@ -259,10 +227,6 @@ namespace Syncfusion.Windows.Forms.Grid
                         return true;
                     }
                 }
-            }
-            if (style.Kind != GridStyleKind.Table && TableStyle.TryGetLocal(key, out value, 0))
-            {
-                return true;
             }
             GridBaseStyle standard = BaseStylesMap["Standard"];
             if (standard != null && standard.StyleInfo != style && standard.StyleInfo.TryGetLocal(key, out value, 0))
@@ -278,7 +242,7 @@ namespace Syncfusion.Windows.Forms.Grid
         /// allows the direction, both cells' MergeCell allows it, and both show the same, non-empty text.
         /// Header cells never merge.
         /// </summary>
-        public GridRangeInfo GetMergedRange(int rowIndex, int colIndex)
+        internal GridRangeInfo GetMergedRange(int rowIndex, int colIndex)
         {
             GridMergeCellsMode mode = Options.MergeCellsMode;
             if (mode == GridMergeCellsMode.None || rowIndex <= 0 || colIndex <= 0)
@@ -299,12 +263,6 @@ namespace Syncfusion.Windows.Forms.Grid
                 while (left > 1 && MergesWith(rowIndex, left - 1, text, GridMergeCellDirection.ColumnsInRow)) left--;
                 while (right < cols && MergesWith(rowIndex, right + 1, text, GridMergeCellDirection.ColumnsInRow)) right++;
             }
-            if ((mode & GridMergeCellsMode.MergeRowsInColumn) != 0 && (direction & GridMergeCellDirection.RowsInColumn) != 0)
-            {
-                int rows = RowCount;
-                while (top > 1 && MergesWith(top - 1, colIndex, text, GridMergeCellDirection.RowsInColumn)) top--;
-                while (bottom < rows && MergesWith(bottom + 1, colIndex, text, GridMergeCellDirection.RowsInColumn)) bottom++;
-            }
             return GridRangeInfo.Cells(top, left, bottom, right);
         }
 
@@ -320,7 +278,6 @@ namespace Syncfusion.Windows.Forms.Grid
             return range.Width > 1 || range.Height > 1;
         }
 
-        /// <summary>The base style of a cell type name given to header cells, used when painting.</summary>
         internal void StylesChanged()
         {
             Owner?.InvalidateCells();
@@ -356,22 +313,22 @@ namespace Syncfusion.Windows.Forms.Grid
 
         private void AddSystemBaseStyles()
         {
-            GridBaseStyle standard = new GridBaseStyle("Standard", true);
+            GridBaseStyle standard = new GridBaseStyle("Standard");
             standard.StyleInfo.Interior = new BrushInfo(SystemColors.Window);
-            GridBaseStyle header = new GridBaseStyle("Header", true);
+            GridBaseStyle header = new GridBaseStyle("Header");
             header.StyleInfo.CellType = GridCellTypeName.Header;
             header.StyleInfo.Interior = new BrushInfo(SystemColors.Control);
             header.StyleInfo.VerticalAlignment = GridVerticalAlignment.Middle;
-            GridBaseStyle rowHeader = new GridBaseStyle("Row Header", true);
+            GridBaseStyle rowHeader = new GridBaseStyle("Row Header");
             rowHeader.StyleInfo.BaseStyle = "Header";
-            GridBaseStyle colHeader = new GridBaseStyle("Column Header", true);
+            GridBaseStyle colHeader = new GridBaseStyle("Column Header");
             colHeader.StyleInfo.BaseStyle = "Header";
             colHeader.StyleInfo.HorizontalAlignment = GridHorizontalAlignment.Center;
             BaseStylesMap.AddRange(new[] { standard, header, rowHeader, colHeader });
         }
     }
 
-    /// <summary>The persistent style of each row (RowStyles) or column (ColStyles).</summary>
+    /// <summary>The persistent style of each row (RowStyles).</summary>
     public sealed class GridStyleInfoRowColIndexer
     {
         private readonly GridModel model;
@@ -527,8 +484,6 @@ namespace Syncfusion.Windows.Forms.Grid
             model.SelectionsChanged(range, select ? GridSelectionReason.SelectRange : GridSelectionReason.ClearSelection);
             model.StylesChanged();
         }
-
-        public void Add(GridRangeInfo range) => SelectRange(range, true);
 
         internal void SetRanges(GridRangeInfo[] ranges, GridRangeInfo changed, GridSelectionReason reason)
         {

@@ -69,7 +69,7 @@ namespace Syncfusion.Windows.Forms.Grid
         public static GridRangeInfo Table() => new GridRangeInfo(GridRangeInfoType.Table, 0, 0, 0, 0);
 
         /// <summary>The range as a cell range over a grid of the given size.</summary>
-        public GridRangeInfo ExpandRange(int minRow, int minCol, int maxRow, int maxCol)
+        internal GridRangeInfo ExpandRange(int minRow, int minCol, int maxRow, int maxCol)
         {
             switch (RangeType)
             {
@@ -90,15 +90,6 @@ namespace Syncfusion.Windows.Forms.Grid
                 case GridRangeInfoType.Table: return true;
                 default: return false;
             }
-        }
-
-        public bool IntersectsWith(GridRangeInfo range)
-        {
-            if (range == null || range.IsEmpty || IsEmpty) return false;
-            if (IsTable || range.IsTable) return true;
-            bool rowsMeet = IsCols || range.IsCols || (Top <= range.Bottom && range.Top <= Bottom);
-            bool colsMeet = IsRows || range.IsRows || (Left <= range.Right && range.Left <= Right);
-            return rowsMeet && colsMeet;
         }
 
         public override bool Equals(object obj)
@@ -135,7 +126,7 @@ namespace Syncfusion.Windows.Forms.Grid
         /// <summary>The range added last, or Empty.</summary>
         public GridRangeInfo ActiveRange => ranges.Count == 0 ? GridRangeInfo.Empty : ranges[ranges.Count - 1];
 
-        public void Add(GridRangeInfo range)
+        internal void Add(GridRangeInfo range)
         {
             if (range != null && !range.IsEmpty)
             {
@@ -143,15 +134,11 @@ namespace Syncfusion.Windows.Forms.Grid
             }
         }
 
-        public bool Remove(GridRangeInfo range) => ranges.Remove(range);
+        internal bool Remove(GridRangeInfo range) => ranges.Remove(range);
 
-        public void Clear() => ranges.Clear();
+        internal void Clear() => ranges.Clear();
 
-        public bool AnyRangeContains(int row, int col) => ranges.Exists(r => r.Contains(row, col));
-
-        public bool AnyRangeIntersects(GridRangeInfo range) => ranges.Exists(r => r.IntersectsWith(range));
-
-        public GridRangeInfo[] ToArray() => ranges.ToArray();
+        internal bool AnyRangeContains(int row, int col) => ranges.Exists(r => r.Contains(row, col));
 
         public IEnumerator<GridRangeInfo> GetEnumerator() => ranges.GetEnumerator();
 

@@ -1,6 +1,6 @@
 // Stand-in for the Syncfusion grid types GridColWidth and GridRowHeight (designer entries of one column width or
 // row height), the width/height collections behind GridModel.ColWidths/RowHeights with ResizeToFit, and the
-// hidden-column indexer of GridModel.Cols (Syncfusion.Windows.Forms.Grid).
+// size and hidden-column indexers of GridModel.Cols/Rows (Syncfusion.Windows.Forms.Grid).
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -269,13 +269,17 @@ namespace Syncfusion.Windows.Forms.Grid
         }
     }
 
-    /// <summary>Row or column operations of the model: hiding (GridModel.Cols.Hidden[col] = true).</summary>
+    /// <summary>Row or column operations of the model: sizes (Cols.Size[col]) and hiding (Cols.Hidden[col] = true).</summary>
     public sealed class GridModelRowColOperations
     {
         internal GridModelRowColOperations(GridSizeCollection sizes)
         {
+            Size = sizes;
             Hidden = new GridRowColHiddenIndexer(sizes);
         }
+
+        /// <summary>The widths (of Cols) or heights (of Rows); the same collection as ColWidths/RowHeights.</summary>
+        public GridSizeCollection Size { get; }
 
         public GridRowColHiddenIndexer Hidden { get; }
     }

@@ -1,5 +1,5 @@
 // Stand-in for the Syncfusion grid type GridStyleInfo (Syncfusion.Windows.Forms.Grid): the look and content of a
-// cell, a row, a column, the table or a base style.
+// cell, a row or a base style.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -11,8 +11,8 @@ namespace Syncfusion.Windows.Forms.Grid
 {
     /// <summary>
     /// A set of cell properties. A property that is not set on the style itself is taken from its base style
-    /// (<see cref="BaseStyle"/>), then, for a cell, from its row and column styles, the header base styles, the
-    /// table style and the "Standard" base style of the grid. A cell style handed out by the grid
+    /// (<see cref="BaseStyle"/>), then, for a cell, from its row style, the header base styles and the "Standard"
+    /// base style of the grid. A cell style handed out by the grid
     /// (<c>grid[row, col]</c>) writes every change back to the grid through its SaveCellInfo step.
     /// </summary>
     public class GridStyleInfo
@@ -37,15 +37,12 @@ namespace Syncfusion.Windows.Forms.Grid
         internal const string KeyFontFacename = "Font.Facename";
         internal const string KeyFontSize = "Font.Size";
         internal const string KeyFontBold = "Font.Bold";
-        internal const string KeyFontItalic = "Font.Italic";
-        internal const string KeyFontUnderline = "Font.Underline";
         internal const string KeyBorderLeft = "Borders.Left";
         internal const string KeyBorderRight = "Borders.Right";
         internal const string KeyBorderTop = "Borders.Top";
         internal const string KeyBorderBottom = "Borders.Bottom";
         internal const string KeyMergeCell = "MergeCell";
         internal const string KeyBaseStyle = "BaseStyle";
-        internal const string KeyCellValueType = "CellValueType";
 
         private static readonly GridBorder standardBorder = new GridBorder(GridBorderStyle.Standard);
 
@@ -72,15 +69,12 @@ namespace Syncfusion.Windows.Forms.Grid
             { KeyFontFacename, Control.DefaultFont.Name },
             { KeyFontSize, Control.DefaultFont.SizeInPoints },
             { KeyFontBold, false },
-            { KeyFontItalic, false },
-            { KeyFontUnderline, false },
             { KeyBorderLeft, standardBorder },
             { KeyBorderRight, standardBorder },
             { KeyBorderTop, standardBorder },
             { KeyBorderBottom, standardBorder },
             { KeyMergeCell, GridMergeCellDirection.None },
             { KeyBaseStyle, null },
-            { KeyCellValueType, null },
         };
 
         private readonly Dictionary<string, object> values;
@@ -88,7 +82,7 @@ namespace Syncfusion.Windows.Forms.Grid
         /// <summary>The model whose styles this one inherits from (null for a free style).</summary>
         internal GridModel Model;
 
-        /// <summary>The cell this style describes; -1 for a row, column, table or base style.</summary>
+        /// <summary>The cell this style describes; -1 for a row or base style.</summary>
         internal int RowIndex = -1;
         internal int ColIndex = -1;
 
@@ -104,11 +98,6 @@ namespace Syncfusion.Windows.Forms.Grid
         public GridStyleInfo()
         {
             values = new Dictionary<string, object>();
-        }
-
-        public GridStyleInfo(GridStyleInfo style)
-        {
-            values = style == null ? new Dictionary<string, object>() : new Dictionary<string, object>(style.values);
         }
 
         internal GridStyleInfo(Dictionary<string, object> ownValues)
@@ -132,15 +121,6 @@ namespace Syncfusion.Windows.Forms.Grid
         {
             get => FormatValue(CellValue);
             set => SetValue(KeyCellValue, value);
-        }
-
-        /// <summary>The text shown in the cell.</summary>
-        public string FormattedText => Text;
-
-        public Type CellValueType
-        {
-            get => (Type)GetValue(KeyCellValueType);
-            set => SetValue(KeyCellValueType, value);
         }
 
         /// <summary>The name of the cell model: "TextBox", "ComboBox", "Header", "Image", "CheckBox", "Static"...
@@ -252,8 +232,6 @@ namespace Syncfusion.Windows.Forms.Grid
 
         public GridFontInfo Font => new GridFontInfo(this);
 
-        public GridFontInfo GdipFontInfo => Font;
-
         public GridBordersInfo Borders => new GridBordersInfo(this);
 
         /// <summary>Whether the cell merges with neighbours of the same text (see GridModelOptions.MergeCellsMode).</summary>
@@ -270,42 +248,12 @@ namespace Syncfusion.Windows.Forms.Grid
             set => SetValue(KeyBaseStyle, value);
         }
 
-        public bool HasText => values.ContainsKey(KeyCellValue);
-
-        public bool HasCellValue => values.ContainsKey(KeyCellValue);
+        internal bool HasText => values.ContainsKey(KeyCellValue);
 
         /// <summary>The cell model of this style's cell type.</summary>
-        public GridCellModelBase CellModel => Model == null ? null : Model.CellModels[CellType];
+        internal GridCellModelBase CellModel => Model == null ? null : Model.CellModels[CellType];
 
         #endregion
-
-        /// <summary>Copies the properties set on <paramref name="style"/> onto this style.</summary>
-        public void ModifyStyle(GridStyleInfo style, StyleModifyType type)
-        {
-            if (style == null)
-            {
-                return;
-            }
-            if (type == StyleModifyType.Copy)
-            {
-                values.Clear();
-            }
-            foreach (KeyValuePair<string, object> pair in style.values)
-            {
-                if (type == StyleModifyType.ApplyNew && values.ContainsKey(pair.Key))
-                {
-                    continue;
-                }
-                SetValue(pair.Key, pair.Value);
-            }
-        }
-
-        /// <summary>Removes every property set on this style itself.</summary>
-        public void ResetStyle()
-        {
-            values.Clear();
-            Changed(null, null);
-        }
 
         internal static string FormatValue(object value)
         {
@@ -381,22 +329,11 @@ namespace Syncfusion.Windows.Forms.Grid
         public override string ToString() => "GridStyleInfo { Text = \"" + Text + "\", CellType = " + CellType + " }";
     }
 
-    /// <summary>How <see cref="GridStyleInfo.ModifyStyle"/> combines two styles.</summary>
-    public enum StyleModifyType
-    {
-        Override,
-        ApplyNew,
-        Copy,
-        Remove
-    }
-
     internal enum GridStyleKind
     {
         Free,
         Cell,
         Row,
-        Column,
-        Table,
         Base
     }
 }
