@@ -558,6 +558,15 @@ namespace Syncfusion.Windows.Forms.Grid
             return true;
         }
 
+        /// <summary>
+        /// The cell under a client point, as the three-argument form. The callers pass -1 as
+        /// <paramref name="allowOutside"/>: a point outside the cells gives -1, -1.
+        /// </summary>
+        public bool PointToRowCol(Point point, out int rowIndex, out int colIndex, int allowOutside)
+        {
+            return PointToRowCol(point, out rowIndex, out colIndex);
+        }
+
         /// <summary>What is under a client point, as a GridHitTestContext value (None = 0 for no cell).</summary>
         public int HitTest(Point point)
         {
