@@ -61,7 +61,7 @@ namespace ValreRex.ASAP2.Parser
             FileInfoHandle* file;
             Encoding encoding = Encoding.GetEncoding((int)parserStateB->CodePage);
             bool ok = NativeParser.Parse(sFileName, encoding, memoryManager, symbolTable,
-                (p, l, c, s, n, t) => callback.Error(p, l, c, (MessageSeverity)s, n, t),
+                (p, l, c, s, n, t) => callback.Error(p, l, c, (MessageSeverity)(s + 1), n, t),
                 (p, l) => callback.Progress(p, l),
                 out root, out data, out file);
             DataAccess result = default(DataAccess);

@@ -12,7 +12,7 @@ namespace ValreRex.ASAP2.Parser
     /// <summary>Severity of a parser message; same order as the handler's ParseErrorSeverity.</summary>
     public enum MessageSeverity
     {
-        Warning,
+        Warning = 1,
         Error,
         FatalError
     }

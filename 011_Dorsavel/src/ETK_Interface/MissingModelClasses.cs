@@ -187,7 +187,7 @@ public partial class ETK_XETK_DATABYPASS_METHODSETK_BYPASSBYPASS_INFOBYP_MEASURE
 public partial class ETK_XETK_DATABYPASS_METHODSSYNCHRONIZED_DMA_STIM
 {
     public uint VERSION { get; set; }
-    public bool SELECTED { get; set; }
+    public uint SELECTED { get; set; }
     public ulong MAILBOX_ADDRESS { get; set; }
 }
 

@@ -167,7 +167,7 @@ namespace Dorsavel.ETKA2LHandler
                 }
                 else
                 {
-                    return null;
+                    return default(DataAccess);
                 }
             }
             catch (System.Exception ex)

@@ -1422,7 +1422,7 @@ namespace Dorsavel.ETKA2LHandler
                                 else
                                 {
                                     // Normal method
-                                    traceTriggerRefs.Add(trgCfg.TRACE_TRIGGER_ID);
+                                    traceTriggerRefs.Add((long)trgCfg.TRACE_TRIGGER_ID);
                                 }
                             }
                         }
@@ -2234,7 +2234,7 @@ namespace Dorsavel.ETKA2LHandler
                         if (!triggerCfgUsages.ContainsKey(hwTrigger.TRIGGER_NUMBER))
                         {
                             triggerCfgUsage usage;
-                            if (hwTrigger.TRIGGER_TYPE == TP_BLOBTRIGGER_CFGTRIGGERTRIGGER_TYPE.DIRECT)
+                            if (hwTrigger.TRIGGER_TYPE == triggerType.DIRECT)
                             {
                                 usage.directOrIndirect = triggerType.DIRECT;
                             }

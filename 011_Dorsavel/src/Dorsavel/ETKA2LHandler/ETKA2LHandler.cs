@@ -135,7 +135,14 @@ namespace Dorsavel.ETKA2LHandler
 		/// <summary>The A2L file is parsed for INCA client.</summary>
 		INCA = 0,
 		/// <summary>The A2L file is parsed for XCT client.</summary>
-		XCT = 1
+		XCT = 1,
+		/// <summary>Names the callers use for these clients.</summary>
+		Inca = INCA,
+		Xcp = XCT,
+		A2LPC_AUTOMOTIVE = XCT,
+		ClientApp = XCT,
+		/// <summary>The A2L file is parsed for the workbench client.</summary>
+		WORKBENCH = 2
 	};
 
 	public enum OhiDeviceType
@@ -191,7 +198,8 @@ namespace Dorsavel.ETKA2LHandler
 		ETK_XETK_AML_VERSION_2_9_0,
 		ETK_XETK_AML_VERSION_2_10_0,
 		ETK_XETK_AML_VERSION_2_11_0,
-		AMLunknown
+		AMLunknown,
+		Unknown = AMLunknown
 	}
 
 	public delegate void OnA2LErrorDelegate(string pathName, uint line, uint column, ParseErrorSeverity severity, uint errorNo, string errorText);
@@ -211,7 +219,13 @@ namespace Dorsavel.ETKA2LHandler
 		/// <summary>
 		/// An error that will halt the process of parsing.
 		/// </summary>
-		FatalError = 3
+		FatalError = 3,
+
+		/// <summary>Names the callers use for these severities.</summary>
+		PES_PARSE_IGNORED = Warning,
+		PES_ERROR = Error,
+		Severity_Error = Error,
+		ERROR = Error
 	}
 
 	public delegate void OnA2LProgressDelegate(string pathName, uint line);

@@ -11,7 +11,7 @@ namespace Dorsavel.ETKA2LHandler
     using System.Xml.XPath;
     using System.Xml.Xsl;
 
-    using QuaneRix.FeatureToggle;
+    using global::QuaneRix.FeatureToggle;
 
     using global::ValreRex.ASAP2.Parser;
 
