@@ -1,0 +1,21 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- XCT project data from the generic A2L XML: network settings (IF_DATA ETK_XETK IP_ADDRESS) and the AML
+     versions (ETK_XETK_LIST version, XCPplus version per occurrence). -->
+<xsl:stylesheet version="1.0" xmlns:xsl="http://www.w3.org/1999/XSL/Transform">
+  <xsl:output method="xml" indent="yes"/>
+
+  <xsl:template match="/A2L_DATA">
+    <xsl:variable name="module" select="PROJECT/MODULE"/>
+    <XCT_PROJECT_DATA>
+      <NETWORK_SETTINGS>
+        <IP_ADDRESS><xsl:value-of select="$module/IF_DATA/ETK_XETK/IP_ADDRESS/Element1/SubElement"/></IP_ADDRESS>
+      </NETWORK_SETTINGS>
+      <AML_VERSIONS>
+        <ETK_XETK><xsl:value-of select="$module/IF_DATA/ETK_XETK/ETK_XETK_LIST/Element1/SubElement"/></ETK_XETK>
+        <xsl:for-each select="$module/IF_DATA/XCPplus">
+          <XCP><xsl:value-of select="Element1/SubElement"/></XCP>
+        </xsl:for-each>
+      </AML_VERSIONS>
+    </XCT_PROJECT_DATA>
+  </xsl:template>
+</xsl:stylesheet>
