@@ -2,7 +2,6 @@ namespace DORSAVEL.XCT.BLC.Model
 {
 	using System.Xml;
 
-	using DORSAVEL.XCT.BLC.Model.Interfaces;
 
 	using FunctionLibrary;
 

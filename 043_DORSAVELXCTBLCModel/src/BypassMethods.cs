@@ -2,7 +2,6 @@ namespace DORSAVEL.XCT.BLC.Model
 {
 	using System.Xml;
 
-	using DORSAVEL.XCT.BLC.Model.Interfaces;
 
 	/// <summary>
 	/// SynchronizedDmaStim stays null unless a matching child element is present.

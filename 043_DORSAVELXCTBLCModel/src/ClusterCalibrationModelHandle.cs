@@ -1,6 +1,5 @@
 namespace DORSAVEL.XCT.BLC.Model
 {
-	using DORSAVEL.XCT.BLC.Model.Interfaces;
     using System.Xml;
 
     /// <summary>

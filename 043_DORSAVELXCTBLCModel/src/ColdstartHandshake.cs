@@ -1,7 +1,6 @@
 namespace DORSAVEL.XCT.BLC.Model
 {
     using System.Xml;
-	using DORSAVEL.CCP.BLC;
 
     /// <summary>
     /// A missing IsAvailable element leaves the handshake reported as available.

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using DORSAVEL.XCT.BLC.Properties;
 using System.Globalization;
 
 namespace DORSAVEL.XCT.BLC.Model
@@ -180,6 +179,41 @@ namespace DORSAVEL.XCT.BLC.Model
             }
 
             return "";
+        }
+
+        /// <summary>
+        /// Returns the data value of the default state; a numeric feature gives its NumericInfo default value.
+        /// </summary>
+        public string GetDefaultValue()
+        {
+            if (this.Type == Type.NumericTextInput && numericInfo != null)
+                return numericInfo.IsHexFormat ? string.Format("0x{0}", numericInfo.DefaultValue.ToString("X")) : numericInfo.DefaultValue.ToString();
+            IState state = GetDefaultState();
+            return state == null ? null : state.Value;
+        }
+
+        /// <summary>
+        /// Returns the state marked as default state, else the first state, else null.
+        /// </summary>
+        public IState GetDefaultState()
+        {
+            if (States == null || States.Length == 0)
+                return null;
+            foreach (IState state in States)
+            {
+                if (state.Feature != null && state.Feature.IsDefaultState)
+                    return state;
+            }
+            return States[0];
+        }
+
+        /// <summary>
+        /// Returns the value the default state gives the given hardware feature, or null when it sets none.
+        /// </summary>
+        public string GetDefaultValueForHardwareFeature(string hwFeatureKey)
+        {
+            IState state = GetDefaultState();
+            return state == null ? null : state.GetHardwareFeatureValue(hwFeatureKey);
         }
 
         /// <summary>

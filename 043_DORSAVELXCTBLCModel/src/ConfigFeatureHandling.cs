@@ -103,6 +103,11 @@ namespace DORSAVEL.XCT.BLC.Model
     /// Returns the configuration feature for the MCU type, which is defined in ConfigFeature of the appropriate Type
     /// </summary>
     /// <returns>configFeature for the mcu type</returns>
+    public IConfigFeature GetDeviceFeature()
+    {
+      return GetDedicatedFeature(Type.DeviceType);
+    }
+
     public IConfigFeature GetMcuFeature ()
     {
       return GetDedicatedFeature (Type.McuType);

@@ -1,6 +1,5 @@
 using System.Xml;
 
-using DORSAVEL.XCT.BLC.Model.Interfaces;
 
 namespace DORSAVEL.XCT.BLC.Model
 {

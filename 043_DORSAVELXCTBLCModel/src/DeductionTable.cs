@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Xml;
 
-using DORSAVEL.XCT.BLC.Model.Interfaces;
 
 namespace DORSAVEL.XCT.BLC.Model
 {

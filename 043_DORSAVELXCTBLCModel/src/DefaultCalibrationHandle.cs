@@ -1,6 +1,5 @@
 namespace DORSAVEL.XCT.BLC.Model
 {
-	using DORSAVEL.XCT.BLC.Model.Interfaces;
 
 	/// <summary>
 	/// Handle is the zero-based position of the handle in the default handle set.

@@ -3,9 +3,7 @@ namespace DORSAVEL.XCT.BLC.Model
 	using System.Collections.Generic;
 	using System.Linq;
 	using System.Xml;
-	using DORSAVEL.XCT.BLC.Model.Interfaces;
 	using FunctionLibrary;
-	using DORSAVEL.CCP.BLC;
 
 	/// <summary>
 	/// Builds the default memory segments and calibration handles, either from XML or from memory

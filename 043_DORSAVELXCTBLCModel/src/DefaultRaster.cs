@@ -1,6 +1,5 @@
 using System;
 using System.Xml;
-using DORSAVEL.XCT.BLC.Model.Interfaces;
 using FunctionLibrary;
 
 namespace DORSAVEL.XCT.BLC.Model

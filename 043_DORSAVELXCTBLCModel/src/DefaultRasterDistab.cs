@@ -3,7 +3,6 @@ namespace DORSAVEL.XCT.BLC.Model
 	using System.Xml;
 	using FunctionLibrary;
 
-	using DORSAVEL.XCT.BLC.Model.Interfaces;
 
 	public class DefaultRasterDistab : IDefaultRasterDistab
 	{

@@ -3,7 +3,6 @@ namespace DORSAVEL.XCT.BLC.Model
 	using System.Collections.Generic;
 	using System.Xml;
 
-	using DORSAVEL.XCT.BLC.Model.Interfaces;
 
 	using FunctionLibrary;
 

@@ -1,4 +1,3 @@
-using DORSAVEL.XCT.BLC.Model.Interfaces;
 using System.Xml;
 
 namespace DORSAVEL.XCT.BLC.Model

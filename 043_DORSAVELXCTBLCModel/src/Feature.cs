@@ -17,6 +17,8 @@ namespace DORSAVEL.XCT.BLC.Model
     /// </summary>
     private bool isExtendedField;
 
+    public bool IsDefaultState { get; set; }
+
     /// <summary>
     /// configuration feature hidden flag
     /// </summary>
@@ -66,6 +68,9 @@ namespace DORSAVEL.XCT.BLC.Model
               break;
             case "IsExtended":
               IsExtended = bool.Parse(node.InnerText);
+              break;
+            case "IsDefaultState":
+              IsDefaultState = bool.Parse(node.InnerText);
               break;
           }
         }

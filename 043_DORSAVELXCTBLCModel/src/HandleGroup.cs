@@ -1,7 +1,6 @@
 using System;
 using System.Xml;
 
-using DORSAVEL.XCT.FunctionLibrary;
 
 namespace DORSAVEL.XCT.BLC.Model
 {

@@ -66,6 +66,8 @@ namespace DORSAVEL.XCT.BLC.Model
       /// Otherwise they keep their previous value, which is null on a new instance. The flags are
       /// parsed with Boolean.Parse and throw on text other than true or false.
       /// </summary>
+      public bool IsCopyFlashAvailable { get; set; }
+
       public void Load(XmlElement pHexEditorElement)
       {
          foreach (XmlNode nodeHexEditor in pHexEditorElement.ChildNodes)
@@ -91,6 +93,10 @@ namespace DORSAVEL.XCT.BLC.Model
                      Page pg = new Page();
                      pg.Load(nodeHexEditor as XmlElement);
                      this.Page = pg;
+                     break;
+
+                  case "IsCopyFlashAvailable":
+                     this.IsCopyFlashAvailable = Boolean.Parse(nodeHexEditor.InnerText);
                      break;
 
                   case "IsModifyMemoryAvailable":

@@ -1,7 +1,7 @@
+using System;
 using System.Collections.Generic;
 using System.Xml;
 
-using Error = DORSAVEL.XCT.BLC.Interfaces.Error;
 using LoggingLevel = DORSAVEL.XCT.ASC.Logging.LoggingLevel;
 
 namespace DORSAVEL.XCT.BLC.Model
@@ -130,6 +130,8 @@ namespace DORSAVEL.XCT.BLC.Model
       /// Children are handled in document order, so a later description element can replace memory
       /// data or feature tables set by an earlier one.
       /// </summary>
+      public EmulationType EmulationType { get; set; }
+
       public void Load(XmlElement pMcuElement)
       {
          foreach (XmlNode nodeMcu in pMcuElement.ChildNodes)
@@ -144,6 +146,10 @@ namespace DORSAVEL.XCT.BLC.Model
                   case "Mcu":
                      this.type = new McuType();
                      this.type.Load(nodeMcu as XmlElement);
+                     break;
+
+                  case "EmulationType":
+                     this.EmulationType = (EmulationType)Enum.Parse(typeof(EmulationType), nodeMcu.InnerText);
                      break;
 
                   case "CachedMasking":

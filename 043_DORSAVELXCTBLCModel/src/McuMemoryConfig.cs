@@ -1,5 +1,3 @@
-using DORSAVEL.Logging;
-using DORSAVEL.XCT.BLC.Interface;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -39,6 +37,7 @@ namespace DORSAVEL.XCT.BLC.Model
         private ulong _upperHandleRangeV2;
         private readonly McuOverlaySettings _mcuOverlaySettings;
         private IDefaultRasters _defaultRasters;
+        private readonly List<IDataEmulationRegion> _dataEmulationRegions = new List<IDataEmulationRegion>();
         private LertVersions _defaultCalibrationMethod = LertVersions.Unknown;
 
         public McuMemoryConfig(Mcu parent)
@@ -123,6 +122,7 @@ namespace DORSAVEL.XCT.BLC.Model
 
         public IMcuOverlaySettings OverlaySettings { get { return _mcuOverlaySettings; } }
         public IDefaultRasters DefaultRasters { get { return _defaultRasters; } }
+        public IDataEmulationRegion[] DataEmulationRegions { get { return _dataEmulationRegions.ToArray(); } }
         /// <summary>
         /// True when the settings declare fixed size support, or when a default layout or the
         /// overlay segments actually provide handles.
@@ -729,6 +729,7 @@ namespace DORSAVEL.XCT.BLC.Model
                         {
                             DataEmulationRegion dataRegion = new DataEmulationRegion();
                             dataRegion.Load(node);
+                            _dataEmulationRegions.Add(dataRegion);
                             FixedOverlaySegment block = new FixedOverlaySegment();
                             block.Address = dataRegion.OriginalAddress;
                             block.AlternativeAddress = _parent.GetMaskedAddress(block.Address);

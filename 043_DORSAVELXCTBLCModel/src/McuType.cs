@@ -1,4 +1,3 @@
-using DORSAVEL.XCT.BLC.Interface;
 
 namespace DORSAVEL.XCT.BLC.Model
 {

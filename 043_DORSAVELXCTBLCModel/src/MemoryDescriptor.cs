@@ -1,4 +1,3 @@
-using DORSAVEL.XCT.BLC.Model.Interface;
 using FunctionLibrary;
 using System;
 using System.Collections.Generic;

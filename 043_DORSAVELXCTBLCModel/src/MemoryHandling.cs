@@ -1,4 +1,3 @@
-using DORSAVEL.XCT.BLC.Model.Interface;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
@@ -24,6 +23,17 @@ namespace DORSAVEL.XCT.BLC.Model
         {
             get { return mcus; }
             set { mcus = value; }
+        }
+
+        public string[] McuNames
+        {
+            get
+            {
+                var names = new List<string>();
+                foreach (IMcu device in mcus)
+                    names.Add(device.Type.Name);
+                return names.ToArray();
+            }
         }
 
         public bool SupportsNewCalibrationHandling

@@ -2,7 +2,6 @@ using System;
 using System.Xml;
 using System.Linq;
 using System.Collections.Generic;
-using DORSAVEL.XCT.BLC.Model.Interface;
 
 using FunctionLibrary;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Xml;
 
-using DORSAVEL.XCT.BLC.Model.Interface;
 
 namespace DORSAVEL.XCT.BLC.Model
 {
@@ -13,6 +12,9 @@ namespace DORSAVEL.XCT.BLC.Model
         private bool isSerialAvailableField;
 
         private bool isIgnoreAvailableField;
+
+        /// <remarks/>
+        public bool IsEmulationAvailable { get; set; }
 
         /// <remarks/>
         public bool IsSerialAvailable
@@ -56,6 +58,9 @@ namespace DORSAVEL.XCT.BLC.Model
 
                     switch (name)
                     {
+                        case "IsEmulationAvailable":
+                            this.IsEmulationAvailable = Boolean.Parse(node.InnerText);
+                            break;
                         case "IsSerialAvailable":
                             this.IsSerialAvailable = Boolean.Parse(node.InnerText);
                             break;

@@ -1,7 +1,6 @@
 using System;
 using System.Xml;
 
-using DORSAVEL.XCT.BLC.Model.Interface;
 
 namespace DORSAVEL.XCT.BLC.Model
 {

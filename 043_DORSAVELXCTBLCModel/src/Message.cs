@@ -1,4 +1,3 @@
-using DORSAVEL.XCT.BLC.Model.Interface;
 using System.Xml;
 
 namespace DORSAVEL.XCT.BLC.Model

@@ -1,6 +1,5 @@
 using System;
 using System.Xml;
-using DORSAVEL.XCT.BLC.Model.Interface;
 
 namespace DORSAVEL.XCT.BLC.Model
 {

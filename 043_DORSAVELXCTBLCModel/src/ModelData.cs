@@ -1,4 +1,3 @@
-using DORSAVEL.XCT.BLC.Model.Interface;
 
 using FunctionLibrary;
 
@@ -224,6 +223,13 @@ namespace DORSAVEL.XCT.BLC.Model
 		/// <summary>
 		/// Returns a copy, so callers cannot change the internal list.
 		/// </summary>
+		public uint GroupId { get; set; }
+
+		/// <summary>
+		/// Path of the model file that Open loaded.
+		/// </summary>
+		public string TemplatePath { get; set; }
+
 		public String[] SupportedMicroControllers
         {
             get
@@ -249,6 +255,7 @@ namespace DORSAVEL.XCT.BLC.Model
 		{
 			var doc = new XmlDocument();
 			doc.Load(strFilePath);
+			TemplatePath = strFilePath;
 
 			//load ModelData.xml
 			Load(doc.DocumentElement);

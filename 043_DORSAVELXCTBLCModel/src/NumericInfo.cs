@@ -14,6 +14,8 @@ namespace DORSAVEL.XCT.BLC.Model
         private long maxValue;
         private bool isHexFormat;
 
+        public long DefaultValue { get; set; }
+
         public bool HasInfiniteValue
         {
             get
@@ -88,6 +90,10 @@ namespace DORSAVEL.XCT.BLC.Model
                     hasInfiniteValue = true;
                     // long.Parse reads decimal text only, even when IsHexFormat is true.
                     infiniteValue = long.Parse(child.InnerText);
+                }
+                else if (childName == "DefaultValue")
+                {
+                    DefaultValue = long.Parse(child.InnerText);
                 }
                 else if (childName == "MinValue")
                 {

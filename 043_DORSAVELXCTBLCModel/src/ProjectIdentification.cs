@@ -1,5 +1,4 @@
 using System.Xml;
-using DORSAVEL.XCT.BLC.Model.Interface;
 
 namespace DORSAVEL.XCT.BLC.Model
 {

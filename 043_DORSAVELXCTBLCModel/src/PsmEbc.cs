@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Xml;
 using System.Linq;
-using DORSAVEL.XCT.BLC.Model.Interface;
 
 namespace DORSAVEL.XCT.BLC.Model
 {

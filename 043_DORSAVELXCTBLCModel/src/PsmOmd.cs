@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
-using DORSAVEL.XCT.BLC.Model.Interface;
 
 namespace DORSAVEL.XCT.BLC.Model
 {

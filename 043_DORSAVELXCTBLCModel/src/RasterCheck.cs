@@ -2,7 +2,6 @@ namespace DORSAVEL.XCT.BLC.Model
 {
     using System.Xml;
 
-    using DORSAVEL.XCT.BLC.Model.Interface;
 
     /// <summary>
     /// Reads the limit of trace events per raster from a separate description file.

@@ -1,4 +1,3 @@
-using DORSAVEL.XCT.BLC.Model.Interfaces;
 using System.Collections.Generic;
 using System.Xml;
 

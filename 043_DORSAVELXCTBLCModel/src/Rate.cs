@@ -5,7 +5,7 @@ namespace DORSAVEL.XCT.BLC.Model
     /// <summary>
     /// Holds a minimum and maximum rate; both stay 0 when their elements are missing.
     /// </summary>
-    public class Rate : Interfaces.IRate
+    public class Rate : IRate
     {
         private ulong minRateField;
 

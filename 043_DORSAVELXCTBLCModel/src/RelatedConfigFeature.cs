@@ -1,4 +1,3 @@
-using DORSAVEL.XCT.BLC.Model.Interfaces;
 
 namespace DORSAVEL.XCT.BLC.Model
 {

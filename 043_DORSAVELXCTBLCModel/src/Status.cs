@@ -1,4 +1,3 @@
-using DORSAVEL.XCT.BLC.Model.Interfaces;
 using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
@@ -10,7 +9,7 @@ namespace DORSAVEL.XCT.BLC.Model
     /// This class contains a single status element of the status list. 
     /// The status element defines the static radix of a XETK hardware status.
     /// </summary>
-    public class Status : Interfaces.IStatus
+    public class Status : IStatus
     {
         private string m_strNameField;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using DORSAVEL.XCT.BLC.Model.Interfaces;
 using System.Xml;
 using System.Xml.Serialization;
 
@@ -22,6 +21,7 @@ namespace DORSAVEL.XCT.BLC.Model
         public IRate Rate
         {
             get { return this.RateInternal; }
+            set { this.RateInternal = (Rate)value; }
         }
 
         /// <summary>

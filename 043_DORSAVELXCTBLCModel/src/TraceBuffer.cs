@@ -1,5 +1,4 @@
 using System;
-using DORSAVEL.XCT.BLC.Model.Interface;
 using FunctionLibrary;
 using System.Xml;
 

@@ -1,10 +1,9 @@
-using DORSAVEL.XCT.BLC.Model.Interfaces;
 using System.Collections.Generic;
 using System.Xml;
 
 namespace DORSAVEL.XCT.BLC.Model
 {
-    public class ValidCombination : Interfaces.IValidCombination
+    public class ValidCombination : IValidCombination
     {
         private IConfigFeatureActualState[] validStates;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
 using System.Xml.Serialization;
-using DORSAVEL.XCT.BLC.Model.Interfaces;
 using Solrolin.Framework.Core.Logging;
 using Solrolin.Framework.Core;
 

@@ -1,8 +1,5 @@
 #pragma warning disable 1591
 
-using DORSAVEL.FunctionLibrary;
-using DORSAVEL.XCT.Interfaces.EthernetCommunication;
-using DORSAVEL.XCT.Logging.Interfaces;
 using System;
 using System.Xml;
 using System.Xml.XPath;
@@ -53,6 +50,8 @@ namespace DORSAVEL.XCT.BLC.Model
             set { name = value; }
         }
 
+        public XetkGender Gender { get; set; }
+
         public bool IsMlEcuDevice
         {
             // The comparison is exact and case-sensitive, so only the multi-connection type names
@@ -78,6 +77,10 @@ namespace DORSAVEL.XCT.BLC.Model
                 else if (childNodeName.Equals("ExtensionId"))
                 {
                     ExtensionId = ulong.Parse(node.InnerText);
+                }
+                else if (childNodeName.Equals("Gender"))
+                {
+                    Gender = (XetkGender)Enum.Parse(typeof(XetkGender), node.InnerText);
                 }
                 else if (childNodeName.Equals("Name"))
                 {

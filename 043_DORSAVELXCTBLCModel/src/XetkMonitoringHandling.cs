@@ -1,5 +1,4 @@
 #pragma warning disable 1591, 1587, 1591, 1658
-using DORSAVEL.FunctionLibrary;
 using System;
 using System.Collections.Generic;
 using System.Xml;

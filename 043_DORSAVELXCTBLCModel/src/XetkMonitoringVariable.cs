@@ -1,4 +1,3 @@
-using DORSAVEL.ResourceService;
 using FunctionLibrary;
 using System;
 using System.Collections.Generic;
@@ -418,6 +417,21 @@ namespace DORSAVEL.XCT.BLC.Model
         }
 
         public DataType DataType { get; set; }
+
+        uint IXetkMonitoringVariable.DataType
+        {
+            set { DataType = (DataType)value; }
+        }
+
+        public int Resolution { get; set; }
+
+        public double Accuracy { get; set; }
+
+        public double LowerLimit { get; set; }
+
+        public double UpperLimit { get; set; }
+
+        public object Conversion { get; set; }
 
         public uint Size
         {

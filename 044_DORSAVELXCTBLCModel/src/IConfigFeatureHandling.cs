@@ -11,7 +11,8 @@ namespace DORSAVEL.XCT.BLC.Model
     public interface IConfigFeatureHandling
     {
         IConfigFeature[]            ConfigFeatures          { get; set; }
-        IEnablingTable[]            EnablingTables          { get; set; }
+        IFeatureConditionTable[]    EnablingTables          { get; set; }
+        IFeatureConditionTable[]    DisablingTables         { get; }
         IPlausibilityTable[]        PlausibilityTables      { get; set; }
         /// <summary>
         /// Groups of export conditions.

@@ -5,8 +5,8 @@ namespace DORSAVEL.XCT.BLC.Model
     /// </summary>
     public interface IDistabModel
     {
-        bool Distab1316Support { get; }
-        bool Distab15Support { get; }
+        bool Distab13Support { get; }
+        bool Distab16Support { get; }
         bool Distab17Support { get; }
         /// <summary>
         /// This is true if any of the support flags above is set.

@@ -52,22 +52,17 @@ namespace DORSAVEL.XCT.BLC.Model
         IXetkMonitoringVariable[] XetkMonitoringVariables { get; }
 
         /// <summary>
-        /// Read the A2L content to be shown in the FlashWizard.
-        /// Write the content in the FlashWizard.
-        /// </summary>
-        /// <param name="extendedUserMode">
-        /// False: a file with basic user mode will be return.
-        /// True: a file with extended user mode will be return.
-        /// </param>
-        string A2LModelContent(bool extendedUserMode);
-
-        /// <summary>
         /// Read name of A2L file content to be written.
         /// </summary>
         /// <param name="extendedUserMode">
         /// False: name of the file with basic user mode will be return.
         /// True: name of the file with extended user mode will be return.
         /// </param>
-        string IncludeFileName(bool extendedUserMode);
+        string IncludeFileName();
+
+        /// <summary>
+        /// True when the monitoring variables are exported to the A2L file.
+        /// </summary>
+        bool A2LExport { get; }
     }
 }

@@ -35,7 +35,14 @@ namespace DORSAVEL.XCT.BLC.Model
     /// <summary>
     /// Composite declared by user 
     /// </summary>
-    COMPOSITE
+    COMPOSITE,
+    /// <summary>
+    /// Config feature types as the device model files and the config features name them
+    /// </summary>
+    NumericTextInput,
+    DisplayOnly,
+    McuType,
+    DeviceType
   }
 
   /// <summary>
