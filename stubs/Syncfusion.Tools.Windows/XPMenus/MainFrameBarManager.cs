@@ -1,8 +1,8 @@
 // Stand-in for the Syncfusion XPMenus component Syncfusion.Windows.Forms.Tools.XPMenus.MainFrameBarManager
 // (Syncfusion.Tools.Windows): holds the bars and items of a form and shows them on it, the main menu as a MenuStrip and
-// every other bar as a ToolStrip at the top of the form. With UpdateUIMFCStyle the items of the visible tool bars run
-// OnUpdateUI while the application is idle; menu items run it before their menu opens. SaveBarState/LoadBarState keep
-// which bars are shown and in what order in an AppStateSerializer.
+// every other bar as a ToolStrip at the top of the form. With UpdateUIMFCStyle the items of the visible bars and the
+// items with a shortcut run OnUpdateUI while the application is idle; menu items run it before their menu opens.
+// SaveBarState/LoadBarState keep which bars are shown and in what order in an AppStateSerializer.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -124,7 +124,7 @@ namespace Syncfusion.Windows.Forms.Tools.XPMenus {
 
     public bool AutoPersistCustomization { get; set; }
 
-    /// <summary>When true, the items of visible tool bars run OnUpdateUI while the application is idle.</summary>
+    /// <summary>When true, the items of visible bars and those with a shortcut run OnUpdateUI while the application is idle.</summary>
     public bool UpdateUIMFCStyle {
       get { return m_idleHooked; }
       set {
@@ -372,19 +372,31 @@ namespace Syncfusion.Windows.Forms.Tools.XPMenus {
       }
     }
 
-    /// <summary>Runs OnUpdateUI for the items shown on visible tool bars, at most every 250 ms.</summary>
+    /// <summary>
+    /// Runs OnUpdateUI, at most every 250 ms, for the items on the visible bars (top level) and for every item with a
+    /// shortcut, so that the shortcut finds its item enabled or disabled as its command is now.
+    /// </summary>
     private void OnApplicationIdle(object sender, EventArgs e) {
       int now = Environment.TickCount;
       if (unchecked(now - m_lastIdleUpdate) < IdleUpdateIntervalMs || m_form == null || !m_form.Visible) {
         return;
       }
       m_lastIdleUpdate = now;
-      foreach (KeyValuePair<Bar, ToolStrip> pair in new List<KeyValuePair<Bar, ToolStrip>>(m_strips)) {
-        if (!pair.Key.Visible || pair.Value is MenuStrip) {
+      HashSet<BarItem> updated = new HashSet<BarItem>();
+      foreach (Bar bar in new List<Bar>(m_strips.Keys)) {
+        if (!bar.Visible) {
           continue;
         }
-        for (int i = 0; i < pair.Key.Items.Count; ++i) {
-          pair.Key.Items[i].RaiseUpdateUI();
+        for (int i = 0; i < bar.Items.Count; ++i) {
+          if (updated.Add(bar.Items[i])) {
+            bar.Items[i].RaiseUpdateUI();
+          }
+        }
+      }
+      for (int i = 0; i < m_items.Count; ++i) {
+        BarItem item = m_items[i];
+        if (item.Shortcut != Shortcut.None && updated.Add(item)) {
+          item.RaiseUpdateUI();
         }
       }
     }
