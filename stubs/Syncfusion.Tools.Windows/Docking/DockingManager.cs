@@ -141,6 +141,7 @@ namespace Syncfusion.Windows.Forms.Tools {
       if (m_pending.TryGetValue(Key(control), out saved)) {
         m_pending.Remove(Key(control));
         area = FindAreaOfGroup(saved.Group, saved.Style);
+        SetAreaSize(area, saved.Size);
         style = saved.Style;
         size = saved.Size;
       } else if (style == DockingStyle.Tabbed) {
