@@ -26,9 +26,8 @@ namespace Syncfusion.Drawing {
     }
 
     public Color BackColor { get { return m_backColor; } }
-    public Color ForeColor { get { return m_foreColor; } }
-    public GradientStyle GradientStyle { get { return m_gradientStyle; } }
-    public bool IsEmpty { get { return m_backColor.IsEmpty && m_foreColor.IsEmpty; } }
+
+    private bool IsEmpty { get { return m_backColor.IsEmpty && m_foreColor.IsEmpty; } }
 
     /// <summary>Fills <paramref name="bounds"/> on <paramref name="g"/> as this BrushInfo describes.</summary>
     public void Fill(Graphics g, Rectangle bounds) {
@@ -41,27 +40,9 @@ namespace Syncfusion.Drawing {
         }
         return;
       }
-      LinearGradientMode mode = m_gradientStyle == GradientStyle.Horizontal
-        ? LinearGradientMode.Horizontal : LinearGradientMode.Vertical;
-      using (Brush brush = new LinearGradientBrush(bounds, m_foreColor, m_backColor, mode)) {
+      using (Brush brush = new LinearGradientBrush(bounds, m_foreColor, m_backColor, LinearGradientMode.Vertical)) {
         g.FillRectangle(brush, bounds);
       }
-    }
-
-    public override bool Equals(object obj) {
-      BrushInfo other = obj as BrushInfo;
-      return other != null && other.m_backColor == m_backColor && other.m_foreColor == m_foreColor
-        && other.m_gradientStyle == m_gradientStyle;
-    }
-
-    public override int GetHashCode() {
-      return m_backColor.GetHashCode() ^ (m_foreColor.GetHashCode() * 31) ^ (int)m_gradientStyle;
-    }
-
-    public override string ToString() {
-      return m_gradientStyle == GradientStyle.None
-        ? m_backColor.Name
-        : string.Format("{0}, {1}, {2}", m_gradientStyle, m_foreColor.Name, m_backColor.Name);
     }
   }
 }

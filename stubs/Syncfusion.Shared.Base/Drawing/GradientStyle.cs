@@ -3,7 +3,6 @@ namespace Syncfusion.Drawing {
   /// <summary>Direction of a BrushInfo gradient.</summary>
   public enum GradientStyle {
     None,
-    Vertical,
-    Horizontal
+    Vertical
   }
 }

@@ -1,6 +1,6 @@
 // Stand-in for the Syncfusion component Syncfusion.Windows.Forms.Tools.FlowLayout (Syncfusion.Tools.Windows): lays out
 // the visible child controls of ContainerControl in rows from left to right, each row centred, TopMargin below the
-// top edge, HGap between controls and VGap between rows.
+// top edge, 5 pixels between controls and VGap between rows.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -12,12 +12,10 @@ namespace Syncfusion.Windows.Forms.Tools {
     private Control m_container;
     private bool m_initializing;
 
-    public FlowLayout() {
-      HGap = 5;
-      VGap = 5;
-    }
+    private const int HGap = 5;
 
-    public FlowLayout(IContainer container) : this() {
+    public FlowLayout(IContainer container) {
+      VGap = 5;
       if (container != null) {
         container.Add(this);
       }
@@ -39,7 +37,6 @@ namespace Syncfusion.Windows.Forms.Tools {
     }
 
     public int TopMargin { get; set; }
-    public int HGap { get; set; }
     public int VGap { get; set; }
 
     public void BeginInit() {
@@ -60,7 +57,7 @@ namespace Syncfusion.Windows.Forms.Tools {
     }
 
     /// <summary>Places the visible children in centred rows.</summary>
-    public void LayoutControls() {
+    private void LayoutControls() {
       Rectangle area = m_container.DisplayRectangle;
       List<Control> row = new List<Control>();
       int y = area.Top + TopMargin;

@@ -1,6 +1,6 @@
 // Stand-in for the Syncfusion control Syncfusion.Windows.Forms.Tools.ProgressBarAdv (Syncfusion.Tools.Windows): a
-// progress bar between Minimum and Maximum that fills the done part in one colour (Constant), as a gradient
-// (Gradient) or as a tube (Tube: a gradient from the middle outwards), optionally with the percentage as text.
+// progress bar between Minimum and Maximum that fills the done part in one colour (Constant) or as a tube (Tube: a
+// gradient from the middle outwards), optionally with the percentage as text.
 using System;
 using System.ComponentModel;
 using System.Drawing;
@@ -10,7 +10,6 @@ using System.Windows.Forms;
 namespace Syncfusion.Windows.Forms.Tools {
   public enum ProgressBarStyles {
     Constant = 0,
-    Gradient = 1,
     Tube = 2
   }
 
@@ -119,9 +118,6 @@ namespace Syncfusion.Windows.Forms.Tools {
         switch (m_progressStyle) {
           case ProgressBarStyles.Tube:
             FillArea(g, done, TubeStartColor, TubeEndColor, true);
-            break;
-          case ProgressBarStyles.Gradient:
-            FillArea(g, done, GradientStartColor, GradientEndColor, false);
             break;
           default:
             using (Brush brush = new SolidBrush(ForeColor)) {

@@ -51,12 +51,6 @@ namespace Syncfusion.Windows.Forms.Tools {
       TimerInterval = 5000;
     }
 
-    public SplashControl(IContainer container) : this() {
-      if (container != null) {
-        container.Add(this);
-      }
-    }
-
     /// <summary>The form that owns the splash.</summary>
     public Form HostForm { get; set; }
 
@@ -79,10 +73,6 @@ namespace Syncfusion.Windows.Forms.Tools {
 
     /// <summary>Milliseconds the splash stays up; -1 keeps it until HideSplash.</summary>
     public int TimerInterval { get; set; }
-
-    public bool IsShowing {
-      get { return m_window != null && !m_window.IsDisposed && m_window.Visible; }
-    }
 
     /// <summary>Shows the splash image; <paramref name="modal"/> waits until it closes.</summary>
     public void ShowSplash(bool modal) {

@@ -7,11 +7,9 @@ using System.Drawing;
 using System.Windows.Forms;
 
 namespace Syncfusion.Windows.Forms.Tools {
-  /// <summary>Horizontal placement in a flow: at the left, centred, at the right, or stretched (Justify).</summary>
+  /// <summary>Horizontal placement in a flow: at the left, or stretched (Justify).</summary>
   public enum HorzFlowAlign {
     Left,
-    Center,
-    Right,
     Justify
   }
 
@@ -29,11 +27,6 @@ namespace Syncfusion.Windows.Forms.Tools {
       get { return m_hAlign; }
       set {
         m_hAlign = value;
-        switch (value) {
-          case HorzFlowAlign.Center: TextAlign = ContentAlignment.MiddleCenter; break;
-          case HorzFlowAlign.Right: TextAlign = ContentAlignment.MiddleRight; break;
-          default: TextAlign = ContentAlignment.MiddleLeft; break;
-        }
         if (Parent != null) {
           Parent.PerformLayout();
         }

@@ -10,9 +10,7 @@ using System.Windows.Forms;
 namespace Syncfusion.Windows.Forms.Tools {
   public enum ToolTipTextImageRelation {
     ImageBeforeText,
-    TextBeforeImage,
-    ImageAboveText,
-    TextAboveImage
+    TextBeforeImage
   }
 
   /// <summary>One part (header, body or footer) of a ToolTipInfo.</summary>
@@ -24,7 +22,6 @@ namespace Syncfusion.Windows.Forms.Tools {
     public ContentAlignment ImageAlign { get; set; }
     public ToolTipTextImageRelation TextImageRelation { get; set; }
     public bool Hidden { get; set; }
-    public Color ForeColor { get; set; }
 
     public Font Font {
       get { return m_font; }
@@ -80,14 +77,11 @@ namespace Syncfusion.Windows.Forms.Tools {
     private Control m_shownOn;
     private int m_maxWidth = 300;
 
-    public SuperToolTip() {
+    /// <summary>A tool tip for the controls of <paramref name="parentControl"/> (may be null).</summary>
+    public SuperToolTip(Control parentControl) {
       m_toolTip.OwnerDraw = true;
       m_toolTip.Popup += OnPopup;
       m_toolTip.Draw += OnDraw;
-    }
-
-    /// <summary>A tool tip for the controls of <paramref name="parentControl"/> (may be null).</summary>
-    public SuperToolTip(Control parentControl) : this() {
     }
 
     /// <summary>How long (in seconds) a tool tip stays up.</summary>
@@ -114,7 +108,7 @@ namespace Syncfusion.Windows.Forms.Tools {
       m_toolTip.SetToolTip(control, info.PlainText.Length > 0 ? info.PlainText : " ");
     }
 
-    public ToolTipInfo GetToolTip(Control control) {
+    private ToolTipInfo GetToolTip(Control control) {
       ToolTipInfo info;
       return m_infos.TryGetValue(control, out info) ? info : null;
     }
@@ -182,7 +176,7 @@ namespace Syncfusion.Windows.Forms.Tools {
           x += item.Image.Width + Margin;
         }
         if (!string.IsNullOrEmpty(item.Text)) {
-          Color color = item.ForeColor.IsEmpty ? SystemColors.InfoText : item.ForeColor;
+          Color color = SystemColors.InfoText;
           Rectangle bounds = new Rectangle(x, y, e.Bounds.Right - Margin - x, part.Height);
           TextRenderer.DrawText(e.Graphics, item.Text, item.Font, bounds, color, TextFormatFlags.WordBreak | TextFormatFlags.VerticalCenter);
         }

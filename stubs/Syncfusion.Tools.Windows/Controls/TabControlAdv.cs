@@ -16,10 +16,6 @@ namespace Syncfusion.Windows.Forms.Tools {
       Dock = DockStyle.Fill;
     }
 
-    public TabPageAdv(string text) : this() {
-      Text = text;
-    }
-
     [Browsable(true)]
     public override string Text {
       get { return base.Text; }
@@ -33,8 +29,6 @@ namespace Syncfusion.Windows.Forms.Tools {
     }
 
     public bool ThemesEnabled { get; set; }
-
-    public Image Image { get; set; }
 
     private void NotifyOwner() {
       TabControlAdv owner = Parent as TabControlAdv;
@@ -56,22 +50,6 @@ namespace Syncfusion.Windows.Forms.Tools {
     public int Count { get { return m_pages.Count; } }
 
     public TabPageAdv this[int index] { get { return m_pages[index]; } }
-
-    public void Add(TabPageAdv page) {
-      m_owner.Controls.Add(page);
-    }
-
-    public void Remove(TabPageAdv page) {
-      m_owner.Controls.Remove(page);
-    }
-
-    public int IndexOf(TabPageAdv page) {
-      return m_pages.IndexOf(page);
-    }
-
-    public bool Contains(TabPageAdv page) {
-      return m_pages.Contains(page);
-    }
 
     /// <summary>Moves the page at <paramref name="from"/> to position <paramref name="to"/>.</summary>
     public void MoveTabPage(int from, int to) {
@@ -95,8 +73,6 @@ namespace Syncfusion.Windows.Forms.Tools {
     private TabPageAdv m_selected;
     private Type m_tabStyle = typeof(TabRenderer2D);
 
-    public event EventHandler SelectedIndexChanged;
-
     public TabControlAdv() {
       m_pages = new TabPageAdvCollection(this);
       m_header = new ToolStrip();
@@ -118,13 +94,8 @@ namespace Syncfusion.Windows.Forms.Tools {
 
     public int TabCount { get { return m_pages.Count; } }
 
-    public TabPageAdv SelectedTab {
-      get { return m_selected; }
-      set { Select(value); }
-    }
-
     public int SelectedIndex {
-      get { return m_selected != null ? m_pages.IndexOf(m_selected) : -1; }
+      get { return m_selected != null ? m_pages.List.IndexOf(m_selected) : -1; }
       set { Select(value >= 0 && value < m_pages.Count ? m_pages[value] : null); }
     }
 
@@ -201,21 +172,14 @@ namespace Syncfusion.Windows.Forms.Tools {
     }
 
     private void Select(TabPageAdv page) {
-      if (page != null && !m_pages.Contains(page)) {
+      if (page != null && !m_pages.List.Contains(page)) {
         return;
       }
-      TabPageAdv old = m_selected;
       m_selected = page;
       foreach (TabPageAdv each in m_pages.List) {
         each.Visible = each == page;
       }
       UpdateHeaders();
-      if (old != page) {
-        EventHandler handler = SelectedIndexChanged;
-        if (handler != null) {
-          handler(this, EventArgs.Empty);
-        }
-      }
     }
 
     /// <summary>Rebuilds the tab headers from the pages' order, texts and tab visibility.</summary>
@@ -233,7 +197,7 @@ namespace Syncfusion.Windows.Forms.Tools {
         if (!page.TabVisible) {
           continue;
         }
-        ToolStripButton tab = new ToolStripButton(page.Text, page.Image);
+        ToolStripButton tab = new ToolStripButton(page.Text);
         tab.Checked = page == m_selected;
         tab.Tag = page;
         tab.Click += OnTabClick;

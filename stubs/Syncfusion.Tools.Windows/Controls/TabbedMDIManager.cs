@@ -19,12 +19,6 @@ namespace Syncfusion.Windows.Forms.Tools {
       m_tabs.Visible = false;
     }
 
-    public TabbedMDIManager(IContainer container) : this() {
-      if (container != null) {
-        container.Add(this);
-      }
-    }
-
     /// <summary>The look of the tabs, a TabRenderer type.</summary>
     public Type TabStyle {
       get { return m_tabStyle; }
@@ -35,9 +29,6 @@ namespace Syncfusion.Windows.Forms.Tools {
     }
 
     public bool ThemesEnabled { get; set; }
-
-    /// <summary>The MDI container whose children are shown as tabs.</summary>
-    public Form MdiParent { get { return m_container; } }
 
     /// <summary>Starts showing the MDI children of <paramref name="mdiContainer"/> as tabs.</summary>
     public void AttachToMdiContainer(Form mdiContainer) {
@@ -53,7 +44,7 @@ namespace Syncfusion.Windows.Forms.Tools {
       Synchronize();
     }
 
-    public void DetachFromMdiContainer() {
+    private void DetachFromMdiContainer() {
       if (m_container == null) {
         return;
       }

@@ -12,8 +12,7 @@ using Syncfusion.Drawing;
 namespace Syncfusion.Windows.Forms.Tools {
   /// <summary>How the nodes of a TreeViewAdv are sorted.</summary>
   public enum TreeNodeAdvSortType {
-    Text,
-    Tag
+    Text
   }
 
   /// <summary>Look and sort settings of TreeViewAdv nodes.</summary>
@@ -54,17 +53,15 @@ namespace Syncfusion.Windows.Forms.Tools {
       m_style = style;
     }
 
-    public string Name { get { return m_name; } }
-    public TreeNodeAdvStyleInfo Style { get { return m_style; } }
+    internal string Name { get { return m_name; } }
+    internal TreeNodeAdvStyleInfo Style { get { return m_style; } }
   }
 
   /// <summary>The named styles of a TreeViewAdv.</summary>
-  public class StyleNamePairCollection : IEnumerable {
+  public class StyleNamePairCollection {
     private readonly List<StyleNamePair> m_pairs = new List<StyleNamePair>();
 
-    public int Count { get { return m_pairs.Count; } }
-
-    public void Add(StyleNamePair pair) {
+    private void Add(StyleNamePair pair) {
       m_pairs.RemoveAll(p => p.Name == pair.Name);
       m_pairs.Add(pair);
     }
@@ -75,15 +72,11 @@ namespace Syncfusion.Windows.Forms.Tools {
       }
     }
 
-    public TreeNodeAdvStyleInfo this[string name] {
+    internal TreeNodeAdvStyleInfo this[string name] {
       get {
         StyleNamePair pair = m_pairs.Find(p => p.Name == name);
         return pair != null ? pair.Style : null;
       }
-    }
-
-    public IEnumerator GetEnumerator() {
-      return m_pairs.GetEnumerator();
     }
   }
 
@@ -267,9 +260,7 @@ namespace Syncfusion.Windows.Forms.Tools {
         list.Add(node);
       }
       if (style.SortOrder != SortOrder.None) {
-        Comparison<TreeNodeAdv> compare = (a, b) => style.SortType == TreeNodeAdvSortType.Tag
-          ? string.Compare(Convert.ToString(a.Tag), Convert.ToString(b.Tag), StringComparison.CurrentCulture)
-          : string.Compare(a.Text, b.Text, StringComparison.CurrentCulture);
+        Comparison<TreeNodeAdv> compare = (a, b) => string.Compare(a.Text, b.Text, StringComparison.CurrentCulture);
         List<TreeNodeAdv> sorted = StableSort(list, style.SortOrder == SortOrder.Descending
           ? (a, b) => compare(b, a) : compare);
         TreeNodeAdv selected = SelectedNode;
@@ -337,25 +328,9 @@ namespace Syncfusion.Windows.Forms.Tools {
       return index;
     }
 
-    public void AddRange(TreeNodeAdv[] nodes) {
-      foreach (TreeNodeAdv node in nodes) {
-        Add(node);
-      }
-    }
-
     public void Insert(int index, TreeNodeAdv node) {
       m_inner.Insert(index, node);
       Changed(node);
-    }
-
-    public void Remove(TreeNodeAdv node) {
-      m_inner.Remove(node);
-      Changed(null);
-    }
-
-    public void RemoveAt(int index) {
-      m_inner.RemoveAt(index);
-      Changed(null);
     }
 
     public void Clear() {
@@ -365,10 +340,6 @@ namespace Syncfusion.Windows.Forms.Tools {
 
     public int IndexOf(TreeNodeAdv node) {
       return m_inner.IndexOf(node);
-    }
-
-    public bool Contains(TreeNodeAdv node) {
-      return m_inner.Contains(node);
     }
 
     public IEnumerator GetEnumerator() {
@@ -404,10 +375,6 @@ namespace Syncfusion.Windows.Forms.Tools {
     /// <summary>The root node of <paramref name="treeView"/>.</summary>
     internal TreeNodeAdv(TreeViewAdv treeView) {
       m_rootOf = treeView;
-    }
-
-    protected TreeNodeAdv(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
-      : base(info, context) {
     }
 
     public new TreeNodeAdvCollection Nodes {

@@ -54,11 +54,8 @@ namespace Syncfusion.Windows.Forms.Tools {
     private Control m_activeControl;
     private bool m_showToolTips = true;
 
-    public DockingManager() {
+    public DockingManager(IContainer container) {
       VisualStyle = VisualStyle.Default;
-    }
-
-    public DockingManager(IContainer container) : this() {
       if (container != null) {
         container.Add(this);
       }
@@ -209,11 +206,6 @@ namespace Syncfusion.Windows.Forms.Tools {
         info.Label = label ?? string.Empty;
         Layout(info.Area);
       }
-    }
-
-    public string GetDockLabel(Control control) {
-      DockInfo info = Find(control);
-      return info != null ? info.Label : string.Empty;
     }
 
     public void SetDockIcon(Control control, Icon icon) {

@@ -22,7 +22,6 @@ namespace Syncfusion.Windows.Forms.Tools.XPMenus {
   public class Bar {
     private readonly BarItems m_items = new BarItems();
     private string m_barName = string.Empty;
-    private string m_text;
     private BarStyle m_barStyle = BarStyle.BlankContainer;
     private bool m_allowHiding = true;
     private bool m_visible = true;
@@ -32,21 +31,10 @@ namespace Syncfusion.Windows.Forms.Tools.XPMenus {
       m_items.Changed += OnItemsChanged;
     }
 
-    public Bar(MainFrameBarManager manager, string barName) : this() {
-      m_barName = barName ?? string.Empty;
-      Manager = manager;
-    }
-
     /// <summary>The unique name of the bar in its manager.</summary>
     public string BarName {
       get { return m_barName; }
       set { m_barName = value ?? string.Empty; }
-    }
-
-    /// <summary>The caption of the bar; the bar name when none is set.</summary>
-    public string Text {
-      get { return string.IsNullOrEmpty(m_text) ? m_barName : m_text; }
-      set { m_text = value; }
     }
 
     public BarStyle BarStyle {

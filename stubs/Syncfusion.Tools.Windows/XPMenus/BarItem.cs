@@ -149,14 +149,10 @@ namespace Syncfusion.Windows.Forms.Tools.XPMenus {
     }
 
     /// <summary>Raises Click, as a click on any view of the item does.</summary>
-    public void PerformClick() {
-      OnClick(EventArgs.Empty);
-    }
-
-    protected virtual void OnClick(EventArgs args) {
+    internal void PerformClick() {
       EventHandler handler = Click;
       if (handler != null) {
-        handler(this, args);
+        handler(this, EventArgs.Empty);
       }
     }
 
@@ -190,10 +186,6 @@ namespace Syncfusion.Windows.Forms.Tools.XPMenus {
         }
         return m_views;
       }
-    }
-
-    internal IEnumerable<ToolStripItem> GetViews() {
-      return Views.ToArray();
     }
 
     /// <summary>Creates the view of this item for a drop-down menu or a main menu bar.</summary>
@@ -238,7 +230,7 @@ namespace Syncfusion.Windows.Forms.Tools.XPMenus {
 
     private void OnViewClick(object sender, EventArgs e) {
       if (m_enabled) {
-        OnClick(EventArgs.Empty);
+        PerformClick();
       }
     }
 
@@ -288,11 +280,6 @@ namespace Syncfusion.Windows.Forms.Tools.XPMenus {
         return;
       }
       view.Text = Text;
-    }
-
-    /// <summary>Whether the shortcut of this item is <paramref name="keys"/>.</summary>
-    internal bool HasShortcut(Keys keys) {
-      return m_shortcut != Shortcut.None && (Keys)m_shortcut == keys;
     }
 
     public override string ToString() {

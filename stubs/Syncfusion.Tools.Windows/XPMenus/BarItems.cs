@@ -1,11 +1,10 @@
 // Stand-in for the Syncfusion XPMenus collection Syncfusion.Windows.Forms.Tools.XPMenus.BarItems
 // (Syncfusion.Tools.Windows): the ordered items of a bar or a parent item, with the items that begin a group.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace Syncfusion.Windows.Forms.Tools.XPMenus {
-  public class BarItems : IEnumerable {
+  public class BarItems {
     private readonly List<BarItem> m_items = new List<BarItem>();
     private readonly HashSet<BarItem> m_groupStarts = new HashSet<BarItem>();
 
@@ -25,36 +24,6 @@ namespace Syncfusion.Windows.Forms.Tools.XPMenus {
       m_items.Add(barItem);
       OnChanged();
       return m_items.Count - 1;
-    }
-
-    public void Insert(int index, BarItem item) {
-      m_items.Insert(index, item);
-      OnChanged();
-    }
-
-    public void Remove(BarItem item) {
-      if (m_items.Remove(item)) {
-        m_groupStarts.Remove(item);
-        OnChanged();
-      }
-    }
-
-    public void Clear() {
-      m_items.Clear();
-      m_groupStarts.Clear();
-      OnChanged();
-    }
-
-    public bool Contains(BarItem item) {
-      return m_items.Contains(item);
-    }
-
-    public int IndexOf(BarItem item) {
-      return m_items.IndexOf(item);
-    }
-
-    public IEnumerator GetEnumerator() {
-      return m_items.GetEnumerator();
     }
 
     /// <summary>Marks <paramref name="item"/> as the first item of a group: a separator goes before it.</summary>

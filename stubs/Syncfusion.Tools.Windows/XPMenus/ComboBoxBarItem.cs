@@ -149,8 +149,11 @@ namespace Syncfusion.Windows.Forms.Tools.XPMenus {
     }
 
     private void Commit(string value) {
-      if (!Enabled || (value != TextBoxValue && !RaiseValueChange(value))) {
+      if (!Enabled) {
         return;
+      }
+      if (value != TextBoxValue) {
+        RaiseValueChange(value);
       }
       if (m_autoAppend && !string.IsNullOrEmpty(value) && !m_choiceList.Contains(value)) {
         m_choiceList.Add(value);

@@ -39,20 +39,6 @@ namespace Syncfusion.Windows.Forms.Tools.XPMenus {
       return m_bars.Count - 1;
     }
 
-    public void Remove(Bar bar) {
-      if (m_bars.Remove(bar)) {
-        m_owner.OnBarRemoved(bar);
-      }
-    }
-
-    public bool Contains(Bar bar) {
-      return m_bars.Contains(bar);
-    }
-
-    public int IndexOf(Bar bar) {
-      return m_bars.IndexOf(bar);
-    }
-
     internal void Move(Bar bar, int index) {
       if (m_bars.Remove(bar)) {
         m_bars.Insert(Math.Max(0, Math.Min(index, m_bars.Count)), bar);
@@ -300,7 +286,7 @@ namespace Syncfusion.Windows.Forms.Tools.XPMenus {
       bool isMenu = (bar.BarStyle & BarStyle.IsMainMenu) != 0;
       ToolStrip strip = isMenu ? new MenuStrip() : new ToolStrip();
       strip.Name = bar.BarName;
-      strip.Text = bar.Text;
+      strip.Text = bar.BarName;
       strip.Dock = DockStyle.Top;
       strip.Visible = bar.Visible;
       if (m_font != null) {

@@ -16,12 +16,6 @@ namespace Syncfusion.Windows.Forms.Tools.XPMenus {
     public PopupMenu() {
     }
 
-    public PopupMenu(IContainer container) : this() {
-      if (container != null) {
-        container.Add(this);
-      }
-    }
-
     /// <summary>The item whose sub items the menu shows.</summary>
     public ParentBarItem ParentBarItem {
       get { return m_parentBarItem; }
@@ -52,12 +46,6 @@ namespace Syncfusion.Windows.Forms.Tools.XPMenus {
     private readonly Dictionary<Control, ContextMenuStrip> m_strips = new Dictionary<Control, ContextMenuStrip>();
 
     public PopupMenusManager() {
-    }
-
-    public PopupMenusManager(IContainer container) : this() {
-      if (container != null) {
-        container.Add(this);
-      }
     }
 
     /// <summary>Makes <paramref name="popupMenu"/> the context menu of <paramref name="control"/>; null unbinds.</summary>

@@ -20,7 +20,7 @@ namespace Syncfusion.Windows.Forms.Tools.XPMenus {
 
   public delegate void TextBoxBoundEventHandler(object sender, TextBoxBoundEventArgs args);
 
-  /// <summary>Arguments of TextBoxValueChange: the new text; Cancel keeps the old one.</summary>
+  /// <summary>Arguments of TextBoxValueChange: the new text.</summary>
   public class TextBoxValueChangeEventArgs : EventArgs {
     private readonly string m_newValue;
 
@@ -29,7 +29,6 @@ namespace Syncfusion.Windows.Forms.Tools.XPMenus {
     }
 
     public string NewValue { get { return m_newValue; } }
-    public bool Cancel { get; set; }
   }
 
   public delegate void TextBoxValueChangeEventHandler(object sender, TextBoxValueChangeEventArgs args);
@@ -124,24 +123,18 @@ namespace Syncfusion.Windows.Forms.Tools.XPMenus {
       if (control.Text == m_textBoxValue) {
         return;
       }
-      if (RaiseValueChange(control.Text)) {
-        m_textBoxValue = control.Text;
-        m_value = m_textBoxValue;
-        UpdateViews();
-      } else {
-        UpdateViews();
-      }
+      m_textBoxValue = control.Text;
+      m_value = m_textBoxValue;
+      RaiseValueChange(m_textBoxValue);
+      UpdateViews();
     }
 
-    /// <summary>Raises TextBoxValueChange; false when a handler cancelled the change.</summary>
-    protected bool RaiseValueChange(string newValue) {
+    /// <summary>Raises TextBoxValueChange.</summary>
+    protected void RaiseValueChange(string newValue) {
       TextBoxValueChangeEventHandler handler = TextBoxValueChange;
-      if (handler == null) {
-        return true;
+      if (handler != null) {
+        handler(this, new TextBoxValueChangeEventArgs(newValue));
       }
-      TextBoxValueChangeEventArgs args = new TextBoxValueChangeEventArgs(newValue);
-      handler(this, args);
-      return !args.Cancel;
     }
 
     protected override void ApplyState(ToolStripItem view) {

@@ -38,7 +38,7 @@ namespace Syncfusion.Windows.Forms.Tools.XPMenus {
         if ((bar.BarStyle & BarStyle.IsMainMenu) != 0) {
           continue;
         }
-        ToolStripMenuItem entry = new ToolStripMenuItem(bar.Text);
+        ToolStripMenuItem entry = new ToolStripMenuItem(bar.BarName);
         entry.Checked = bar.Visible;
         entry.Enabled = bar.AllowHiding;
         entry.Tag = bar;

@@ -39,10 +39,8 @@ namespace Syncfusion.Runtime.Serialization {
       Load();
     }
 
-    public SerializeMode SerializeMode { get { return m_mode; } }
-
     /// <summary>The file (XMLFile) or the registry key below HKCU\Software (WindowsRegistry) the state goes to.</summary>
-    public string Location {
+    private string Location {
       get {
         if (m_mode == SerializeMode.XMLFile) {
           return Path.HasExtension(m_path) ? m_path : m_path + ".xml";
