@@ -1233,12 +1233,21 @@ namespace Syncfusion.Windows.Forms.Grid
         /// <summary>Ends the edit of the current cell (see GridCurrentCell.EndEdit).</summary>
         public bool EndEdit() => CurrentCell.EndEdit();
 
+        /// <summary>
+        /// A key in the editor: CurrentCellKeyDown, then the grid's KeyDown, then (when neither took it) the
+        /// editor keys Enter (end the edit), Escape (drop it), Up/Down (end it and move), F4/Alt+Down (list).
+        /// </summary>
         private void OnEditorKeyDown(object sender, KeyEventArgs e)
         {
             OnCurrentCellKeyDown(e);
             if (e.Handled)
             {
                 e.SuppressKeyPress = true;
+                return;
+            }
+            OnKeyDown(e);
+            if (e.Handled || !CurrentCell.IsEditing)
+            {
                 return;
             }
             bool dropDownOpen = dropDown != null && dropDown.Visible;
@@ -1504,22 +1513,38 @@ namespace Syncfusion.Windows.Forms.Grid
             return base.IsInputKey(keyData);
         }
 
+        /// <summary>
+        /// A key on the grid (also called for keys in the editor): CurrentCellKeyDown, then the KeyDown event;
+        /// a key neither took moves the current cell, starts an edit (F2, F4, Alt+Down) or empties the cell (Delete).
+        /// </summary>
         protected override void OnKeyDown(KeyEventArgs e)
         {
-            if (CurrentCell.HasCurrentCell && !CurrentCell.IsEditing)
+            if (CurrentCell.IsEditing)
+            {
+                base.OnKeyDown(e);
+                return;
+            }
+            if (CurrentCell.HasCurrentCell)
             {
                 OnCurrentCellKeyDown(e);
-                if (!e.Handled)
-                {
-                    HandleGridKey(e);
-                }
             }
-            else if (!CurrentCell.HasCurrentCell && IsNavigationKey(e.KeyCode))
+            if (!e.Handled)
+            {
+                base.OnKeyDown(e);
+            }
+            if (e.Handled)
+            {
+                return;
+            }
+            if (CurrentCell.HasCurrentCell)
+            {
+                HandleGridKey(e);
+            }
+            else if (IsNavigationKey(e.KeyCode))
             {
                 MoveCurrentCell(Math.Min(1, model.RowCount), Math.Min(1, model.ColCount), GridSetCurrentCellOptions.ScrollInView);
                 e.Handled = true;
             }
-            base.OnKeyDown(e);
         }
 
         private static bool IsNavigationKey(Keys key)
