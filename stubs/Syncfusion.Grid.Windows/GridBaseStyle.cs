@@ -1,6 +1,5 @@
 // Stand-in for the Syncfusion grid types GridBaseStyle (a named style cells inherit from) and GridBaseStylesMap
 // (the base styles of one grid, Syncfusion.Windows.Forms.Grid).
-using System.Collections;
 using System.Collections.Generic;
 
 namespace Syncfusion.Windows.Forms.Grid
@@ -28,7 +27,7 @@ namespace Syncfusion.Windows.Forms.Grid
     }
 
     /// <summary>The base styles of a grid, by name. Adding a style under a name already there replaces it.</summary>
-    public class GridBaseStylesMap : IEnumerable<GridBaseStyle>
+    public class GridBaseStylesMap
     {
         private readonly Dictionary<string, GridBaseStyle> styles = new Dictionary<string, GridBaseStyle>();
         private readonly GridModel model;
@@ -66,9 +65,5 @@ namespace Syncfusion.Windows.Forms.Grid
                 Add(style);
             }
         }
-
-        public IEnumerator<GridBaseStyle> GetEnumerator() => styles.Values.GetEnumerator();
-
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 }

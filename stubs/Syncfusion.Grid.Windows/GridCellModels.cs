@@ -179,8 +179,6 @@ namespace Syncfusion.Windows.Forms.Grid
         {
             models[name] = model;
         }
-
-        public bool ContainsKey(string name) => name != null && models.ContainsKey(name);
     }
 
     /// <summary>
@@ -197,7 +195,7 @@ namespace Syncfusion.Windows.Forms.Grid
             Grid = grid;
         }
 
-        public GridControlBase Grid { get; }
+        internal GridControlBase Grid { get; }
 
         /// <summary>The style of the current cell.</summary>
         public GridStyleInfo StyleInfo => Grid.CurrentCell.HasCurrentCell
@@ -233,9 +231,6 @@ namespace Syncfusion.Windows.Forms.Grid
             : base(grid)
         {
         }
-
-        /// <summary>The text box the user edits in.</summary>
-        public TextBox TextBox => Grid.EditorTextBox;
     }
 
     /// <summary>The renderer of combo box cells, with the list that drops down.</summary>

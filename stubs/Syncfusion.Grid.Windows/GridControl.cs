@@ -1,7 +1,5 @@
 // Stand-in for the Syncfusion grid type GridControl (Syncfusion.Windows.Forms.Grid): the grid control that keeps
 // its cells in its own GridModel, with cell access by grid[row, col].
-using System.ComponentModel;
-
 namespace Syncfusion.Windows.Forms.Grid
 {
     /// <summary>A grid with its own model. <c>grid[row, col]</c> gives the cell's style; changing it changes the cell.</summary>
@@ -10,12 +8,6 @@ namespace Syncfusion.Windows.Forms.Grid
         public GridControl()
             : base(new GridModel())
         {
-        }
-
-        public GridControl(IContainer container)
-            : this()
-        {
-            container?.Add(this);
         }
 
         public GridStyleInfo this[int rowIndex, int colIndex] => Model[rowIndex, colIndex];

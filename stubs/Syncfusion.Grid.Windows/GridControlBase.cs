@@ -75,11 +75,6 @@ namespace Syncfusion.Windows.Forms.Grid
             Cols
         }
 
-        public GridControlBase()
-            : this(new GridModel())
-        {
-        }
-
         protected GridControlBase(GridModel model)
         {
             this.model = model;
@@ -157,9 +152,6 @@ namespace Syncfusion.Windows.Forms.Grid
 
         /// <summary>Column sizes and hiding (same as Model.Cols).</summary>
         public GridModelRowColOperations Cols => model.Cols;
-
-        /// <summary>Row sizes and hiding (same as Model.Rows).</summary>
-        public GridModelRowColOperations Rows => model.Rows;
 
         public int DefaultRowHeight
         {

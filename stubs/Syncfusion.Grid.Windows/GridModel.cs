@@ -29,7 +29,6 @@ namespace Syncfusion.Windows.Forms.Grid
             ColWidths = new GridColWidthsCollection(this);
             RowHeights = new GridRowHeightsCollection(this);
             Cols = new GridModelRowColOperations(ColWidths);
-            Rows = new GridModelRowColOperations(RowHeights);
             ColWidthEntries = new GridColWidthEntries(this);
             RowHeightEntries = new GridRowHeightEntries(this);
             Options = new GridModelOptions(this);
@@ -52,8 +51,6 @@ namespace Syncfusion.Windows.Forms.Grid
         public GridRowHeightsCollection RowHeights { get; }
 
         public GridModelRowColOperations Cols { get; }
-
-        public GridModelRowColOperations Rows { get; }
 
         public GridColWidthEntries ColWidthEntries { get; }
 

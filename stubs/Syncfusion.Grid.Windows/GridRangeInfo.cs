@@ -45,11 +45,7 @@ namespace Syncfusion.Windows.Forms.Grid
 
         public bool IsEmpty => RangeType == GridRangeInfoType.Empty;
 
-        public bool IsCells => RangeType == GridRangeInfoType.Cells;
-
         public bool IsRows => RangeType == GridRangeInfoType.Rows;
-
-        public bool IsCols => RangeType == GridRangeInfoType.Cols;
 
         public bool IsTable => RangeType == GridRangeInfoType.Table;
 

@@ -1,6 +1,6 @@
 // Stand-in for the Syncfusion grid types GridColWidth and GridRowHeight (designer entries of one column width or
 // row height), the width/height collections behind GridModel.ColWidths/RowHeights with ResizeToFit, and the
-// size and hidden-column indexers of GridModel.Cols/Rows (Syncfusion.Windows.Forms.Grid).
+// size and hidden-column indexers of GridModel.Cols (Syncfusion.Windows.Forms.Grid).
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -116,16 +116,6 @@ namespace Syncfusion.Windows.Forms.Grid
             }
         }
 
-        public void SetSize(int index, int size) => this[index] = size;
-
-        public int GetSize(int index) => this[index];
-
-        public void ResetSize(int index)
-        {
-            sizes.Remove(index);
-            Model.LayoutChanged();
-        }
-
         internal bool IsHidden(int index) => hidden.Contains(index);
 
         internal void SetHidden(int index, bool value)
@@ -138,33 +128,6 @@ namespace Syncfusion.Windows.Forms.Grid
 
         /// <summary>The size on screen: 0 for a hidden row or column.</summary>
         internal int ScreenSize(int index) => hidden.Contains(index) ? 0 : this[index];
-
-        internal void Clear()
-        {
-            sizes.Clear();
-        }
-
-        /// <summary>Moves the sizes at and behind <paramref name="from"/> by <paramref name="count"/> places.</summary>
-        internal void Shift(int from, int count)
-        {
-            Dictionary<int, int> moved = new Dictionary<int, int>();
-            foreach (KeyValuePair<int, int> pair in sizes)
-            {
-                if (pair.Key < from)
-                {
-                    moved[pair.Key] = pair.Value;
-                }
-                else if (pair.Key + count >= from)
-                {
-                    moved[pair.Key + count] = pair.Value;
-                }
-            }
-            sizes.Clear();
-            foreach (KeyValuePair<int, int> pair in moved)
-            {
-                sizes[pair.Key] = pair.Value;
-            }
-        }
 
         /// <summary>Sets the sizes of the rows or columns in <paramref name="range"/> to what their cells need.</summary>
         public void ResizeToFit(GridRangeInfo range)
@@ -269,7 +232,7 @@ namespace Syncfusion.Windows.Forms.Grid
         }
     }
 
-    /// <summary>Row or column operations of the model: sizes (Cols.Size[col]) and hiding (Cols.Hidden[col] = true).</summary>
+    /// <summary>Column operations of the model: sizes (Cols.Size[col]) and hiding (Cols.Hidden[col] = true).</summary>
     public sealed class GridModelRowColOperations
     {
         internal GridModelRowColOperations(GridSizeCollection sizes)
@@ -278,13 +241,13 @@ namespace Syncfusion.Windows.Forms.Grid
             Hidden = new GridRowColHiddenIndexer(sizes);
         }
 
-        /// <summary>The widths (of Cols) or heights (of Rows); the same collection as ColWidths/RowHeights.</summary>
+        /// <summary>The column widths; the same collection as ColWidths.</summary>
         public GridSizeCollection Size { get; }
 
         public GridRowColHiddenIndexer Hidden { get; }
     }
 
-    /// <summary>Whether a row or column is hidden.</summary>
+    /// <summary>Whether a column is hidden.</summary>
     public sealed class GridRowColHiddenIndexer
     {
         private readonly GridSizeCollection sizes;
