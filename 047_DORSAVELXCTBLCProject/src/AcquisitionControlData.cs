@@ -1,5 +1,4 @@
 using System.Windows;
-using DORSAVEL.XCT.Assistpkg;
 using FunctionLibrary;
 
 namespace DORSAVEL.XCT.BLC.Project

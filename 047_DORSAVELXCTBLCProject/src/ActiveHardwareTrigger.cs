@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using DORSAVEL.XCT.ASC.ErrorHandling;
 using DORSAVEL.XCT.ASC.Logging;
-using DORSAVEL.XCT.BLC.Interfaces;
 using FunctionLibrary;
 
 namespace DORSAVEL.XCT.BLC.Project

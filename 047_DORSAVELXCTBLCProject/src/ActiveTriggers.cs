@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using FunctionLibrary;
 using DORSAVEL.XCT.BLC.Model;
-using DORSAVEL.XCT.BLC.Interfaces;
 using DORSAVEL.XCT.ASC.Logging;
 
 namespace DORSAVEL.XCT.BLC.Project

@@ -1,4 +1,3 @@
-using DORSAVEL.XCT.FunctionLibrary;
 
 namespace DORSAVEL.XCT.BLC.Project
 {

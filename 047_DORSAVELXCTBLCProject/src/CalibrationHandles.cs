@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using DORSAVEL.XCT.ASC.ResourceService;
 using DORSAVEL.XCT.BLC.Model;
 using DORSAVEL.XCT.ASC.Logging;
 using FunctionLibrary;

@@ -1,6 +1,5 @@
 using DORSAVEL.XCT.ASC.Logging;
 using FunctionLibrary;
-using XCT.Framework.ProjectObjects;
 
 namespace DORSAVEL.XCT.BLC.Project
 {

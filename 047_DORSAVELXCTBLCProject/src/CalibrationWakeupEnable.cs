@@ -1,5 +1,4 @@
 using FunctionLibrary;
-using XCT.Framework.ProjectObjects;
 
 namespace DORSAVEL.XCT.BLC.Project
 {

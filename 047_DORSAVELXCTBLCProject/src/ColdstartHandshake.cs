@@ -1,5 +1,3 @@
-using DORSAVEL.Resieve.ResourceService;
-using XCT.Framework.ProjectObjects;
 
 namespace DORSAVEL.XCT.BLC.Project
 {

@@ -1,4 +1,3 @@
-using ETK_XETK_NoSchema;
 using DORSAVEL.XCT.ASC.Logging;
 using DORSAVEL.XCT.BLC.Model;
 using DORSAVEL.XCT.HAC.Project;

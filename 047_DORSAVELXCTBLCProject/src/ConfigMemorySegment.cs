@@ -5,7 +5,6 @@ using FunctionLibrary;
 
 namespace DORSAVEL.XCT.BLC.Project
 {
-    using Model;
     using System.Collections.Generic;
 
     /// <summary>

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using DORSAVEL.XCT.BLC.Interfaces;
-using DORSAVEL.XCT.BLC.Interfaces.Project;
-using DORSAVEL.XCT.BLC.Interfaces.Model;
 
 
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using DORSAVEL.XCT.BLC.Project;
-using DORSAVEL.XCT.Model.BLC;
 using DORSAVEL.XCT;
 
 namespace DORSAVEL.XCT.BLC.Project

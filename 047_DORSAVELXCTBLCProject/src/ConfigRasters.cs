@@ -7,7 +7,6 @@ using System.Collections;
 using DORSAVEL.XCT.BLC.Model;
 using FunctionLibrary;
 using Solrolin.Framework.Core;
-using DORSAVEL.XCT.ASC.Resources;
 using DORSAVEL.XCT.ASC.Logging;
 
 namespace DORSAVEL.XCT.BLC.Project

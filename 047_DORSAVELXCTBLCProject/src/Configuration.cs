@@ -1,16 +1,9 @@
 using System;
 using System.Collections.Generic;
-using DORSAVEL.Framework.Core.Configuration;
-using DORSAVEL.XCT.ASC.Core.Configuration;
 using DORSAVEL.XCT.ASC.ErrorHandling;
 using DORSAVEL.XCT.ASC.Logging;
 using DORSAVEL.XCT.BLC.Model;
-using DORSAVEL.XCT.BLC.Project.ConfigDataAdapter;
-using DORSAVEL.XCT.BLC.Project.DeviceManagerServiceGate;
-using DORSAVEL.XCT.BLC.Project.Undo;
-using DORSAVEL.XCT.BLC.Services;
 using DORSAVEL.XCT.HAC.Project;
-using DORSAVEL.XCT.HAC.Services;
 using FunctionLibrary;
 
 

@@ -5,7 +5,6 @@ using System.Text;
 using DORSAVEL.XCT.BLC.Project;
 using DORSAVEL.XCT.ASC.Logging;
 using DORSAVEL.XCT.HAC.Project;
-using DORSAVEL.XCT.ASC.ResourceService;
 using DORSAVEL.XCT.BLC.Model;
 
 

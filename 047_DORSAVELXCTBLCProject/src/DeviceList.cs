@@ -1,4 +1,3 @@
-using XCT.Common.Constants;
 using System;
 using System.Collections.Generic;
 using DORSAVEL.XCT.ASC;

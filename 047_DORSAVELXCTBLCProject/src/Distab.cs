@@ -1,11 +1,7 @@
 using DORSAVEL.XCT.ASC;
 using DORSAVEL.XCT.ASC.Logging;
-using DORSAVEL.XCT.BLC.Project.Properties;
-using DORSAVEL.XCT.HAC.Utility;
-using XCT.Common.Constants;
 using System.Linq;
 using DORSAVEL.XCT.BLC.Model;
-using XCT.Common.Constants.DaqParameterHelperClasses;
 
 namespace DORSAVEL.XCT.BLC.Project {
     /// <summary>

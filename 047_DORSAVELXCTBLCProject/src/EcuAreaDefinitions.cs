@@ -1,5 +1,4 @@
 using DORSAVEL.XCT.BLC.Model;
-using DORSAVEL.XCT.BLC.Project.Interface;
 
 using DORSAVEL.XCT.HAC;
 using DORSAVEL.XCT.HAC.Project;

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using DORSAVEL.XCT.BLC.Model;
-using DORSAVEL.XCT.BLC.Project.Interface;
-using DORSAVEL.XCT.ASC.Services;
 using DORSAVEL.XCT.ASC.Logging;
 
 namespace DORSAVEL.XCT.BLC.Project

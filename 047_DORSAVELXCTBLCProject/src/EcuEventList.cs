@@ -2,7 +2,6 @@ using DORSAVEL.XCT.BLC.Model;
 
 namespace DORSAVEL.XCT.BLC.Project
 {
-    using Project;
 
     /// <summary>Implementation of IEcuEventList interface to specify the shared memory area for simulator event blob .</summary>
     public class EcuEventList : Modifiable, IEcuEventList

@@ -1,7 +1,6 @@
 using System;
 using DORSAVEL.XCT.BLC.Model;
 using DORSAVEL.XCT.BLC.Project;
-using DORSAVEL.XCT.ASC.Services;
 using DORSAVEL.XCT.HAC.Project;
 
 namespace DORSAVEL.XCT.BLC.Project

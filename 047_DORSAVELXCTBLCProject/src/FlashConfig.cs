@@ -3,11 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
-using AIN;
 using DORSAVEL.XCT.BLC.Model;
-using DORSAVEL.XCT.BLC.Interfaces;
 using FunctionLibrary;
-using ServiceProxy;
 using DORSAVEL.XCT.ASC.Logging;
 
 

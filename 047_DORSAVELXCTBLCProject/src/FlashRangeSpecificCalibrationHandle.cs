@@ -2,7 +2,6 @@ namespace DORSAVEL.XCT.BLC.Project
 {
     using System;
     using System.Collections.Generic;
-    using DORSAVEL.XCT.FunctionLibrary;
 
 
     /// <summary>

@@ -1,8 +1,5 @@
 using System;
 
-using ServiceProxy;
-using ResourceService;
-using DORSAVEL.XCT.BLC.Interfaces;
 using System.Collections.Generic;
 
 namespace DORSAVEL.XCT.BLC.Project

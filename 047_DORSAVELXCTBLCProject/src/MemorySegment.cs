@@ -3,7 +3,6 @@ using System;
 using System.Text.RegularExpressions;
 using DORSAVEL.XCT.ASC.ErrorHandling;
 using DORSAVEL.XCT.ASC.Logging;
-using DORSAVEL.XCT.ASC.Resource;
 using FunctionLibrary;
 
 namespace DORSAVEL.XCT.BLC.Project

@@ -4,10 +4,8 @@ using System.Collections.Generic;
 using System.Collections.Generic;
 using DORSAVEL.XCT.BLC.Project;
 using DORSAVEL.XCT.BLC.Model;
-using DORSAVEL.XCT.BLC.Interfaces;
 using DORSAVEL.XCT.ASC.Logging;
 using FunctionLibrary;
-using DORSAVEL.XCT.BLC.ASC.ResourceData;
 
 namespace DORSAVEL.XCT.BLC.Project
 {

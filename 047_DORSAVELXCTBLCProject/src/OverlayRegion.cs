@@ -2,9 +2,6 @@ using System;
 using System.Linq;
 using System.Xml.Serialization;
 using DORSAVEL.XCT.ASC.Logging;
-using DORSAVEL.ASC.Framework.Core;
-using DORSAVEL.ASC.Framework.Core.Data.Generic.ModelConfig;
-using DORSAVEL.XCT.ASC.ErrorHandling.Enum;
 
 namespace DORSAVEL.XCT.BLC.Project
 {

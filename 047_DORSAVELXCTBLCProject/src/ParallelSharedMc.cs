@@ -1,11 +1,6 @@
 using DORSAVEL.XCT.BLC.Project;
 using DORSAVEL.XCT.BLC.Model;
-using DORSAVEL.XCT.BLC.Project.Data;
-using DORSAVEL.Lang;
-using DORSAVEL.EMCD.LDRESHandler;
 
-using DORSAVEL.XCT.BLC.Project.Modules;
-using DORSAVEL.XCT.HAC.v30.Project.Interfaces;
 
 namespace DORSAVEL.XCT.BLC.Project
 {

@@ -5,9 +5,6 @@ using System.Xml;
 using DORSAVEL.XCT.ASC.Logging;
 using DORSAVEL.XCT.BLC.Model;
 using FunctionLibrary;
-using ResourceService.interfaces;
-using XCT_Project.BLC.interfaces;
-using XCT_ErrorHandling.ASC.interfaces;
 
 namespace DORSAVEL.XCT.BLC.Project
 {

@@ -4,9 +4,6 @@ using Dorsavel.ETKA2LHandler;
 using DORSAVEL.XCT.BLC.Model;
 using FunctionLibrary;
 using DORSAVEL.XCT.ASC.Logging;
-using ResourceService.interfaces;
-using XCT_ErrorHandling.ASC.interfaces;
-using XCT_Project.BLC.interfaces;
 
 namespace DORSAVEL.XCT.BLC.Project
 {

@@ -1,9 +1,6 @@
 using System;
 using DORSAVEL.XCT.BLC.Model;
 using FunctionLibrary;
-using ResourceService.interfaces;
-using XCT_ErrorHandling.ASC.interfaces;
-using XCT_Project.BLC.interfaces;
 using DORSAVEL.XCT.ASC.Logging;
 using DORSAVEL.XCT.BLC.Project;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using DORSAVEL.XCT.ASC.Logging;
-using DORSAVEL.XCT.ASC.ResourceService;
 using DORSAVEL.XCT.BLC.Model;
 using FunctionLibrary;
 

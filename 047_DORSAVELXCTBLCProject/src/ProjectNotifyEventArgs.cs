@@ -1,6 +1,4 @@
 using Dorsavel.ETKA2LHandler;
-using XCT_Project.BLC.interfaces;
-using XCT_ErrorHandling.ASC.interfaces;
 
 namespace DORSAVEL.XCT.BLC.Project
 {

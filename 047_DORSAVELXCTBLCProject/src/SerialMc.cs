@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using FunctionLibrary;
 using DORSAVEL.XCT.ASC.Logging;
 using DORSAVEL.XCT.ASC.ErrorHandling;
-using DORSAVEL.XCT.QuaneRix;
-using DORSAVEL.Data.ETK;
 using DORSAVEL.XCT.BLC.Model;
 using DORSAVEL.XCT.BLC.Project;
 

@@ -5,7 +5,6 @@ using DORSAVEL.XCT.ASC.Logging;
 using Solrolin.Framework.Services.ResourceService;
 using Solrolin.Framework.Core.Logging;
 using DORSAVEL.XCT.ASC.ErrorHandling;
-using Framework.Core;
 using System.Globalization;
 
 namespace DORSAVEL.XCT.BLC.Project

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using DORSAVEL.XCT.BLC.Model;
 using FunctionLibrary;
 using DORSAVEL.XCT.ASC.Logging;
-using Solrolin.Framework.Core.MATIS;
 using System.Diagnostics.Contracts;
 
 namespace DORSAVEL.XCT.BLC.Project

@@ -1,6 +1,4 @@
-using CSharpLib;
 using DORSAVEL.XCT.ASC.Logging;
-using DORSAVEL.XCT.BLC.Project.Data_structures;
 
 namespace DORSAVEL.XCT.BLC.Project
 {

@@ -1,7 +1,5 @@
 using DORSAVEL.XCT.ASC.Logging;
 using DORSAVEL.XCT.BLC.Model;
-using DORSAVEL.XCT.BLC.Project.Data_structures;
-using CSharpLib;
 
 namespace DORSAVEL.XCT.BLC.Project
 {

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using DORSAVEL.XCT.BLC.Project.Data_structures;
 using FunctionLibrary;
-using CSharpLib;
 
 namespace DORSAVEL.XCT.BLC.Project
 {

@@ -4,7 +4,6 @@ using DORSAVEL.XCT.BLC.Model;
 
 namespace DORSAVEL.XCT.BLC.Project
 {
-    using DORSAVEL.XCT.BLC.Project.Data_structures;
 
     /// <summary>
     /// Memory trace window. StartAddress, EndAddress and Size are kept consistent with an inclusive

@@ -1,6 +1,4 @@
 using DORSAVEL.XCT.BLC.Model;
-using DORSAVEL.ETK.TargetInterface;
-using DORSAVEL.FunctionLibrary;
 using DORSAVEL.XCT.ASC.Logging;
 
 namespace DORSAVEL.XCT.BLC.Project

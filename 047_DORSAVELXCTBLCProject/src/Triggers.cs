@@ -1,12 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using DORSAVEL.ETK.TargetInterface;
-using DORSAVEL.ETKConfig.ETK;
-using DORSAVEL.QuaneRix;
-using DORSAVEL.FunctionLibrary;
 using DORSAVEL.XCT.BLC.Model;
-using DORSAVEL.XCT.BLC.Core.Model;
 using DORSAVEL.XCT.ASC.Logging;
 
 namespace DORSAVEL.XCT.BLC.Project

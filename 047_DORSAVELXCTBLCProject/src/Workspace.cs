@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using DORSAVEL.XCT.BLC.Model;
 using DORSAVEL.XCT.HAC.Project;
-using DORSAVEL.XCT.UI;
 
 namespace DORSAVEL.XCT.BLC.Project
 {

@@ -1,4 +1,3 @@
-using DORSAVEL.TP.WOBCECUData;
 
 namespace DORSAVEL.XCT.BLC.Project
 {

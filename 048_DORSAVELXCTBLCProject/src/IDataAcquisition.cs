@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using DORSAVEL.TP.WOBData;
 
 namespace DORSAVEL.XCT.BLC.Project
 {

@@ -1,4 +1,3 @@
-using DORSAVEL.TP.WOBCONFIG; 
 
 namespace DORSAVEL.XCT.BLC.Project
 {

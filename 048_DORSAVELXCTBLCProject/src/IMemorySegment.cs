@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using DORSAVEL.XCT.BLC.Project;
-using DORSAVEL.XCT.BLC.XIL.HAC.Project;
 
 namespace DORSAVEL.XCT.BLC.Project
 {

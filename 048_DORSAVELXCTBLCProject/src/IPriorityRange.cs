@@ -1,4 +1,3 @@
-using DORSAVEL.TP.WOBData;
 
 namespace DORSAVEL.XCT.BLC.Project
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 namespace DORSAVEL.XCT.BLC.Project
 {
-    using XCT.HAC.Messages;
 
     using FunctionLibrary;
 
