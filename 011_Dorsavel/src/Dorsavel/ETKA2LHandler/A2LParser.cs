@@ -159,7 +159,7 @@ namespace Dorsavel.ETKA2LHandler
                 this.parser.UseScheme(Asap2Parser.SchemeVersion.V16xx, false);
                 a2lData = parser.ParseFile(a2lFilename);
 
-                if (a2lData != null)
+                if (a2lData != default(DataAccess))
                 {
                     Asap2Element projectElement = this.a2lData.RootBlock.GetElementByKey(a2lData.PROJECT);
                     a2LModule = projectElement.GetEmbeddedBlock(0).GetElementByKey(a2lData.MODULE);

@@ -1,0 +1,116 @@
+using System;
+using System.IO;
+using System.Runtime.CompilerServices;
+using System.Xml;
+using Dorsavel.ETKA2LHandler;
+using Xunit;
+
+namespace XCT.Tests.P011_ETKA2LHandler
+{
+    public class ETKA2LHandlerTests
+    {
+        static string Sample(string name, [CallerFilePath] string here = "")
+        {
+            return Path.Combine(Path.GetDirectoryName(here), "Samples", name);
+        }
+
+        static DataModelHandler Load(string a2lText)
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "P011_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            string file = Path.Combine(dir, "import.a2l");
+            File.WriteAllText(file, a2lText);
+            var handler = new DataModelHandler(A2LParserClient.XCT) { LogFilePath = dir };
+            Assert.True(handler.LoadA2LDataFromFile(file, 255u));
+            return handler;
+        }
+
+        static string SampleText { get { return File.ReadAllText(Sample("Xetk_V2_11.a2l")); } }
+
+        [Fact]
+        public void ImportA2L_BuildsTheModelAndPassesTheChecks()
+        {
+            DataModelHandler handler = Load(SampleText);
+            ETK_XETK_DATA model = handler.CreateAndUpdateObjectModel(127u);
+
+            Assert.Equal(AMLVersion.ETK_XETK_AML_VERSION_2_11_0, handler.AMLVersion);
+            Assert.Equal("127.0.0.1", handler.IPAddress);
+            Assert.Equal(1ul, model.ETK_XETK_DEVICES.XETKS[0].DEVICE_ID);
+            Assert.Equal(13u, model.TP_BLOB.DISTAB_CFG.VERSION);
+            RASTERSRASTER raster = Assert.Single(model.RASTERS);
+            Assert.Equal("10ms", raster.RASTER_NAME);
+            Assert.Equal(1L, raster.QP_BLOB.ETK_XETK_SPECIFICS[0].TIMER);
+            Assert.Equal(-1L, raster.QP_BLOB.ETK_XETK_SPECIFICS[0].STIM_EVENT);
+            Assert.Equal(new[] { "Code", "CalRam" }, Array.ConvertAll(model.MEMORY_SEGMENTS, s => s.NAME));
+            Assert.Equal(0xD0000000ul, model.MEMORY_SEGMENTS[1].ADDRESS);
+            Assert.Equal(xetkAccessType.ETK_XETK_EMULATION_MEMORY, model.MEMORY_SEGMENTS[1].IF_DATA_ETK_XETK.ETK_XETK_ACCESS[0].EMULATION_TYPE);
+            Assert.Equal(0xD0004000ul, Assert.Single(model.CALIBRATION_HANDLES).EMULATED_ADDRESS);
+            Assert.True(handler.CalibrationMethodDefined);
+
+            A2LMeasurementInfo speed = Assert.Single(handler.Measurements);
+            Assert.Equal(0xD0001000ul, speed.EcuAddress);
+            Assert.Equal(2, speed.Size);
+            Assert.Equal(new uint[] { 1, 2 }, speed.AvailableRasters);
+
+            var checker = new DataModelCheckerXct(model);
+            checker.RunChecks();
+            Assert.Empty(checker.Warnings);
+        }
+
+        [Theory]
+        [InlineData("MEMORY_SEGMENT CalRam \"Calibration data\"", "MEMORY_SEGMENT Code \"Calibration data\"",
+            "Check Memory Segments: Name Already Exists (Code).")]
+        [InlineData("DISTAB_CFG 13", "DISTAB_CFG 14", "Check Distab: Invalid Version (14).")]
+        [InlineData("TIMER 1 1000", "TIMER 1 5", "Check Timer Trigger: Invalid Period (1, 5, 10, 1000000).")]
+        public void ModelChecks_RejectAFaultWithItsMessage(string from, string to, string message)
+        {
+            ETK_XETK_DATA model = Load(SampleText.Replace(from, to)).CreateAndUpdateObjectModel(127u);
+
+            var e = Assert.Throws<A2LException>(() => new DataModelCheckerXct(model).RunChecks());
+            Assert.Equal(message, e.Message);
+        }
+
+        [Fact]
+        public void Import_RefusesASegmentTheSchemaRejects()
+        {
+            var e = Assert.ThrowsAny<ApplicationException>(() => Load(SampleText.Replace("DATA RAM INTERN 0xD0000000", "DATA DISK INTERN 0xD0000000")));
+            Assert.Contains("MEMORY_TYPE", e.Message);
+        }
+
+        [Fact]
+        public void ParseErrors_ReachTheErrorEvent()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "P011_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            string file = Path.Combine(dir, "broken.a2l");
+            File.WriteAllText(file, SampleText.Replace("/end PROJECT", ""));
+            var handler = new DataModelHandler(A2LParserClient.XCT) { LogFilePath = dir };
+            ParseErrorSeverity seen = 0;
+            handler.OnParsingError += (path, line, column, severity, number, text) => seen = severity;
+
+            Assert.False(handler.LoadA2LDataFromFile(file, 255u));
+            Assert.Equal(ParseErrorSeverity.FatalError, seen);
+        }
+
+        [Fact]
+        public void UpdateToNewestVersion_MigratesAnOldModel()
+        {
+            var handler = new DataModelHandler(A2LParserClient.XCT) { A2LDataModelXML = File.ReadAllText(Sample("Model_V1_1_0.xml")) };
+            Assert.Equal(AMLVersion.ETK_XETK_AML_VERSION_1_1_0, handler.AMLVersion);
+
+            var updated = new XmlDocument();
+            updated.LoadXml(handler.UpdateToNewestVersion());
+
+            Assert.Equal(AMLVersion.ETK_XETK_AML_VERSION_2_11_0, handler.AMLVersion);
+            Assert.Equal("ETK_XETK_AML_VERSION_2_11_0", updated.SelectSingleNode("ETK_XETK_DATA/ETK_XETK_DEVICES/AMLVersion").InnerText);
+            Assert.Equal("3", updated.SelectSingleNode("ETK_XETK_DATA/TP_BLOB/MAILBOXES/MAILBOX/TYPE").InnerText);
+            Assert.NotNull(updated.SelectSingleNode("ETK_XETK_DATA/ETK_XETK_DEVICES/ETKS/ETK/XETK_CONFIG_PAIRS"));
+            Assert.NotNull(updated.SelectSingleNode("ETK_XETK_DATA/ETK_XETK_DEVICES/METKS"));
+
+            ETK_XETK_DATA model;
+            DataModelHandler.ParseXmlString(updated.OuterXml, out model);
+            Assert.Equal("RL_ULONG", model.BYPASS_METHODS.ETK_BYPASS.BYPASS_INFO.RECORD_LAYOUTS[0].NAME);
+            Assert.Equal(-1L, model.RASTERS[0].QP_BLOB.ETK_XETK_SPECIFICS[0].START_MEASUREMENT_EVENT);
+        }
+    }
+}
