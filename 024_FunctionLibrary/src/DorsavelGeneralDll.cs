@@ -101,7 +101,7 @@ namespace FunctionLibrary
 
     public static void RegisterApplication(String appName)
     {
-      var applicationDir = Path.GetDirectoryName(System.Diagnostics.Process.GetCurrentProcess().MainModule.FileName);
+      var applicationDir = AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar);
 
       RegisterApplication(appName, applicationDir);
     }

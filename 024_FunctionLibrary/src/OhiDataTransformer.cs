@@ -5,7 +5,7 @@ using System.Linq;
 using System.Text;
 using System.Xml;
 using System.Xml.Serialization;
-using Framework.Core;
+using Solrolin.Framework.Core;
 using System.Text.RegularExpressions;
 using Dorsavel.ETKA2LHandler;
 
@@ -1351,7 +1351,7 @@ namespace FunctionLibrary
                     // leaves both periods at 0, and those compare equal.
                     foreach (var timer in current.TP_BLOB.TIMER_CFG[0].TIMER)
                     {
-                        if (timer.TIMER_ID == currentSpecific.TIMER)
+                        if (timer.TIMER_ID == (ulong)currentSpecific.TIMER)
                         {
                             currentPeriod = timer.TIMER_PERIOD;
                             break;
@@ -1361,7 +1361,7 @@ namespace FunctionLibrary
                     ulong desiredPeriod = 0;
                     foreach (var timer in desired.TP_BLOB.TIMER_CFG[0].TIMER)
                     {
-                        if (timer.TIMER_ID == desiredSpecific.TIMER)
+                        if (timer.TIMER_ID == (ulong)desiredSpecific.TIMER)
                         {
                             desiredPeriod = timer.TIMER_PERIOD;
                             break;
@@ -1409,7 +1409,7 @@ namespace FunctionLibrary
                         TP_BLOBTRACE_TRIGGER_CFGTRACE_TRIGGER currentTrigger = null;
                         foreach (var trigger in current.TP_BLOB.TRACE_TRIGGER_CFG[0].TRACE_TRIGGER)
                         {
-                            if (trigger.TRACE_TRIGGER_ID == currentSpecific.TRACE_TRIGGER)
+                            if (trigger.TRACE_TRIGGER_ID == (ulong)currentSpecific.TRACE_TRIGGER)
                             {
                                 currentTrigger = trigger;
                                 break;
@@ -1420,7 +1420,7 @@ namespace FunctionLibrary
                         TP_BLOBTRACE_TRIGGER_CFGTRACE_TRIGGER desiredTrigger = null;
                         foreach (var trigger in desired.TP_BLOB.TRACE_TRIGGER_CFG[0].TRACE_TRIGGER)
                         {
-                            if (trigger.TRACE_TRIGGER_ID == desiredSpecific.TRACE_TRIGGER)
+                            if (trigger.TRACE_TRIGGER_ID == (ulong)desiredSpecific.TRACE_TRIGGER)
                             {
                                 desiredTrigger = trigger;
                                 break;

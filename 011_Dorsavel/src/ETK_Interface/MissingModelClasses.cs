@@ -250,7 +250,7 @@ public partial class ETK_XETK_DATAXCP_LOGGER
     public string MULTICAST_ADDRESS { get; set; }
     public ushort MULTICAST_PORT { get; set; }
     public string START_CONDITION { get; set; }
-    public bool DEBUG_LOG { get; set; }
+    public string DEBUG_LOG { get; set; }
 }
 
 [System.SerializableAttribute()]
@@ -295,6 +295,7 @@ public partial class ETK_XETK_DATAXCT_INFO
 public partial class ETK_XETK_DATAXCT_INFOONLINE_DATA
 {
     public bool CONFIGURE_FIXED_DISTAB { get; set; }
+    public bool CONFIGURE_FIXED_DISTAB17 { get; set; }
     public bool DOWNLOAD_PHYSICAL_CONFIG { get; set; }
 }
 

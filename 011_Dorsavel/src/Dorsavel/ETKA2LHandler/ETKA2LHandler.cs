@@ -36,6 +36,10 @@ public enum xetkAccessType
 	/// The address section describes variables which are linked to monitoring maneuver.
 	/// </summary>
 	MONITORING_VARIABLE,
+
+	/// <summary>Name the callers use for NOT_RELEVANT_FOR_ETK_XETK (not written to XML).</summary>
+	[System.Xml.Serialization.XmlIgnore]
+	NONE = NOT_RELEVANT_FOR_ETK_XETK,
 }
 
 [System.Serializable()]
@@ -63,6 +67,10 @@ public enum prgType
 	LIMITED_EMU_RAM,
 	EXCLUDE_FROM_FLASH,
 	SERAM,
+	USER_DEFINED_MEMORY,
+	RAM,
+	RAM_DATA,
+	DATA_XDATA,
 }
 
 [System.Serializable()]
@@ -108,6 +116,10 @@ public enum frameLocation {
 public enum interfaceSpeed {
 	INTERFACE_SPEED_8MBIT,
 	INTERFACE_SPEED_100MBIT,
+
+	/// <summary>Name the callers use for INTERFACE_SPEED_100MBIT (not written to XML).</summary>
+	[System.Xml.Serialization.XmlIgnore]
+	SPEED_100 = INTERFACE_SPEED_100MBIT,
 }
 
 [System.Serializable()]

@@ -10,4 +10,8 @@
         BYTE_ORDER_MSB_FIRST,
         
         BYTE_ORDER_MSB_LAST,
+
+        /// <summary>Name the callers use for BYTE_ORDER_MSB_LAST (Intel order; not written to XML).</summary>
+        [System.Xml.Serialization.XmlIgnore]
+        INTEL = BYTE_ORDER_MSB_LAST,
     }
