@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using System.Xml;
 using Dorsavel.Base.Shared;
-using Dorsavel.OHIConfiguration.ConfigManager.Interop;
 
 namespace Dorsavel.HWConfiguration.Framework
 {

@@ -1,4 +1,3 @@
-using OHI.HWConfiguration.Framework;
 using System;
 using System.Xml;
 using E = Dorsavel.HWConfiguration.Framework;

@@ -1,10 +1,4 @@
 using Dorsavel.Base.Shared;
-using Dorsavel.OHIDescriptionMediator;
-using OHI.Configuration.Framework;
-using OHI.Configuration.Framework.Internal;
-using OHI.HWConfiguration.Framework;
-using OHI.HWConfiguration.Framework.EditBDMInteraction;
-using OHI.XmlComMediator;
 using System;
 using System.Reflection;
 using System.Resources;

@@ -1,4 +1,3 @@
-using OHI.Configuration.Framework.Internal;
 using System;
 using System.Threading;
 using System.Windows.Forms;

@@ -1,6 +1,5 @@
 using System.Xml.XPath;
 using E = Dorsavel.HWConfiguration.Framework;
-using OHI.HWConfiguration.Framework;
 
 namespace Dorsavel.HWConfiguration.Framework
 {

@@ -1,4 +1,3 @@
-using OHI.HWConfiguration.Framework;
 using System.Xml.XPath;
 using System.Windows.Forms;
 
