@@ -1,7 +1,7 @@
 using Dorsavel.Base.Shared;
 using Dorsavel.ETKA2LHandler;
 using Dorsavel.ETKA2LHandler.Util;
-using Dorsavel.QuaneRix.FeatureToggle;
+using QuaneRix.FeatureToggle;
 using Dorsavel.HWConfiguration.Framework;
 using System;
 using System.Collections.Generic;

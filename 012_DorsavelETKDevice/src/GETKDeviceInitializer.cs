@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Xml;
 using Dorsavel.ETKA2LHandler;
-using Dorsavel.TgtSvrMarshalCom.Interop;
-using XmlMediator = Interop.XmlComMediator7;
 using Dorsavel.Base.Shared;
 using Dorsavel.HWConfiguration.Framework;
 

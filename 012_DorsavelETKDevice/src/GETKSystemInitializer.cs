@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Dorsavel.ETKA2LHandler;
-using Dorsavel.TgtSvrMarshalCom.Interop;
-using XmlMediator = Interop.XmlComMediator7;
 using Dorsavel.Base.Shared;
 using Dorsavel.HWConfiguration.Framework;
 

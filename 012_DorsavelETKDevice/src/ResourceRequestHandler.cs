@@ -1,6 +1,4 @@
 using System;
-using Dorsavel.EE.MCD.Interfaces;
-using Dorsavel.QuaneRix;
 
 namespace Dorsavel.ETKDevice
 {

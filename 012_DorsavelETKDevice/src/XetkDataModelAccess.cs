@@ -1,7 +1,5 @@
 using Dorsavel.HWConfiguration.Framework;
-using Dorsavel.TgtSvrMarshalCom.Interop;
 using System;
-using XmlComMediator7;
 
 namespace Dorsavel.ETKDevice
 {
