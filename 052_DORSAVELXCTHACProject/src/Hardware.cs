@@ -1,4 +1,3 @@
-using XCT_Project.HAC.interfaces;
 using FunctionLibrary;
 using System;
 using System.IO;
@@ -6,7 +5,6 @@ using System.Text;
 using Interop.Asap1bAccess;
 using System.Collections.Generic;
 using System.Net;
-using HAC.Code.Resources;
 using QuaneRix.FeatureToggle;
 
 namespace DORSAVEL.XCT.HAC.Project
@@ -232,7 +230,7 @@ namespace DORSAVEL.XCT.HAC.Project
           {
             for (int j=0; j<adapterList[i].selectedByUserList.Count; j++)
             {
-              _sfXetk.Add_ipAddList( adapterList[i].ipAddList[adapterList[i].selectedByUserList[j]], adapterList[i].subnetList[adapterList[i].selectedByUserList[j]] );
+              _sfXetk.Add_ipAddList( adapterList[i].ipAddList[(int)adapterList[i].selectedByUserList[j]], adapterList[i].subnetList[(int)adapterList[i].selectedByUserList[j]] );
             }
           }
 

@@ -5,9 +5,6 @@ using System.Text;
 using System.Xml.Serialization;
 using System.IO;
 
-using DORSAVEL.XCT.HAC.interfaces;
-using DORSAVEL.XCT.HAC.Project.XmlObjects;
-using DORSAVEL.XCT.HAC.Project.Wrapper;
 
 using FunctionLibrary;
 

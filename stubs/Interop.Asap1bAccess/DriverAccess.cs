@@ -186,7 +186,7 @@ namespace Interop.Asap1bAccess
                         string file = ReadString(input, ref idx);
                         if (!File.Exists(device.ConfigurationFile))
                         {
-                            return Result(Failure);
+                            throw Fail("No configuration has been downloaded to device " + device.SerialNumber);
                         }
                         File.Copy(device.ConfigurationFile, file, true);
                         return Result(Success);
