@@ -3,14 +3,13 @@ using DORSAVEL.XCT.ASC.Logging;
 namespace DORSAVEL.XCT.HAC.Project
 {
     /// <summary>
-    /// A message or event from the device log. Events with an ID are logged as warnings, plain messages
-    /// (ID 0) as information.
+    /// A message or event from the device log (ID 0 for a plain message), logged as information; the
+    /// device's timestamp is not shown.
     /// </summary>
     public class HwLoggingEvent : IHwLoggingEvent
     {
         public HwLoggingEvent(uint timestamp, uint eventId, string name)
         {
-            Timestamp = timestamp;
             EventId = eventId;
             Message = name;
         }
@@ -20,13 +19,12 @@ namespace DORSAVEL.XCT.HAC.Project
         {
         }
 
-        public uint Timestamp { get; private set; }
         public uint EventId { get; private set; }
         public string Message { get; private set; }
 
         public LoggingLevel Level
         {
-            get { return EventId == 0 ? LoggingLevel.Info : LoggingLevel.Warning; }
+            get { return LoggingLevel.Info; }
         }
     }
 }
