@@ -8,7 +8,6 @@ namespace Interop.Asap1bAccess
 {
     public class XCTHelperClassClass : IXCTHelperClass
     {
-        private uint _ipAddress;
         private string _macAddress;
         private string _systemSerialNumber;
         private int _fetkPortId;
@@ -43,7 +42,6 @@ namespace Interop.Asap1bAccess
 
         public void UpdateAliasNameInfo(uint ipAddress, uint subnetMask, string macAddress, string systemSerialNumber, uint systemType, bool ipmMode, int fetkPortId)
         {
-            _ipAddress = ipAddress;
             _macAddress = macAddress;
             _systemSerialNumber = systemSerialNumber;
             _fetkPortId = fetkPortId;
