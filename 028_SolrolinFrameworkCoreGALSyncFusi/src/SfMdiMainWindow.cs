@@ -1,4 +1,3 @@
-using Solrolin.Framework.Core.EPL;
 
 namespace Solrolin.Framework.Core.GAL.SyncFusionUI
 {

@@ -60,7 +60,7 @@ namespace Solrolin.Framework.Core.GAL.SyncFusionUI
         public SfOptionDialog(List<ISfOptionDialogContent> contentPages, string strCaption, Icon icon)
         {
             this.Initialize(contentPages);
-            Solrolin.Framework.Base.ResourceHelper.Localize(this, Solrolin.Framework.Base.RecursionLevel.Self);
+            Solrolin.Framework.Base.ResourceHelper.Localize(this, Solrolin.Framework.Base.RecursionLevel.Flat);
 
             // Caption and icon are set after localization so that the values passed in are not
             // overwritten by localized resources.
@@ -77,7 +77,7 @@ namespace Solrolin.Framework.Core.GAL.SyncFusionUI
         public SfOptionDialog(List<ISfOptionDialogContent> contentPages, string strCaption, Icon icon, Color bgColor, Color selectedLineColor, Color selectedHighlightColor, Color selectedLineTextColor)
         {
             this.Initialize(contentPages);
-            Solrolin.Framework.Base.ResourceHelper.Localize(this, Solrolin.Framework.Base.RecursionLevel.Self);
+            Solrolin.Framework.Base.ResourceHelper.Localize(this, Solrolin.Framework.Base.RecursionLevel.Flat);
 
             this.SetCaption(strCaption);
             this.SetIcon(icon);
@@ -386,7 +386,7 @@ namespace Solrolin.Framework.Core.GAL.SyncFusionUI
         private void Initialize(List<ISfOptionDialogContent> contentPages)
         {
             this.InitializeComponent();
-            Solrolin.Framework.Base.ResourceHelper.Localize(this, Solrolin.Framework.Base.RecursionLevel.Self);
+            Solrolin.Framework.Base.ResourceHelper.Localize(this, Solrolin.Framework.Base.RecursionLevel.Flat);
 
             m_contentPages = contentPages;   
         }

@@ -4,7 +4,7 @@ using System.Drawing;
 using Solrolin.Framework.Core;
 using Solrolin.Framework.Core.GAL;
 using Syncfusion.Windows.Forms.Tools;
-using Solrolin.Framework.Services.StringUtility;
+using Solrolin.Framework.Services.StringUtilityService;
 
 namespace Solrolin.Framework.Core.GAL.SyncFusionUI
 {

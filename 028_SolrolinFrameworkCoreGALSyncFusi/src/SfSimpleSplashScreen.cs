@@ -3,7 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using Solrolin.Framework.Core;
 using Syncfusion.Windows.Forms.Tools;
-using Solrolin.Framework.Services.StringUtility;
+using Solrolin.Framework.Services.StringUtilityService;
 
 namespace Solrolin.Framework.Core.GAL.SyncFusionUI
 {

@@ -4,7 +4,7 @@ using System.IO;
 using Solrolin.Framework.Core;
 using Solrolin.Framework.Core.GAL;
 using Solrolin.Framework.Core.ExceptionHandling;
-using Solrolin.Framework.Services.StringUtility;
+using Solrolin.Framework.Services.StringUtilityService;
 
 namespace Solrolin.Framework.Core.GAL.SyncFusionUI
 {

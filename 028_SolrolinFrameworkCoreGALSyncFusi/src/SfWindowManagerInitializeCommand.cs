@@ -4,7 +4,7 @@ using System.Windows.Forms;
 
 using Solrolin.Framework.Core.ExceptionHandling;
 using Solrolin.Framework.Core.Commands;
-using Solrolin.Framework.Services.StringUtility;
+using Solrolin.Framework.Services.StringUtilityService;
 
 namespace Solrolin.Framework.Core.GAL.SyncFusionUI
 {

@@ -99,7 +99,7 @@ namespace Solrolin.Framework.Core.GAL.SyncFusionUI
         public SfWindowManagerOptionDialogPage()
 		{
 			this.InitializeComponent();
-            Solrolin.Framework.Base.ResourceHelper.Localize(this, Solrolin.Framework.Base.RecursionLevel.Self);
+            Solrolin.Framework.Base.ResourceHelper.Localize(this, Solrolin.Framework.Base.RecursionLevel.Flat);
 
             for (int i = 0; i < m_cbxWindowState.Items.Count; ++i)
             {

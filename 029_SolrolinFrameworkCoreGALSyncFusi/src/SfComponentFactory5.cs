@@ -144,7 +144,10 @@ namespace Solrolin.Framework.Core.GAL.SyncFusionUI
     public enum DisablePolicy
     {
         ShowDisabled,
-        HideDisabled
+        HideDisabled,
+        Default = ShowDisabled,
+        DisableIfCommandReturnsFail = ShowDisabled,
+        Invisible = HideDisabled
     }
 
     /// <summary>

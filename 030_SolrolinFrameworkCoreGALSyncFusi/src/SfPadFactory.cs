@@ -2,8 +2,6 @@ using System;
 
 using Solrolin.Framework.Core.Extensions;
 using Solrolin.Framework.Core.Logging;
-using Solrolin.Framework.Core.Mapping;
-using Solrolin.Framework.Core.PropertyBag;
 using Solrolin.Framework.Core.Reflection;
 
 namespace Solrolin.Framework.Core.GAL.SyncFusionUI

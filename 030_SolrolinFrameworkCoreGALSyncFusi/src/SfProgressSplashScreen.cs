@@ -5,8 +5,6 @@ using System.Drawing;
 using Solrolin.Framework.Core.Extensions;
 using Solrolin.Framework.Core.ExceptionHandling;
 using Solrolin.Framework.Core.Logging;
-using Solrolin.Framework.Core.Mapping;
-using Solrolin.Framework.Core.PropertyBag;
 using Solrolin.Framework.Core.Reflection;
 
 namespace Solrolin.Framework.Core.GAL.SyncFusionUI

@@ -5,8 +5,6 @@ using System.Reflection;
 
 using Solrolin.Framework.Core.Extensions;
 using Solrolin.Framework.Core.Logging;
-using Solrolin.Framework.Core.Mapping;
-using Solrolin.Framework.Core.PropertyBag;
 using Solrolin.Framework.Core.Reflection;
 using Solrolin.Framework.Core.ExceptionHandling;
 using Solrolin.Framework.Core.GAL.SyncFusionUI;

@@ -4,8 +4,6 @@ using System.Windows.Forms;
 using Solrolin.Framework.Core.Extensions;
 using Solrolin.Framework.Core.ExceptionHandling;
 using Solrolin.Framework.Core.Logging;
-using Solrolin.Framework.Core.Mapping;
-using Solrolin.Framework.Core.PropertyBag;
 using Solrolin.Framework.Core.Reflection;
 
 using Syncfusion.Windows.Forms.Tools;
