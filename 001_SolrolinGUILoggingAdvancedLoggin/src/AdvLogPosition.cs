@@ -2,7 +2,6 @@
 
 using System.Windows.Forms;
 
-using Solrolin.Framework.Core.GUI;
 using Solrolin.Framework.Core.GAL;
 
 #endregion

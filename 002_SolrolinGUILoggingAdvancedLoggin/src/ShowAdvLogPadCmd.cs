@@ -6,7 +6,6 @@ using Solrolin.Framework.Core;
 using Solrolin.Framework.Core.Commands;
 using Solrolin.Framework.Core.Extensions;
 using Solrolin.Framework.Core.GAL;
-using Solrolin.Framework.Core.Messages;
 
 namespace Solrolin.GUI.Logging.AdvancedLoggingPad
 {
