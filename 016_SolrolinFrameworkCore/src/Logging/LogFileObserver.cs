@@ -42,12 +42,15 @@ namespace Solrolin.Framework.Core.Logging
 
 
 		/// <summary>
-		/// Flushes the operating system cache for the handle to disk. Used only when FlushPolicy
-		/// reaches FileCache.
+		/// Creates a file observer for all levels with timestamps, 1024 KB at most and a 16 KB
+		/// history, and opens the given file.
 		/// </summary>
-		[DllImport("kernel32.dll", SetLastError=true)]
-		private static extern bool FlushFileBuffers(SafeFileHandle handle);
-
+		/// <param name="fullPath">The path of the log file.</param>
+		/// <param name="filePolicy">The file policy</param>
+		public LogFileObserver(string fullPath, LogFilePolicy filePolicy)
+			: this(fullPath, filePolicy, ObserverDepth.Debug, 1024, 16, LogTimePolicy.Timestamp)
+		{
+		}
 
 		/// <summary>
 		/// Creates a file observer and opens the given file.
@@ -695,10 +698,11 @@ namespace Solrolin.Framework.Core.Logging
                     
                     if (FlushPolicy >= EFlushPolicy.FileCache)
                     {
-                        // Get the reference to the FileStream
+                        // Get the reference to the FileStream; Flush(true) also writes the
+                        // operating system cache to disk.
                         FileStream fs = m_logStream as FileStream;
                         if (fs != null)
-                            FlushFileBuffers(fs.SafeFileHandle);
+                            fs.Flush(true);
                     }
                 }
             }

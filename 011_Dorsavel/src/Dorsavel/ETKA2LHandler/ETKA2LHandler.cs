@@ -1,5 +1,5 @@
 using System;
-using ValreRex.Asap2Parser;
+using ValreRex.ASAP2.Parser;
 
 /// <summary>
 /// Port type of an address section of an A2L file.
@@ -36,6 +36,10 @@ public enum xetkAccessType
 	/// The address section describes variables which are linked to monitoring maneuver.
 	/// </summary>
 	MONITORING_VARIABLE,
+
+	/// <summary>Name the callers use for NOT_RELEVANT_FOR_ETK_XETK (not written to XML).</summary>
+	[System.Xml.Serialization.XmlIgnore]
+	NONE = NOT_RELEVANT_FOR_ETK_XETK,
 }
 
 [System.Serializable()]
@@ -63,6 +67,10 @@ public enum prgType
 	LIMITED_EMU_RAM,
 	EXCLUDE_FROM_FLASH,
 	SERAM,
+	USER_DEFINED_MEMORY,
+	RAM,
+	RAM_DATA,
+	DATA_XDATA,
 }
 
 [System.Serializable()]
@@ -108,6 +116,10 @@ public enum frameLocation {
 public enum interfaceSpeed {
 	INTERFACE_SPEED_8MBIT,
 	INTERFACE_SPEED_100MBIT,
+
+	/// <summary>Name the callers use for INTERFACE_SPEED_100MBIT (not written to XML).</summary>
+	[System.Xml.Serialization.XmlIgnore]
+	SPEED_100 = INTERFACE_SPEED_100MBIT,
 }
 
 [System.Serializable()]
@@ -135,7 +147,14 @@ namespace Dorsavel.ETKA2LHandler
 		/// <summary>The A2L file is parsed for INCA client.</summary>
 		INCA = 0,
 		/// <summary>The A2L file is parsed for XCT client.</summary>
-		XCT = 1
+		XCT = 1,
+		/// <summary>Names the callers use for these clients.</summary>
+		Inca = INCA,
+		Xcp = XCT,
+		A2LPC_AUTOMOTIVE = XCT,
+		ClientApp = XCT,
+		/// <summary>The A2L file is parsed for the workbench client.</summary>
+		WORKBENCH = 2
 	};
 
 	public enum OhiDeviceType
@@ -191,7 +210,8 @@ namespace Dorsavel.ETKA2LHandler
 		ETK_XETK_AML_VERSION_2_9_0,
 		ETK_XETK_AML_VERSION_2_10_0,
 		ETK_XETK_AML_VERSION_2_11_0,
-		AMLunknown
+		AMLunknown,
+		Unknown = AMLunknown
 	}
 
 	public delegate void OnA2LErrorDelegate(string pathName, uint line, uint column, ParseErrorSeverity severity, uint errorNo, string errorText);
@@ -211,7 +231,13 @@ namespace Dorsavel.ETKA2LHandler
 		/// <summary>
 		/// An error that will halt the process of parsing.
 		/// </summary>
-		FatalError = 3
+		FatalError = 3,
+
+		/// <summary>Names the callers use for these severities.</summary>
+		PES_PARSE_IGNORED = Warning,
+		PES_ERROR = Error,
+		Severity_Error = Error,
+		ERROR = Error
 	}
 
 	public delegate void OnA2LProgressDelegate(string pathName, uint line);
