@@ -57,7 +57,7 @@ namespace FunctionLibrary
         if (applicationDir == null)
         {
           // Cached after the first lookup; the executable's folder does not change during the run.
-          applicationDir = Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName);
+          applicationDir = AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar);
         }
 
         return applicationDir;

@@ -1,0 +1,172 @@
+using System;
+using System.IO;
+using System.Runtime.CompilerServices;
+using System.Windows.Forms;
+using FunctionLibrary;
+using FunctionLibrary.A2LStructureHandling;
+using Xunit;
+
+namespace XCT.Tests.P024_FunctionLibrary
+{
+    public class FunctionLibraryTests
+    {
+        static string Sample(string name, [CallerFilePath] string here = "")
+        {
+            return Path.Combine(Path.GetDirectoryName(here), "Samples", name);
+        }
+
+        static string TempFile(string extension)
+        {
+            return Path.Combine(Path.GetTempPath(), "P024_" + Guid.NewGuid().ToString("N") + extension);
+        }
+
+        static ETK_XETK_DATA LoadSample(out XcpA2lExportData xcp)
+        {
+            ETK_XETK_DATA ohi;
+            OhiDataTransformer.LoadFromFile(Sample("Project.xct"), out ohi, out xcp);
+            return ohi;
+        }
+
+        [Fact]
+        public void ProjectFile_LoadSaveAndDeepCopy()
+        {
+            XcpA2lExportData xcp;
+            ETK_XETK_DATA ohi = LoadSample(out xcp);
+            Assert.Equal(4u, xcp.MaxDaqList);
+            Assert.Equal("10ms", ohi.RASTERS[0].RASTER_NAME);
+
+            string saved = TempFile(".xct");
+            OhiDataTransformer.SaveToFile(ohi, xcp, saved);
+            ETK_XETK_DATA reloaded;
+            XcpA2lExportData reloadedXcp;
+            OhiDataTransformer.LoadFromFile(saved, out reloaded, out reloadedXcp);
+            Assert.Equal(OhiDataTransformer.OhiToString(ohi), OhiDataTransformer.OhiToString(reloaded));
+            Assert.Equal(4u, reloadedXcp.MaxDaqList);
+
+            // A bare ETK_XETK_DATA ("OHI") file is read through the version update.
+            string ohiFile = TempFile(".xml");
+            OhiDataTransformer.SaveToFile(ohi, ohiFile);
+            Assert.Equal(2, OhiDataTransformer.LoadFromFile(ohiFile).MEMORY_SEGMENTS.Length);
+
+            ETK_XETK_DATA copy = OhiDataTransformer.CreateDeepCopy(ohi);
+            copy.RASTERS[0].RASTER_NAME = "20ms";
+            Assert.Equal("10ms", ohi.RASTERS[0].RASTER_NAME);
+        }
+
+        [Theory]
+        [InlineData("segment address", "Wrong address!")]
+        [InlineData("raster priority", "Raster priorities are different! (10ms)")]
+        [InlineData("project id", "")]
+        public void Compare_FindsTheDifferenceOfTwoConfigurations(string change, string message)
+        {
+            XcpA2lExportData xcp;
+            ETK_XETK_DATA desired = LoadSample(out xcp);
+            ETK_XETK_DATA current = OhiDataTransformer.CreateDeepCopy(desired);
+            OhiDataTransformer.Compare(desired, current, false);
+
+            switch (change)
+            {
+                case "segment address": current.MEMORY_SEGMENTS[1].ADDRESS += 0x100; break;
+                case "raster priority": current.RASTERS[0].QP_BLOB.RASTER_PRIORITY = 2; break;
+                default: current.PROJECT_ID = "P-2"; break;
+            }
+            var e = Assert.Throws<FunctionException>(() => OhiDataTransformer.Compare(desired, current, false));
+            Assert.StartsWith(message, e.Message);
+        }
+
+        [Fact]
+        public void A2LStructureParser_BuildsTheBlockTree()
+        {
+            var scanner = new A2LStructureScanner();
+            scanner.Initialize("/begin PROJECT p \"\" /* /begin HIDDEN /end HIDDEN */\n /begin MODULE m \"\"\n" +
+                               "  /begin IF_DATA XCPplus 0x0103 /begin DAQ /end DAQ /end IF_DATA\n" +
+                               "  /begin IF_DATA ETK_XETK /end IF_DATA\n /end MODULE\n/end PROJECT");
+            var builder = new A2LStructureBuilder();
+            new A2LStructureParser(scanner, builder).ParseDocument();
+
+            Assert.Equal("PROJECT", builder.RootBlock.Name);
+            A2LStructureBlock xcp = A2LStructureBlock.GetBlock(builder.RootBlock, "MODULE/IF_DATA:XCPplus");
+            Assert.Equal("DAQ", Assert.Single(xcp.SubBlocks).Name);
+            Assert.Equal("MODULE", xcp.Parent.Name);
+            Assert.Equal(new[] { "IF_DATA:XCPplus", "IF_DATA:ETK_XETK" }, xcp.Parent.SubBlocks.ConvertAll(b => b.Name));
+            Assert.Null(A2LStructureBlock.GetBlock(builder.RootBlock, "MODULE/HIDDEN"));
+        }
+
+        [Theory]
+        [InlineData("127.0.0.1", true)]
+        [InlineData("255.255.255.0", true)]
+        [InlineData("256.1.1.1", false)]
+        [InlineData("1.2.3", false)]
+        [InlineData("1.2.3.x", false)]
+        [InlineData("1.2.3.", false)]
+        public void IsValidIPAddress(string address, bool valid)
+        {
+            Assert.Equal(valid, DataValidation.IsValidIPAddress(address));
+        }
+
+        [Fact]
+        public void DeviceAliasAndSegmentNames_AreValidated()
+        {
+            DataValidation.ValidateDeviceAlias("XETK front");
+            Assert.StartsWith("The device alias contains the character %",
+                Assert.Throws<FunctionException>(() => DataValidation.ValidateDeviceAlias("50% load")).Message);
+            Assert.StartsWith("The device alias is too long",
+                Assert.Throws<FunctionException>(() => DataValidation.ValidateDeviceAlias(new string('a', 33))).Message);
+
+            var model = new ETK_XETK_DATA
+            {
+                MEMORY_SEGMENTS = new[]
+                {
+                    new MEMORY_SEGMENT { PRG_TYPE = prgType.CODE },
+                    new MEMORY_SEGMENT { PRG_TYPE = prgType.DATA, NAME = "Cal" },
+                    new MEMORY_SEGMENT { PRG_TYPE = prgType.CODE, NAME = " " },
+                    new MEMORY_SEGMENT { PRG_TYPE = prgType.RAM_DATA },
+                    new MEMORY_SEGMENT { PRG_TYPE = prgType.SERAM },
+                }
+            };
+            DataValidation.CreateValidMemorySegmentNames(model, "Code", "Data", "Ram", "Res");
+            Assert.Equal(new[] { "Code_0", "Cal", "Code_1", "Ram_0", "Res_0" }, Array.ConvertAll(model.MEMORY_SEGMENTS, s => s.NAME));
+        }
+
+        // Runs the native stand-ins (DorsavelGeneral143), which Mono finds only beside an assembly that is not
+        // shadow-copied, and the temp folder of stubs/Native.Base lacks the trailing separator the callers append to.
+        [Fact(Skip = "needs the test run with xUnit.ShadowCopy=false and a temp path ending in a separator (stubs/Native.Base)")]
+        public void TempFiles_LieInTheTempFolderAndAreRemoved()
+        {
+            string tempDir = DorsavelGeneralDll.getDorsavelTempFilePath();
+            Assert.True(Directory.Exists(tempDir));
+            string first = TempFiles.GetNewTempFilePath();
+            string second = TempFiles.GetNewTempFilePath();
+            Assert.NotEqual(first, second);
+            Assert.Equal(Path.GetFullPath(tempDir).TrimEnd(Path.DirectorySeparatorChar), Path.GetDirectoryName(first));
+            Assert.Matches(@"XCTTempProject\d+\.xct$", first);
+
+            File.WriteAllText(first, "<XCT/>");
+            TempFiles.RemoveAllTempFiles();
+            Assert.False(File.Exists(first));
+
+            Assert.True(Path.IsPathRooted(DorsavelGeneralDll.getDorsavelLogFilePath()));
+            Assert.Equal("EnglishUS", DorsavelGeneralDll.GetApplicationLanguage());
+            Assert.Equal("en-US", DorsavelGeneralDll.CurrentCultureInfo.Name);
+        }
+
+        // Reads the application language through the native stand-in DorsavelGeneral143.
+        [Fact(Skip = "needs the test run with xUnit.ShadowCopy=false (native stand-ins beside the test assembly)")]
+        public void OnlineHelp_F1OpensTheTopicOfTheControl()
+        {
+            string opened = null;
+            OnlineHelpLaunch.OpenPage = page => opened = page;
+            using (var panel = new Panel())
+            using (var child = new TextBox())
+            {
+                panel.Controls.Add(child);
+                OnlineHelpLaunch.RegisterControl(panel, "RasterEditor");
+                OnlineHelpLaunch.EventHandlers["RasterEditor"](child, new KeyEventArgs(Keys.F1));
+            }
+
+            string helpDir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Help", "XCT_Help_EN").Replace("\\", "/");
+            Assert.Equal("\"file:///" + helpDir + "/Content/Topics/XETKRefRasterEditor.htm\"", opened);
+            Assert.True(OnlineHelpLaunch.EventHandled);
+        }
+    }
+}
