@@ -4,6 +4,7 @@ using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using FunctionLibrary;
 using FunctionLibrary.A2LStructureHandling;
+using FunctionLibrary.NetAdapterSettings;
 using Xunit;
 
 namespace XCT.Tests.P024_FunctionLibrary
@@ -167,6 +168,26 @@ namespace XCT.Tests.P024_FunctionLibrary
             string helpDir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Help", "XCT_Help_EN").Replace("\\", "/");
             Assert.Equal("\"file:///" + helpDir + "/Content/Topics/XETKRefRasterEditor.htm\"", opened);
             Assert.True(OnlineHelpLaunch.EventHandled);
+        }
+
+        [Fact]
+        public void NetworkAdapters_AreReadFromTheAdapterQueries()
+        {
+            // The powershell stand-in (stubs/Native.A2L) is copied beside the assemblies and found through PATH.
+            string path = Environment.GetEnvironmentVariable("PATH");
+            Environment.SetEnvironmentVariable("PATH", AppDomain.CurrentDomain.BaseDirectory + Path.PathSeparator + path);
+            try
+            {
+                NetAdapterList adapters = InformationCollector.CreateNetworkAdapterList();
+
+                NetAdapter lo = adapters.FindAdapter("lo");
+                Assert.Equal("127.0.0.1", lo.IPAddress);
+                Assert.Equal(File.ReadAllText("/sys/class/net/lo/mtu").Trim(), lo.Properties["Jumbo Packet"]);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PATH", path);
+            }
         }
     }
 }
