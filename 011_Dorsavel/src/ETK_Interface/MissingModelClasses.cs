@@ -186,7 +186,7 @@ public partial class ETK_XETK_DATABYPASS_METHODSETK_BYPASSBYPASS_INFOBYP_MEASURE
 [XmlType(AnonymousType = true)]
 public partial class ETK_XETK_DATABYPASS_METHODSSYNCHRONIZED_DMA_STIM
 {
-    public uint VERSION { get; set; }
+    public ulong VERSION { get; set; }
     public uint SELECTED { get; set; }
     public ulong MAILBOX_ADDRESS { get; set; }
 }
@@ -248,7 +248,7 @@ public partial class ETK_XETK_DATAXCP_LOGGER
     public string TRANSPORT_LAYER { get; set; }
     public string PROTOCOL { get; set; }
     public string MULTICAST_ADDRESS { get; set; }
-    public ushort MULTICAST_PORT { get; set; }
+    public ulong MULTICAST_PORT { get; set; }
     public string START_CONDITION { get; set; }
     public string DEBUG_LOG { get; set; }
 }
@@ -267,7 +267,7 @@ public partial class ETK_XETK_DATAXCT_PROJECT_DATANETWORK_SETTINGS
 {
     public string IP_ADDRESS { get; set; }
     public string SUBNET_MASK { get; set; }
-    public ushort XCP_PORT { get; set; }
+    public uint XCP_PORT { get; set; }
     [XmlIgnore]
     public bool XCP_PORTSpecified { get; set; }
     public string TCP_TRANSPORT_INSTANCE { get; set; }
@@ -279,7 +279,7 @@ public partial class ETK_XETK_DATAXCT_PROJECT_DATANETWORK_SETTINGS
 public partial class ETK_XETK_DATAXCT_PROJECT_DATAAML_VERSIONS
 {
     public string ETK_XETK { get; set; }
-    public uint XCP { get; set; }
+    public string XCP { get; set; }
 }
 
 [System.SerializableAttribute()]
@@ -294,7 +294,6 @@ public partial class ETK_XETK_DATAXCT_INFO
 [XmlType(AnonymousType = true)]
 public partial class ETK_XETK_DATAXCT_INFOONLINE_DATA
 {
-    public bool CONFIGURE_FIXED_DISTAB { get; set; }
     public bool CONFIGURE_FIXED_DISTAB17 { get; set; }
     public bool DOWNLOAD_PHYSICAL_CONFIG { get; set; }
 }
