@@ -70,11 +70,14 @@ namespace XCT.Tests.P011_ETKA2LHandler
             Assert.Equal(message, e.Message);
         }
 
-        [Fact]
-        public void Import_RefusesASegmentTheSchemaRejects()
+        [Theory]
+        [InlineData("DATA RAM INTERN 0xD0000000", "DATA DISK INTERN 0xD0000000", "'MEMORY_TYPE' element is invalid")]
+        [InlineData("ETK_XETK_AML_VERSION_2_11_0", "ETK_XETK_AML_VERSION_9_9_9",
+            "Data Model AML: Unsupported Version (ETK_XETK_AML_VERSION_9_9_9, ETK Tools).")]
+        public void Import_RefusesAnInvalidOrUnknownModel(string from, string to, string message)
         {
-            var e = Assert.ThrowsAny<ApplicationException>(() => Load(SampleText.Replace("DATA RAM INTERN 0xD0000000", "DATA DISK INTERN 0xD0000000")));
-            Assert.Contains("MEMORY_TYPE", e.Message);
+            var e = Assert.ThrowsAny<Exception>(() => Load(SampleText.Replace(from, to)));
+            Assert.Contains(message, e.Message);
         }
 
         [Fact]

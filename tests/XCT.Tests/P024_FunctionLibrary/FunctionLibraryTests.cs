@@ -129,9 +129,8 @@ namespace XCT.Tests.P024_FunctionLibrary
             Assert.Equal(new[] { "Code_0", "Cal", "Code_1", "Ram_0", "Res_0" }, Array.ConvertAll(model.MEMORY_SEGMENTS, s => s.NAME));
         }
 
-        // Runs the native stand-ins (DorsavelGeneral143), which Mono finds only beside an assembly that is not
-        // shadow-copied, and the temp folder of stubs/Native.Base lacks the trailing separator the callers append to.
-        [Fact(Skip = "needs the test run with xUnit.ShadowCopy=false and a temp path ending in a separator (stubs/Native.Base)")]
+        // The temp folder of stubs/Native.Base lacks the trailing separator the callers append file names to.
+        [Fact(Skip = "needs getDORSAVELTempFilePath of stubs/Native.Base to end in a separator")]
         public void TempFiles_LieInTheTempFolderAndAreRemoved()
         {
             string tempDir = DorsavelGeneralDll.getDorsavelTempFilePath();
@@ -151,8 +150,7 @@ namespace XCT.Tests.P024_FunctionLibrary
             Assert.Equal("en-US", DorsavelGeneralDll.CurrentCultureInfo.Name);
         }
 
-        // Reads the application language through the native stand-in DorsavelGeneral143.
-        [Fact(Skip = "needs the test run with xUnit.ShadowCopy=false (native stand-ins beside the test assembly)")]
+        [Fact]
         public void OnlineHelp_F1OpensTheTopicOfTheControl()
         {
             string opened = null;
