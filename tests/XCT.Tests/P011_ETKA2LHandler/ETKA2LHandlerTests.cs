@@ -47,10 +47,16 @@ namespace XCT.Tests.P011_ETKA2LHandler
             Assert.Equal(0xD0004000ul, Assert.Single(model.CALIBRATION_HANDLES).EMULATED_ADDRESS);
             Assert.True(handler.CalibrationMethodDefined);
 
-            A2LMeasurementInfo speed = Assert.Single(handler.Measurements);
+            Assert.Equal(2, handler.Measurements.Count);
+            A2LMeasurementInfo speed = handler.Measurements[0];
             Assert.Equal(0xD0001000ul, speed.EcuAddress);
             Assert.Equal(2, speed.Size);
             Assert.Equal(new uint[] { 1, 2 }, speed.AvailableRasters);
+            var bypass = Assert.Single(model.BYPASS_METHODS.ETK_BYPASS.BYPASS_INFO.MEASUREMENTS);
+            Assert.Equal(0xD0002000ul, bypass.ECU_ADDRESS);
+            Assert.Equal(4ul, bypass.SIZE);
+            Assert.Equal(0x80002000ul, bypass.OFFSET.ADDRESS);
+            Assert.Equal(0x80002004ul, bypass.SOURCE_ID.ADDRESS);
 
             var checker = new DataModelCheckerXct(model);
             checker.RunChecks();
@@ -74,6 +80,7 @@ namespace XCT.Tests.P011_ETKA2LHandler
         [InlineData("DATA RAM INTERN 0xD0000000", "DATA DISK INTERN 0xD0000000", "'MEMORY_TYPE' element is invalid")]
         [InlineData("ETK_XETK_AML_VERSION_2_11_0", "ETK_XETK_AML_VERSION_9_9_9",
             "Data Model AML: Unsupported Version (ETK_XETK_AML_VERSION_9_9_9, ETK Tools).")]
+        [InlineData("CHARACTERISTIC BypSource", "CHARACTERISTIC Other", "Data Model: Bypass Offset Definition Missing (BypOffset).")]
         public void Import_RefusesAnInvalidOrUnknownModel(string from, string to, string message)
         {
             var e = Assert.ThrowsAny<Exception>(() => Load(SampleText.Replace(from, to)));
