@@ -1,6 +1,5 @@
 using Dorsavel.Base.Shared;
 using Dorsavel.ETKA2LHandler;
-using Dorsavel.ETKA2LHandler.Util;
 using QuaneRix.FeatureToggle;
 using Dorsavel.HWConfiguration.Framework;
 using System;

@@ -110,7 +110,7 @@ namespace Dorsavel.ETKDevice
          _ohiDeviceType = ohiDeviceType;
 
          // Add XML Schemas to dictionary.
-         string appDataSchema = XmlFileManager.GetEmbeddedResourceXML(XmlFileManager.ETKAppDataSchemaResourcePath);
+         string appDataSchema = XmlFileManager.GetEmbeddedResourceXML("Dorsavel.ETKDevice.XETKAppData.xsd");
          _etkSchemaDict.Add(AppInfoItem.DataModelRootName, appDataSchema);
 
          IDependencyController dependencyController = new ETKDependencyController<TDeviceType>(this);
@@ -237,7 +237,7 @@ namespace Dorsavel.ETKDevice
             // address; empty patterns reserve nothing.
             if (pattern.PATTERN.Length > 0)
             {
-               reservedRanges.Add(new ReservedRange(pattern.ADDRESS, pattern.PATTERN.Length));
+               reservedRanges.Add(new ReservedRange(pattern.ADDRESS, (UInt64)pattern.PATTERN.Length));
             }
          }
 

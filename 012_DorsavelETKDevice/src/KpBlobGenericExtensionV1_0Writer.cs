@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Collections.Generic;
 using System.Linq;
+using Dorsavel.ETKA2LHandler;
 
 namespace Dorsavel.ETKDevice
 {

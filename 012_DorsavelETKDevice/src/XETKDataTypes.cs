@@ -82,7 +82,7 @@ namespace Dorsavel.ETKDevice
     {
         
         /// <remarks/>
-        Selection,
+        Select,
         
         /// <remarks/>
         Input,

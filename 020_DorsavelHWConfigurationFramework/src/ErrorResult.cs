@@ -42,6 +42,17 @@ namespace Dorsavel.HWConfiguration.Framework
         /// <summary>
         /// Other error
         /// </summary>
-        OtherError = 64
+        OtherError = 64,
+
+        // The names the ETK device initializers use for these codes.
+        Failed = OtherError,
+        StaticError = OtherError,
+        ERR_UNEXPECTED = OtherError,
+        ERR_FILE_NOT_FOUND = FileReadError,
+        ERR_CONFIG_INCONSISTENT = InvalidProject,
+        SchemaInvalid = InvalidDataFormat,
+        ItemInvalid = InvalidDataFormat,
+        DataModelInconsistency = InvalidDataFormat,
+        SectionNotFound = DataCorrupt
     }
 }

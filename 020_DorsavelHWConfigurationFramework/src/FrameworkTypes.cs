@@ -37,7 +37,8 @@ namespace Dorsavel.HWConfiguration.Framework
     public enum InputDataType
     {
         StringType,
-        NumberType
+        NumberType,
+        IPV4Address
     }
 
     /// <summary>
