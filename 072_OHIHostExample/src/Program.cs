@@ -30,6 +30,8 @@ namespace Dorsavel.OHIHostExample
             {
                 ECUDeviceBase item = CreateItem(metaObjectId);
                 Console.WriteLine("Created {0} for {1}", item.GetType().Name, metaObjectId);
+                // A console host: messages go to the log, no message boxes.
+                item.ConfigManager.SilentMode = true;
                 item.TemporaryFilePath = Path.Combine(Path.GetTempPath(), "OHIHostExample");
                 item.LogFilePath = Path.Combine(item.TemporaryFilePath, "Log");
 

@@ -11,9 +11,16 @@ using Xunit;
 
 namespace XCT.Tests.P012_ETKDevice
 {
+    /// <summary>The A2L import keeps process-wide state (timings, caches): these tests run alone.</summary>
+    [CollectionDefinition("P012 A2L import", DisableParallelization = true)]
+    public class A2LImportCollection
+    {
+    }
+
     /// <summary>
     /// The ETK device initializers as an OHI host uses them: created by meta-object id, given the example project A2L.
     /// </summary>
+    [Collection("P012 A2L import")]
     public class ETKDeviceTests
     {
         private const string Xetk = "{D71DA9C2-3BB2-4a35-B22E-9B6FEF548CAF}";
@@ -54,6 +61,7 @@ namespace XCT.Tests.P012_ETKDevice
                 t.GetCustomAttributes(typeof(OHIMetaObjectIdAttribute), false).Cast<OHIMetaObjectIdAttribute>()
                  .Any(a => new Guid(a.Id) == new Guid(metaObjectId)));
             ECUDeviceBase item = (ECUDeviceBase)Activator.CreateInstance(type);
+            item.ConfigManager.SilentMode = true;
             item.TemporaryFilePath = dir;
             item.LogFilePath = dir;
             item.InitializeNewHWItem();
