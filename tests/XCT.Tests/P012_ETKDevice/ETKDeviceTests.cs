@@ -82,7 +82,10 @@ namespace XCT.Tests.P012_ETKDevice
         [InlineData(Xetk, null, "ETH::Bus")]
         [InlineData("{a721a82a-fe00-41c9-81a5-48944220028c}", "/begin FETK 1 /end FETK", "ETH::Bus")]
         [InlineData("{D435E110-C187-4E53-9BD0-ACE33F96BDCF}", "/begin METK 1 /end METK", "ETH::Bus")]
+        [InlineData("{D61DD034-E5F0-4A9A-9DC2-FCDEDFCE168B}", "/begin XETKM 1 /end XETKM", "ETH::Bus")]
+        [InlineData("{96633962-fe03-0195-b856-320c0f4a4307}", "/begin FETKM 1 /end FETKM", "ETH::Bus")]
         [InlineData("{99c5ed28-a040-436a-b520-b4c3d2c3c9f2}", null, "ETH::Bus")]
+        [InlineData("{d14f6faf-a020-4fec-95ce-9ad1511eacc9}", null, "ETH::Bus")]
         [InlineData("{1F3AED1A-74A8-4C00-B36E-DD1FE7B8412E}", null, "ETH::Bus")]
         [InlineData("{239efd70-fe01-4412-9302-20f2e2d71d31}", null, "ETH::Bus")]
         public void Initializer_InitializesFromProjectAndAsksForItsBus(string metaObjectId, string deviceBlock, string bus)
