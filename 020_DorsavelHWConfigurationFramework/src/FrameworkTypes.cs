@@ -73,14 +73,10 @@ namespace Dorsavel.HWConfiguration.Framework
     public interface IVisualizationMediator
     {
         string LastErrorMessage { get; }
-        Visualization Visualization { get; }
         bool IsVisualizationModified { get; }
         bool LoadFromString(string visualizationXml);
         string WriteToString();
         bool CheckAgainstSchema();
-        bool AddDisplayGroupToVisualization(DisplayGroup newDisplayGroup);
-        bool AddParameterGroupToVisualization(DisplayGroup displayGroup, ParameterGroup newParameterGroup);
-        bool AddElementToParameterGroup(ControlElement controlElement, ParameterGroup parameterGroup);
         ControlElement GetControlByDataModelRef(string xPath);
     }
 }

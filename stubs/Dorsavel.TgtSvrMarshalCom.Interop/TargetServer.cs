@@ -83,7 +83,6 @@ namespace Dorsavel.TargetServer.MarshalCom
         public string Name { get; private set; }
         public byte[] TPBlob { get { return _tpBlob.ToArray(); } }
         public bool IsCreatedOnTS { get; private set; }
-        public int CreateCount { get; private set; }
 
         public object getDescription() { return this; }
         public object getTPBlob() { return this; }
@@ -93,7 +92,6 @@ namespace Dorsavel.TargetServer.MarshalCom
         public void createOnTS()
         {
             IsCreatedOnTS = true;
-            CreateCount++;
         }
 
         public void deleteOnTS()
