@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Dorsavel.ETKA2LHandler;
+using Dorsavel.QuaneRix;
 using Dorsavel.HWConfiguration.Framework;
 
 namespace Dorsavel.ETKDevice

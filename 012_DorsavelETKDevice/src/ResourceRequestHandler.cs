@@ -1,4 +1,5 @@
 using System;
+using Dorsavel.QuaneRix;
 
 namespace Dorsavel.ETKDevice
 {
