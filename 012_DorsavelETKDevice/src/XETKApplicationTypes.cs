@@ -1,8 +1,6 @@
 namespace Dorsavel.ETKDevice
 {
     using System;
-    using System.CodeDom.Compiler;
-    using System.ComponentModel;
     using System.Xml;
     using System.Xml.Serialization;
 
