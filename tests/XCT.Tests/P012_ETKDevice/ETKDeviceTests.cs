@@ -57,9 +57,10 @@ namespace XCT.Tests.P012_ETKDevice
             }
             File.WriteAllText(a2l, text);
 
-            Type type = Assembly.Load("Dorsavel.ETKDevice").GetExportedTypes().Single(t =>
+            Type type = Assembly.Load("Dorsavel.ETKDevice").GetExportedTypes().SingleOrDefault(t =>
                 t.GetCustomAttributes(typeof(OHIMetaObjectIdAttribute), false).Cast<OHIMetaObjectIdAttribute>()
                  .Any(a => new Guid(a.Id) == new Guid(metaObjectId)));
+            Assert.True(type != null, "No initializer " + metaObjectId + " in Dorsavel.ETKDevice (built without the A2L handler enum members it names?)");
             ECUDeviceBase item = (ECUDeviceBase)Activator.CreateInstance(type);
             item.ConfigManager.SilentMode = true;
             item.TemporaryFilePath = dir;
