@@ -34,7 +34,7 @@ namespace XCT.Tests.P012_ETKDevice
         }
 
         /// <summary>Installs the plug-in's shared files, writes the project A2L with the given device block and loads it.</summary>
-        private static ECUDeviceBase Load(string metaObjectId, string deviceBlock = null)
+        private static ECUDeviceBase Load(string metaObjectId, string deviceBlock = null, string from = "", string to = "")
         {
             string shared = DorsavelGeneralAccess.GetDORSAVELSharedFilePath();
             string source = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DORSAVELShared");
@@ -55,7 +55,7 @@ namespace XCT.Tests.P012_ETKDevice
                 int end = text.IndexOf("/end XETK") + "/end XETK".Length;
                 text = text.Substring(0, start) + deviceBlock + text.Substring(end);
             }
-            File.WriteAllText(a2l, text);
+            File.WriteAllText(a2l, from.Length == 0 ? text : text.Replace(from, to));
 
             Type type = Assembly.Load("Dorsavel.ETKDevice").GetExportedTypes().SingleOrDefault(t =>
                 t.GetCustomAttributes(typeof(OHIMetaObjectIdAttribute), false).Cast<OHIMetaObjectIdAttribute>()
@@ -99,9 +99,12 @@ namespace XCT.Tests.P012_ETKDevice
         }
 
         [Fact]
-        public void Initializer_RefusesADeviceTheProjectDoesNotDescribe()
+        public void Initializer_RefusesAProjectItCannotUse()
         {
             Assert.Throws<ErrorResultException>(() => Load("{DAAB21AD-E124-413d-8FC3-064FCCEB4AB0}"));
+            ErrorResultException e = Assert.Throws<ErrorResultException>(() => Load(Xetk, null, "DISTAB_CFG 13", "DISTAB_CFG 14"));
+            Assert.Equal(ErrorResult.DataModelInconsistency, e.Result);
+            Assert.Contains("Distab", e.Message);
             Assert.Throws<ErrorResultException>(() => Load(Xetk).CheckProjectUsability("missing.a2l"));
         }
 
