@@ -37,7 +37,8 @@ namespace Dorsavel.HWConfiguration.Framework
     public enum InputDataType
     {
         StringType,
-        NumberType
+        NumberType,
+        IPV4Address
     }
 
     /// <summary>
@@ -72,14 +73,10 @@ namespace Dorsavel.HWConfiguration.Framework
     public interface IVisualizationMediator
     {
         string LastErrorMessage { get; }
-        Visualization Visualization { get; }
         bool IsVisualizationModified { get; }
         bool LoadFromString(string visualizationXml);
         string WriteToString();
         bool CheckAgainstSchema();
-        bool AddDisplayGroupToVisualization(DisplayGroup newDisplayGroup);
-        bool AddParameterGroupToVisualization(DisplayGroup displayGroup, ParameterGroup newParameterGroup);
-        bool AddElementToParameterGroup(ControlElement controlElement, ParameterGroup parameterGroup);
         ControlElement GetControlByDataModelRef(string xPath);
     }
 }
