@@ -1,4 +1,3 @@
-using DORSAVEL.StandardDialogs.Applications;
 using DORSAVEL.StandardDialogs.Dialogs;
 using DORSAVEL.StandardDialogs.HelperClasses;
 using System;
