@@ -54,11 +54,8 @@ namespace Syncfusion.Windows.Forms.Tools {
     private Control m_activeControl;
     private bool m_showToolTips = true;
 
-    public DockingManager() {
+    public DockingManager(IContainer container) {
       VisualStyle = VisualStyle.Default;
-    }
-
-    public DockingManager(IContainer container) : this() {
       if (container != null) {
         container.Add(this);
       }
@@ -70,7 +67,7 @@ namespace Syncfusion.Windows.Forms.Tools {
       set { m_hostControl = value; }
     }
 
-    /// <summary>A dock layout in the form SaveDockState writes, applied to the controls as they dock.</summary>
+    /// <summary>A dock layout in the form SaveDockState writes, applied to the controls as they dock (an empty stream holds none).</summary>
     public MemoryStream DockLayoutStream { get; set; }
 
     public bool ShowToolTips {
@@ -141,6 +138,7 @@ namespace Syncfusion.Windows.Forms.Tools {
       if (m_pending.TryGetValue(Key(control), out saved)) {
         m_pending.Remove(Key(control));
         area = FindAreaOfGroup(saved.Group, saved.Style);
+        SetAreaSize(area, saved.Size);
         style = saved.Style;
         size = saved.Size;
       } else if (style == DockingStyle.Tabbed) {
@@ -208,11 +206,6 @@ namespace Syncfusion.Windows.Forms.Tools {
         info.Label = label ?? string.Empty;
         Layout(info.Area);
       }
-    }
-
-    public string GetDockLabel(Control control) {
-      DockInfo info = Find(control);
-      return info != null ? info.Label : string.Empty;
     }
 
     public void SetDockIcon(Control control, Icon icon) {
