@@ -8,6 +8,7 @@ namespace DORSAVEL.XCT.GUI.MainWindow
         None,
         OpenProject,
         OpenA2lFile,
-        OpenA2lWithProjectFile
+        OpenA2lWithProjectFile,
+        Undefined = None
     }
 }

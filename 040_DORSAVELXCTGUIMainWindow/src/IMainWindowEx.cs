@@ -1,0 +1,33 @@
+using System;
+using Solrolin.Framework.Core.GAL;
+
+namespace DORSAVEL.XCT.GUI.MainWindow
+{
+    /// <summary>
+    /// The visual styles the XCT main window can switch between (menus, docking and tabs).
+    /// </summary>
+    public enum VisualAppearance
+    {
+        Default,
+        WindowsXP,
+        Themes,
+        OfficeXP,
+        Office2003,
+        Office2007,
+        Office2007Outlook,
+        Office2010,
+        Whidbey
+    }
+
+    /// <summary>
+    /// The XCT main window: the framework main window with titles and a visual style that pads,
+    /// views and the option pages follow.
+    /// </summary>
+    public interface IMainWindowEx : IMainWindow
+    {
+        string DocumentTitle { set; }
+        string ApplicationTitle { set; }
+        VisualAppearance VisualStyle { get; set; }
+        event EventHandler OnVisualStyleChanged;
+    }
+}
