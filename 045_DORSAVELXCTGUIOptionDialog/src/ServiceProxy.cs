@@ -66,7 +66,7 @@ namespace DORSAVEL.XCT.GUI.OptionDialog
                     catch (Exception ex)
                     {
                         // Errors are written through the Logging property.
-                        Logging.AddEntry(ex.ToString());
+                        Logging.AddEntry(ex);
                     }
                 }
 
@@ -86,7 +86,7 @@ namespace DORSAVEL.XCT.GUI.OptionDialog
                     }
                     catch (Exception ex)
                     {
-                        Logging.AddEntry(ex.ToString());
+                        Logging.AddEntry(ex);
                     }
                 }
 
@@ -106,7 +106,7 @@ namespace DORSAVEL.XCT.GUI.OptionDialog
                     }
                     catch (Exception ex)
                     {
-                        Logging.AddEntry(ex.ToString());
+                        Logging.AddEntry(ex);
                     }
                 }
 
