@@ -14,7 +14,7 @@ namespace DORSAVEL.XCT.BLC.Project
             internal set { _timeCorrelationProperties = value; }
         }
 
-        public void ApplyValues(Model.IOptionalXcpCommands optionalModelCommands)
+        public void ApplyValues(DORSAVEL.XCT.BLC.Model.IOptionalXcpCommands optionalModelCommands)
         {
             // This only ever sets the flag and never clears it. Calling this once per
             // configuration therefore ORs the flags together.

@@ -156,8 +156,8 @@ namespace DORSAVEL.XCT.BLC.Project
 
             foreach (IConfiguration configuration in configurations)
             {
-                Model.IModelData modelData = configuration.ModelData;
-                Model.IA2LExport modelCommands = modelData.A2LExport;
+                DORSAVEL.XCT.BLC.Model.IModelData modelData = configuration.ModelData;
+                DORSAVEL.XCT.BLC.Model.IA2LExport modelCommands = modelData.A2LExport;
                 if (modelData.VisualParameters.BypassMethods.SynchronizedDmaStim.IsAvailable)
                 {
                     // These supported flags are only ever set and never reset. Calling this method

@@ -555,7 +555,7 @@ namespace DORSAVEL.XCT.BLC.Project
             }
 
             IProjectData projectData = this.Owner.Configuration.Project.ProjectData;
-            Model.IMcuMemoryConfig config = this.MemoryLayoutCalculator.ActiveMcu.McuMemoryConfig;
+            DORSAVEL.XCT.BLC.Model.IMcuMemoryConfig config = this.MemoryLayoutCalculator.ActiveMcu.McuMemoryConfig;
             if (config.DefaultMemoryLayout != null &&
                 config.DefaultMemoryLayout.MemorySegments != null &&
                 config.DefaultMemoryLayout.MemorySegments.Length > 0)
@@ -768,7 +768,7 @@ namespace DORSAVEL.XCT.BLC.Project
         /// <param name="projectSegment">the project memory segment.</param>
         /// <param name="modelData">model data - needed to determine initial access.</param>
         /// <returns>the existing config memory segment for the project segment.</returns>
-        public IConfigMemorySegment CreateSpecificMemorySegment(IProjectMemorySegment projectSegment, Model.IModelData modelData)
+        public IConfigMemorySegment CreateSpecificMemorySegment(IProjectMemorySegment projectSegment, DORSAVEL.XCT.BLC.Model.IModelData modelData)
         {
             // check if there already exists a corresponding config segment.
             foreach (IConfigMemorySegment segment in this.MemorySegment)

@@ -958,6 +958,6 @@ namespace DORSAVEL.XCT.BLC.Project {
         private Dictionary<string, string> rasterFeatures = new Dictionary<string, string>();
 
         private EDistabMemId m_distabMemId = EDistabMemId.DEFAULT;
-        private Model.IModelData modelData;
+        private DORSAVEL.XCT.BLC.Model.IModelData modelData;
     }
 }

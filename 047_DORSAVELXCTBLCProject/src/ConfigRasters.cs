@@ -102,7 +102,7 @@ namespace DORSAVEL.XCT.BLC.Project
         #region Public members
 
         public event ConfigRastersEventHandler AfterActiveTriggersAssigned;
-        public event VoidEventHandler AfterPlausibilityChecked;
+        public event FunctionLibrary.VoidEventHandler AfterPlausibilityChecked;
         private long _remainingDistabAddressCount;
         private long _remainingDistabOutputLength;
 
@@ -607,7 +607,7 @@ namespace DORSAVEL.XCT.BLC.Project
                 }
             }
 
-            VoidEventHandler plausibilityChecked = AfterPlausibilityChecked;
+            FunctionLibrary.VoidEventHandler plausibilityChecked = AfterPlausibilityChecked;
             if (plausibilityChecked != null)
             { plausibilityChecked(); }
         }

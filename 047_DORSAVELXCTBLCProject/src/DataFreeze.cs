@@ -24,7 +24,7 @@ namespace DORSAVEL.XCT.BLC.Project
       features = new IDataFreezeFeature[0];
     }
 
-        public event FunctionLibrary.VoidEventHandler AfterInitialized;
+        public event VoidEventHandler AfterInitialized;
 
 
     public bool Enabled

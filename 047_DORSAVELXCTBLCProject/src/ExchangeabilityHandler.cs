@@ -207,7 +207,7 @@ namespace DORSAVEL.XCT.BLC.Project
         /// Get the exchangeability state of the extended model.
         /// </summary>
         /// <param name="configuration">Configuration to check</param>
-        public ExchangeabilityState CheckExchangeability(BLC.Model.IConfiguration configuration)
+        public ExchangeabilityState CheckExchangeability(IConfiguration configuration)
         {
             // Without a hardware device nothing can match.
             if (hwDevice == null)

@@ -838,5 +838,9 @@ namespace DORSAVEL.XCT.BLC.Project
                 this.isValid = value;
             }
         }
+
+        public void SetMemoryConfigIdentifier(string identifier)
+        {
+        }
     }
 }

@@ -1271,15 +1271,12 @@ namespace DORSAVEL.XCT.BLC.Project
             }
         }
 
-        public string MemoryConfigIdentifier 
+        public void SetMemoryConfigIdentifier(string value)
         {
-            set
-            {
                 if (memLayoutCalculator != null)
                 {
-                    memLayoutCalculator.MemoryConfigIdentifier = value;
+                    memLayoutCalculator.SetMemoryConfigIdentifier(value);
                 }
-            }
         }
 
         #region IMemorySegments Members

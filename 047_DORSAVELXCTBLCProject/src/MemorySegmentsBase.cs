@@ -100,6 +100,17 @@ namespace DORSAVEL.XCT.BLC.Project
         #endregion
 
         /// <summary>
+        /// Adds a segment: it gets this list as owner and its changes are forwarded.
+        /// </summary>
+        public void Add(TSegment segment)
+        {
+            SetOwningList(segment);
+            _memorySegments.Add(segment);
+            segment.MemorySegmentModified += OnMemorySegmentModified;
+            _modificationController.Modified = true;
+        }
+
+        /// <summary>
         /// Sets the owning list of the segment.
         /// </summary>
         /// <param name="segment">The segment.</param>

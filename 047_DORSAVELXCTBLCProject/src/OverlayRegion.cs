@@ -128,14 +128,14 @@ namespace DORSAVEL.XCT.BLC.Project
     public class ParallelSharedMc_MMU : IMemoryLayoutCalculator, IMemoryLayoutTableDependent
     {
         protected IMemorySegments memorySegments;
-        protected Model.IModelData modelData;
+        protected DORSAVEL.XCT.BLC.Model.IModelData modelData;
         protected IConfigFeature deviceConfigFeature;
-        protected Model.IConfigFeature deviceModelFeature;
+        protected DORSAVEL.XCT.BLC.Model.IConfigFeature deviceModelFeature;
 
         private LertVersions lertVersion;
-        private Model.IMcu[] mcus;
-        private Model.IMcu activeMcu;
-        private Model.IConfigFeature mcuModelFeature;
+        private DORSAVEL.XCT.BLC.Model.IMcu[] mcus;
+        private DORSAVEL.XCT.BLC.Model.IMcu activeMcu;
+        private DORSAVEL.XCT.BLC.Model.IConfigFeature mcuModelFeature;
         private IConfigFeature mcuConfigFeature;
 
         /// <summary>
@@ -148,7 +148,7 @@ namespace DORSAVEL.XCT.BLC.Project
         protected ulong mappingAddress = uint.MaxValue;
 
         //we need the last two constructor parameters because we need to initialize the overlay regions at an early point of time
-        public ParallelSharedMc_MMU(IConfigData config, Model.IModelData model) {
+        public ParallelSharedMc_MMU(IConfigData config, DORSAVEL.XCT.BLC.Model.IModelData model) {
             ConfigData = config;
             ModelData = model;
             mcus = model.MemoryHandling.Mcus;
@@ -192,7 +192,7 @@ namespace DORSAVEL.XCT.BLC.Project
             }
         }
 
-        public Model.IModelData ModelData {
+        public DORSAVEL.XCT.BLC.Model.IModelData ModelData {
             set {
                 this.modelData = value;
                 if (modelData == null)
@@ -205,12 +205,12 @@ namespace DORSAVEL.XCT.BLC.Project
                 }
                 // Only the first device in the model sets the initial mask; the selected device
                 // replaces it when the device feature value is evaluated.
-                Model.IMemoryHandlingXetk dk = modelData.MemoryHandling.Xetks[0];
+                DORSAVEL.XCT.BLC.Model.IMemoryHandlingXetk dk = modelData.MemoryHandling.Xetks[0];
                 if (dk.MemoryDescriptors == null || dk.MemoryDescriptors.Length == 0)
                 {
                     return;
                 }
-                foreach (Model.IMemoryDescriptor md in dk.MemoryDescriptors)
+                foreach (DORSAVEL.XCT.BLC.Model.IMemoryDescriptor md in dk.MemoryDescriptors)
                 {
                     // When several descriptors carry this type, the last one wins.
                     if (md.Type.Contains(Model.MemoryDescriptorType.PARALLEL_SHARED_MC_MMU))
@@ -221,7 +221,7 @@ namespace DORSAVEL.XCT.BLC.Project
             }
         }
 
-        public Model.IMcu ActiveMcu
+        public DORSAVEL.XCT.BLC.Model.IMcu ActiveMcu
         {
             get
             {
@@ -229,8 +229,7 @@ namespace DORSAVEL.XCT.BLC.Project
             }
         }
 
-        public string MemoryConfigIdentifier {
-            set { }
+        public void SetMemoryConfigIdentifier(string identifier) {
         }
 
         public LertVersions LertVersion {
@@ -240,7 +239,7 @@ namespace DORSAVEL.XCT.BLC.Project
         }
 
         public event MemoryLayoutCalculatorEventHandler AfterMemoryLayoutRecalculationEventHandler;
-        public event MemoryLayoutCalculatorEventHandler AfterActiveMcuChanged;
+        public event DORSAVEL.XCT.BLC.Model.McuEventHandler AfterActiveMcuChanged;
 
 
 
@@ -346,8 +345,8 @@ namespace DORSAVEL.XCT.BLC.Project
             if(sender == deviceConfigFeature && deviceModelFeature != null)
             {
 
-                Model.IState state = null;
-                foreach (Model.IState s in this.deviceModelFeature.States) {
+                DORSAVEL.XCT.BLC.Model.IState state = null;
+                foreach (DORSAVEL.XCT.BLC.Model.IState s in this.deviceModelFeature.States) {
                     if (s.Value == deviceConfigFeature.Value) {
                         state = s;
                         break;
@@ -358,11 +357,11 @@ namespace DORSAVEL.XCT.BLC.Project
                 // When no state has the current value, the layout and mask are left unchanged.
                 if (state != null) { 
 
-                    Model.IConfigFeatureXetk configFeatureXetk = state.XETK;
-                    foreach (Model.IMemoryHandlingXetk xetk in this.modelData.MemoryHandling.Xetks) {
+                    DORSAVEL.XCT.BLC.Model.IConfigFeatureXetk configFeatureXetk = state.XETK;
+                    foreach (DORSAVEL.XCT.BLC.Model.IMemoryHandlingXetk xetk in this.modelData.MemoryHandling.Xetks) {
                         if (xetk.Type.BaseId == configFeatureXetk.XETK.BaseId &&
                             xetk.Type.ExtensionId == configFeatureXetk.XETK.ExtensionId && xetk.MemoryDescriptors.Length >= 1) {
-                            foreach (Model.IMemoryDescriptor md in xetk.MemoryDescriptors)
+                            foreach (DORSAVEL.XCT.BLC.Model.IMemoryDescriptor md in xetk.MemoryDescriptors)
                             {
                                 if (md.Type.Contains(Model.MemoryDescriptorType.PARALLEL_SHARED_MC_MMU))
                                 {
@@ -388,7 +387,7 @@ namespace DORSAVEL.XCT.BLC.Project
         }
 
 
-        public void Initialize(Model.IConfigFeature modelFeature, IConfigFeature configFeature)
+        public void Initialize(DORSAVEL.XCT.BLC.Model.IConfigFeature modelFeature, IConfigFeature configFeature)
         {
             this.mcuConfigFeature = configFeature;
             this.mcuModelFeature = modelFeature;
@@ -397,9 +396,9 @@ namespace DORSAVEL.XCT.BLC.Project
 
         private void SelectActiveMcu()
         {
-            Model.IMcuType mcuType = null;
+            DORSAVEL.XCT.BLC.Model.IMcuType mcuType = null;
             
-            foreach (Model.IState state in mcuModelFeature.States)
+            foreach (DORSAVEL.XCT.BLC.Model.IState state in mcuModelFeature.States)
             {
                 if (state.Value == mcuConfigFeature.Value)
                 {
@@ -412,7 +411,7 @@ namespace DORSAVEL.XCT.BLC.Project
             {
                 return;
             }
-            foreach (Model.IMcu mcu in mcus)
+            foreach (DORSAVEL.XCT.BLC.Model.IMcu mcu in mcus)
             {
 
                 // Both id and name have to match; when none does, the previous active MCU is kept.
@@ -426,7 +425,7 @@ namespace DORSAVEL.XCT.BLC.Project
         }
 
 
-        public bool CheckMemorySegment(IMemorySegment segment)
+        public bool CheckMemorySegment(IConfigMemorySegment segment)
         {
             return true;
         }

@@ -1,5 +1,6 @@
 namespace DORSAVEL.XCT.BLC.Project {
 	using System;
+	using DORSAVEL.XCT.BLC.Model;
 	using FunctionLibrary;
 
 	public partial class PageSwitchMethod : Modifiable, IPageSwitchMethod {

@@ -9,7 +9,7 @@ namespace DORSAVEL.XCT.BLC.Project
     /// <summary>
     /// Holds every hardware, timer, trace, stimulation and start trigger of a project.
     /// </summary>
-    public interface ITriggers
+    public interface ITriggers : IModifiable, INotifiable
     {
         IList<IHardwareTrigger> HardwareTrigger { get; }
 
