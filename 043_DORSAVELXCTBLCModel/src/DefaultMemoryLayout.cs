@@ -79,11 +79,11 @@ namespace DORSAVEL.XCT.BLC.Model
 			{
 				// Read-only maps to NO_ACCESS; write-only and every other value fall through to
 				// FULL_ACCESS.
-				case MemoryDescriptorAccess.READ_ONLY: return xetkAccessType.NO_ACCESS;
-				case MemoryDescriptorAccess.WRITE_ONLY: return xetkAccessType.FULL_ACCESS;
+				case MemoryDescriptorAccess.READ_ONLY: return xetkAccessType.NOT_RELEVANT_FOR_ETK_XETK;
+				case MemoryDescriptorAccess.WRITE_ONLY: return xetkAccessType.ETK_XETK_EMULATION_MEMORY;
 				default: break;
 			}
-			return xetkAccessType.FULL_ACCESS;
+			return xetkAccessType.ETK_XETK_EMULATION_MEMORY;
 		}
 
 		public static prgType GetMemorySegmentType(MemoryDescriptorType type)
@@ -95,7 +95,7 @@ namespace DORSAVEL.XCT.BLC.Model
 				case MemoryDescriptorType.CALIBRATION_VARIANTS_PRESENT:
 				case MemoryDescriptorType.CALIBRATION_VARIANTS_WRITABLE:
 				case MemoryDescriptorType.UNKNOWN_INVALID:
-				case MemoryDescriptorType.CALIBRATION_VARIANTS_ABSENT: return prgType.NA;
+				case MemoryDescriptorType.CALIBRATION_VARIANTS_ABSENT: return prgType.RESERVED;
 				default: break;
 			}
 			// Types not listed are treated as CODE.
@@ -147,7 +147,7 @@ namespace DORSAVEL.XCT.BLC.Model
 					// running count, e.g. the second CODE region becomes "CODE_2".
 					segment.LONG_ID = GetStringValueFromNode(child, "Name");
 					segment.PRG_TYPE = GetTypeValueFromNode(child, "Type");
-					if (segment.PRG_TYPE == prgType.NA)
+					if (segment.PRG_TYPE == prgType.RESERVED)
 						detectedNaInLayout = true;
 
 					segment.ATTRIBUTE = GetLocationValueFromNode(child, "Location");
@@ -155,7 +155,7 @@ namespace DORSAVEL.XCT.BLC.Model
 					segment.IF_DATA_ETK_XETK = new IF_DATA_ETK_XETK();
 					segment.IF_DATA_ETK_XETK.ETK_XETK_ACCESS = new ETK_XETK_ACCESS[1];
 					segment.IF_DATA_ETK_XETK.ETK_XETK_ACCESS[0] = new ETK_XETK_ACCESS();
-					segment.IF_DATA_ETK_XETK.ETK_XETK_ACCESS[0].EMULATION_TYPE = xetkAccessType.FULL_ACCESS;
+					segment.IF_DATA_ETK_XETK.ETK_XETK_ACCESS[0].EMULATION_TYPE = xetkAccessType.ETK_XETK_EMULATION_MEMORY;
 					segment.IF_DATA_ETK_XETK.ETK_XETK_ACCESS[0].PHYSICAL_ADDRESSSpecified = true;
 					segment.IF_DATA_ETK_XETK.ETK_XETK_ACCESS[0].PHYSICAL_ADDRESS = originalAddress;
 
@@ -266,11 +266,11 @@ namespace DORSAVEL.XCT.BLC.Model
 
 					// Any Type other than CODE, DATA or DATA_NO_OVL, and a missing Type, map to
 					// NA.
-					return prgType.NA;
+					return prgType.RESERVED;
 				}
 			}
 
-			return prgType.NA;
+			return prgType.RESERVED;
 		}
 
 		/// <summary>
@@ -286,16 +286,16 @@ namespace DORSAVEL.XCT.BLC.Model
 					string value = child.InnerText;
 					if (value == "INTERNAL")
 					{
-						return locationType.INTERNAL;
+						return locationType.INTERN;
 					}
 					else if(value == "EXTERNAL")
 					{
-						return locationType.EXTERNAL;
+						return locationType.EXTERN;
 					}
 				}
 			}
 
-			return locationType.INTERNAL;
+			return locationType.INTERN;
 		}
     }
 }

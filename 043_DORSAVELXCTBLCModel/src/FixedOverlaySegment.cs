@@ -119,17 +119,17 @@ namespace DORSAVEL.XCT.BLC.Model
                     {
                         // The Try parsers leave the field unchanged when the text does not
                         // convert, so a bad address keeps its previous value.
-                        Converters.TryGetULongValue(childNode.InnerText, ref addressField);
+                        Converters.TryGetULongValue(childNode.InnerText, out addressField);
                     }
                     else if (name == "AlternateAddress")
                     {
                         // The XML element is named AlternateAddress, while the property is
                         // AlternativeAddress.
-                        Converters.TryGetULongValue(childNode.InnerText, ref alternativeAddressField);
+                        Converters.TryGetULongValue(childNode.InnerText, out alternativeAddressField);
                     }
                     else if (name == "Size")
                     {
-                        Converters.TryGetUIntValue(childNode.InnerText, ref sizeField);
+                        Converters.TryGetUIntValue(childNode.InnerText, out sizeField);
                     }
                     else if (name == "EmulatedAddress")
                     {

@@ -1,5 +1,6 @@
 using System;
 using System.Xml;
+using FunctionLibrary;
 
 
 namespace DORSAVEL.XCT.BLC.Model

@@ -106,10 +106,10 @@ namespace DORSAVEL.XCT.BLC.Model
                 _types.Add((MemoryDescriptorType)Enum.Parse(typeof(MemoryDescriptorType), typeNode.InnerText));
             }
             /// address
-            Converters.TryGetULongValue(root.SelectSingleNode("Address").InnerText, ref _address);
+            Converters.TryGetULongValue(root.SelectSingleNode("Address").InnerText, out _address);
             
             /// size
-			Converters.TryGetUIntValue(root.SelectSingleNode("Size").InnerText, ref _size);
+			Converters.TryGetUIntValue(root.SelectSingleNode("Size").InnerText, out _size);
             
             /// access
             _access = (MemoryDescriptorAccess)Enum.Parse(typeof(MemoryDescriptorAccess), root.SelectSingleNode("Access").InnerText);

@@ -12,7 +12,7 @@ namespace DORSAVEL.XCT.BLC.Model
         /// <summary>
         /// Retrieves the absolute file path described by the given file path reference node.
         /// </summary>
-        public static string RetrieveAbsolutFilePath(XmlNode filePathReferenceNode)
+        public static string RetrieveAbsolutFilePath(this XmlNode filePathReferenceNode)
         {
             // Creates a new helper on each call; use the overload to supply another one.
             return RetrieveAbsolutFilePath(filePathReferenceNode, new XCTHelperClass());

@@ -68,8 +68,8 @@ namespace DORSAVEL.XCT.BLC.Model
 		/// </summary>
 		internal void Load(XmlNode node)
 		{
-			Converters.TryGetULongValue( node.SelectSingleNode("StartAddress").InnerText, ref _address);
-			Converters.TryGetULongValue( node.SelectSingleNode("Size").InnerText, ref _size);
+			Converters.TryGetULongValue( node.SelectSingleNode("StartAddress").InnerText, out _address);
+			Converters.TryGetULongValue( node.SelectSingleNode("Size").InnerText, out _size);
 		}
 
 		#endregion

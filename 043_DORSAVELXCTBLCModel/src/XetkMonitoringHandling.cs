@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Xml;
 using System.IO;
 using System.Xml.XPath;
+using FunctionLibrary;
 namespace DORSAVEL.XCT.BLC.Model
 {
     /// <summary>

@@ -20,6 +20,10 @@ namespace DORSAVEL.XCT.BLC.Model
         /// <summary>
         /// The signed long type
         /// </summary>
-        SLONG
+        SLONG,
+        FLOAT32_IEEE,
+        UINT8 = UBYTE,
+        UINT16 = UWORD,
+        UINT32 = ULONG
     }
 }

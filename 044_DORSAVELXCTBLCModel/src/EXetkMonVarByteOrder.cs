@@ -6,6 +6,7 @@ namespace DORSAVEL.XCT.BLC.Model
     public enum EXetkMonVarByteOrder
     {
         LittleEndian,
-        BigEndian
+        BigEndian,
+        Forward = LittleEndian
     }
 }

@@ -6,6 +6,9 @@ namespace DORSAVEL.XCT.BLC.Model
     public enum EXetkMonVarUserMode
     {
         Standard,
-        Extended
+        Extended,
+        Full = Standard,
+        Expert = Extended,
+        EXetkMonVarUserMode_Restricted = Extended
     }
 }

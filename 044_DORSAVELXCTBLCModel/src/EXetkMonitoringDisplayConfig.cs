@@ -11,17 +11,17 @@ namespace DORSAVEL.XCT.BLC.Model
         /// <summary>
         /// 0x01 is a single bit. Name combined with Alias gives 0x03.
         /// </summary>
-        Description_Name        = 0x01, // co OS2 HV2 Phy Hex Nam
-        Description_Alias       = 0x02, // co OS2 HV2 Phy Hex Nam Ali
-        Description_GroupName   = 0x04, // co OS2 HV2 Phy Hex Nam Ali Grn
-        Description_GroupAlias  = 0x08, // co OS2 HV2 Phy Hex Nam Ali Grn Gra
+        NameWoGroup        = 0x01, // co OS2 HV2 Phy Hex Nam
+        IdentWoGroup       = 0x02, // co OS2 HV2 Phy Hex Nam Ali
+        NameWGroup   = 0x04, // co OS2 HV2 Phy Hex Nam Ali Grn
+        IdentWGroup  = 0x08, // co OS2 HV2 Phy Hex Nam Ali Grn Gra
         /// <summary>
         /// The value bits start at 0x10, so they never overlap the description bits 0x01 to 0x08.
         /// </summary>
-        Value_Hexadeciamal      = 0x10, // co OS2 HV2 Phy 
+        ValueHEX      = 0x10, // co OS2 HV2 Phy 
         /// <summary>
         /// Hexadecimal together with physical is 0x30. All six bits set is 0x3F.
         /// </summary>
-        Value_Physical          = 0x20  // co OS2 HV2 
+        ValuePHYS          = 0x20  // co OS2 HV2 
     }
 }

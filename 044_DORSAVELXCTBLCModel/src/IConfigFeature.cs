@@ -14,6 +14,7 @@ namespace DORSAVEL.XCT.BLC.Model
         Type Type                       { get; set; }
         Boolean IsHidden                { get; set; }
         Boolean IsExtended              { get; set; }
+        Boolean IsSoftwareScopeFeature  { get; }
         /// <summary>
         /// Read-only flags that follow from the loaded content.
         /// </summary>

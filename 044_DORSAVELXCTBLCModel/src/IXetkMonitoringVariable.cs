@@ -72,7 +72,7 @@ namespace DORSAVEL.XCT.BLC.Model
         /// <summary>
         /// Address space 0..4294967295.
         /// </summary>
-        uint Address { set; }
+        uint Address { get; set; }
 
         /// <summary>
         /// Address space 0..4294967295.

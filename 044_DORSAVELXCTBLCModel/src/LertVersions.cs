@@ -36,6 +36,18 @@ namespace DORSAVEL.XCT.BLC.Model
         /// <summary>
         /// Unknown Version
         /// </summary>
-        Unknown = -1
+        Unknown = -1,
+        FixedSize = V2,
+        ReconfigurableSize = V3,
+        FlashRangeSpecific = FlashRangeSpecificEmuRAM,
+        FixedSizeMovable = FixedSizeNonMoveableEmuRAM,
+        FIXED_SIZE = V2,
+        RECONFIGURABLE_SIZE = V3,
+        FLASH_RANGE_SPECIFIC = FlashRangeSpecificEmuRAM,
+        FIXED_SIZE_NON_MOVEABLE = FixedSizeNonMoveableEmuRAM,
+        FIXED_SIZE_FLASH_RANGE_SPECIFIC = FixedFlashRangeSpecific,
+        OVERLAY_MANAGEMENT_DISABLED = SinglePage,
+        ECU_BUFFERED_CALIBRATION = EcuBufferedCalibration,
+        NOT_DEFINED = Unknown
     }
 }

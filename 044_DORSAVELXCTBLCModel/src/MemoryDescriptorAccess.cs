@@ -8,6 +8,10 @@ namespace DORSAVEL.XCT.BLC.Model
 		ALL					= 0,
         EMULATION_ONLY		= 1,
 		SERIAL_ONLY			= 2,
-		NONE				= 3
+		NONE				= 3,
+		READ_ONLY			= 4,
+		WRITE_ONLY			= 5,
+		ROM					= 6,
+		RAM					= 7
     }
 }

@@ -10,6 +10,8 @@ namespace DORSAVEL.XCT.BLC.Model
         Version,
         Text,
         Number,
-        ConfigFeature
+        ConfigFeature,
+        Character = Text,
+        TypeConfigFeature = ConfigFeature
     }
 }

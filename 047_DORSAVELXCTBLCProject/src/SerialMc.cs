@@ -21,7 +21,7 @@ namespace DORSAVEL.XCT.BLC.Project
         private IMcu activeMcu;
         private DORSAVEL.XCT.BLC.Model.IConfigFeature modelFeature;
         private IConfigFeature configFeature;
-        private LertVersions lertVersion;
+        private DORSAVEL.XCT.BLC.Model.LertVersions lertVersion;
 
         /// <inheritdoc/>
         public event DORSAVEL.XCT.BLC.Model.McuEventHandler AfterActiveMcuChanged;
@@ -91,7 +91,7 @@ namespace DORSAVEL.XCT.BLC.Project
         }
 
         /// <inheritdoc/>
-        public LertVersions LertVersion
+        public DORSAVEL.XCT.BLC.Model.LertVersions LertVersion
         {
             set { lertVersion = value; }
         }
