@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Xml.Serialization;
 using DORSAVEL.XCT.ASC.Logging;
+using DORSAVEL.XCT.BLC.Model;
 
 namespace DORSAVEL.XCT.BLC.Project
 {
