@@ -27,6 +27,7 @@ namespace DORSAVEL.XCT.BLC.Model
         /// Finds a feature by key.
         /// </summary>
         IConfigFeature GetConfigFeature(String strKey);
+        String[] GetVerificationRelevantKeys(bool useHardwareFeatures);
         /// <summary>
         /// Shortcuts for the features that select the device and the MCU.
         /// </summary>
