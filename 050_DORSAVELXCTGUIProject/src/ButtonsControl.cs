@@ -1,4 +1,3 @@
-using DORSAVEL.XCT.BLC.ASC.Logging;
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;

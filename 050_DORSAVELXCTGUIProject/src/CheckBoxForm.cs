@@ -55,6 +55,21 @@ namespace DORSAVEL.XCT.GUI.Project
         /// </summary>
         private List<ICheckBoxItem> checkBoxItems = new List<ICheckBoxItem>();
 
+        public ICheckBoxItem AddCheckBoxItem(String Text, Boolean Checked)
+        {
+            return AddCheckBoxItem(Text, Checked, true);
+        }
+
+        public ICheckBoxItem AddCheckBoxItem(String Text, Boolean Checked, Boolean Enabled)
+        {
+            ICheckBoxItem item = new CheckBoxItem();
+            item.Text = Text;
+            item.Checked = Checked;
+            item.Enabled = Enabled;
+            checkBoxItems.Add(item);
+            return item;
+        }
+
         /// <summary>
         /// Links the new item both ways, through Parent and the parent's SubItems. Enabled is
         /// copied from the parent once, so later changes to the parent do not reach it. A null

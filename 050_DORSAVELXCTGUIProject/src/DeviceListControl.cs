@@ -1,5 +1,4 @@
 using DORSAVEL.XCT.BLC.Project;
-using DORSAVEL.XCT.BLC.ASC.Logging;
 using FunctionLibrary;
 using System;
 using System.Collections.Generic;

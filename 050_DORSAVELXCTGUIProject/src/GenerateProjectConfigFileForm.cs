@@ -4,7 +4,6 @@ using System.Windows.Forms;
 // ---------------
 // --- Aliases ---
 // ---------------
-using DORSAVEL.Framework.Core;
 
 namespace DORSAVEL.XCT.GUI.Project
 {

@@ -16,6 +16,6 @@ namespace DORSAVEL.XCT.GUI.Project
 		/// <summary>
 		/// Something besides a ML_ECU stub is selected in the GUI
 		/// </summary>
-		NoMlEcuSelected
+		OtherDeviceSelected
 	}
 }

@@ -3,9 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 
 
-using DORSAVEL.XCT.GUI.Base;
 using DORSAVEL.XCT.BLC.Project;
-using DORSAVEL.XCT.FunctionLibrary;
 using DORSAVEL.XCT.BLC;
 
 using Syncfusion.Windows.Forms;

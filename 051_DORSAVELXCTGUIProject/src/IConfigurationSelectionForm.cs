@@ -16,5 +16,6 @@ namespace DORSAVEL.XCT.GUI.Project
     List<ConfigurationDescriptor> Descriptors { set; }
     List<ConfigurationDescriptor> SelectedConfigurations { get; }
     DialogResult ShowDialog();
+    DialogResult ShowDialog(IWin32Window parent);
   }
 }

@@ -107,7 +107,7 @@ namespace DORSAVEL.XCT.UIP.Project
                                 String.Format(ServiceProxy.ResourceService.LoadString("Text.Dialog.InvalidConfigurationBeforeClosing.Caption"), 
                                               project.Name);
                             messageform.Message = valid ? ServiceProxy.ResourceService.LoadString("Text.Dialog.SaveBeforeClosing.Message") :
-                                ServiceProxy.ResourceService.LoadString("Text.Dialog.Text.Dialog.InvalidConfigurationSaveAs.Message");
+                                ServiceProxy.ResourceService.LoadString("Text.Dialog.InvalidConfigurationSaveAs.Message");
                             messageform.Image = (valid ? (Image)ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.Unsaved") :
                                 (Image)ServiceProxy.ResourceService.LoadBitmap("Image.Save.ConfigFeature.Error128x128"));
                             messageform.Buttons = MessageBoxButtons.OKCancel;

@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using DORSAVEL.XCT.BLC.Project;
-using DORSAVEL.XCT.GUI.Project.ServiceProxy;
 using FunctionLibrary;
 using System.Collections.Generic;
 using System.Linq;
