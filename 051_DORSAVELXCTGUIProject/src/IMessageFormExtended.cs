@@ -16,5 +16,10 @@ namespace DORSAVEL.XCT.GUI.Project
                             string message,
                             Image image,
                             MessageBoxButtons buttons);
+    /// <summary>
+    /// Shows a check box with the given text below the message; UserOption is its state.
+    /// </summary>
+    void ShowUserOption(string optionText);
+    bool UserOption { get; set; }
   }
 }

@@ -8,7 +8,6 @@ using DORSAVEL.XCT.BLW.Project;
 using Solrolin.Framework.Core;
 using Solrolin.Framework.Core.Commands;
 using Solrolin.Framework.Core.GAL;
-using Solrolin.Framework.Core.Services;
 
 namespace DORSAVEL.XCT.UIP.Project
 {

@@ -8,7 +8,6 @@ using DORSAVEL.XCT.GUI.Project;
 using Solrolin.Framework.Core;
 using Solrolin.Framework.Core.Commands;
 using Solrolin.Framework.Core.GAL;
-using Solrolin.Framework.Core.Services;
 using DORSAVEL.XCT.ASC.Logging;
 
 namespace DORSAVEL.XCT.UIP.Project

@@ -1,4 +1,3 @@
-using DORSAVEL.XCT.Base;
 using DORSAVEL.XCT.BLC.Project;
 using FunctionLibrary.SAFWrapping;
 using Solrolin.Framework.Core.Commands;

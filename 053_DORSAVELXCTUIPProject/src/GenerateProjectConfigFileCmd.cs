@@ -1,4 +1,3 @@
-using DORSAVEL.XCT.Base;
 using DORSAVEL.XCT.BLC.Model;
 using FunctionLibrary.SAFWrapping;
 using Solrolin.Framework.Core.Commands;

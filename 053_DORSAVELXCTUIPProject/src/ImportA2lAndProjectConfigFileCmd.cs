@@ -1,4 +1,3 @@
-using DORSAVEL.XCT.Base;
 using DORSAVEL.XCT.BLC.Project;
 using DORSAVEL.XCT.BLW.Project;
 using DORSAVEL.XCT.GUI.Project;

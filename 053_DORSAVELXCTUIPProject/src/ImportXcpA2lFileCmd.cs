@@ -5,7 +5,6 @@ using DORSAVEL.XCT.BLW.Project;
 using DORSAVEL.XCT.GUI.Project;
 using Solrolin.Framework.Core;
 using Solrolin.Framework.Core.GAL;
-using Solrolin.Framework.Core.Services;
 
 namespace DORSAVEL.XCT.UIP.Project
 {

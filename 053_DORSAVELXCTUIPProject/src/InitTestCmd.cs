@@ -1,8 +1,6 @@
 using System;
 
-using DORSAVEL.XCT.Base;
 using DORSAVEL.XCT.BLC.Project;
-using FunctionLibrary.IO;
 using FunctionLibrary.SAFWrapping;
 using Solrolin.Framework.Core.Commands;
 using Solrolin.Framework.Core.GAL;

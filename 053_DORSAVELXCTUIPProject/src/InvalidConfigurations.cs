@@ -19,7 +19,7 @@ namespace DORSAVEL.XCT.UIP.Project
             string configId = null;
 
             var invalidType = CheckProjectValidity(pProject, out configId);
-            if (invalidType != EInvalidtyType.VALID)
+            if (invalidType != EInvalidtyType.None)
             {
                 String strCaption = null;
 
@@ -57,7 +57,7 @@ namespace DORSAVEL.XCT.UIP.Project
             string configId = null;
 
             var invalidType = CheckProjectValidity(pProject, out configId);
-            return invalidType != EInvalidtyType.VALID;
+            return invalidType != EInvalidtyType.None;
         }
 
         /// <summary>

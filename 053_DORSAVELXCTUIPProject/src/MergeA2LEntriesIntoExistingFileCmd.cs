@@ -1,9 +1,8 @@
-using DORSAVEL.XCT.Base;
 using DORSAVEL.XCT.BLC.Project;
 using DORSAVEL.XCT.GUI.Project;
+using DORSAVEL.XCT.UIP.Project.Helpers;
 using FunctionLibrary;
 using FunctionLibrary.A2LStructureHandling;
-using FunctionLibrary.IO;
 using FunctionLibrary.SAFWrapping;
 using System;
 using System.Collections.Generic;

@@ -6,7 +6,6 @@ using DORSAVEL.XCT.BLC.Project;
 using FunctionLibrary;
 using FunctionLibrary.SAFWrapping;
 using DORSAVEL.XCT.GUI.Project;
-using DORSAVEL.XCT.ErrorHandling.ASC;
 
 namespace DORSAVEL.XCT.UIP.Project
 {

@@ -4,7 +4,6 @@ using Solrolin.Framework.Core.Commands;
 
 using FunctionLibrary.SAFWrapping;
 using DORSAVEL.XCT.BLC.Project;
-using DORSAVEL.XCT.ErrorHandling.ASC;
 
 using System.Windows.Forms;
 

@@ -5,7 +5,6 @@ using Solrolin.Framework.Core.Commands;
 using FunctionLibrary.SAFWrapping;
 using DORSAVEL.XCT.BLC.Project;
 using DORSAVEL.XCT.GUI.Project;
-using DORSAVEL.XCT.ErrorHandling.ASC;
 
 namespace DORSAVEL.XCT.UIP.Project
 {

@@ -5,7 +5,6 @@ using Solrolin.Framework.Core.Commands;
 using DORSAVEL.XCT.BLC.Project;
 using FunctionLibrary.SAFWrapping;
 using DORSAVEL.XCT.GUI.Project;
-using DORSAVEL.XCT.ErrorHandling.ASC;
 using DORSAVEL.XCT.ASC.Logging;
 
 using System.Drawing;

@@ -4,7 +4,6 @@ using Solrolin.Framework.Core.Commands;
 
 using DORSAVEL.XCT.BLC.Project;
 using FunctionLibrary.SAFWrapping;
-using DORSAVEL.XCT.ErrorHandling.ASC;
 using DORSAVEL.XCT.ASC.Logging;
 
 namespace DORSAVEL.XCT.UIP.Project

@@ -57,7 +57,7 @@ namespace DORSAVEL.XCT.UIP.Project
                     {
                         // If creation fails the property returns null, and callers that load
                         // strings from it would then fail.
-                        Logging.AddEntry(ex.ToString());
+                        Logging.AddEntry(ex);
                     }
                 }
                 return m_sResourceService;
