@@ -11,17 +11,11 @@ using Solrolin.Framework.Core.Commands;
 using Solrolin.Framework.Core.Extensions;
 using Solrolin.Framework.Core.GAL;
 
-using DORSAVEL.SAF.VS.Framework.Core.Extensions;
-using DORSAVEL.SAF.VS.FunctionLibrary;
 using DORSAVEL.XCT.BLC.Project;
-using DORSAVEL.XCT.GUI;
-using DORSAVEL.XCT.GUI.Config;
 using DORSAVEL.XCT.UIP.Project;
-using ResourceService;
 
 using FunctionLibrary;
 using FunctionLibrary.SAFWrapping;
-using DORSAVEL.SAF.VS.FunctionLibrary.SAFWrapping;
 
 
 namespace DORSAVEL.XCT.GUI.Tabbing

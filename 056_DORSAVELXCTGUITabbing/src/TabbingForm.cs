@@ -12,13 +12,8 @@ using Solrolin.Framework.Core.Commands;
 using Solrolin.Framework.Core.Extensions;
 using Solrolin.Framework.Core.GAL;
 
-using DORSAVEL.SAF.VS.Framework.Core.Extensions;
-using DORSAVEL.SAF.VS.FunctionLibrary;
 using DORSAVEL.XCT.BLC.Project;
-using DORSAVEL.XCT.GUI;
-using DORSAVEL.XCT.GUI.Config;
 using DORSAVEL.XCT.UIP.Project;
-using ResourceService;
 
 using FunctionLibrary.SAFWrapping;
 
@@ -283,7 +278,7 @@ namespace DORSAVEL.XCT.GUI.Tabbing
             // A failing plug-in is logged and skipped, so the remaining pages still load.
             try
             {
-              Object pObj = pSubTabNode.CreateInstance();
+              Object pObj = pSubTabNode.CreateInstance(ErrorPolicy.Throw);
               if (pObj is ITabPage)
               {
                 pTabPage = pObj as ITabPage;

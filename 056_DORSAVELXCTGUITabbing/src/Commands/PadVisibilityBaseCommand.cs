@@ -1,10 +1,9 @@
 using System.Windows.Forms;
 using Solrolin.Framework.Core.GAL;
-using Solrolin.Framework.Core.SAF;
+using Solrolin.Framework.Core;
 using Syncfusion.Windows.Forms;
 using Syncfusion.Windows.Forms.Tools;
 using Solrolin.Framework.Core.Commands;
-using Framework.Core;
 
 namespace DORSAVEL.XCT.GUI.Tabbing.Commands
 {

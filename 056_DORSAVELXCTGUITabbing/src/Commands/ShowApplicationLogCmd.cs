@@ -1,5 +1,4 @@
 using Solrolin.Framework.Core.GAL;
-using Solrolin.Framework.Core.SAF;
 
 namespace DORSAVEL.XCT.GUI.Tabbing.Commands
 {

@@ -1,5 +1,4 @@
 using Solrolin.Framework.Core.GAL;
-using Solrolin.Framework.Core.SAF;
 using Syncfusion.Windows.Forms;
 using Syncfusion.Windows.Forms.Tools;
 
