@@ -73,8 +73,14 @@
           </xsl:for-each>
         </TIMER_CFG>
       </xsl:for-each>
+      <xsl:if test="ML_ECU_DATA">
+        <ML_ECU_DATA>
+          <INDEX><xsl:value-of select="ML_ECU_DATA/Element1/SubElement"/></INDEX>
+        </ML_ECU_DATA>
+      </xsl:if>
       <RESERVED_MEMORIES/>
       <MAILBOXES/>
+      <PRESENCE_PATTERNS/>
       <VERSION><xsl:value-of select="Element1/SubElement"/></VERSION>
     </TP_BLOB>
   </xsl:template>

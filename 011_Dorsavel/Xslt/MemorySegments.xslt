@@ -32,6 +32,14 @@
                   </ETK_XETK_REF>
                 </ETK_XETK_ACCESS>
               </xsl:for-each>
+              <xsl:for-each select="ADDRESS_MAPPING">
+                <ADDRESS_MAPPING>
+                  <ASAP2StartAddress><xsl:value-of select="Element1/SubElement[1]"/></ASAP2StartAddress>
+                  <DeviceStartAddress><xsl:value-of select="Element1/SubElement[2]"/></DeviceStartAddress>
+                  <Length><xsl:value-of select="Element1/SubElement[3]"/></Length>
+                  <ProgramType><xsl:value-of select="../../../PrgType/SubElement"/></ProgramType>
+                </ADDRESS_MAPPING>
+              </xsl:for-each>
             </IF_DATA_ETK_XETK>
           </xsl:for-each>
         </MEMORY_SEGMENT>

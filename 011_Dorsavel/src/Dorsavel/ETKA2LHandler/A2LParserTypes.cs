@@ -6,7 +6,7 @@ namespace Dorsavel.ETKA2LHandler
     /// <summary>
     /// Thrown for every failure while reading an A2L file or building its data model.
     /// </summary>
-    public class A2LException : Exception
+    public class A2LException : ApplicationException
     {
         public A2LException(string message) : base(message)
         {

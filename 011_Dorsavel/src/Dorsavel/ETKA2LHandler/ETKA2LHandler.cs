@@ -40,6 +40,9 @@ public enum xetkAccessType
 	/// <summary>Name the callers use for NOT_RELEVANT_FOR_ETK_XETK (not written to XML).</summary>
 	[System.Xml.Serialization.XmlIgnore]
 	NONE = NOT_RELEVANT_FOR_ETK_XETK,
+
+	/// <summary>Segment not mapped to the emulation memory (used by the ETK device plug-in).</summary>
+	NOT_MAPPED,
 }
 
 [System.Serializable()]
@@ -79,6 +82,8 @@ public enum prgType
 public enum locationType {
 	INTERN,
 	EXTERN,
+	EXECUTABLE,
+	NOT_EXECUTABLE,
 }
 
 [System.Serializable()]
@@ -127,6 +132,12 @@ public enum interfaceSpeed {
 public enum errorBehavior {
 	NO_RESET,
 	PERMANENT_RESET,
+	ERRLEV_ERROR,
+}
+
+/// <summary>Access type code the ETK device plug-in writes into the signal-info blob for trace-window addresses.</summary>
+public enum ETK_XETK_ACCESS_TYPE {
+	COD_VAR = 16,
 }
 
 [System.Serializable()]
@@ -169,7 +180,36 @@ namespace Dorsavel.ETKA2LHandler
 		XETKM_System,
 		FETKM_System,
 		METK,
-		NotRelevant
+		NotRelevant,
+
+		// The names the ETK device plug-in (Dorsavel.ETKDevice) uses for these device types.
+		UNKNOWN = NotRelevant,
+		OhiDeviceTypeEtk = ETK,
+		eDEV_XETK = XETK,
+		OhiDeviceTypeXetk = XETK,
+		XETK_ASAP1B_NET4 = XETK,
+		XETK_ASAP1B_QNX4 = XETK,
+		XETK_ASAP1B_NET4_USB = XETK,
+		eFastEtk = FETK,
+		OhiDeviceTypeFetk = FETK,
+		OhiDeviceTypeFetkFlash = FETK,
+		OhiDeviceTypeGenericFetk = FETK,
+		FETK_ASAP1B = FETK,
+		eGeneralEtk = GETK,
+		GETK_ASAP1B = GETK,
+		GETK_ASAP1B_BATTERY = GETK,
+		eGlobalEtkInfo = GETK_System,
+		eDEV_XETK_SLAVE = XETKM,
+		OhiDeviceTypeGenericXetkm = XETKM,
+		eFastEtkM = FETKM,
+		OhiDeviceTypeGenericFetkm = FETKM,
+		FETKM_ETHERNET = FETKM,
+		FETKM_USB = FETKM,
+		eSYS_XETK_SLAVE = XETKM_System,
+		eFastEtkMSystem = FETKM_System,
+		Metk = METK,
+		OhiDeviceTypeMetk = METK,
+		METK_USB = METK
 	};
 
 	public enum RasterTriggerType
