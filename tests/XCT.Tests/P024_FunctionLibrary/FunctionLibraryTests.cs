@@ -166,6 +166,8 @@ namespace XCT.Tests.P024_FunctionLibrary
             string helpDir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Help", "XCT_Help_EN").Replace("\\", "/");
             Assert.Equal("\"file:///" + helpDir + "/Content/Topics/XETKRefRasterEditor.htm\"", opened);
             Assert.True(OnlineHelpLaunch.EventHandled);
+            Assert.Equal(helpDir, new XCTOnlineHelpAppInfo().HelpDirPath.Replace("\\", "/"));
+            Assert.Equal("XCTEnglishUS.chm", new XCTOnlineHelpManager().GetLocalizedDefaultFileName("chm"));
         }
 
         [Fact]
