@@ -189,5 +189,14 @@ namespace XCT.Tests.P024_FunctionLibrary
                 Environment.SetEnvironmentVariable("PATH", path);
             }
         }
+
+        [Fact]
+        public void RegisterInprocServer_TellsAMissingFileFromALibraryWithoutRegistration()
+        {
+            Assert.Equal(RegistrationResult.FileNotFound, COMSupport.RegisterInprocServer(TempFile(".dll")));
+            // A loadable library that exports no DllRegisterServer: the kernel32 stand-in itself.
+            string library = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "libNativeA2LKernel32.so");
+            Assert.Equal(RegistrationResult.FileNoCOMServer, COMSupport.RegisterInprocServer(library));
+        }
     }
 }
