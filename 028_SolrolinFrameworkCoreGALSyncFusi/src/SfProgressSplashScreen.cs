@@ -62,11 +62,12 @@ namespace Solrolin.Framework.Core.GAL.SyncFusionUI
         {
             if (s_splashScreen != null)
             {
-                s_splashScreen.Hide();
-                s_splashScreen.Dispose();
-                // The form is hidden and disposed from the caller's thread, then the message loop
-                // thread is aborted; both statics are cleared so ShowWindow can start a new
-                // splash.
+                Form splashScreen = s_splashScreen;
+                MethodInvoker close = delegate { splashScreen.Hide(); splashScreen.Dispose(); };
+                // The form is hidden and disposed on the splash thread that shows it, then the
+                // message loop thread is aborted; both statics are cleared so ShowWindow can start
+                // a new splash.
+                if (splashScreen.InvokeRequired) splashScreen.Invoke(close); else close();
                 s_thread.Abort();
                 s_splashScreen = null;
                 s_thread = null;

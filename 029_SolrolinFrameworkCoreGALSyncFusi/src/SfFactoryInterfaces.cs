@@ -3,7 +3,8 @@ using Solrolin.Framework.Core.Extensions;
 namespace Solrolin.Framework.Core.GAL.SyncFusionUI
 {
     // Marker interfaces of the menu system's class factories (030). The main frame bar manager
-    // (028) tells the factories apart by these types when it builds bars, items and layout.
+    // (028) tells the factories apart by these types when it builds bars, items and layout. The
+    // factories of items placed in order (before/after) are ordered item factories.
 
     public interface ISfMenuBarFactory : IClassFactory
     {
@@ -13,11 +14,11 @@ namespace Solrolin.Framework.Core.GAL.SyncFusionUI
     {
     }
 
-    public interface ISfMenuBarItemFactory : IClassFactory
+    public interface ISfMenuBarItemFactory : IOrderedItemClassFactory
     {
     }
 
-    public interface ISfSubMenuBarItemFactory : IClassFactory
+    public interface ISfSubMenuBarItemFactory : IOrderedItemClassFactory
     {
     }
 
@@ -25,19 +26,19 @@ namespace Solrolin.Framework.Core.GAL.SyncFusionUI
     {
     }
 
-    public interface ISfMenuSeparatorFactory : IClassFactory
+    public interface ISfMenuSeparatorFactory : IOrderedItemClassFactory
     {
     }
 
-    public interface ISfMenuBarItemReferenceFactory : IClassFactory
+    public interface ISfMenuBarItemReferenceFactory : IOrderedItemClassFactory
     {
     }
 
-    public interface ISfSubMenuBarItemReferenceFactory : IClassFactory
+    public interface ISfSubMenuBarItemReferenceFactory : IOrderedItemClassFactory
     {
     }
 
-    public interface ISfControlFactory : IClassFactory
+    public interface ISfControlFactory : IOrderedItemClassFactory
     {
     }
 }
