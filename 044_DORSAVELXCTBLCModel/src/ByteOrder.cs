@@ -7,6 +7,7 @@ namespace DORSAVEL.XCT.BLC.Model
 	public enum ByteOrder 
 	{
 		BYTE_ORDER_MSB_FIRST,
-		BYTE_ORDER_MSB_LAST
+		BYTE_ORDER_MSB_LAST,
+		LittleEndian = 2,
 	}
 }

@@ -16,6 +16,9 @@ namespace DORSAVEL.XCT.BLC.Model
         /// <summary>
         /// The timer
         /// </summary>
-        Timer
+        Timer,
+        TimeByValueTrigger = 3,
+        HardwareTrigger = Hardware,
+        ValueBasedTrigger = Trace,
     }
 }

@@ -48,6 +48,19 @@ namespace DORSAVEL.XCT.BLC.Model
         FIXED_SIZE_FLASH_RANGE_SPECIFIC = FixedFlashRangeSpecific,
         OVERLAY_MANAGEMENT_DISABLED = SinglePage,
         ECU_BUFFERED_CALIBRATION = EcuBufferedCalibration,
-        NOT_DEFINED = Unknown
+        NOT_DEFINED = Unknown,
+        ETK = 7,
+        ETKplus = 8,
+        EcuSensPlus = 9,
+        Legacy = 10,
+        BINSUITE = FlashRangeSpecificEmuRAM,
+        LertEmulationIr = FixedSizeNonMoveableEmuRAM,
+        LertFixedSize = V2,
+        LertV3 = V3,
+        LertV4 = FlashRangeSpecificEmuRAM,
+        NotSupported = Unknown,
+        Version3 = V3,
+        Version_3_xx = V3,
+        Version_4_xx = V2,
     }
 }

@@ -8,6 +8,14 @@ namespace DORSAVEL.XCT.BLC.Model
 		None,
 		HighestAndSamePriority,
 		LowestAndSamePriority, 
-		HighestAndUniquePriority
+		HighestAndUniquePriority,
+		Ascending = 4,
+		AssignMinimumPriorityScheme = 5,
+		AssignPriorityToCell = 6,
+		Descending = 7,
+		Mixed_mode = 8,
+		Off = 9,
+		SerialDescending = 10,
+		Timing_mapping = 11,
 	}
 }

@@ -7,6 +7,8 @@ namespace DORSAVEL.XCT.BLC.Model
 	{
 		None,
 		Trace2Ram,
-		Trace2Pin
+		Trace2Pin,
+		CircBuff = Trace2Ram,
+		Circular = Trace2Ram,
 	}
 }

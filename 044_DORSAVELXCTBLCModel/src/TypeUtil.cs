@@ -42,7 +42,8 @@ namespace DORSAVEL.XCT.BLC.Model
     NumericTextInput,
     DisplayOnly,
     McuType,
-    DeviceType
+    DeviceType,
+    UNDEFINED = 11,
   }
 
   /// <summary>
@@ -61,7 +62,10 @@ namespace DORSAVEL.XCT.BLC.Model
     /// <summary>
     /// Always if defined in XET
     /// </summary>
-    RasterPrio
+    RasterPrio,
+    Automatic = AutoGenerate,
+    Priority = RasterPrio,
+    Trigger = RasterPrioIfNoTrace,
   }
 
   /// <summary>

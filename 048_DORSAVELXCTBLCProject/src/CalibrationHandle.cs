@@ -15,6 +15,14 @@ namespace DORSAVEL.XCT.BLC.Project
       InvalidLocated,
       Invalid,
       InvalidSize,
+      HANDLE_SIZE_NOT_UNIQUE = 7,
+      INFO = 8,
+      IcpCheckFailed = 9,
+      SEGMENT_NOT_ACCESSED = 10,
+      ERROR = Invalid,
+      NOT_ALIGNED = Unaligned,
+      OK = Ok,
+      SIZE_NOT_CORRECT = InvalidSize,
    }
 
    /// <summary>
@@ -25,6 +33,16 @@ namespace DORSAVEL.XCT.BLC.Project
       Dynamic,
       Fixed,
       NotUsed,
+      ABSOLUTE_REFERENCE = 3,
+      FOR_BANKING = 4,
+      MODEL_CALIBRATION = 5,
+      TRADITIONAL = 6,
+      AUTO = Dynamic,
+      CalibrationHandleUsageActive = Fixed,
+      Detached = NotUsed,
+      EMULATION = Fixed,
+      Manual = Fixed,
+      Used = Fixed,
    }
 
    /// <summary>

@@ -22,5 +22,9 @@ namespace DORSAVEL.XCT.BLC.Project
       DifferentModels,
       Normal,
       Extended,
+      BASIC = Normal,
+      EXTENDED = Extended,
+      MODEL_NAME = DifferentModels,
+      NONE = None,
    }
 }

@@ -10,5 +10,18 @@ namespace DORSAVEL.XCT.BLC.Project
       TDM,
       TRACE,
       none,
+      AUTO = 4,
+      CONFIGURED = 5,
+      DYNAMIC = 6,
+      SDValueTrace = 7,
+      SDXCP = 8,
+      SDXCPevent = 9,
+      Timer = 10,
+      Trigger = 11,
+      DisplayTable = DISTAB,
+      Distab = DISTAB,
+      NONE = none,
+      Trace = TRACE,
+      TransparentDataMode = TDM,
    }
 }

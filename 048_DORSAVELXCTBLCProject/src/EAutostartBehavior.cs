@@ -8,5 +8,9 @@ namespace DORSAVEL.XCT.BLC.Project
       LAST_ACTIVE_PAGE,
       ALWAYS_WP,
       ALWAYS_RP,
+      HALT = 3,
+      RESET_AND_RUN = 4,
+      RUN = 5,
+      RequestAndStop = 6,
    }
 }

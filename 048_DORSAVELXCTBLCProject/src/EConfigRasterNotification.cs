@@ -7,5 +7,7 @@ namespace DORSAVEL.XCT.BLC.Project
    {
       ConfigRasterCreated,
       ConfigRasterDeleting,
+      ConfigRastersAdded = ConfigRasterCreated,
+      ConfigRastersRemoved = ConfigRasterDeleting,
    }
 }

@@ -23,5 +23,9 @@ namespace DORSAVEL.XCT.BLC.Project
       Core14,
       Core15,
       Global,
+      DEFAULT = 17,
+      eUndefined = 18,
+      Id16 = Global,
+      eGlobalDistab = Global,
    }
 }

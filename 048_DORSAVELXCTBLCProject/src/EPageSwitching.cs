@@ -7,5 +7,7 @@ namespace DORSAVEL.XCT.BLC.Project
    {
       DirectRegister,
       ProtocolBased,
+      Mailbox = 2,
+      None = 3,
    }
 }

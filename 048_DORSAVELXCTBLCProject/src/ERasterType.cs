@@ -9,5 +9,11 @@ namespace DORSAVEL.XCT.BLC.Project
       Bypass,
       Stim,
       Reserved,
+      NORMAL_NO_DISTAB = 4,
+      NORMAL_STIM = 5,
+      BYPASS = Bypass,
+      NORMAL = Measurement,
+      RESERVED = Reserved,
+      STIM = Stim,
    }
 }

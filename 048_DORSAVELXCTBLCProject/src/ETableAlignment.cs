@@ -9,5 +9,9 @@ namespace DORSAVEL.XCT.BLC.Project
       Alignment4Byte,
       Alignment8Byte,
       Alignment16Byte,
+      eETAEightBytes = Alignment8Byte,
+      eETAFourBytes = Alignment4Byte,
+      eETASixteenBytes = Alignment16Byte,
+      eETATwoBytes = Alignment2Byte,
    }
 }

@@ -10,5 +10,8 @@ namespace DORSAVEL.XCT.BLC.Project
       TraceTriggerCreated,
       TraceTriggerDeleted,
       HardwareTriggersUpdated,
+      TimerTriggerAdded = TimerTriggerCreated,
+      TraceTriggerAdded = TraceTriggerCreated,
+      TriggersUpdated = HardwareTriggersUpdated,
    }
 }

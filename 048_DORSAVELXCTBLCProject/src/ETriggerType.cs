@@ -7,5 +7,8 @@ namespace DORSAVEL.XCT.BLC.Project
    {
       Direct,
       Indirect,
+      Dynamic = 2,
+      FallingEdge = 3,
+      RisingEdge = 4,
    }
 }

@@ -8,5 +8,12 @@ namespace DORSAVEL.XCT.BLC.Project
       Matching,
       Exchangeable,
       NotExchangeable,
+      exchangeable_unknown_status = 3,
+      Full = Matching,
+      None = NotExchangeable,
+      Partial = Exchangeable,
+      eExact = Matching,
+      eExchangeable = Exchangeable,
+      eIncompatible = NotExchangeable,
    }
 }

@@ -17,13 +17,22 @@ namespace DORSAVEL.XCT.BLC.Project
         Name,
         Description,
         Location,
-        SWRevision
+        SWRevision,
+        Modification = 11,
+        SWRevisionProductionAddress = 12,
+        Virtual = 13,
+        VirtualAddress = 14,
+        EndAddress = End,
+        PhysicalAddress = Physical,
+        SoftwareRevision = SWRevision,
+        Start = StartAddress,
     }
 
     public enum RasterErrorType
     {
         None,
-        TraceByValueAddresses
+        TraceByValueAddresses,
+        ByValueError = TraceByValueAddresses,
     }
 
     public delegate void MemoryLayoutCalculatorEventHandler(IMemoryLayoutCalculator calculator);

@@ -11,6 +11,8 @@ namespace DORSAVEL.XCT.BLC.Project
         Error,
         /// <summary>A device with overlapped Traces.</summary>
         Overlapping,
+        None = 3,
+        Warning = 4,
     }
 
 }

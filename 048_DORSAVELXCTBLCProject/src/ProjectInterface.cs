@@ -30,13 +30,19 @@ namespace DORSAVEL.XCT.BLC.Project
     public enum UserMode
     {
         Standard,
-        Extended
+        Extended,
+        Admin = Extended,
+        BEGINNER = Standard,
+        Default = Standard,
+        EXPERT = Extended,
+        Normal = Standard,
     }
 
     public enum RemoveDataReason
     {
         Modification,
-        Save
+        Save,
+        ConfigurationModified = Modification,
     }
 
     public enum XetkEventKeys

@@ -8,7 +8,14 @@ namespace DORSAVEL.XCT.BLC.Project
         /// <summary>
         /// Marks the mailbox as unused by setting every bit of the uint.
         /// </summary>
-        VersionNotUsed = 0xFFFFFFFF
+        VersionNotUsed = 0xFFFFFFFF,
+        BUFFERED_CALIBRATION = 4,
+        BufferedEcuEdition = 5,
+        EcuSensPlus = 6,
+        Psm1 = 7,
+        Psm2 = 8,
+        NOT_DEFINED = VersionNotUsed,
+        NotAvailable = VersionNotUsed,
     }
 
     public interface IPsmMailbox : IModifiable

@@ -3,6 +3,7 @@ namespace DORSAVEL.XCT.BLC.Project
     public enum SupportedBypassMethods
     {
         SyncDmaStim,
+        SynchronizedDmaStim = SyncDmaStim,
     }
 
     public interface ISynchronizedDmaStim : IConcreteBypassMethod, IModifiable

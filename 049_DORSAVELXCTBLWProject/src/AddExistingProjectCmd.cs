@@ -67,7 +67,7 @@ namespace DORSAVEL.XCT.BLW.Project
                         // The file is loaded into a temporary project created in the workspace, so
                         // its configurations can be checked before any of them touch the active
                         // project.
-                        pMergeProject.Open(m_strFilePath, false, null);
+                        pMergeProject.Open(m_strFilePath, false, false, null);
                         // Check contents                        
                         if ((pMergeProject.Configurations.Count > 0)
                          && (m_pProject.Configurations.Count > 0)

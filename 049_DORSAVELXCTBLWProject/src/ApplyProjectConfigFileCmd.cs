@@ -52,7 +52,7 @@ namespace DORSAVEL.XCT.BLW.Project
                         // Plausibility checks are held back while the file is applied, so partial
                         // states in between are not reported. The full check after the using block
                         // makes up for the checks skipped here.
-                        using (new PlausibilityCheckSuppressor())
+                        using (new FunctionLibrary.PlausibilityCheckSuppressor())
                         {
                             // Load XML configuration file
                             XmlDocument doc = new XmlDocument();
@@ -106,13 +106,13 @@ namespace DORSAVEL.XCT.BLW.Project
             ICalibrationHandles calHandles = _project.ProjectData.CalibrationHandles;
 
             // workaround: force converting LERT v3 ranges to "size only" address ranges 
-            if (calHandles.LertVersion == LertVersions.Version_3_xx)
+            if (calHandles.ActiveLertVersions.Contains(DORSAVEL.XCT.BLC.Model.LertVersions.Version_3_xx))
             {
                 calHandles.ConvertLertV3EmuRangesToFixedSize();
             }
 
             // The A2L project location must use that LERT version that knows "size only" address ranges 
-            calHandles.LertVersion = LertVersions.Version_4_xx;
+            calHandles.ActivateLertVersion(DORSAVEL.XCT.BLC.Model.LertVersions.Version_4_xx);
             
             XmlNode automatic = calibrationhandels.SelectSingleNode("AutomaticConfiguration");
             // When AutomaticConfiguration is present but false, nothing happens, and any listed
@@ -122,7 +122,7 @@ namespace DORSAVEL.XCT.BLW.Project
                 if (XmlConvert.ToBoolean(automatic.InnerText))
                 {
                     // Check whether na memory region for calib handles exists
-                    if (!calHandles.ProjectData.MemorySegments.HasTypedMemorySegment(MemorySegmentType.MemorySegmentTypeCalibrationHandle))
+                    if (!calHandles.ProjectData.ProjectMemorySegments.HasTypedMemorySegment(MemorySegmentType.MemorySegmentTypeCalibrationHandle))
                     {
                         // Without a calibration-handle memory segment, auto assignment is skipped
                         // and only a warning is logged.
@@ -145,9 +145,9 @@ namespace DORSAVEL.XCT.BLW.Project
                 XmlNodeList nodeList = calibrationhandels.SelectNodes("CalibrationHandle");
                 foreach (XmlNode node in nodeList)
                 {
-                    Converters.GetULongValue(node.SelectSingleNode("OriginalAddress")?.InnerText, ref originalAddress);
-                    Converters.GetULongValue(node.SelectSingleNode("EmulationAddress")?.InnerText, ref emulationAddress);
-                    Converters.GetUIntValue(node.SelectSingleNode("Size")?.InnerText, ref size);
+                    Converters.TryGetULongValue(node.SelectSingleNode("OriginalAddress")?.InnerText, out originalAddress);
+                    Converters.TryGetULongValue(node.SelectSingleNode("EmulationAddress")?.InnerText, out emulationAddress);
+                    Converters.TryGetUIntValue(node.SelectSingleNode("Size")?.InnerText, out size);
 
                     // Handles are matched by original address. An existing handle is updated, and
                     // only unknown addresses create a new one, so duplicate addresses in the file
@@ -211,8 +211,8 @@ namespace DORSAVEL.XCT.BLW.Project
                                 uint numberOfVariables = 0;
                                 uint outputTableSize = 0;
                                 // Missing values leave the length at 0.
-                                Converters.GetUIntValue(deviceConfigurationNode.SelectSingleNode("NumberOfVariables")?.InnerText, ref numberOfVariables);
-                                Converters.GetUIntValue(deviceConfigurationNode.SelectSingleNode("OutputTableSize")?.InnerText, ref outputTableSize);
+                                Converters.TryGetUIntValue(deviceConfigurationNode.SelectSingleNode("NumberOfVariables")?.InnerText, out numberOfVariables);
+                                Converters.TryGetUIntValue(deviceConfigurationNode.SelectSingleNode("OutputTableSize")?.InnerText, out outputTableSize);
 
                                 // Set device settings for the raster.
                                 foreach (IConfigRaster configRaster in config.ConfigData.ConfigRasters.ConfigRaster)

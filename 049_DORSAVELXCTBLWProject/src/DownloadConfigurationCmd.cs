@@ -42,7 +42,7 @@ namespace DORSAVEL.XCT.BLW.Project
                 if (m_pConfiguration != null)
                 {
                     // Download configuration
-                    m_pConfiguration.Download();
+                    m_pConfiguration.Download(m_pConfiguration.Device, false);
                 }
             }
             catch (Exception ex)

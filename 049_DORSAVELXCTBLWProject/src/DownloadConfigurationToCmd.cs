@@ -7,7 +7,7 @@ namespace DORSAVEL.XCT.BLW.Project
     /// <summary>
     /// Command to trigger the download of an assigned Configuration to a specified device.
     /// </summary>
-    public class DownloadConfigurationToCmd : ICommand, IConfigAssignment, IDeviceAssignment
+    public class DownloadConfigurationToCmd : IDownloadConfigurationCmd
     {
         /// <summary>
         /// Defines the device the Configuration should be downloaded to.
@@ -49,6 +49,11 @@ namespace DORSAVEL.XCT.BLW.Project
         }
 
         /// <summary>
+        /// Whether the physical configuration is downloaded too.
+        /// </summary>
+        public bool DownloadPhysicalConfiguration { get; set; }
+
+        /// <summary>
         /// Starts the download process.
         /// </summary>
         public void Run()
@@ -60,7 +65,7 @@ namespace DORSAVEL.XCT.BLW.Project
                 if (m_pConfiguration != null
                  && m_pDevice        != null)
                 {
-                    m_pConfiguration.Download(m_pDevice);
+                    m_pConfiguration.Download(m_pDevice, DownloadPhysicalConfiguration);
                 }
             }
             catch(Exception)

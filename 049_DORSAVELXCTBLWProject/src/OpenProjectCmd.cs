@@ -17,12 +17,18 @@ namespace DORSAVEL.XCT.BLW.Project
         protected string m_strFilePath;
         private bool useHardwareFeatures;
         private List<ulong> etkXetkRefIds;
+        private bool applyProjectExtension;
         #endregion
 
         #region IOpenProjectCmd Member
         public bool UseHardwareFeatures
         {
             set { this.useHardwareFeatures = value; }
+        }
+
+        public bool ApplyProjectExtension
+        {
+            set { this.applyProjectExtension = value; }
         }
 
         public DORSAVEL.XCT.BLC.Project.IProject Project
@@ -48,7 +54,7 @@ namespace DORSAVEL.XCT.BLW.Project
                     createdProject = WorkspaceProxy.Workspace.Projects.New(strProjectName);
                     // The hardware flag and the selected ref ids are passed on as set; either may
                     // still be at its default.
-                    createdProject.Open(this.m_strFilePath, useHardwareFeatures, etkXetkRefIds);
+                    createdProject.Open(this.m_strFilePath, useHardwareFeatures, applyProjectExtension, etkXetkRefIds);
                     // Loading marks the project modified, so the flag is reset to show it as
                     // unchanged.
                     createdProject.ModificationController.Modified = false;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using Dorsavel.Base.TogglesNet;
+using QuaneRix.FeatureToggle;
 using FunctionLibrary;
 using Interop.Asap1bAccess;
 using Solrolin.Framework.Core;
