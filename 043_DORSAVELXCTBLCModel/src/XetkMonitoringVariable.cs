@@ -418,10 +418,6 @@ namespace DORSAVEL.XCT.BLC.Model
 
         public DataType DataType { get; set; }
 
-        uint IXetkMonitoringVariable.DataType
-        {
-            set { DataType = (DataType)value; }
-        }
 
         public int Resolution { get; set; }
 

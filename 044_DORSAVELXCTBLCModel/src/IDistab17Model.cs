@@ -5,6 +5,8 @@ namespace DORSAVEL.XCT.BLC.Model
     /// </summary>
     public interface IDistab17Model
     {
+        bool IsMultipleEcuAreasSupported { get; }
+        bool MemoryDistributionInDevice { get; }
         uint MaxChannelNumber { get; }
     }
 }

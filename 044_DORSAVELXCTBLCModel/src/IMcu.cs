@@ -11,6 +11,7 @@ namespace DORSAVEL.XCT.BLC.Model {
     /// MCU entry of the memory handling.
     /// </summary>
     public interface IMcu {
+        string DefaultConfigFeature(string key, string deviceType);
         IMcuType Type                           { get; set; }
         EmulationType EmulationType             { get; set; }
         /// <summary>

@@ -5,6 +5,10 @@ namespace DORSAVEL.XCT.BLC.Model
 {
     public interface IMcuMemoryConfig
     {
+        LertVersions DefaultCalibrationMethod { get; }
+        IDefaultRasters DefaultRasters { get; }
+        bool ReconfigurableSizeCalibrationSuported { get; }
+        bool FixedSizeCalibrationSupported { get; }
         /// <summary>
         /// Get or sets a list of available fixed size non moveable segments.
         /// </summary>

@@ -7,6 +7,9 @@ namespace DORSAVEL.XCT.BLC.Model
     /// </summary>
     public interface IMcuOverlaySettings
     {
+        ISinglePageCalibration SinglePageCalibration { get; }
+        bool EcuBufferedCalibrationSupported { get; }
+        bool SinglePageSupported { get; }
         /// <summary>
         /// Returns if Fixed Size Non Moveable simulation is supported with this mcu.
         /// </summary>

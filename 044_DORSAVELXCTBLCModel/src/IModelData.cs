@@ -7,6 +7,8 @@ namespace DORSAVEL.XCT.BLC.Model
     /// </summary>
     public interface IModelData
     {
+        String[] SupportedMicroControllers { get; }
+        IRasterCheck RasterCheck { get; }
         String                          ModelName                   { get; set; }
         /// <summary>
         /// Used to group models; see IModelGroupHandler.

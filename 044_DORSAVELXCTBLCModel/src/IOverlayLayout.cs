@@ -3,6 +3,7 @@ namespace DORSAVEL.XCT.BLC.Model {
 	/// Overlay layout support and whether a fixed layout is allowed.
 	/// </summary>
 	public interface IOverlayLayout {
+        bool SupportsCalibrationMethod(string calibrationMethodName);
         bool IsAvailable {
 			get;
 		}

@@ -8,6 +8,7 @@ namespace DORSAVEL.XCT.BLC.Model
     /// </summary>
     public interface IXetkIdentification
     {
+        bool IsMlEcuDevice { get; }
         UInt64 BaseId               { get; set; }
         UInt64 ExtensionId          { get; set; }
         String Name                 { get; set; }

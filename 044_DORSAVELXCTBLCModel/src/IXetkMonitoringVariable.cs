@@ -57,17 +57,17 @@ namespace DORSAVEL.XCT.BLC.Model
         /// <summary>
         /// Mandatory - no validation
         /// </summary>
-        string Name { set; }
+        string Name { get; set; }
 
         /// <summary>
         /// Optional as XML.
         /// </summary>
-        string Description { set; }
+        string Description { get; set; }
 
         /// <summary>
         /// Optional as XML.
         /// </summary>
-        string Reference { set; }
+        string Reference { get; set; }
 
         /// <summary>
         /// Address space 0..4294967295.
@@ -77,13 +77,14 @@ namespace DORSAVEL.XCT.BLC.Model
         /// <summary>
         /// Address space 0..4294967295.
         /// </summary>
-        uint AddressExtension { set; }
+        uint AddressExtension { get; set; }
 
         /// <summary>
         /// 1 = UC, 2 = SC, 4 = UI, 8 = SI, 16 = SL, 32 = UL, 64 = F, 128 = DF, 256 = LL
         ///  512 = ULL, 1024 = SLL, 2048 = Blob, 4096 = Mask32, 8192 = Mask64
         /// </summary>
-        uint DataType { set; }
+        DataType DataType { get; set; }
+        IXetkMonitoringCompuMethod CompuMethod { get; }
 
         /// <summary>
         /// The size of the variable.
@@ -128,7 +129,7 @@ namespace DORSAVEL.XCT.BLC.Model
         /// This is as provided in XML not representation in A2L.
         /// Mandatory - no validation
         /// </summary>
-        string Group { set; }
+        string Group { get; set; }
 
         /// <summary>
         /// Gets the pointer (index) to data bytes in XCP package in a read direction series.

@@ -405,6 +405,16 @@ namespace DORSAVEL.XCT.BLC.Project
             }
         }
 
+        /// <summary>
+        /// The non-moveable handles are the active list while that version is active, else the moveable ones.
+        /// </summary>
+        private void SetActiveCalibrationHandles()
+        {
+            activeCalibrationHandles = _activeLertVersions.Contains(LertVersions.FIXED_SIZE_NON_MOVEABLE)
+                ? fixedSizeNonMoveableHandles
+                : fixedSizeMoveableHandles;
+        }
+
         public void DeactivateLertVersion(LertVersions version)
         {
             if (_activeLertVersions.Contains(version))

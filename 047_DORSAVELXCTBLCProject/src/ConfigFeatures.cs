@@ -306,7 +306,7 @@ namespace DORSAVEL.XCT.BLC.Project
             var configFeatureValueToCheck = configFetureValue;
             // The key may be a hardware feature rather than a model feature. In that case the
             // owning config feature is found below and its key and value are checked instead.
-            IModel.IConfigFeature configFeature = modelData.ConfigFeatureHandling.GetConfigFeature(connfigFeatureKey);
+            DORSAVEL.XCT.BLC.Model.IConfigFeature configFeature = modelData.ConfigFeatureHandling.GetConfigFeature(connfigFeatureKey);
             if (configFeature == null)
             {
                 foreach (var cf in m_lstConfigFeatures)
@@ -449,7 +449,7 @@ namespace DORSAVEL.XCT.BLC.Project
             // This appends to the list without clearing it. Calling it twice produces duplicate
             // keys, and lookups return the first match. It throws if ModelData is null.
             IConfigFeatureHandling configFeatureHandling = modelData.ConfigFeatureHandling;
-            foreach (IModel.IConfigFeature configFeature in configFeatureHandling.ConfigFeatures)
+            foreach (DORSAVEL.XCT.BLC.Model.IConfigFeature configFeature in configFeatureHandling.ConfigFeatures)
             {
                 // Features of type UNDEFINED are never added to the list, so GetConfigFeature
                 // returns null for them.
@@ -707,7 +707,7 @@ namespace DORSAVEL.XCT.BLC.Project
             // lowercases them.
             var ohiFeatureInfos = ConfigFeatureInfoMap.GetFeatureInfo(pOhi, deviceType, iIndex);
 
-            foreach (IModel.IConfigFeature configFeature in configFeatureHandling.ConfigFeatures)
+            foreach (DORSAVEL.XCT.BLC.Model.IConfigFeature configFeature in configFeatureHandling.ConfigFeatures)
             {
                 if (configFeature.Type != global::DORSAVEL.XCT.BLC.Model.Type.UNDEFINED)
                 {
@@ -925,7 +925,7 @@ namespace DORSAVEL.XCT.BLC.Project
                 foreach (var state in combination.ValidStates)
                 {
                     IConfigFeature configFeature = GetConfigFeature(state.Key);
-                    IModel.IConfigFeature modelConfigFeature = ModelData.ConfigFeatureHandling.GetConfigFeature(state.Key);
+                    DORSAVEL.XCT.BLC.Model.IConfigFeature modelConfigFeature = ModelData.ConfigFeatureHandling.GetConfigFeature(state.Key);
                     if (configFeature != null && modelConfigFeature != null && !modelConfigFeature.IsHidden)
                     {
                         configFeatures.Add(configFeature);
@@ -948,7 +948,7 @@ namespace DORSAVEL.XCT.BLC.Project
                 configFeature.Valid = valid;
                 configFeature.ValidValue = s.StateValue;
 
-                IModel.IConfigFeature mfea = hpd.GetConfigFeature(configFeature.Key);
+                DORSAVEL.XCT.BLC.Model.IConfigFeature mfea = hpd.GetConfigFeature(configFeature.Key);
                 if (mfea.IsExtended)
                 {
                     hasExtendedFeatures = true;
@@ -971,8 +971,8 @@ namespace DORSAVEL.XCT.BLC.Project
                 return ConfigFeatureDifferenceType.MODEL_NAME;
             }
 
-            IModel.IModelData otherModelData = other.ModelData;
-            IModel.IModelData thisModelData = ModelData;
+            DORSAVEL.XCT.BLC.Model.IModelData otherModelData = other.ModelData;
+            DORSAVEL.XCT.BLC.Model.IModelData thisModelData = ModelData;
             if (otherModelData.ModelName != thisModelData.ModelName)
             {
                 return ConfigFeatureDifferenceType.MODEL_NAME;
@@ -980,7 +980,7 @@ namespace DORSAVEL.XCT.BLC.Project
             IConfigFeatureHandling configFeatureHandling = thisModelData.ConfigFeatureHandling;
 
             //Basic
-            foreach (IModel.IConfigFeature feature in configFeatureHandling.ConfigFeatures)
+            foreach (DORSAVEL.XCT.BLC.Model.IConfigFeature feature in configFeatureHandling.ConfigFeatures)
             {
                 // Basic differences are checked before extended ones, so BASIC wins when both
                 // kinds exist. A feature missing from either list throws.
@@ -991,7 +991,7 @@ namespace DORSAVEL.XCT.BLC.Project
             }
 
             //Extended
-            foreach (IModel.IConfigFeature feature in thisModelData.ConfigFeatureHandling.ConfigFeatures)
+            foreach (DORSAVEL.XCT.BLC.Model.IConfigFeature feature in thisModelData.ConfigFeatureHandling.ConfigFeatures)
             {
                 if (feature.IsExtended && GetConfigFeature(feature.Key).Value != other.GetConfigFeature(feature.Key).Value)
                 {
@@ -1004,9 +1004,9 @@ namespace DORSAVEL.XCT.BLC.Project
 
         public bool HasDifferencesToDefault(UserMode mode)
         {
-            IModel.IModelData mData = ModelData;
+            DORSAVEL.XCT.BLC.Model.IModelData mData = ModelData;
             bool extendedMode = mode == UserMode.EXPERT;
-            foreach (IModel.IConfigFeature feature in mData.ConfigFeatureHandling.ConfigFeatures)
+            foreach (DORSAVEL.XCT.BLC.Model.IConfigFeature feature in mData.ConfigFeatureHandling.ConfigFeatures)
             {
                 if (feature.IsHidden) continue;
 
@@ -1027,10 +1027,10 @@ namespace DORSAVEL.XCT.BLC.Project
 
         public void SetConfigurationFeaturesToDefault(UserMode mode)
         {
-            IModel.IModelData mData = ModelData;
+            DORSAVEL.XCT.BLC.Model.IModelData mData = ModelData;
             bool extendedMode = mode == UserMode.EXPERT;
 
-            foreach (IModel.IConfigFeature feature in mData.ConfigFeatureHandling.ConfigFeatures)
+            foreach (DORSAVEL.XCT.BLC.Model.IConfigFeature feature in mData.ConfigFeatureHandling.ConfigFeatures)
             {
                 if (feature.IsHidden) continue;
 
