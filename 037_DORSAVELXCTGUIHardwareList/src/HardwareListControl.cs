@@ -18,6 +18,7 @@ using FunctionLibrary.SAFWrapping;
 using DORSAVEL.XCT.HAC.Project;
 using DORSAVEL.XCT.GUI.MainWindow;
 using DORSAVEL.XCT.GUI.Project;
+using Control = System.Windows.Forms.Control;
 
 namespace DORSAVEL.XCT.GUI.HardwareList
 {

@@ -3,7 +3,7 @@ using System.Windows.Forms;
 using Syncfusion.Windows.Forms.Tools;
 using Solrolin.Framework.Core.Commands;
 using Solrolin.Framework.Core.GAL;
-using Solrolin.Framework.Core.SAF;
+using Solrolin.Framework.Core;
 
 
 

@@ -1,6 +1,6 @@
 using System;
+using Solrolin.Framework.Core;
 using Solrolin.Framework.Core.Commands;
-using Solrolin.Framework.Core.SAF;
 using Solrolin.Framework.Core.GAL;
 using DORSAVEL.XCT.ASC.Logging;
 using DORSAVEL.XCT.BLC.Project;
@@ -61,7 +61,7 @@ namespace DORSAVEL.XCT.UIP.HardwareList
 
                                 // The download-specific check runs only after the general validity
                                 // check has passed.
-                                if (!ValidityChecker.CheckDownloadValidity(activeConfig))
+                                if (!ValidityChecker.CheckDownloadValidity(activeConfig, device))
                                 {
                                     return;
                                 }

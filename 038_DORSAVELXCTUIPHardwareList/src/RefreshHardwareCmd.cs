@@ -115,14 +115,12 @@ namespace DORSAVEL.XCT.UIP.HardwareList
             System.Text.RegularExpressions.Match mtc = System.Text.RegularExpressions.Regex.Match(fileContent, "<AMLVersion>.*?</AMLVersion>",
                                                                                                    System.Text.RegularExpressions.RegexOptions.Singleline);
             if (mtc.Success)
-                fileContent = fileContent.Replace(mtc.Value, String.Format("<AMLVersion>{0}</AMLVersion>", (Dorsavel.ETKA2LHandler.AMLVersion.Version_1_9)));
+                fileContent = fileContent.Replace(mtc.Value, String.Format("<AMLVersion>{0}</AMLVersion>", "Version_1_9"));
             ulong regValue = 0;
             foreach (System.Text.RegularExpressions.Match mtch in System.Text.RegularExpressions.Regex.Matches(fileContent, "0x[0-9a-fA-F]+",
                                                                                                                System.Text.RegularExpressions.RegexOptions.Singleline))
             {
-                // regValue is reused across matches, so a value that fails to parse writes the
-                // previous number instead.
-                FunctionLibrary.Converters.TryGetULongValue(mtch.Value, ref regValue);
+                FunctionLibrary.Converters.TryGetULongValue(mtch.Value, out regValue);
                 // Only values standing alone between > and < are replaced; for example >0x1F<
                 // becomes >31<, while hex inside attributes or longer text is left as it is.
                 fileContent = fileContent.Replace(">" + mtch.Value + "<", ">" + regValue + "<");

@@ -7,7 +7,6 @@ using DORSAVEL.XCT.HAC.Project;
 using Solrolin.Framework.Core.Commands;
 using Solrolin.Framework.Core.GAL;
 
-using Solrolin.Framework.Core.IKernel;
 using FunctionLibrary.SAFWrapping;
 
 namespace DORSAVEL.XCT.UIP.HardwareList

@@ -2,12 +2,10 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 
-using Solrolin.Framework.Core.IKernel;
 
 using DORSAVEL.XCT.GUI.Project;
 using DORSAVEL.XCT.GUI.HexEditor;
 using DORSAVEL.XCT.BLC.Project;
-using DORSAVEL.XCT.BLC.Workspace;
 
 using Solrolin.Framework.Core.Commands;
 using Solrolin.Framework.Core.GAL;

@@ -73,7 +73,7 @@ namespace DORSAVEL.XCT.UIP.HardwareList
                         ServiceProxy.Logging.AddEntry("Error while uploading a configuration! The active hardware device is not defined!", LoggingLevel.Error);
                         ServiceProxy.ErrorBuffer.Add("");
                     }
-                    else if (!pDevice.IsReadyToUpload())
+                    else if (!pDevice.IsReadyToUpload(null))
                     {
                         ServiceProxy.Logging.AddEntry("Error while uploading a configuration! The hardware device is not ready to upload the configuration!", LoggingLevel.Error);
                         ServiceProxy.ErrorBuffer.Add("");
@@ -169,7 +169,7 @@ namespace DORSAVEL.XCT.UIP.HardwareList
                 {
                     // When the device has no hardware configuration, enabling falls back to upload
                     // readiness alone.
-                    context.Enabled = pDevice.IsReadyToUpload();
+                    context.Enabled = pDevice.IsReadyToUpload(null);
                 }
             }
             else

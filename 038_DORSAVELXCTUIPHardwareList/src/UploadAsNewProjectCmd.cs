@@ -62,7 +62,7 @@ namespace DORSAVEL.XCT.UIP.HardwareList
                         ServiceProxy.Logging.AddEntry("Error while uploading a configuration! The active hardware device is not defined!", LoggingLevel.Error);
                         ServiceProxy.ErrorBuffer.Add("");
                     }
-                    else if (!pDevice.IsReadyToUpload())
+                    else if (!pDevice.IsReadyToUpload(null))
                     {
                         ServiceProxy.Logging.AddEntry("Error while uploading a configuration! The hardware device is not ready to upload the configuration!", LoggingLevel.Error);
                         ServiceProxy.ErrorBuffer.Add("");
@@ -129,7 +129,7 @@ namespace DORSAVEL.XCT.UIP.HardwareList
             }
             if (pDevice != null)
             {
-                context.Enabled = pDevice.IsReadyToUpload();
+                context.Enabled = pDevice.IsReadyToUpload(null);
             }
             else
             {

@@ -20,7 +20,7 @@ namespace DORSAVEL.XCT.UIP.HardwareList.Helpers
             EInvalidtyType invalidity = config.CheckConfigValidity(true);
             string message = null;
 
-            if (invalidity != EInvalidtyType.eInvalidte_IsValid)
+            if (invalidity != EInvalidtyType.None)
             {
                 IMessageFormExtended messageForm = FunctionLibrary.SAFWrapping.SAFWrapperProvider.New<IMessageFormExtended>("XCT.GUI.MessageForm");
 
