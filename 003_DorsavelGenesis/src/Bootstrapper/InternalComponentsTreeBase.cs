@@ -41,11 +41,38 @@ namespace DORSAVEL.GENESIS.Bootstrapper
             }
         }
 
+        /// <summary>Shows each node's selection state as its check box.</summary>
+        private static void ShowSelectionStates(TreeNodeCollection nodes)
+        {
+            foreach (TreeNode node in nodes)
+            {
+                ShowSelectionStates(node.Nodes);
+                if (node is TreeNodeExt nodeExt)
+                {
+                    switch (nodeExt.SelectionState)
+                    {
+                        case ESelectionState.eNOT_SELECTED:
+                            TreeViewExt.UnCheckNode(node);
+                            break;
+                        case ESelectionState.eSELECTED:
+                            TreeViewExt.CheckNode(node);
+                            break;
+                        default:
+                            TreeViewExt.PartialCheckNode(node);
+                            break;
+                    }
+                }
+            }
+        }
+
+        /// <summary>Only the packages this run processes are shown (ready to install, progress).</summary>
+        protected virtual bool ShowProcessedPackagesOnly => true;
+
         /// <summary>
-        /// Fills the tree with the visible packages and their features. With onlySelected only the packages
-        /// the run will process are shown.
+        /// Fills the tree with the visible packages and their features. With groupThirdParty the third-party
+        /// packages go under ThirdPartyNode, which the caller removes when it stays empty.
         /// </summary>
-        internal void BuildTree(bool onlySelected)
+        internal void BuildTree(bool groupThirdParty)
         {
             var tree = TreeViewComponentsBase;
             tree.BeginUpdate();
@@ -57,7 +84,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
             foreach (var package in BootstrapperConfiguration.Packages.Where(p => p.Visible))
             {
                 bool processed = uninstall ? package.IsInstalled : package.UserSelection == ESelectionState.Installed;
-                if (onlySelected && !processed)
+                if (ShowProcessedPackagesOnly && !processed)
                 {
                     continue;
                 }
@@ -69,7 +96,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
                     node.Nodes.Add(new TreeNodePackageFeature(PackageNodes, node, feature));
                 }
 
-                if (package.ComponentType == EComponentType.Item3rdParty)
+                if (groupThirdParty && package.ComponentType == EComponentType.Item3rdParty)
                 {
                     ThirdPartyNode.Nodes.Add(node);
                 }
@@ -84,7 +111,12 @@ namespace DORSAVEL.GENESIS.Bootstrapper
                 node.InitializeReferences(PackageNodes);
             }
 
-            tree.Nodes.Add(ThirdPartyNode);
+            if (groupThirdParty && ThirdPartyNode.Nodes.Count > 0)
+            {
+                tree.Nodes.Add(ThirdPartyNode);
+            }
+
+            ShowSelectionStates(tree.Nodes);
             tree.ExpandAll();
             tree.EndUpdate();
         }

@@ -20,6 +20,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
         private readonly Button buttonBack = new Button();
         private readonly Button buttonNext = new Button();
         private readonly Button buttonCancel = new Button();
+        private readonly Button buttonProceed = new Button();
         private ILocaleManager localeManager;
         private IWizardPage currentPage;
         private bool finished;
@@ -42,8 +43,12 @@ namespace DORSAVEL.GENESIS.Bootstrapper
             buttonBack.Name = "buttonBack";
             buttonNext.Name = "buttonNext";
             buttonCancel.Name = "buttonCancel";
-            buttonBack.SetBounds(420, 10, 100, 26);
-            buttonNext.SetBounds(526, 10, 100, 26);
+            buttonProceed.Name = "buttonProceed";
+            buttonProceed.SetBounds(12, 10, 200, 26);
+            buttonProceed.Click += (sender, e) => ShowPage(Logic.GoToReadyToInstallPage());
+            panelButtons.Controls.Add(buttonProceed);
+            buttonBack.SetBounds(380, 10, 110, 26);
+            buttonNext.SetBounds(496, 10, 140, 26);
             buttonCancel.SetBounds(644, 10, 100, 26);
             buttonBack.Click += (sender, e) => ShowPage(Logic.GoToPreviousPage());
             buttonNext.Click += (sender, e) => OnNext();
@@ -210,7 +215,9 @@ namespace DORSAVEL.GENESIS.Bootstrapper
             labelSubHeadline.Text = currentPage.GetSubHeadline();
             var settings = currentPage.ContainerPageSettings ?? new ContainerPageSettings();
             buttonBack.Enabled = settings.EnablePreviousPageButton;
-            buttonNext.Enabled = settings.EnableNextPageButton || settings.EnableProceedToInstallationPageButton;
+            buttonNext.Enabled = settings.EnableNextPageButton;
+            buttonProceed.Visible = settings.EnableProceedToInstallationPageButton;
+            buttonProceed.Text = Translate("ButtonProceedToInstallation.Text");
             buttonCancel.Enabled = settings.EnableCancelButton;
             SetupForm?.EnableControlBox(settings.EnableCancelButton);
             buttonBack.Text = Translate("ButtonPrevious.Text");

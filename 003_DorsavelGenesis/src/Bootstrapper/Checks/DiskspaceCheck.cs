@@ -120,21 +120,21 @@ namespace DORSAVEL.GENESIS.Bootstrapper.Checks
         }
 
         /// <summary>
-        /// Method identifies the name of the drive on which folder is located
+        /// Method identifies the name of the drive (root) on which folder is located
         /// </summary>
         /// <param name="folder">folder type</param>
         /// <returns>drive name e.g. C:\</returns>
         [SuppressMessage("Microsoft.Design", "CA1031", Justification = "Any type of exeption should be catched and logged.")]
         internal static string GetDriveName(ETargetFolder folder)
         {
-            // The first three characters are the drive root, for example "C:\Program Files" gives
+            // The drive root of the folder, for example "C:\Program Files" gives
             // "C:\".
             switch (folder)
             {
                 case ETargetFolder.CommonFiles:
-                    return Environment.GetFolderPath(Environment.SpecialFolder.CommonProgramFiles).Substring(0, 3);
+                    return Path.GetPathRoot(Path.GetFullPath(Environment.GetFolderPath(Environment.SpecialFolder.CommonProgramFiles) + Path.DirectorySeparatorChar));
                 case ETargetFolder.ProgramFiles:
-                    return Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles).Substring(0, 3);
+                    return Path.GetPathRoot(Path.GetFullPath(Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles) + Path.DirectorySeparatorChar));
                 case ETargetFolder.MsiCache:
                     // The MSI cache is the Installer folder under Windows. If that folder is a
                     // reparse point, the drive of its target is used instead.
@@ -154,7 +154,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper.Checks
 
                     // Used when the folder is not a reparse point or when resolving its target
                     // fails; any exception there is silently ignored.
-                    return msiCachefolderLocation.Substring(0, 3);
+                    return Path.GetPathRoot(Path.GetFullPath(msiCachefolderLocation));
                 default:
                     // Any other enum value throws.
                     throw new ArgumentOutOfRangeException("folder", folder, null);

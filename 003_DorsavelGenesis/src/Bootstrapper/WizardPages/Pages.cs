@@ -152,6 +152,8 @@ namespace DORSAVEL.GENESIS.Bootstrapper
 
         public ContainerPageSettings ContainerPageSettings => new ContainerPageSettings();
 
+        protected override bool ShowProcessedPackagesOnly => false;
+
         public override bool CanSkip => GlobalVariables.OperationMode == EOperationMode.Uninstall
             || (GlobalVariables.OperationMode == EOperationMode.Maintenance && GlobalVariables.MaintenanceModeAction == EMaintenanceModeAction.Repair)
             || ((BootstrapperLogic)BootstrapperLogic.Instance).NumberOfPackagesSelectionChangeable() == 0;
@@ -160,7 +162,6 @@ namespace DORSAVEL.GENESIS.Bootstrapper
         {
             InactiveColor = SystemColors.GrayText;
             BuildTree(false);
-            TreeViewComponentsBase.Nodes.Remove(ThirdPartyNode.Nodes.Count == 0 ? ThirdPartyNode : new TreeNode());
         }
     }
 
@@ -316,7 +317,11 @@ namespace DORSAVEL.GENESIS.Bootstrapper
 
         protected override string MainHeadlineText => GetLocalisedString("MainHeadlineComplete" + Mode + ".Text");
 
-        protected override string SubHeadlineText => GetLocalisedString("SubHeadlineComplete" + Mode + (GlobalVariables.GlobalErrorCode == 0 ? string.Empty : "Interrupted") + ".Text");
+        protected override string SubHeadlineText => string.Format(
+            System.Globalization.CultureInfo.CurrentCulture,
+            GetLocalisedString("SubHeadlineComplete" + Mode + (GlobalVariables.GlobalErrorCode == 0 ? string.Empty : "Interrupted") + ".Text"),
+            GlobalVariables.ProductName,
+            InternalGlobalVariables.InstallationPath);
 
         public override ContainerPageSettings ContainerPageSettings => new ContainerPageSettings { EnablePreviousPageButton = false, EnableCancelButton = false };
 
@@ -324,8 +329,8 @@ namespace DORSAVEL.GENESIS.Bootstrapper
         {
             string mode = Mode == "UnInstall" ? "Uninstall" : Mode;
             labelResult.Text = GlobalVariables.GlobalErrorCode == 0
-                ? GetLocalisedString(mode + "Successful.Text")
-                : GetLocalisedString(mode + "Failed.Text") + Environment.NewLine + ErrorCode.TranslateErrorCode(GlobalVariables.GlobalErrorCode)
+                ? string.Format(System.Globalization.CultureInfo.CurrentCulture, GetLocalisedString(mode + "Successful.Text"), GlobalVariables.ProductName)
+                : string.Format(System.Globalization.CultureInfo.CurrentCulture, GetLocalisedString(mode + "Failed.Text"), GlobalVariables.ProductName, ErrorCode.TranslateErrorCode(GlobalVariables.GlobalErrorCode))
                   + Environment.NewLine + string.Join(Environment.NewLine, BootstrapperConfiguration.FailureMessages);
         }
     }
