@@ -19,9 +19,9 @@ InstallationConfigurationHandler.Save(cfg, Path.Combine(sample, "config", "Insta
 var resources = new WebInstallerResources();
 resources.InstallerConfiguration = new ResourceDescription { Id = "InstallerConfiguration", File = "config/InstallationConfiguration", Checksum = SHA512ChecksumHelper.CalculateSHA512(Path.Combine(sample, "config/InstallationConfiguration")) };
 resources.Eula.Add(new LocalizedResourceDescription { Id = "Eula.en", File = "EULA/EULA.txt", Language = ELanguageId.en, Checksum = SHA512ChecksumHelper.CalculateSHA512(Path.Combine(sample, "EULA/EULA.txt")) });
-foreach (var id in new[] { "SamplePackage", "SampleAddOn" })
+foreach (var pair in new[] { new[] { "GENESISBootstrapperSetup", "SamplePackage" }, new[] { "SampleAddOn", "SampleAddOn" } })
 {
-    var package = new PackageResourceDescription { Id = id, PackageId = id, File = "Packages/" + id + "/" + id + ".msi" };
+    var package = new PackageResourceDescription { Id = pair[0], PackageId = pair[0], File = "Packages/" + pair[1] + "/" + pair[1] + ".msi" };
     package.Checksum = SHA512ChecksumHelper.CalculateSHA512(Path.Combine(sample, package.File));
     resources.Packages.Add(package);
 }
