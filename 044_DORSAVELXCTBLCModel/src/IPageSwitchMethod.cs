@@ -14,5 +14,6 @@ namespace DORSAVEL.XCT.BLC.Model
         /// </summary>
         IPsmOct OCT { get; }
         IPsmOmd OMD { get; }
+        IPsmEbc EBC { get; }
     }
 }

@@ -7,6 +7,7 @@ namespace DORSAVEL.XCT.BLC.Model
     /// </summary>
     public interface ITimerTrigger
     {
+        string SerializeToXml();
         Boolean IsAvailable { get; set; }
         UInt16  MaxLines    { get; set; }
         IRate   Rate        { get; set; }

@@ -49,6 +49,7 @@ namespace DORSAVEL.XCT.BLC.Model
         OVERLAY_MANAGEMENT_DISABLED = SinglePage,
         ECU_BUFFERED_CALIBRATION = EcuBufferedCalibration,
         NOT_DEFINED = Unknown,
+        BufferedEcuEdition = EcuBufferedCalibration,
         ETK = 7,
         ETKplus = 8,
         EcuSensPlus = 9,

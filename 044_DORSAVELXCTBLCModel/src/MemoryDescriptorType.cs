@@ -33,7 +33,7 @@ namespace DORSAVEL.XCT.BLC.Model
 		CODE					= Code,
 		RAM						= Data,
 		EmulationRom			= Emulation,
-		CalibrationData			= Calibration,
+		CalibrationData			= 0x800000,
 		CALIBRATION				= Calibration
 	}
 }

@@ -260,7 +260,7 @@ namespace DORSAVEL.XCT.BLC.Project
         private static bool IsEcuBufferedCalibrationUsed(IProjectData projectdata)
         {
             if (projectdata.PageSwitchMethod.Version == PsmVersion.BufferedEcuEdition ||
-                projectdata.CalibrationHandles.ActiveLertVersions.Contains(Model.LertVersions.BufferedEcuEdition))
+                projectdata.CalibrationHandles.ActiveLertVersions.Contains(DORSAVEL.XCT.BLC.Model.LertVersions.BufferedEcuEdition))
             {
                 return true;
             }

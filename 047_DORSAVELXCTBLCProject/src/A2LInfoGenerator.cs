@@ -204,7 +204,7 @@ namespace DORSAVEL.XCT.BLC.Project
         /// <param name="handles">all calibration handles</param>
         /// <param name="isNonMoveable"> <see langword="true"/> if the calibration is non moveable</param>
         /// <returns>Calibration handle definition for FixedSizeMoveable<br/>
-        /// Calibration handles with <see cref="CALIBRATION_HANDLEUSAGE.CALIBRATION_HANDLEUSAGE_INVALID"/> will NOT be generated</returns>
+        /// Calibration handles with <see cref="CALIBRATION_HANDLEUSAGE.NOT_USED"/> will NOT be generated</returns>
         public string CreateCalibrationHandles(CALIBRATION_HANDLE[] handles, bool isNonMoveable)
         {
             StringBuilder content = new StringBuilder();
@@ -213,7 +213,7 @@ namespace DORSAVEL.XCT.BLC.Project
             {
                 // Null entries and handles with invalid usage are skipped, so the output can hold
                 // fewer handles than the input.
-                if (handle != null && handle.USAGE != CALIBRATION_HANDLEUSAGE.CALIBRATION_HANDLEUSAGE_INVALID)
+                if (handle != null && handle.USAGE != CALIBRATION_HANDLEUSAGE.NOT_USED)
                 {
                     string modifiedHandle = A2L_CALIBRATION_HANDLE.Replace("%Handle%", handle.HANDLE.ToString());
                     modifiedHandle = modifiedHandle.Replace("%OriginalAddress%", GetHexString(handle.ORIGINAL_ADDRESS));
@@ -526,36 +526,36 @@ namespace DORSAVEL.XCT.BLC.Project
         public static string GetMemorySegmentType(prgType ohiType, memoryType memType)
         {
             // A data memory type always maps to DATA NOT_IN_ECU, whatever the program type.
-            if (memType == memoryType.memoryType_data)
+            if (memType == memoryType.RAM)
             {
                 return "DATA NOT_IN_ECU";
             }
 
             switch (ohiType)
             {
-                case prgType.prgType_cal:
-                    if (memType == memoryType.memoryType_flash)
+                case prgType.CALIBRATION_VARIABLES:
+                    if (memType == memoryType.FLASH)
                     {
                         return "CALIBRATION_VARIABLES FLASH";
                     }
                     return "CALIBRATION_VARIABLES RAM";
-                case prgType.prgType_code:
+                case prgType.CODE:
                     return "CODE FLASH";
-                case prgType.prgType_data:
+                case prgType.DATA:
                     return "DATA FLASH";
-                case prgType.prgType_offlinedata:
-                    if (memType == memoryType.memoryType_rom)
+                case prgType.OFFLINE_DATA:
+                    if (memType == memoryType.ROM)
                     {
                         return "OFFLINE_DATA ROM";
                     }
                     return "OFFLINE_DATA FLASH";
-                case prgType.prgType_reserved:
+                case prgType.RESERVED:
                     return "RESERVED FLASH";
-                case prgType.prgType_variables:
+                case prgType.VARIABLES:
                     return "VARIABLES RAM";
-                case prgType.prgType_externalerase:
+                case prgType.EXCLUDE_FROM_FLASH:
                     return "EXCLUDE_FROM_FLASH FLASH";
-                case prgType.prgType_seram:
+                case prgType.SERAM:
                     return "SERAM RAM";
             }
 
@@ -719,7 +719,7 @@ namespace DORSAVEL.XCT.BLC.Project
             // Segments of the execute program type are never written as MEMORY_SEGMENT entries.
             foreach (MEMORY_SEGMENT segment in _ohiData.MEMORY_SEGMENTS)
             {
-                if (segment.PRG_TYPE != prgType.prgType_execute)
+                if (segment.PRG_TYPE != prgType.CODE)
                 {
                     methodCreator.Append(this.CreateMemorySegment(segment));
                     methodCreator.Append("\r\n");

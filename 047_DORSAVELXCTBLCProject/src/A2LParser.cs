@@ -238,7 +238,7 @@ namespace DORSAVEL.XCT.BLC.Project
                     memorySegment.IF_DATA_ETK_XETK = new IF_DATA_ETK_XETK();
                     memorySegment.IF_DATA_ETK_XETK.ETK_XETK_ACCESS = new ETK_XETK_ACCESS[1];
                     memorySegment.IF_DATA_ETK_XETK.ETK_XETK_ACCESS[0] = new ETK_XETK_ACCESS();
-                    memorySegment.IF_DATA_ETK_XETK.ETK_XETK_ACCESS[0].EMULATION_TYPE = xetkAccessType.ACCPART_RAM;
+                    memorySegment.IF_DATA_ETK_XETK.ETK_XETK_ACCESS[0].EMULATION_TYPE = xetkAccessType.ETK_XETK_EMULATION_MEMORY;
                 }
             }
         }

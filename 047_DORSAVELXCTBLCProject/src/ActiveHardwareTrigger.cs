@@ -156,7 +156,7 @@ namespace DORSAVEL.XCT.BLC.Project
         {
             number = trigger.TRIGGER_NUMBER;
             // Any type other than RISING_EDGE is read as FallingEdge.
-            trgType = (trigger.TRIGGER_TYPE == triggerType.RISING_EDGE ? ETriggerType.RisingEdge :
+            trgType = (trigger.TRIGGER_TYPE == triggerType.DIRECT ? ETriggerType.RisingEdge :
                                                                                      ETriggerType.FallingEdge);
             ecuId = -1;
 
@@ -171,8 +171,8 @@ namespace DORSAVEL.XCT.BLC.Project
         public void ExtractData(TP_BLOBTRIGGER_CFGTRIGGER trigger)
         {
             trigger.TRIGGER_NUMBER = number;
-            trigger.TRIGGER_TYPE = (trgType == ETriggerType.RisingEdge ? triggerType.RISING_EDGE :
-                                                                                triggerType.FALLING_EDGE);
+            trigger.TRIGGER_TYPE = (trgType == ETriggerType.RisingEdge ? triggerType.DIRECT :
+                                                                                triggerType.INDIRECT);
             // Without an ECU Id nothing is written, so an ECU_ID element already on the target
             // object is left as it was.
             if (ecuId != -1)

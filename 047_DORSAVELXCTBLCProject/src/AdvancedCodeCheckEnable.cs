@@ -112,7 +112,7 @@ namespace DORSAVEL.XCT.BLC.Project
                 codeChk.DATA_LENGTH = _data.PatternLength;
                 codeChk.REFRESH_TIMEOUTSpecified = true;
                 codeChk.REFRESH_TIMEOUT = _data.PatternRefreshTimeout;                
-                codeChk.CODE_CHECK_ERROR_BHVR = errorBehavior.Item1;
+                codeChk.CODE_CHECK_ERROR_BHVR = errorBehavior.NO_RESET;
             }
             data.TP_BLOB.CODE_CHK.ETK_XETK_REF = ArrayFunctions.AppendElement(data.TP_BLOB.CODE_CHK.ETK_XETK_REF, deviceId);
             if (data.TP_BLOB.PAGE_SWITCH_METHOD == null)

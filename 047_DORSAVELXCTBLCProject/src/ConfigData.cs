@@ -206,7 +206,7 @@ namespace DORSAVEL.XCT.BLC.Project
             if ((pOhi.BYPASS_METHODS != null) && (pOhi.BYPASS_METHODS.ETK_BYPASS != null))
             {
                 // The bypass info is copied, so later address remapping does not change pOhi.
-                FunctionLibrary.XmlFunctions.CopyXMLGraph(pOhi.BYPASS_METHODS.ETK_BYPASS.BYPASS_INFO, ref m_pBypassInfo);
+                FunctionLibrary.XmlFunctions.CopyXMLGraph(pOhi.BYPASS_METHODS.ETK_BYPASS.BYPASS_INFO, out m_pBypassInfo);
                 // Bypass measurement addresses are rewritten to physical offsets here, after the
                 // memory segments are populated.
                 HandleAddressMappingsForBypass();

@@ -15,15 +15,15 @@ namespace DORSAVEL.XCT.BLC.Project
     {
         private static readonly List<KeyValuePair<string, IModelData>> s_models = new List<KeyValuePair<string, IModelData>>();
 
-        private readonly ConfigFeatures _configFeatures;
+        private readonly IConfigFeatures _configFeatures;
         private readonly string[] _logicalKeys;
 
-        public ConfigFeaturesInfoProvider(ConfigFeatures configFeatures)
+        public ConfigFeaturesInfoProvider(IConfigFeatures configFeatures)
             : this(configFeatures, new string[0], new string[0])
         {
         }
 
-        public ConfigFeaturesInfoProvider(ConfigFeatures configFeatures, string[] nonLogicalHasKey, string[] logicalHasKey)
+        public ConfigFeaturesInfoProvider(IConfigFeatures configFeatures, string[] nonLogicalHasKey, string[] logicalHasKey)
         {
             _configFeatures = configFeatures;
             _logicalKeys = logicalHasKey ?? new string[0];

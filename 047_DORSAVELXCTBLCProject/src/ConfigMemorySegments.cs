@@ -82,11 +82,11 @@ namespace DORSAVEL.XCT.BLC.Project
         {
             switch (access)
             {
-                case global::xetkAccessType.RAM:
+                case global::xetkAccessType.ETK_XETK_EMULATION_MEMORY:
                     throw new ArgumentException(access.ToString());
-                case global::xetkAccessType.ALL:
+                case global::xetkAccessType.SERIAL_INTERFACE:
                     return MemorySegmentAccess.Serial;
-                case global::xetkAccessType.IGNORE:
+                case global::xetkAccessType.NONE:
                 default:
                     return MemorySegmentAccess.Ignore;
             }
@@ -106,11 +106,11 @@ namespace DORSAVEL.XCT.BLC.Project
             switch (access)
             {
                 case MemorySegmentAccess.Serial:
-                    return global::xetkAccessType.ALL;
+                    return global::xetkAccessType.SERIAL_INTERFACE;
                 case MemorySegmentAccess.Ignore:
-                    return global::xetkAccessType.IGNORE;
+                    return global::xetkAccessType.NONE;
                 default:
-                    return global::xetkAccessType.IGNORE;
+                    return global::xetkAccessType.NONE;
             }
         }
 
@@ -286,7 +286,7 @@ namespace DORSAVEL.XCT.BLC.Project
                 {
                     segment.IF_DATA_ETK_XETK.ETK_XETK_ACCESS[index] = new global::ETK_XETK_ACCESS();
                     global::ETK_XETK_ACCESS access = segment.IF_DATA_ETK_XETK.ETK_XETK_ACCESS[index];
-                    access.EMULATION_TYPE = global::xetkAccessType.IGNORE;
+                    access.EMULATION_TYPE = global::xetkAccessType.NONE;
                     access.ETK_XETK_REF = new ulong[1];
                     access.ETK_XETK_REF[0] = (ulong)deviceId;
                 }
@@ -342,7 +342,7 @@ namespace DORSAVEL.XCT.BLC.Project
                 // The defaults are applied first: Ignore access, and a physical address equal to
                 // the virtual address. They remain in place when the file has no access entry for
                 // this device.
-                configSegment.SetAccessInternal(this.Ohi2Access(global::xetkAccessType.IGNORE));
+                configSegment.SetAccessInternal(this.Ohi2Access(global::xetkAccessType.NONE));
                 configSegment.PhysicalAddress = configSegment.ProjectMemorySegment.VirtualAddress;
 
                 if (ohiSegment.IF_DATA_ETK_XETK != null)

@@ -358,7 +358,7 @@ namespace DORSAVEL.XCT.BLC.Project {
                             this.m_acquisitionControlData = new DISTAB(this);
                         } else if(this.m_acquisitionControlData is TDM) {
                             IDISTAB newAcquisitionControlData = new DISTAB(this);
-                            newAcquisitionControlData.Address = ((TDM)this.m_acquisitionControlData).HeaderAddress;
+                            newAcquisitionControlData.Address = ((ITDM)this.m_acquisitionControlData).HeaderAddress;
                             this.m_acquisitionControlData = newAcquisitionControlData;
                         }
 
@@ -611,10 +611,10 @@ namespace DORSAVEL.XCT.BLC.Project {
                     return;
                 }
                 if(!SAF.HasNode("XCT.BLC.TimerTrigger.DisallowIndirect")) {
-                    m_triggerType = ohiConfigRaster.TRIGGER_TYPE == triggerType.NONE ? ETriggerType.Direct : ETriggerType.Indirect;
+                    m_triggerType = ohiConfigRaster.TRIGGER_TYPE == triggerType.DIRECT ? ETriggerType.Direct : ETriggerType.Indirect;
                 } else {
                     m_triggerType = ETriggerType.Direct;
-                    if(ohiConfigRaster.TRIGGER_TYPE == triggerType.INDIRECT_TRIGGERING) {
+                    if(ohiConfigRaster.TRIGGER_TYPE == triggerType.INDIRECT) {
                         ServiceProxy.Logging.AddEntry(String.Format(ServiceProxy.ResourceService.LoadString("Text.Trigger.TimerTrigger.NotSupported"),
                                                                     ohiConfigRaster.TIMER,
                                                                     ProjectRaster.Name),
@@ -650,10 +650,10 @@ namespace DORSAVEL.XCT.BLC.Project {
                     return;
                 }
                 if(!SAF.HasNode("XCT.BLC.TraceTrigger.DisallowIndirect")) {
-                    m_triggerType = ohiConfigRaster.TRIGGER_TYPE == triggerType.NONE ? ETriggerType.Direct : ETriggerType.Indirect;
+                    m_triggerType = ohiConfigRaster.TRIGGER_TYPE == triggerType.DIRECT ? ETriggerType.Direct : ETriggerType.Indirect;
                 } else {
                     m_triggerType = ETriggerType.Direct;
-                    if(ohiConfigRaster.TRIGGER_TYPE == triggerType.INDIRECT_TRIGGERING) {
+                    if(ohiConfigRaster.TRIGGER_TYPE == triggerType.INDIRECT) {
                         ServiceProxy.Logging.AddResourceEntry("Text.Trigger.TraceTrigger.NotSupported",
                             LoggingLevel.High,
                             ohiConfigRaster.TRACE_TRIGGER,
@@ -671,7 +671,7 @@ namespace DORSAVEL.XCT.BLC.Project {
                     return;
                 }
                 newTrigger.AddOwner(this);
-                m_triggerType = ohiConfigRaster.TRIGGER_TYPE == triggerType.NONE ? ETriggerType.Direct : ETriggerType.Indirect;
+                m_triggerType = ohiConfigRaster.TRIGGER_TYPE == triggerType.DIRECT ? ETriggerType.Direct : ETriggerType.Indirect;
             }
             else if(global::DORSAVEL.XCT.BLC.Project.Trigger.IsEventExisting(ohiConfigRaster.START_MEASUREMENT_EVENT)) {
                 newTrigger = triggers.GetStartMeasurementEvent((uint)ohiConfigRaster.START_MEASUREMENT_EVENT);
@@ -683,7 +683,7 @@ namespace DORSAVEL.XCT.BLC.Project {
                     return;
                 }
                 newTrigger.AddOwner(this);
-                m_triggerType = ohiConfigRaster.TRIGGER_TYPE == triggerType.NONE ? ETriggerType.Direct : ETriggerType.Indirect;
+                m_triggerType = ohiConfigRaster.TRIGGER_TYPE == triggerType.DIRECT ? ETriggerType.Direct : ETriggerType.Indirect;
             }
             else {
                 newTrigger = triggers.GetHardwareTrigger((ulong)ohiConfigRaster.TRIGGER_NO);
@@ -695,7 +695,7 @@ namespace DORSAVEL.XCT.BLC.Project {
                     return;
                 }
                 newTrigger.AddOwner(this);
-                m_triggerType = ohiConfigRaster.TRIGGER_TYPE == triggerType.NONE ? ETriggerType.Direct : ETriggerType.Indirect;
+                m_triggerType = ohiConfigRaster.TRIGGER_TYPE == triggerType.DIRECT ? ETriggerType.Direct : ETriggerType.Indirect;
             }
 
             m_triggerFlag = ohiConfigRaster.TRIGGER_FLAGSpecified ? ohiConfigRaster.TRIGGER_FLAG : 0;
@@ -893,11 +893,11 @@ namespace DORSAVEL.XCT.BLC.Project {
                 ohiXETK_SPECIFIC.TRIGGER_TYPESpecified = true;
                 if(m_triggerType == ETriggerType.Indirect) {
                     ohiXETK_SPECIFIC.TRIGGER_FLAGSpecified = true;
-                    ohiXETK_SPECIFIC.TRIGGER_TYPE = triggerType.INDIRECT_TRIGGERING;
+                    ohiXETK_SPECIFIC.TRIGGER_TYPE = triggerType.INDIRECT;
                     ohiXETK_SPECIFIC.TRIGGER_FLAG = m_triggerFlag;
                 } else {
                     ohiXETK_SPECIFIC.TRIGGER_FLAGSpecified = false;
-                    ohiXETK_SPECIFIC.TRIGGER_TYPE = triggerType.NONE;
+                    ohiXETK_SPECIFIC.TRIGGER_TYPE = triggerType.DIRECT;
                     ohiXETK_SPECIFIC.TRIGGER_FLAG = InvalidTriggerFlag;
 
                 }

@@ -351,7 +351,7 @@ namespace DORSAVEL.XCT.BLC.Project
         {
             foreach (RASTERSRASTERQP_BLOBETK_XETK_SPECIFIC rasterSpecification in eTK_XETK_SPECIFICS)
             {
-                if (rasterSpecification.ETK_XETK_REF.ContainsElement(deviceID, true))
+                if (FunctionLibrary.ArrayFunctions.ContainsElement(rasterSpecification.ETK_XETK_REF, deviceID, true))
                 {
                     return rasterSpecification;
                 }
@@ -921,7 +921,7 @@ namespace DORSAVEL.XCT.BLC.Project
                     raster.ActiveHardwareTrigger = null;
                     if (raster.Trigger == dynamicTraceTrigger)
                     {
-                        this.ConfigData.Triggers.CreateTraceTrigger(raster, dynamicTraceTrigger.TriggerAddress);
+                        this.ConfigData.Triggers.CreateTraceTrigger(raster, dynamicTraceTrigger.TriggerAddress, null, null);
                     }
                 }
             }
@@ -1621,7 +1621,7 @@ namespace DORSAVEL.XCT.BLC.Project
         private void CreateTriggerForDefaultRaster(IConfigRaster raster, IDefaultRaster defaultRaster, IDefaultRasters defaultRasters)
         {
             ITriggers triggers = this.ConfigData.Triggers;
-            raster.TriggerType = defaultRaster.TriggerType;
+            raster.TriggerType = (ETriggerType)defaultRaster.TriggerType;
             raster.TriggerFlag = defaultRaster.TriggerFlag;
             ITrigger trigger = null;
 
@@ -1638,7 +1638,7 @@ namespace DORSAVEL.XCT.BLC.Project
                     // Without trace-by-value data the address is 0.
                     ulong triggerAddress = (ulong) (defaultRasters.TraceByValueData?.TriggerAddress ?? 0);
                     Dictionary<string, string> configFeatures = defaultRasters.TraceByValueData?.ConfigFeatures;
-                    triggers.CreateTraceTrigger(raster, defaultRaster.TriggerNumber, triggerAddress, configFeatures);
+                    triggers.CreateTraceTrigger(raster, defaultRaster.TriggerNumber, triggerAddress, configFeatures, null, true);
 
                     trigger = triggers.GetTraceTrigger(defaultRaster.TriggerNumber);
                     if (SAF.HasNode("XCT.BLC.TraceTrigger.DisallowIndirect"))
@@ -1864,7 +1864,7 @@ namespace DORSAVEL.XCT.BLC.Project
 
         private static void AppendXETKSpecific(RASTERSRASTERQP_BLOB qpBlob, RASTERSRASTERQP_BLOBETK_XETK_SPECIFIC ohiXETK_SPECIFIC)
         {
-            qpBlob.ETK_XETK_SPECIFICS = qpBlob.ETK_XETK_SPECIFICS.AppendElement<RASTERSRASTERQP_BLOBETK_XETK_SPECIFIC>(ohiXETK_SPECIFIC);
+            qpBlob.ETK_XETK_SPECIFICS = FunctionLibrary.ArrayFunctions.AppendElement<RASTERSRASTERQP_BLOBETK_XETK_SPECIFIC>(qpBlob.ETK_XETK_SPECIFICS, ohiXETK_SPECIFIC);
         }
 
         private IConfigRaster CreateDummyRaster(IProjectRaster projectRaster)

@@ -191,7 +191,7 @@ namespace DORSAVEL.XCT.BLC.Project
       // Only the last error text is logged, once per run.
       if (!string.IsNullOrEmpty(errorMessage))
       {
-        ServiceProxy.Logging.AddEntry(errorMessage);
+        ServiceProxy.Logging.AddEntry(errorMessage, DORSAVEL.XCT.ASC.Logging.LoggingLevel.ERROR);
       }
     }
 

@@ -1666,7 +1666,7 @@ namespace DORSAVEL.XCT.BLC.Project
             {
                 // Each variable is decoded from the latest monitoring snapshot, in the hardware's
                 // byte order.
-                monVar.UpdateRawBytes(m_pHardwareDevice.Endianess, XetkMonitoringStatus);
+                monVar.UpdateRawBytes(m_pHardwareDevice.Endianess == EEndianess.LittleEndian ? EXetkMonVarByteOrder.LittleEndian : EXetkMonVarByteOrder.BigEndian, XetkMonitoringStatus);
                 sb.AppendLine("  " + monVar.Name + ": " + monVar.DisplayValue);
             }
 

@@ -167,9 +167,9 @@ namespace DORSAVEL.XCT.BLC.Project {
             if (ohiDISTAB != null)
             {
                 m_address           = ohiDISTAB.ADDRESS;
-                m_length            = ohiDISTAB.LENGTH;
+                m_length            = (uint)ohiDISTAB.LENGTH;
                 m_outputAddress     = ohiDISTAB.OUTPUT_ADDRESS;
-                m_outputLength      = ohiDISTAB.OUTPUT_LENGTH;
+                m_outputLength      = (uint)ohiDISTAB.OUTPUT_LENGTH;
             }
 
         }

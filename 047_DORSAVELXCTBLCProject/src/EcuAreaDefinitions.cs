@@ -273,10 +273,10 @@ namespace DORSAVEL.XCT.BLC.Project
                 {
                     // An unknown ALIGNMENT_BYTES value leaves the current alignment as it is.
                     default:return;
-                    case ALIGNMENT_BYTES.BYTE_2: this.tableAlignment = ETableAlignment.eETATwoBytes; break;
-                    case ALIGNMENT_BYTES.BYTE_4: this.tableAlignment = ETableAlignment.eETAFourBytes; break;
-                    case ALIGNMENT_BYTES.BYTE_8: this.tableAlignment = ETableAlignment.eETAEightBytes; break;
-                    case ALIGNMENT_BYTES.BYTE_16: this.tableAlignment = ETableAlignment.eETASixteenBytes; break;
+                    case ALIGNMENT_BYTES.ALIGNMENT_2_BYTE: this.tableAlignment = ETableAlignment.eETATwoBytes; break;
+                    case ALIGNMENT_BYTES.ALIGNMENT_4_BYTE: this.tableAlignment = ETableAlignment.eETAFourBytes; break;
+                    case ALIGNMENT_BYTES.ALIGNMENT_8_BYTE: this.tableAlignment = ETableAlignment.eETAEightBytes; break;
+                    case ALIGNMENT_BYTES.ALIGNMENT_16_BYTE: this.tableAlignment = ETableAlignment.eETASixteenBytes; break;
                 }
             }
             else
@@ -329,10 +329,10 @@ namespace DORSAVEL.XCT.BLC.Project
             ohiData.TP_BLOB.TABLE_ALIGNMENTSpecified = true;
             switch (this.tableAlignment)
             {
-                case ETableAlignment.eETATwoBytes: ohiData.TP_BLOB.TABLE_ALIGNMENT = ALIGNMENT_BYTES.BYTE_2; break;
-                case ETableAlignment.eETAFourBytes: ohiData.TP_BLOB.TABLE_ALIGNMENT = ALIGNMENT_BYTES.BYTE_4; break;
-                case ETableAlignment.eETAEightBytes: ohiData.TP_BLOB.TABLE_ALIGNMENT = ALIGNMENT_BYTES.BYTE_8; break;
-                case ETableAlignment.eETASixteenBytes: ohiData.TP_BLOB.TABLE_ALIGNMENT = ALIGNMENT_BYTES.BYTE_16; break;
+                case ETableAlignment.eETATwoBytes: ohiData.TP_BLOB.TABLE_ALIGNMENT = ALIGNMENT_BYTES.ALIGNMENT_2_BYTE; break;
+                case ETableAlignment.eETAFourBytes: ohiData.TP_BLOB.TABLE_ALIGNMENT = ALIGNMENT_BYTES.ALIGNMENT_4_BYTE; break;
+                case ETableAlignment.eETAEightBytes: ohiData.TP_BLOB.TABLE_ALIGNMENT = ALIGNMENT_BYTES.ALIGNMENT_8_BYTE; break;
+                case ETableAlignment.eETASixteenBytes: ohiData.TP_BLOB.TABLE_ALIGNMENT = ALIGNMENT_BYTES.ALIGNMENT_16_BYTE; break;
             }
 
             // SimEvent setting

@@ -577,7 +577,7 @@ namespace DORSAVEL.XCT.BLC.Project
             {
                 // The ETK_XCP access type is written with the XCP keyword. All other types are
                 // written under their own enum name.
-                xetkAccessType xetkAccessType = access.EMULATION_TYPE == xetkAccessType.ETK_XCP ? xetkAccessType.XCP : access.EMULATION_TYPE;
+                xetkAccessType xetkAccessType = access.EMULATION_TYPE == global::xetkAccessType.ETK_XETK_EMULATION_MEMORY ? global::xetkAccessType.ETK_XETK_EMULATION_MEMORY : access.EMULATION_TYPE;
                 string curAccess = A2L_MEMORY_ACCESS.Replace("%Type%", xetkAccessType.ToString());
 
                 // A physical address of 0 is treated as unset, and its whole line is dropped.

@@ -734,7 +734,7 @@ namespace DORSAVEL.XCT.BLC.Project
                     {
                         foreach (string s in missingEntries)
                         {
-                            Logging.AddResourceEntry("Text.FlashConfig.MetaDataNotInFile", LoggingLevel.Information, s, metaDataFile);
+                            ServiceProxy.Logging.AddResourceEntry("Text.FlashConfig.MetaDataNotInFile", LoggingLevel.Information, s, metaDataFile);
                         }
                     }
                 }
@@ -742,7 +742,7 @@ namespace DORSAVEL.XCT.BLC.Project
                 {
                     if (missingEntries.Count > 0)
                     {
-                        Logging.AddResourceEntry("Text.FlashConfig.InvalidConfigImported", LoggingLevel.Information, AbsoluteFlashProgrammingPath);
+                        ServiceProxy.Logging.AddResourceEntry("Text.FlashConfig.InvalidConfigImported", LoggingLevel.Information, AbsoluteFlashProgrammingPath);
 
                         DeleteFlashProgrammingFiles();
                     }
@@ -785,7 +785,7 @@ namespace DORSAVEL.XCT.BLC.Project
                 catch (Exception)
                 {
                     // An error here is not that critical.
-                    Logging.AddResourceEntry("Text.FlashConfig.DeletingFolderFailed", LoggingLevel.Warning, path);
+                    ServiceProxy.Logging.AddResourceEntry("Text.FlashConfig.DeletingFolderFailed", LoggingLevel.Warning, path);
                 }
             }
 

@@ -2,6 +2,7 @@ namespace DORSAVEL.XCT.BLC.Project
 {
     using System;
     using System.Collections.Generic;
+    using FunctionLibrary;
 
 
     /// <summary>

@@ -268,7 +268,7 @@ namespace DORSAVEL.XCT.BLC.Project
                 return;
             }
 
-            configData.RANGES_COUNT = (ulong)m_emuRanges.Count();
+            configData.RANGES_COUNT = (uint)m_emuRanges.Count();
             configData.RANGES = new ETK_XETK_DATARECONFIGURABLE_CALIBRATION_METHODCALIBRATION_SETTINGSRANGE[configData.RANGES_COUNT];
 
             int index = 0;

@@ -108,7 +108,7 @@ namespace DORSAVEL.XCT.BLC.Project
         {
             // Shared RAM is checked first, so it always gives a shared code block whatever the
             // program type is. Xct2OhiType turns that back into CODE.
-            if (memType == memoryType.SHARED_RAM)
+            if (memType == memoryType.NOT_IN_ECU)
             {
                 return MemorySegmentType.CODE_BLOCK_SHARED;
             }
@@ -116,14 +116,14 @@ namespace DORSAVEL.XCT.BLC.Project
             {
                 case prgType.CODE:
                     return MemorySegmentType.CODE_BLOCK;
-                case prgType.CODE_EMU:
+                case prgType.LIMITED_EMU_RAM:
                     return MemorySegmentType.CODE_BLOCK_EMULATION;
-                case prgType.CALIBRATION_RAM:
+                case prgType.CALIBRATION_VARIABLES:
                     return MemorySegmentType.CALIBRATION_RAM;
-                case prgType.CALIBRATION_ROM:
+                case prgType.OFFLINE_DATA:
                     // Only the INTERNAL memory type gives the internal calibration ROM. Every
                     // other memory type gives the external one.
-                    return memType == memoryType.INTERNAL ? MemorySegmentType.CALIBRATION_ROM : MemorySegmentType.CALIBRATION_ROM_EXTERNAL;
+                    return memType == memoryType.ROM ? MemorySegmentType.CALIBRATION_ROM : MemorySegmentType.CALIBRATION_ROM_EXTERNAL;
                 case prgType.RESERVED:
                     return MemorySegmentType.RESERVED;
                 case prgType.DATA:
@@ -132,14 +132,14 @@ namespace DORSAVEL.XCT.BLC.Project
                         // Data in any memory type other than external RAM is treated as internal,
                         // which gives MEMORY_SEGMENT_2.
                         default:
-                        case memoryType.INTERNAL:
+                        case memoryType.ROM:
                             return MemorySegmentType.MEMORY_SEGMENT_2;
-                        case memoryType.EXTERNAL_RAM:
+                        case memoryType.RAM:
                             return MemorySegmentType.MEMORY_SEGMENT_3;
                     }
-                case prgType.LOADER_MEMORY_AREA:
+                case prgType.USER_DEFINED_MEMORY:
                     return MemorySegmentType.LOADER_NEWCODE;
-                case prgType.LOADER_BOOT_ROM:
+                case prgType.EXCLUDE_FROM_FLASH:
                     return MemorySegmentType.LOADER_BOOT_ROM;
                 default:
                     // Unknown program types fall back to RESERVED, so the round trip through
@@ -157,11 +157,11 @@ namespace DORSAVEL.XCT.BLC.Project
         {
             switch (behavior)
             {
-                case autostartBehavior.HALT:
+                case autostartBehavior.LAST_ACTIVE_PAGE:
                     return EAutostartBehavior.HALT;
-                case autostartBehavior.RESET_AND_RUN:
+                case autostartBehavior.ALWAYS_WP:
                     return EAutostartBehavior.RESET_AND_RUN;
-                case autostartBehavior.RUN:
+                case autostartBehavior.ALWAYS_RP:
                     return EAutostartBehavior.RUN;
                 default:
                     // Unknown values are logged only at Info level and are replaced with HALT.
@@ -181,13 +181,13 @@ namespace DORSAVEL.XCT.BLC.Project
         {
             switch (usage)
             {
-                case CALIBRATION_HANDLEUSAGE.ABSOLUTE_REFERENCE:
+                case CALIBRATION_HANDLEUSAGE.FIXED:
                     return CalibrationHandleUsage.ABSOLUTE_REFERENCE;
 
-                case CALIBRATION_HANDLEUSAGE.FOR_BANKING:
+                case CALIBRATION_HANDLEUSAGE.DYNAMIC:
                     return CalibrationHandleUsage.FOR_BANKING;
 
-                case CALIBRATION_HANDLEUSAGE.TRADITIONAL:
+                case CALIBRATION_HANDLEUSAGE.NOT_USED:
                     return CalibrationHandleUsage.TRADITIONAL;
 
                 default:
@@ -211,19 +211,19 @@ namespace DORSAVEL.XCT.BLC.Project
                 case MemorySegmentType.CODE_BLOCK:
                     return prgType.CODE;
                 case MemorySegmentType.CODE_BLOCK_EMULATION:
-                    return prgType.CODE_EMU;
+                    return prgType.LIMITED_EMU_RAM;
                 case MemorySegmentType.CALIBRATION_RAM:
-                    return prgType.CALIBRATION_RAM;
+                    return prgType.CALIBRATION_VARIABLES;
                 case MemorySegmentType.CALIBRATION_ROM:
                 case MemorySegmentType.CALIBRATION_ROM_EXTERNAL:
-                    return prgType.CALIBRATION_ROM;
+                    return prgType.OFFLINE_DATA;
                 case MemorySegmentType.MEMORY_SEGMENT_2:
                 case MemorySegmentType.MEMORY_SEGMENT_3:
                     return prgType.DATA;
                 case MemorySegmentType.LOADER_NEWCODE:
-                    return prgType.LOADER_MEMORY_AREA;
+                    return prgType.USER_DEFINED_MEMORY;
                 case MemorySegmentType.LOADER_BOOT_ROM:
-                    return prgType.LOADER_BOOT_ROM;
+                    return prgType.EXCLUDE_FROM_FLASH;
                 // Shared code blocks are written as CODE. The segment is still recognised as
                 // shared when read back, because Xct2OhiMemType gives SHARED_RAM.
                 case MemorySegmentType.CODE_BLOCK_SHARED:
@@ -249,16 +249,16 @@ namespace DORSAVEL.XCT.BLC.Project
                 case MemorySegmentType.CALIBRATION_RAM:
                 case MemorySegmentType.CALIBRATION_ROM_EXTERNAL:
                 case MemorySegmentType.LOADER_BOOT_ROM:
-                    return memoryType.EXTERNAL;
+                    return memoryType.FLASH;
                 case MemorySegmentType.MEMORY_SEGMENT_3:
-                    return memoryType.EXTERNAL_RAM;
+                    return memoryType.RAM;
                 case MemorySegmentType.CODE_BLOCK_SHARED:
-                    return memoryType.SHARED_RAM;
+                    return memoryType.NOT_IN_ECU;
                 case MemorySegmentType.MEMORY_SEGMENT_2:
                 // Every type not listed above is written as INTERNAL, which keeps calibration ROM
                 // internal when it is read back.
                 default:
-                    return memoryType.INTERNAL;
+                    return memoryType.ROM;
             }
         }
 
@@ -289,16 +289,16 @@ namespace DORSAVEL.XCT.BLC.Project
             switch (behavior)
             {
                 case EAutostartBehavior.HALT:
-                    return autostartBehavior.HALT;
+                    return autostartBehavior.LAST_ACTIVE_PAGE;
                 case EAutostartBehavior.RESET_AND_RUN:
-                    return autostartBehavior.RESET_AND_RUN;
+                    return autostartBehavior.ALWAYS_WP;
                 case EAutostartBehavior.RUN:
-                    return autostartBehavior.RUN;
+                    return autostartBehavior.ALWAYS_RP;
                 default:
                     ServiceProxy.Logging.AddEntry(
                         "The passed autostart behavior is unknown!",
                         LoggingLevel.Info);
-                    return autostartBehavior.HALT;
+                    return autostartBehavior.LAST_ACTIVE_PAGE;
             }
         }
 
@@ -312,16 +312,16 @@ namespace DORSAVEL.XCT.BLC.Project
             switch (usage)
             {
                 case CalibrationHandleUsage.ABSOLUTE_REFERENCE:
-                    return CALIBRATION_HANDLEUSAGE.ABSOLUTE_REFERENCE;
+                    return CALIBRATION_HANDLEUSAGE.FIXED;
                 case CalibrationHandleUsage.FOR_BANKING:
-                    return CALIBRATION_HANDLEUSAGE.FOR_BANKING;
+                    return CALIBRATION_HANDLEUSAGE.DYNAMIC;
                 case CalibrationHandleUsage.TRADITIONAL:
-                    return CALIBRATION_HANDLEUSAGE.TRADITIONAL;
+                    return CALIBRATION_HANDLEUSAGE.NOT_USED;
                 default:
                     ServiceProxy.Logging.AddEntry(
                         "The passed calibration handle usage is unknown!",
                         LoggingLevel.Info);
-                    return CALIBRATION_HANDLEUSAGE.ABSOLUTE_REFERENCE;
+                    return CALIBRATION_HANDLEUSAGE.FIXED;
             }
         }
 
@@ -384,9 +384,9 @@ namespace DORSAVEL.XCT.BLC.Project
                 // Every access value that is not READ, including unknown ones, is treated as
                 // READ_WRITE.
                 default:
-                case xetkAccessType.READ_WRITE:
+                case xetkAccessType.ETK_XETK_EMULATION_MEMORY:
                     return MemorySegmentAccess.READ_WRITE;
-                case xetkAccessType.READ:
+                case xetkAccessType.SERIAL_INTERFACE:
                     return MemorySegmentAccess.READ;
             }
         }
@@ -444,15 +444,15 @@ namespace DORSAVEL.XCT.BLC.Project
                 {
                     case MemorySegmentType.RESERVED_MERGED:
                         ohiSegment.IF_DATA_ETK_XETK.WRITE_AT_DATA_UPDATE =
-                            IF_DATA_ETK_XETKWRITE_AT_DATA_UPDATE.DEFAULT;
+                            IF_DATA_ETK_XETKWRITE_AT_DATA_UPDATE.USE_FILE;
                         break;
                     case MemorySegmentType.RESERVED_NN_0_FF:
                         ohiSegment.IF_DATA_ETK_XETK.WRITE_AT_DATA_UPDATE =
-                            IF_DATA_ETK_XETKWRITE_AT_DATA_UPDATE.NN_0_FF;
+                            IF_DATA_ETK_XETKWRITE_AT_DATA_UPDATE.USE_ECU_FLASH;
                         break;
                     case MemorySegmentType.RESERVED_NN_FF_0:
                         ohiSegment.IF_DATA_ETK_XETK.WRITE_AT_DATA_UPDATE =
-                            IF_DATA_ETK_XETKWRITE_AT_DATA_UPDATE.NN_FF_0;
+                            IF_DATA_ETK_XETKWRITE_AT_DATA_UPDATE.ERASE;
                         break;
                 }
                 // The Specified flag is required, or the XML serializer leaves out the value-type

@@ -451,6 +451,15 @@ namespace DORSAVEL.XCT.BLC.Project {
 			}
 		}
 
+		private void CheckOmdCid(DORSAVEL.XCT.BLC.Model.IPageSwitchMethod modelPsm) {
+			// An OMD CID outside the supported list is replaced silently, without a log entry.
+			if (!modelPsm.OMD.IsAvailable) return;
+
+			if (!ContainsValue(modelPsm.OMD.SupportedCIDs, _omd.CID)) {
+				_omd.CID = modelPsm.OMD.SupportedCIDs[0];
+			}
+		}
+
 		private void CheckEbcCid(DORSAVEL.XCT.BLC.Model.IPageSwitchMethod modelPsm) {
 			// An EBC CID outside the supported list is replaced silently, without a log entry.
 			if (!modelPsm.EBC.IsAvailable) return;

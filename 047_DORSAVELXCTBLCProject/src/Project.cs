@@ -1468,17 +1468,17 @@ namespace DORSAVEL.XCT.BLC.Project
             return xcpA2LExportData;
         }
 
-        public IDictionary<IConfigFeature, IConfiguration> GetA2LInvalidConfigFeatures()
+        public IDictionary<DORSAVEL.XCT.BLC.Model.IConfigFeature, IConfiguration> GetA2LInvalidConfigFeatures()
         {
-            Dictionary<IConfigFeature, IConfiguration> result = new Dictionary<IConfigFeature, IConfiguration>();
+            Dictionary<DORSAVEL.XCT.BLC.Model.IConfigFeature, IConfiguration> result = new Dictionary<DORSAVEL.XCT.BLC.Model.IConfigFeature, IConfiguration>();
 
             foreach (IConfiguration pConfiguration in Configurations)
             {
                 // retrieve invalid features
-                IList<IConfigFeature> list = pConfiguration.GetA2LInvalidConfigFeatures();
+                IList<DORSAVEL.XCT.BLC.Model.IConfigFeature> list = pConfiguration.GetA2LInvalidConfigFeatures();
 
                 // add to result and the device type
-                foreach (IConfigFeature pFeature in list)
+                foreach (DORSAVEL.XCT.BLC.Model.IConfigFeature pFeature in list)
                 {
                     // Dictionary.Add throws if the same feature object is reported twice.
                     result.Add(pFeature, pConfiguration);

@@ -54,7 +54,7 @@ namespace DORSAVEL.XCT.BLC.Project
 
 			// Distab plausibility at project level is rechecked whenever a configuration's rasters
 			// finish their own check.
-			configuration.ConfigData.ConfigRasters.AfterPlausibilityChecked += new VoidEventHandler(
+			configuration.ConfigData.ConfigRasters.AfterPlausibilityChecked += new FunctionLibrary.VoidEventHandler(
 				_project.ProjectData.DistabConfiguration.CheckPlausibility);
 		}
 	}

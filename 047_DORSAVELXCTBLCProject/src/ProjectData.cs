@@ -266,8 +266,8 @@ namespace DORSAVEL.XCT.BLC.Project
                 // compared.
                 ohiData.TP_BLOB.BYTE_ORDER
                     = modelData1.ByteOrder == BLC.Model.ByteOrder.LittleEndian
-                          ? byteOrder.byteOrderLITTLE_ENDIAN
-                          : byteOrder.byteOrderBIG_ENDIAN;
+                          ? byteOrder.BYTE_ORDER_MSB_LAST
+                          : byteOrder.BYTE_ORDER_MSB_FIRST;
             }
 
             // Prepare model specific ohi data
@@ -301,7 +301,7 @@ namespace DORSAVEL.XCT.BLC.Project
                 ohiData.XCT_INFO.OFFLINE_DATA.RASTERS = new ETK_XETK_DATAXCT_INFOOFFLINE_DATARASTERS();
                 ohiData.XCT_INFO.OFFLINE_DATA.RASTERS.CONFIG_MODE = _distabConfiguration.FixedUsage
                     ? ETK_XETK_DATAXCT_INFOOFFLINE_DATARASTERSCONFIG_MODE.FIXED
-                    : ETK_XETK_DATAXCT_INFOOFFLINE_DATARASTERSCONFIG_MODE.AUTO;
+                    : ETK_XETK_DATAXCT_INFOOFFLINE_DATARASTERSCONFIG_MODE.DYNAMIC;
                 ohiData.XCT_INFO.OFFLINE_DATA.RASTERS.FORCE_FIXED_DISTAB = _distabConfiguration.ForceFixedUsage;
             }
         }

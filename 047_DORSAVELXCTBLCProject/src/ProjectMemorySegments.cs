@@ -75,19 +75,19 @@ namespace DORSAVEL.XCT.BLC.Project
 
             if (xctSegment.Type == MemorySegmentType.OfflineData || xctSegment.Type == MemorySegmentType.ReferenceOfflineData)
             {
-                PrintAndAdapt("OfflineData", global::prgType.XCP_DAQ);
+                PrintAndAdapt("OfflineData", global::prgType.RAM_DATA);
             }
             else if (xctSegment.Type == MemorySegmentType.CalibrationVariableData)
             {
-                PrintAndAdapt("CalibrationVar", global::prgType.LL_SEQUENTIAL);
+                PrintAndAdapt("CalibrationVar", global::prgType.DATA_XDATA);
             }
             else if (xctSegment.Type == MemorySegmentType.CalibrationFlashDataType)
             {
-                PrintAndAdapt("CalibrationVarFlash", global::prgType.XCP_DAQ); // Not supported.
+                PrintAndAdapt("CalibrationVarFlash", global::prgType.RAM_DATA); // Not supported.
             }
             else if (xctSegment.Type == MemorySegmentType.SeramData)
             {
-                PrintAndAdapt("Seram", global::prgType.LL_SEQUENTIAL);
+                PrintAndAdapt("Seram", global::prgType.DATA_XDATA);
             }
         }
 
@@ -248,7 +248,7 @@ namespace DORSAVEL.XCT.BLC.Project
         {
             // Only FLASH_DATA segments with an explicitly specified write mode are retyped.
             // Unknown modes leave the type unchanged.
-            if (ohiSegment.PRG_TYPE != global::prgType.FLASH_DATA)
+            if (ohiSegment.PRG_TYPE != global::prgType.DATA)
             {
                 return;
             }
@@ -259,13 +259,13 @@ namespace DORSAVEL.XCT.BLC.Project
             }
             switch (ohiSegment.IF_DATA_ETK_XETK.WRITE_AT_DATA_UPDATE)
             {
-                case global::IF_DATA_ETK_XETKWRITE_AT_DATA_UPDATE.IMM:
+                case global::IF_DATA_ETK_XETKWRITE_AT_DATA_UPDATE.USE_FILE:
                     projectSegment.Type = MemorySegmentType.CalibrationFlashDataClassic;
                     break;
-                case global::IF_DATA_ETK_XETKWRITE_AT_DATA_UPDATE.POST:
+                case global::IF_DATA_ETK_XETKWRITE_AT_DATA_UPDATE.USE_ECU_FLASH:
                     projectSegment.Type = MemorySegmentType.CalibrationFlashDataPost;
                     break;
-                case global::IF_DATA_ETK_XETKWRITE_AT_DATA_UPDATE.PRE:
+                case global::IF_DATA_ETK_XETKWRITE_AT_DATA_UPDATE.ERASE:
                     projectSegment.Type = MemorySegmentType.CalibrationFlashDataPre;
                     break;
             }

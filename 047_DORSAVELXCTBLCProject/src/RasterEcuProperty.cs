@@ -161,19 +161,19 @@ namespace DORSAVEL.XCT.BLC.Project
             {
                foreach (NOT_ALLOWED_BITS forbiddenBits in specific.ECU_PROPERTY.NOT_ALLOWED_BITS)
                {
-                  if (forbiddenBits == NOT_ALLOWED_BITS.Item8)
+                  if (forbiddenBits == NOT_ALLOWED_BITS.NOT_ALLOWED_8_BITS)
                   {
                      notAllowed8 = true;
                   }
-                  else if (forbiddenBits == NOT_ALLOWED_BITS.Item16)
+                  else if (forbiddenBits == NOT_ALLOWED_BITS.NOT_ALLOWED_16_BITS)
                   {
                      notAllowed16 = true;
                   }
-                  else if (forbiddenBits == NOT_ALLOWED_BITS.Item32)
+                  else if (forbiddenBits == NOT_ALLOWED_BITS.NOT_ALLOWED_32_BITS)
                   {
                      notAllowed32 = true;
                   }
-                  else if (forbiddenBits == NOT_ALLOWED_BITS.Item64)
+                  else if (forbiddenBits == NOT_ALLOWED_BITS.NOT_ALLOWED_64_BITS)
                   {
                      notAllowed64 = true;
                   }
@@ -210,19 +210,19 @@ namespace DORSAVEL.XCT.BLC.Project
             var forbiddenTypes = new System.Collections.Generic.List<NOT_ALLOWED_BITS>();
             if (notAllowed8)
             {
-               forbiddenTypes.Add(NOT_ALLOWED_BITS.Item8);
+               forbiddenTypes.Add(NOT_ALLOWED_BITS.NOT_ALLOWED_8_BITS);
             }
             if (notAllowed16)
             {
-               forbiddenTypes.Add(NOT_ALLOWED_BITS.Item16);
+               forbiddenTypes.Add(NOT_ALLOWED_BITS.NOT_ALLOWED_16_BITS);
             }
             if (notAllowed32)
             {
-               forbiddenTypes.Add(NOT_ALLOWED_BITS.Item32);
+               forbiddenTypes.Add(NOT_ALLOWED_BITS.NOT_ALLOWED_32_BITS);
             }
             if (notAllowed64)
             {
-               forbiddenTypes.Add(NOT_ALLOWED_BITS.Item64);
+               forbiddenTypes.Add(NOT_ALLOWED_BITS.NOT_ALLOWED_64_BITS);
             }
             //Export ONLY if any is set
             if (forbiddenTypes.Count > 0)

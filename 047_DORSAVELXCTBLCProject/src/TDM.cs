@@ -118,7 +118,7 @@ namespace DORSAVEL.XCT.BLC.Project
             {
                 m_headerAddress = ohiDISTAB.ADDRESS;
                 m_outputAddress = ohiDISTAB.OUTPUT_ADDRESS;
-                m_outputLength = ohiDISTAB.OUTPUT_LENGTH;
+                m_outputLength = (uint)ohiDISTAB.OUTPUT_LENGTH;
             }
         }
     }

@@ -1,5 +1,6 @@
 using DORSAVEL.XCT.BLC.Model;
 using DORSAVEL.XCT.ASC.Logging;
+using FunctionLibrary;
 
 namespace DORSAVEL.XCT.BLC.Project
 {

@@ -129,7 +129,7 @@ namespace DORSAVEL.XCT.BLC.Project
 
           ulong ucValue;
 
-          if(Converters.TryGetULongValue(value, out ucValue))
+          if(FunctionLibrary.Converters.TryGetULongValue(value, out ucValue))
           {
               return true;
           }
@@ -364,7 +364,7 @@ namespace DORSAVEL.XCT.BLC.Project
                 this.m_traceTriggers[0].ExtractTraceByValueSetting( tp_BLOBTRACE_TRIGGER_CFGTRACE_TRIGGER);
 
                 ulong ecuIdOffsetValue;
-                if (!String.IsNullOrEmpty(this.ecuIdOffset) && Converters.TryGetULongValue(this.ecuIdOffset, out ecuIdOffsetValue))
+                if (!String.IsNullOrEmpty(this.ecuIdOffset) && FunctionLibrary.Converters.TryGetULongValue(this.ecuIdOffset, out ecuIdOffsetValue))
                 {
                   tp_BLOBTRACE_TRIGGER_CFGTRACE_TRIGGER.ECU_ID = new TP_BLOBTRACE_TRIGGER_CFGTRACE_TRIGGERECU_ID();
                   tp_BLOBTRACE_TRIGGER_CFGTRACE_TRIGGER.ECU_ID.ECU_ID_VALUE = ecuIdOffsetValue;

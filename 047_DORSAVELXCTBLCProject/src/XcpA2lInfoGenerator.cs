@@ -133,12 +133,12 @@ namespace DORSAVEL.XCT.BLC.Project
             // A missing export data object or an unset algorithm both fall back to ADD_44.
             if (xcpA2lExportData?.ChecksumAlgorithm != null)
             {
-                switch (xcpA2lExportData.ChecksumAlgorithm.Value)
+                switch (xcpA2lExportData.ChecksumAlgorithm)
                 {
-                    case XcpChecksumAlgorithm.Addition44:
+                    case XcpChecksumAlgorithm.add44:
                         _checksumAlgorithm = A2L_CHECKSUM_ADD44;
                         break;
-                    case XcpChecksumAlgorithm.Crc32:
+                    case XcpChecksumAlgorithm.crc32:
                         _checksumAlgorithm = A2L_CHECKSUM_CRC32;
                         break;
                     default:
@@ -427,11 +427,11 @@ namespace DORSAVEL.XCT.BLC.Project
             string segment = A2L_SEGMENT;
 
             if (ohiSegment.IF_DATA_ETK_XETK.ETK_XETK_ACCESS[0].EMULATION_TYPE !=
-                xetkAccessType.NOT_AVAILABLE)
+                xetkAccessType.NOT_MAPPED)
             {
                 // Mixed code and data segments get two pages: reference page 0 and working page 1,
                 // plus a CHECKSUM block with the configured algorithm.
-                if ((ohiSegment.PRG_TYPE == prgType.CODEandDATA) || (ohiSegment.PRG_TYPE == prgType.DATAandCODE))
+                if ((ohiSegment.PRG_TYPE == prgType.DATA) || (ohiSegment.PRG_TYPE == prgType.DATA))
                 {
                     System.Text.StringBuilder sb = new System.Text.StringBuilder();
                     sb.Append(CreateXcpMemoryPage(0, XcpPageType.ReferencePage));
@@ -444,13 +444,13 @@ namespace DORSAVEL.XCT.BLC.Project
                     checkSum = checkSum.Replace("%XcpChecksumAlgorithm%", _checksumAlgorithm);
                     segment = segment.Replace("%Checksum%", checkSum);
                 }
-                else if(ohiSegment.PRG_TYPE == prgType.DATAtoCODE || ohiSegment.PRG_TYPE == prgType.CODEtoDATA)
+                else if(ohiSegment.PRG_TYPE == prgType.VARIABLES || ohiSegment.PRG_TYPE == prgType.VARIABLES)
                 {
                     segment = segment.Replace("%NumberOfPages%", "0x1");
                     segment = segment.Replace("%Pages%", CreateXcpMemoryPage(0, XcpPageType.WorkingPage));
                     segment = segment.Replace("%Checksum%", null);
                 }
-                else if (ohiSegment.PRG_TYPE == prgType.CODEonly || ohiSegment.IF_DATA_ETK_XETK.ETK_XETK_ACCESS[0].EMULATION_TYPE != xetkAccessType.NOT_AVAILABLE)
+                else if (ohiSegment.PRG_TYPE == prgType.CODE || ohiSegment.IF_DATA_ETK_XETK.ETK_XETK_ACCESS[0].EMULATION_TYPE != xetkAccessType.NOT_MAPPED)
                 {
                     segment = segment.Replace("%NumberOfPages%", "0x1");
                     segment = segment.Replace("%Pages%", CreateXcpMemoryPage(0, XcpPageType.CodePage));
@@ -856,9 +856,9 @@ namespace DORSAVEL.XCT.BLC.Project
             var data = _xcpA2lExportData.Find(rasterName);
             if (data != null)
             {
-                daqPackedMode = A2L_DAQ_PACKED_MODE.Replace("%Grouping%", data.Grouping == XcpDaqPackedModeGrouping.ElementGrouped
+                daqPackedMode = A2L_DAQ_PACKED_MODE.Replace("%Grouping%", data.Grouping == XcpDaqPackedModeGrouping.Element
                                 ? "ELEMENT_GROUPED" : "EVENT_GROUPED");
-                daqPackedMode = daqPackedMode.Replace("%Timestamp%", data.TimeStamp == XcpDaqPackedModeTimeStamp.STSFirst
+                daqPackedMode = daqPackedMode.Replace("%Timestamp%", data.TimeStamp == XcpDaqPackedModeTimeStamp.First
                                 ? "STS_FIRST" : "STS_LAST");
                 daqPackedMode = daqPackedMode.Replace("%Usage%", data.Usage == XcpDaqPackedModeUsage.Mandatory ? "MANDATORY" : "OPTIONAL");
                 daqPackedMode = daqPackedMode.Replace("%SampleCount%", data.SampleCount.ToString());

@@ -3,7 +3,7 @@ namespace DORSAVEL.XCT.BLC.Project
     /// <summary>
     /// Holds data whose optional index and limit may be null when they have not been set.
     /// </summary>
-    public interface IMlEcuData
+    public interface IMlEcuData : IModifiable
     {
         bool Enabled { get; set; }
         bool Defined { get; }

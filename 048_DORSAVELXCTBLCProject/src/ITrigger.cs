@@ -4,7 +4,7 @@ namespace DORSAVEL.XCT.BLC.Project
     /// A trigger can be shared by several rasters; Owner and OwnerCount follow the AddOwner and
     /// RemoveOwner calls.
     /// </summary>
-    public interface ITrigger
+    public interface ITrigger : IModifiable
     {
         string Name { get; }
         

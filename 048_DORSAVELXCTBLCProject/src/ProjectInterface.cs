@@ -141,7 +141,7 @@ namespace DORSAVEL.XCT.BLC.Project
 
         A2lExportResult GetA2LMerge(IA2LExportSettings exportSettings, string sourceFilePath);
 
-        IDictionary<IConfigFeature, IConfiguration> GetA2LInvalidConfigFeatures();
+        IDictionary<DORSAVEL.XCT.BLC.Model.IConfigFeature, IConfiguration> GetA2LInvalidConfigFeatures();
 
         bool ContainsDeviceType(IModelData deviceModel);
 
