@@ -90,10 +90,27 @@ namespace XCT.Tests.P053_UIPProject
             Log.Add(m.Name);
             Func<object[], object> answer;
             if (Calls.TryGetValue(m.Name, out answer)) ret = answer(call.Args);
+            else if (m.Name.StartsWith("add_") && call.ArgCount == 1) { Values[m.Name.Substring(4)] = Delegate.Combine(Event(m.Name.Substring(4)), (Delegate)call.Args[0]); ret = null; }
+            else if (m.Name.StartsWith("remove_") && call.ArgCount == 1) { Values[m.Name.Substring(7)] = Delegate.Remove(Event(m.Name.Substring(7)), (Delegate)call.Args[0]); ret = null; }
             else if (m.Name.StartsWith("set_") && call.ArgCount == 1) { Values[m.Name.Substring(4)] = call.Args[0]; ret = null; }
             else if (m.Name.StartsWith("get_") && call.ArgCount == 0) ret = Read(m.Name.Substring(4), FindPropertyOf(m));
             else ret = Default(m.ReturnType);
             return new ReturnMessage(ret, call.Args, call.ArgCount, call.LogicalCallContext, call);
+        }
+
+        /// <summary>The handlers added to an event.</summary>
+        public Delegate Event(string name)
+        {
+            object d;
+            return Values.TryGetValue(name, out d) ? (Delegate)d : null;
+        }
+
+        /// <summary>Raises an event with the given arguments.</summary>
+        public void Raise(string name, params object[] args)
+        {
+            Delegate d = Event(name);
+            if (d != null)
+                d.DynamicInvoke(args);
         }
 
         PropertyInfo FindPropertyOf(MethodInfo getter)
