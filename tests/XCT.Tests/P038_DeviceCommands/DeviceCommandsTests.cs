@@ -1,0 +1,93 @@
+using System.Collections.Generic;
+using System.Windows.Forms;
+using DORSAVEL.XCT.BLC.Project;
+using DORSAVEL.XCT.GUI.Project;
+using DORSAVEL.XCT.HAC.Project;
+using DORSAVEL.XCT.UIP.HardwareList;
+using Xunit;
+using XCT.Tests.P053_UIPProject;
+using App = XCT.Tests.P016_FrameworkCore.TestApplication;
+
+namespace XCT.Tests.P038_DeviceCommands
+{
+    [Collection("FrameworkApplication")]
+    public class DeviceCommandsTests
+    {
+        static readonly string Forms = App.Extension("XCT.GUI", App.Reflect("MessageForm", typeof(MessageForm)), App.Reflect("EditDeviceAliasForm", typeof(EditDeviceAliasForm)));
+
+        static IDevice Device(List<object> written)
+        {
+            IDevice device = Fake.Of<IDevice>();
+            Fake f = Fake.Get(device);
+            f.Calls["WriteECUReset"] = a => { written.Add(a[0]); return true; };
+            f.Calls["WriteECUPage"] = a => { written.Add(a[0]); return true; };
+            return device;
+        }
+
+        [Fact]
+        public void EditAlias_WritesTheNewAlias_AndKeepsTheOldOneWhenTheDeviceRefuses()
+        {
+            Xct.Run(Forms, a =>
+            {
+                IDevice device = Device(new List<object>());
+                Fake f = Fake.Get(device);
+                f.Values["Alias"] = "old";
+                bool accept = false;
+                f.Calls["WriteAlias"] = args => accept;
+                EditDeviceAliasCmd cmd = new EditDeviceAliasCmd();
+                cmd.SetContext(device);
+                System.Action<Form> rename = form => { ((IEditDeviceAliasForm)form).Alias = "bench"; form.DialogResult = DialogResult.OK; };
+
+                Xct.Answering(cmd.Run, rename);
+                Assert.Equal("old", device.Alias);
+
+                accept = true;
+                Xct.Answering(cmd.Run, rename);
+                Assert.Equal("bench", device.Alias);
+            }, typeof(EditDeviceAliasCmd), typeof(MessageForm));
+        }
+
+        [Fact]
+        public void SetReset_AsksFirst_ThenWritesItsResetMode()
+        {
+            Xct.Run(Forms, a =>
+            {
+                List<object> written = new List<object>();
+                IDevice device = Device(written);
+                SetLogicalResetECUCmd logical = new SetLogicalResetECUCmd();
+                logical.SetContext(device);
+                SetResetECUCmd physical = new SetResetECUCmd();
+                physical.SetContext(device);
+
+                Assert.Single(Xct.Answering(logical.Run, Xct.Close(DialogResult.No)));
+                Assert.Empty(written);
+                Xct.Answering(physical.Run, Xct.Close(DialogResult.Yes));
+                Assert.Equal(new object[] { EcuResetMode.Physical_Reset }, written);
+                Assert.True(device.ECUReset);
+
+                // Once a reset is set, a further one is written without asking.
+                Assert.Empty(Xct.Answering(logical.Run));
+                Assert.Equal(2, written.Count);
+                Assert.NotEqual(EcuResetMode.Physical_Reset, written[1]);
+            }, typeof(SetResetECUCmd), typeof(MessageForm));
+        }
+
+        [Fact]
+        public void SwitchPage_WritesTheOtherPage()
+        {
+            Xct.Run(Forms, a =>
+            {
+                List<object> written = new List<object>();
+                IDevice device = Device(written);
+                SwitchECUPageCmd cmd = new SwitchECUPageCmd();
+                cmd.SetContext(device);
+
+                device.CurrentDevicePage = EMemoryPage.Working;
+                cmd.Run();
+                device.CurrentDevicePage = EMemoryPage.Reference;
+                cmd.Run();
+                Assert.Equal(new object[] { EMemoryPage.Reference, EMemoryPage.Working }, written);
+            }, typeof(SwitchECUPageCmd), typeof(MessageForm));
+        }
+    }
+}
