@@ -73,6 +73,30 @@ namespace XCT.Tests.P038_DeviceCommands
         }
 
         [Fact]
+        public void HexEditor_WarnsOnce_ThenShowsTheDeviceMemory()
+        {
+            string editor = App.Extension("XCT.GUI", App.Reflect("HexEditor", typeof(DORSAVEL.XCT.GUI.HexEditor.HexEditor)));
+            Xct.Run(Forms + editor, a =>
+            {
+                IDevice device = Device(new List<object>());
+                Fake.Get(device).At("HardwareDevice").Calls["GetRawBytes"] = args => new byte[] { 0xDE, 0xAD, 0xBE, 0xEF };
+                ShowHexEditorCmd cmd = new ShowHexEditorCmd();
+                cmd.SetContext(device);
+                string dump = null;
+                System.Action<Form> read = form =>
+                {
+                    Application.DoEvents();
+                    dump = System.Linq.Enumerable.First(System.Linq.Enumerable.OfType<TextBox>(Xct.All(form)), t => t.Multiline).Text;
+                    form.Close();
+                };
+
+                Assert.Equal(2, Xct.Answering(cmd.Run, Xct.Close(DialogResult.Yes), read).Count);
+                Assert.Equal("00000000  DE AD BE EF", dump.Trim());
+                Assert.Single(Xct.Answering(cmd.Run, read));
+            }, typeof(ShowHexEditorCmd), typeof(MessageForm));
+        }
+
+        [Fact]
         public void SwitchPage_WritesTheOtherPage()
         {
             Xct.Run(Forms, a =>
