@@ -38,5 +38,58 @@ namespace XCT.Tests.P053_UIPProject
                 Assert.Contains("Run", blw.Log);
             }, typeof(DeleteConfigurationCmd), typeof(ConfigMessageForm));
         }
+
+        /// <summary>
+        /// Closing a modified project asks to save: Yes saves and then closes, No closes without
+        /// saving, Cancel keeps the project and tells the caller.
+        /// </summary>
+        [Fact]
+        public void CloseProject_AsksToSaveAModifiedProject()
+        {
+            string saveNode, closeNode;
+            Fake save = Blw("SaveProjectCmd", out saveNode, typeof(IProjectAssignment));
+            Fake close = Blw("CloseProjectCmd", out closeNode, typeof(IProjectAssignment));
+            Xct.Run(App.Extension("XCT.GUI", App.Reflect("ProjectMessageForm", typeof(ProjectMessageForm))) + saveNode + closeNode, a =>
+            {
+                IProject project = Fake.Of<IProject>();
+                Fake modification = Fake.Get(project).At("ModificationController");
+                save.Calls["Run"] = args => { modification.Values["Modified"] = false; return null; };
+                Xct.Workspace.Values["ActiveProject"] = project;
+
+                modification.Values["Modified"] = true;
+                CloseProjectCmd cmd = new CloseProjectCmd();
+                Assert.Single(Xct.Answering(cmd.Run, Xct.Close(DialogResult.Cancel)));
+                Assert.True(cmd.UserCanceled);
+                Assert.Empty(save.Log);
+                Assert.Empty(close.Log);
+
+                Xct.Answering(new CloseProjectCmd().Run, Xct.Close(DialogResult.No));
+                Assert.Empty(save.Log);
+                Assert.Same(project, close.Values["Project"]);
+                Assert.Contains("Run", close.Log);
+
+                close.Log.Clear();
+                cmd = new CloseProjectCmd();
+                Xct.Answering(cmd.Run, Xct.Close(DialogResult.Yes));
+                Assert.Same(project, save.Values["Project"]);
+                Assert.Equal(new[] { "set_Project", "Run" }, save.Log);
+                Assert.Contains("Run", close.Log);
+                Assert.False(cmd.UserCanceled);
+            }, typeof(CloseProjectCmd), typeof(ProjectMessageForm));
+        }
+
+        /// <summary>The hidden internal form opens after its quiz, however the quiz ends.</summary>
+        [Fact]
+        public void InternalForm_OpensAfterTheQuiz()
+        {
+            string forms = App.Extension("XCT.GUI", App.Reflect("RecaptchaForm", typeof(DORSAVEL.XCT.GUI.Project.InternalForms.RecaptchaForm)),
+                App.Reflect("TelnetiaForm", typeof(DORSAVEL.XCT.GUI.Project.InternalForms.TelnetiaForm)));
+            Xct.Run(forms, a =>
+            {
+                var shown = Xct.Answering(new DORSAVEL.XCT.UIP.Project.Commands.InternalCommands.ShowTelnetiaForm().Run,
+                    Xct.Close(DialogResult.Cancel), Xct.Close(DialogResult.OK));
+                Assert.Equal(new[] { "Recaptcha", "Telnetia" }, shown);
+            }, typeof(CloseProjectCmd));
+        }
     }
 }
