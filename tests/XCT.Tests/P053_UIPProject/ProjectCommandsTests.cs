@@ -78,6 +78,41 @@ namespace XCT.Tests.P053_UIPProject
             }, typeof(CloseProjectCmd), typeof(ProjectMessageForm));
         }
 
+        /// <summary>
+        /// Saving a project saves it where it is; a temporary project first asks for its name and
+        /// path and is saved there as a project of its own.
+        /// </summary>
+        [Fact]
+        public void SaveProject_SavesInPlace_OrAsksNameAndPathForATemporaryProject()
+        {
+            string saveNode, saveAsNode;
+            Fake save = Blw("SaveProjectCmd", out saveNode, typeof(IProjectAssignment));
+            Fake saveAs = Blw("SaveProjectAsCmd", out saveAsNode, typeof(IProjectAssignment), typeof(IFilePathAssignment));
+            Xct.Run(App.Extension("XCT.GUI", App.Reflect("TempProjectMessageForm", typeof(TempProjectMessageForm))) + saveNode + saveAsNode, a =>
+            {
+                IProject project = Fake.Of<IProject>();
+                Xct.Workspace.Values["ActiveProject"] = project;
+
+                Assert.Empty(Xct.Answering(new SaveProjectCmd().Run));
+                Assert.Same(project, save.Values["Project"]);
+                Assert.Contains("Run", save.Log);
+
+                string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "P053_" + System.Guid.NewGuid().ToString("N") + ".xct");
+                project.IsTemporary = true;
+                var shown = Xct.Answering(new SaveProjectCmd().Run, form =>
+                {
+                    ((ITempProjectMessageForm)form).ProjectName = "Bench";
+                    ((ITempProjectMessageForm)form).FilePath = path;
+                    form.DialogResult = DialogResult.OK;
+                });
+                Assert.Single(shown);
+                Assert.Equal(path, saveAs.Values["FilePath"]);
+                Assert.Same(project, saveAs.Values["Project"]);
+                Assert.Equal("Bench", project.Name);
+                Assert.False(project.IsTemporary);
+            }, typeof(SaveProjectCmd), typeof(TempProjectMessageForm));
+        }
+
         /// <summary>The hidden internal form opens after its quiz, however the quiz ends.</summary>
         [Fact]
         public void InternalForm_OpensAfterTheQuiz()
