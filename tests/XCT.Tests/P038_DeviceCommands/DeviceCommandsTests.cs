@@ -96,6 +96,57 @@ namespace XCT.Tests.P038_DeviceCommands
             }, typeof(ShowHexEditorCmd), typeof(MessageForm));
         }
 
+        /// <summary>The hardware search runs in the background behind a busy message that closes when it ends.</summary>
+        [Fact]
+        public void RefreshHardware_SearchesInTheBackground_BehindABusyMessage()
+        {
+            Fake search = new Fake(typeof(Solrolin.Framework.Core.Commands.ICommand));
+            System.Threading.ManualResetEvent release = new System.Threading.ManualResetEvent(false);
+            search.Calls["Run"] = args => { release.WaitOne(5000); return null; };
+            string nodes = App.Extension("XCT.GUI", App.Reflect("BusyMessageForm", typeof(BusyMessageForm))) + App.Extension("XCT.BLW", Xct.Object("RefreshHardwareCmd", search.Proxy));
+            Xct.Run(nodes, a =>
+            {
+                new RefreshHardwareCmd().Run();
+                System.Func<bool> busyShown = () => System.Linq.Enumerable.Any(System.Linq.Enumerable.OfType<BusyMessageForm>(Application.OpenForms), f => f.Visible);
+                Application.DoEvents();
+                Assert.True(busyShown());
+
+                release.Set();
+                System.DateTime end = System.DateTime.Now.AddSeconds(10);
+                while (busyShown() && System.DateTime.Now < end)
+                {
+                    Application.DoEvents();
+                    System.Threading.Thread.Sleep(20);
+                }
+                Assert.False(busyShown());
+                Assert.Equal(new[] { "Run" }, search.Log);
+            }, typeof(RefreshHardwareCmd), typeof(MessageForm));
+        }
+
+        /// <summary>An upload asks first and hands the configuration and the device to the upload.</summary>
+        [Fact]
+        public void Upload_AsksFirst_ThenUploadsIntoTheConfiguration()
+        {
+            Fake upload = new Fake(typeof(Solrolin.Framework.Core.Commands.ICommand), typeof(IConfigAssignment), typeof(IDeviceAssignment));
+            string nodes = App.Extension("XCT.GUI", App.Reflect("UploadMessageForm", typeof(UploadMessageForm))) + App.Extension("XCT.BLW", Xct.Object("UploadConfigurationCmd", upload.Proxy));
+            Xct.Run(nodes, a =>
+            {
+                IDevice device = Device(new List<object>());
+                Fake.Get(device).Calls["IsReadyToUpload"] = args => true;
+                IConfiguration config = Fake.Of<IConfiguration>();
+                Xct.Workspace.Values["ActiveDevice"] = device;
+                Xct.Workspace.Values["ActiveConfiguration"] = config;
+
+                Assert.Single(Xct.Answering(new UploadConfigurationCmd().Run, Xct.Close(DialogResult.Cancel)));
+                Assert.Empty(upload.Log);
+
+                Xct.Answering(new UploadConfigurationCmd().Run, Xct.Close(DialogResult.OK));
+                Assert.Same(config, upload.Values["Configuration"]);
+                Assert.Same(device, upload.Values["Device"]);
+                Assert.Contains("Run", upload.Log);
+            }, typeof(UploadConfigurationCmd), typeof(MessageForm));
+        }
+
         [Fact]
         public void SwitchPage_WritesTheOtherPage()
         {
