@@ -3,6 +3,7 @@ using DORSAVEL.XCT.BLC.Model;
 using DORSAVEL.XCT.BLC.Project;
 using DORSAVEL.XCT.CommonFiles;
 using DORSAVELLogging = DORSAVEL.XCT.ASC.Logging;
+using Control = System.Windows.Forms.Control;
 using FunctionLibrary;
 using Syncfusion.Drawing;
 using Syncfusion.Windows.Forms.Grid;

@@ -10,7 +10,7 @@ using DORSAVEL.XCT.GUI.MemoryEditors.Controls;
 using DORSAVEL.XCT.GUI.Project;
 using FunctionLibrary;
 using FunctionLibrary.SAFWrapping;
-using ServiceProxy;
+using FlashRangeSpecificHandleType = DORSAVEL.XCT.BLC.Project.FlashRangeSpecificHandleType;
 using Syncfusion.Drawing;
 using Syncfusion.Windows.Forms;
 using Syncfusion.Windows.Forms.Grid;

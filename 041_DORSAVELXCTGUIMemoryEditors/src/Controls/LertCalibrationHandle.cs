@@ -8,7 +8,6 @@ using DORSAVEL.XCT.GUI.Project;
 using FunctionLibrary.SAFWrapping;
 using FunctionLibrary;
 using DORSAVEL.XCT.CommonFiles;
-using ResourceService.Proxies;
 
 namespace DORSAVEL.XCT.GUI.MemoryEditors.Controls
 {

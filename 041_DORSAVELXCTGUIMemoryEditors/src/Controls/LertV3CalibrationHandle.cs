@@ -3,7 +3,6 @@ using DORSAVEL.XCT.BLC.Project;
 using DORSAVEL.XCT.CommonFiles;
 using DORSAVEL.XCT.GUI.MemoryEditors.Controls;
 using FunctionLibrary;
-using ResourceService.interfaces;
 using Syncfusion.Windows.Forms.Grid;
 using System;
 using System.Drawing;
