@@ -445,7 +445,7 @@ namespace DORSAVEL.XCT.GUI.FlashProgramming.Controls
                         foreach (var config in project.Configurations)
                         {
                             if (!ReferenceEquals(config, configuration) &&
-                                    configuration.CheckExchangeability(config) != ExchangeabilityState.Incompatible)
+                                    configuration.CheckExchangeability(config) != ExchangeabilityState.NotExchangeable)
                             {
                                 cbDifferences.Items.Add(config.Identifier);
                             }
