@@ -1,5 +1,4 @@
 using System;
-using System.ComponentModel.Design;
 using System.Resources;
 
 using Solrolin.Framework.Core;
@@ -56,7 +55,7 @@ namespace DORSAVEL.XCT.GUI.BypassEditor
                     }
                     catch (Exception ex)
                     {
-                        Logging.AddEntry(ex.ToString());
+                        Logging.AddEntry(ex);
                     }
                 }
                 return m_sResourceService;

@@ -217,7 +217,7 @@ namespace DORSAVEL.XCT.GUI.BypassEditor.Controls
                                 continue;
                             }
 
-                            if (this.configuration.CheckExchangeability(config) != ExchangeabilityState.Incompatible)
+                            if (this.configuration.CheckExchangeability(config) != ExchangeabilityState.NotExchangeable)
                             {
                                 // Entries are identifiers, and OnSelectedValueChanged resolves the
                                 // chosen text back through GetConfiguration.
