@@ -166,6 +166,8 @@ namespace XCT.Tests.P024_FunctionLibrary
             string helpDir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Help", "XCT_Help_EN").Replace("\\", "/");
             Assert.Equal("\"file:///" + helpDir + "/Content/Topics/XETKRefRasterEditor.htm\"", opened);
             Assert.True(OnlineHelpLaunch.EventHandled);
+            Assert.Equal(helpDir, new XCTOnlineHelpAppInfo().HelpDirPath.Replace("\\", "/"));
+            Assert.Equal("XCTEnglishUS.chm", new XCTOnlineHelpManager().GetLocalizedDefaultFileName("chm"));
         }
 
         [Fact]
@@ -186,6 +188,15 @@ namespace XCT.Tests.P024_FunctionLibrary
             {
                 Environment.SetEnvironmentVariable("PATH", path);
             }
+        }
+
+        [Fact]
+        public void RegisterInprocServer_TellsAMissingFileFromALibraryWithoutRegistration()
+        {
+            Assert.Equal(RegistrationResult.FileNotFound, COMSupport.RegisterInprocServer(TempFile(".dll")));
+            // A loadable library that exports no DllRegisterServer: the kernel32 stand-in itself.
+            string library = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "libNativeA2LKernel32.so");
+            Assert.Equal(RegistrationResult.FileNoCOMServer, COMSupport.RegisterInprocServer(library));
         }
     }
 }
