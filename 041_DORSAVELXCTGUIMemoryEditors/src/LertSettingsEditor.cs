@@ -10,7 +10,9 @@ using DORSAVEL.XCT.GUI.MemoryEditors.Controls;
 using DORSAVEL.XCT.GUI.Project;
 using FunctionLibrary;
 using FunctionLibrary.SAFWrapping;
+using static DORSAVEL.XCT.GUI.MemoryEditors.ServiceProxy;
 using FlashRangeSpecificHandleType = DORSAVEL.XCT.BLC.Project.FlashRangeSpecificHandleType;
+using Control = System.Windows.Forms.Control;
 using Syncfusion.Drawing;
 using Syncfusion.Windows.Forms;
 using Syncfusion.Windows.Forms.Grid;
@@ -649,7 +651,7 @@ namespace DORSAVEL.XCT.GUI.MemoryEditors
 
             if (this.lertV3Settings != null)
             {
-                this.lertV3Settings.PlausibilityChecked -= new FunctionLibrary.VoidEventHandler(this.OnPlausibilityChecked);
+                this.lertV3Settings.PlausibilityChecked -= new XCT.BLC.Project.VoidEventHandler(this.OnPlausibilityChecked);
             }
 
             if (this.calibrationHandles != null)
@@ -688,7 +690,7 @@ namespace DORSAVEL.XCT.GUI.MemoryEditors
 
             if (this.lertV3Settings != null)
             {
-                this.lertV3Settings.PlausibilityChecked += new FunctionLibrary.VoidEventHandler(this.OnPlausibilityChecked);
+                this.lertV3Settings.PlausibilityChecked += new XCT.BLC.Project.VoidEventHandler(this.OnPlausibilityChecked);
             }
 
             if (this.calibrationHandles != null)
@@ -701,7 +703,7 @@ namespace DORSAVEL.XCT.GUI.MemoryEditors
             if (this.flashRangeSpecificSettings != null)
             {
                 this.flashRangeSpecificSettings.PlausibilityChecked +=
-                    new FunctionLibrary.VoidEventHandler(this.OnPlausibilityChecked);
+                    new XCT.BLC.Project.VoidEventHandler(this.OnPlausibilityChecked);
 
                 // When the V4 data initialises its handles, the overlay controls are rebuilt from
                 // it.

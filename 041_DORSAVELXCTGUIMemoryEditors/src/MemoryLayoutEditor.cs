@@ -16,6 +16,7 @@ using FunctionLibrary.SAFWrapping;
 
 using DORSAVEL.XCT.BLC.Project;
 using DORSAVEL.XCT.BLC.Model;
+using Type = System.Type;
 
 using Syncfusion.Windows.Forms.Grid;
 using Syncfusion.Windows.Forms.Tools;

@@ -566,7 +566,7 @@ namespace DORSAVEL.XCT.GUI.MemoryEditors
        newConfigValue = dlg.SelectedConfiguration(this.name2Key);
        if (feature.IsOptional == false && newConfigValue.Length > 0 ||  // never allow the entry to be totally deleted
           feature.IsOptional == true) {
-        window.SetTraceFeature(feature.Key, newConfigValue, isAssumedPersistContext: true);
+        window.SetTraceFeature(feature.Key, newConfigValue, doPlausiCheck: true);
        }
       }
       dlg.Dispose();
@@ -608,7 +608,7 @@ namespace DORSAVEL.XCT.GUI.MemoryEditors
    if (this.gridControl.CurrentCell.ColIndex > COL_SIZE) {
     string featureText = name2Key[gridControl[0, gridControl.CurrentCell.ColIndex].Text];
     string configText = name2Key[this.gridControl.CurrentCell.Renderer.ControlText];
-    window.SetTraceFeature(featureText, configText, isAssumedPersistContext: true);
+    window.SetTraceFeature(featureText, configText, doPlausiCheck: true);
    }
    // das geänderte TraceWindow darstellen
    this.DisplayTraceWindow(row, window);
@@ -626,7 +626,7 @@ namespace DORSAVEL.XCT.GUI.MemoryEditors
    if (this.gridControl.CurrentCell.ColIndex > COL_SIZE) {
     string featureText = name2Key[gridControl[0, gridControl.CurrentCell.ColIndex].Text];
     string configText = name2Key[this.gridControl.CurrentCell.Renderer.ControlText];
-    window.SetTraceFeature(featureText, configText, isAssumedPersistContext: true);
+    window.SetTraceFeature(featureText, configText, doPlausiCheck: true);
    }
   }
 

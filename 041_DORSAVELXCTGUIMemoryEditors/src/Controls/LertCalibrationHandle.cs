@@ -8,6 +8,7 @@ using DORSAVEL.XCT.GUI.Project;
 using FunctionLibrary.SAFWrapping;
 using FunctionLibrary;
 using DORSAVEL.XCT.CommonFiles;
+using IMemoryRange = DORSAVEL.XCT.BLC.Project.IMemoryRange;
 
 namespace DORSAVEL.XCT.GUI.MemoryEditors.Controls
 {

@@ -111,7 +111,7 @@ namespace DORSAVEL.XCT.CommonFiles
         /// text of 85 px in a combo box gives 115. Row 0 is measured too. Data columns can shrink,
         /// but column 0 can only grow.
         /// </summary>
-        public static void AdaptWidthToContents(GridControl gridControl, int colIndex)
+        public static void AdaptWidthToContents(this GridControl gridControl, int colIndex)
         {
             if (gridControl == null || colIndex < 0) return;
 
@@ -139,7 +139,7 @@ namespace DORSAVEL.XCT.CommonFiles
         /// <summary>
         /// An exception stops the loop silently. Columns adapted before it keep their new widths.
         /// </summary>
-        public static void AdaptWidthToContents(GridControl gridControl)
+        public static void AdaptWidthToContents(this GridControl gridControl)
         {
             try
             {
@@ -483,7 +483,7 @@ namespace DORSAVEL.XCT.CommonFiles
         /// <param name="iCol">The i col.</param>
         /// <param name="enabled">If set to <c>true</c> [enabled].</param>
         /// <param name="grayOutCel">if set to <c>true</c> [gray out cell].</param>
-        public static void EnableCell(GridControl grid, int iRow, int iCol, bool enabled, bool grayOutCel = true)
+        public static void EnableCell(this GridControl grid, int iRow, int iCol, bool enabled, bool grayOutCel = true)
         {
             // Disabling with grey-out makes text and background both light grey. Enabling sets
             // white and black, which overrides alternating row colours.
@@ -539,7 +539,7 @@ namespace DORSAVEL.XCT.CommonFiles
         /// <param name="tagColumnIndex">Column where items should be found</param>
         /// <typeparam name="TItem">Type of the items in the column, has to be a class</typeparam>
         /// <returns></returns>
-        public static TItem[] GetSelectedItems<TItem>(GridControl control, int tagColumnIndex, bool clearSelection)
+        public static TItem[] GetSelectedItems<TItem>(this GridControl control, int tagColumnIndex, bool clearSelection)
             where TItem : class
         {
             List<TItem> selectedItems = new List<TItem>();
