@@ -5,8 +5,6 @@ using System.Windows.Forms;
 using DORSAVEL.XCT.BLC.Project;
 using DORSAVEL.XCT.GUI.Tabbing;
 using FunctionLibrary;
-using FunctionLibrary.Properties;
-using FunctionLibrary.Utility;
 using DORSAVEL.XCT.CommonFiles;
 
 using QuaneRix.FeatureToggle;
@@ -291,7 +289,7 @@ namespace DORSAVEL.XCT.GUI.XCPLoggerEditor
                         foreach (IConfiguration compareConfig in project.Configurations)
                         {
                             if (compareConfig != _configuration &&
-                                _configuration.CheckExchangeability(compareConfig) != ExchangeabilityState.Incompatible)
+                                _configuration.CheckExchangeability(compareConfig) != ExchangeabilityState.NotExchangeable)
                             {
                                 _cbDifferences.Items.Add(compareConfig.Identifier);
                             }
@@ -471,7 +469,7 @@ namespace DORSAVEL.XCT.GUI.XCPLoggerEditor
             GridFunctions.PrepareGridLine(_gridControl, ++rowIndex, _resourceHandler.LoadString(DebugLogPropertyName));
             // The debug log level is shown in hex. Input is read back through
             // Converters.TryGetULongValue.
-            _gridControl[rowIndex, VALUE_COL_INDEX].Text = _xcpLogger.Enabled ? _xcpLogger.DebugLog.ValueToHexString() : "";
+            _gridControl[rowIndex, VALUE_COL_INDEX].Text = _xcpLogger.Enabled ? Converters.ValueToHexString(_xcpLogger.DebugLog) : "";
             _gridControl[rowIndex, VALUE_COL_INDEX].Enabled = _xcpLogger.Enabled;
             _gridControl[rowIndex, VALUE_COL_INDEX].Tag = _dataModificationActions[POSITION_DEBUG_LOG_LEVEL];
             _gridControl[rowIndex, VALUE_COL_INDEX].TextColor = System.Drawing.Color.Black;
@@ -480,7 +478,7 @@ namespace DORSAVEL.XCT.GUI.XCPLoggerEditor
             {
                 // The difference holds the debug log level as a decimal string. It is parsed and
                 // shown in hex, like the value row.
-                DisplayDifference(ref rowIndex, ulong.Parse(differences[DebugLogPropertyName]).ValueToHexString());
+                DisplayDifference(ref rowIndex, Converters.ValueToHexString(ulong.Parse(differences[DebugLogPropertyName])));
             }
 
             // Must give the same result as the toggle check in InitializeGrid, which decided
