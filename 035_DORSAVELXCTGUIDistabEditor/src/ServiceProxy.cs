@@ -56,7 +56,7 @@ namespace DORSAVEL.XCT.GUI.DistabEditor
                     {
                         // This log call goes through Logging, which can return null if its own
                         // creation failed.
-                        Logging.AddEntry(ex.ToString());
+                        Logging.AddEntry(ex);
                     }
                 }
                 return m_sResourceService;

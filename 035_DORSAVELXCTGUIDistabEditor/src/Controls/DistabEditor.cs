@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using FunctionLibrary;
 using PosObj = FunctionLibrary.SAFWrapping.SAFWrapperProvider;
 
-using ServiceProxy = Framework.Core.ServiceProxy;
+using DORSAVEL.XCT.GUI.Tabbing;
 
 using Tab = DORSAVEL.XCT.GUI.Tabbing.ITabPage;
 

@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using Syncfusion.Windows.Forms;
 using Syncfusion.Windows.Forms.Grid;
 using DORSAVEL.XCT.BLC.Project;
-using DORSAVEL.XCT.BusinessObjects.BusinessProxy;
 using DORSAVEL.XCT.CommonFiles;
 using DORSAVEL.XCT.GUI.Project;
 using FunctionLibrary;
