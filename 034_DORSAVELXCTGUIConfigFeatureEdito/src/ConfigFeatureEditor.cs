@@ -13,6 +13,7 @@ using Syncfusion.Drawing;
 using Syncfusion.Windows.Forms;
 using Syncfusion.Windows.Forms.Grid;
 using IConfigFeature = DORSAVEL.XCT.BLC.Model.IConfigFeature;
+using Control = System.Windows.Forms.Control;
 
 namespace DORSAVEL.XCT.GUI.ConfigFeatureEditor
 {
@@ -186,9 +187,9 @@ namespace DORSAVEL.XCT.GUI.ConfigFeatureEditor
             {
                 // A difference in both physical and logical features cannot be shown in Standard
                 // mode, so the workspace is switched to Expert mode before the rows are built.
-                if (m_pComparedConfiguration != null && m_pConfiguration.ConfigData.ConfigFeatures.GetDifferenceType(m_pComparedConfiguration.ConfigData.ConfigFeatures) == ConfigFeatureDifferenceType.PhysicalAndLogical && WorkspaceProxy.Workspace.Mode == UserMode.Standard)
+                if (m_pComparedConfiguration != null && m_pConfiguration.ConfigData.ConfigFeatures.GetDifferenceType(m_pComparedConfiguration.ConfigData.ConfigFeatures) == ConfigFeatureDifferenceType.Extended && WorkspaceProxy.Workspace.Mode == UserMode.Standard)
                 {
-                    WorkspaceProxy.Workspace.Mode = UserMode.Expert;
+                    WorkspaceProxy.Workspace.Mode = UserMode.EXPERT;
                 }
 
                 m_pRowsConfigFeatures.Clear();
@@ -224,7 +225,7 @@ namespace DORSAVEL.XCT.GUI.ConfigFeatureEditor
                         {
                             // Extended features appear only in Expert mode. Hidden features are
                             // never shown.
-                            bool expertModeMatch = !pModelConfigFeature.IsExtended || WorkspaceProxy.Workspace.Mode == UserMode.Expert;
+                            bool expertModeMatch = !pModelConfigFeature.IsExtended || WorkspaceProxy.Workspace.Mode == UserMode.EXPERT;
 
                             if (!pModelConfigFeature.IsHidden && expertModeMatch)
                             {
@@ -710,7 +711,7 @@ namespace DORSAVEL.XCT.GUI.ConfigFeatureEditor
                 {
                     // Candidates are every other configuration, or device hardware configuration,
                     // that is not incompatible with this one.
-                    Func<IConfiguration, bool> match = c => c != m_pConfiguration && c.CheckExchangeability(m_pConfiguration) != ExchangeabilityState.Incompatible;
+                    Func<IConfiguration, bool> match = c => c != m_pConfiguration && c.CheckExchangeability(m_pConfiguration) != ExchangeabilityState.NotExchangeable;
 
                     // Add other configurations
                     foreach (IConfiguration config in from p in WorkspaceProxy.Workspace.Projects

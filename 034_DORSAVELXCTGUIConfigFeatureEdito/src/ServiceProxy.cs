@@ -61,7 +61,7 @@ namespace DORSAVEL.XCT.GUI.ConfigFeatureEditor
                     {
                         // If logging is also unavailable, Logging returns null and this call
                         // throws inside the catch block.
-                        Logging.AddEntry(ex.ToString());
+                        Logging.AddEntry(ex);
                     }
                 }
 
