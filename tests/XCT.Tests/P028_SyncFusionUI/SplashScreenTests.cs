@@ -1,0 +1,52 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Solrolin.Framework.Core.GAL.SyncFusionUI;
+using Syncfusion.Windows.Forms.Tools;
+using Xunit;
+using App = XCT.Tests.P016_FrameworkCore.TestApplication;
+
+namespace XCT.Tests.P028_SyncFusionUI
+{
+    [Collection("FrameworkApplication")]
+    public class SplashScreenTests
+    {
+        [Fact]
+        public void ProgressSplashScreen_ShowsStartupProgressAndCloses()
+        {
+            GuiApp.InDomain(GetType(), nameof(Splash), App.NewDir());
+        }
+
+        private static readonly Type Splash028 = typeof(SfProgressSplashScreenForm).Assembly.GetType("Solrolin.Framework.Core.GAL.SyncFusionUI.SfProgressSplashScreen");
+
+        private static object Field(Type type, object target, string name)
+        {
+            return type.GetField(name, BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance).GetValue(target);
+        }
+
+        public static void Splash(string dir)
+        {
+            string syncFusionUI = Path.Combine(GuiApp.BinDir, "SyncFusionUI.dll");
+            string main = GuiApp.Services + "<Resources><Resource location=\"" + syncFusionUI + "\"/></Resources>"
+                + App.Extension("Application", "<Reflect extension=\"SplashScreen\" type=\"" + Splash028.FullName + "\" assembly=\"" + syncFusionUI + "\"/>");
+            Form shown = null;
+            int progress = -1;
+            App.Run(main, a =>
+            {
+                // OnStartup: the splash thread shows the form; the start-up states set its progress.
+                Form form = (Form)Field(Splash028, null, "s_splashScreen");
+                for (int i = 0; i < 100 && !form.Visible; i++)
+                    Thread.Sleep(20);
+                shown = form.Visible ? form : null;
+                progress = ((ProgressBarAdv)Field(typeof(SfProgressSplashScreenForm), form, "m_barSplashProgress")).Value;
+            }, dir);
+
+            Assert.NotNull(shown);
+            Assert.Equal(50, progress);
+            Assert.True(shown.IsDisposed);
+            Assert.Null(Field(Splash028, null, "s_splashScreen"));
+        }
+    }
+}
