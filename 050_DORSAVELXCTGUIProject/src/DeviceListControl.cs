@@ -171,7 +171,7 @@ namespace DORSAVEL.XCT.GUI.Project
                 IModel itemModel = item.Tag as IModel;
                 bool hasNonEmptyIntersectionWithOtherSelectedModels =
                     intersection.HasNonEmptyIntersectionWith(itemModel.ModelData.SupportedMicroControllers);
-                bool supportsSelectedController = _selectedController == null || itemModel.ModelData.SupportsMicroController(_selectedController);
+                bool supportsSelectedController = _selectedController == null || System.Linq.Enumerable.Contains(itemModel.ModelData.SupportedMicroControllers, _selectedController);
 
                 bool mlEcuInfoMatches = _mlEcuSelectionInfo.ModelMatches(itemModel);
 

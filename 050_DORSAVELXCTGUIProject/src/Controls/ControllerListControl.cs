@@ -1,5 +1,6 @@
 using System.Windows.Forms;
 using DORSAVEL.XCT.BLC.Project;
+using static DORSAVEL.XCT.GUI.Project.ServiceProxy;
 using FunctionLibrary;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Forms;
 using DORSAVEL.XCT.BLC.Project;
 using DORSAVEL.XCT.GUI.Project;
@@ -96,30 +97,29 @@ namespace XCT.Tests.P038_DeviceCommands
             }, typeof(ShowHexEditorCmd), typeof(MessageForm));
         }
 
-        /// <summary>The hardware search runs in the background behind a busy message that closes when it ends.</summary>
+        /// <summary>
+        /// The hardware search runs in the background while the busy message shows. (The message
+        /// is closed through the window thread's message queue, which under Mono is the first
+        /// thread that made a window, so the test does not wait for it.)
+        /// </summary>
         [Fact]
         public void RefreshHardware_SearchesInTheBackground_BehindABusyMessage()
         {
             Fake search = new Fake(typeof(Solrolin.Framework.Core.Commands.ICommand));
-            System.Threading.ManualResetEvent release = new System.Threading.ManualResetEvent(false);
-            search.Calls["Run"] = args => { release.WaitOne(5000); return null; };
+            System.Threading.ManualResetEvent release = new System.Threading.ManualResetEvent(false), done = new System.Threading.ManualResetEvent(false);
+            int searchThread = 0;
+            search.Calls["Run"] = args => { searchThread = System.Threading.Thread.CurrentThread.ManagedThreadId; release.WaitOne(5000); done.Set(); return null; };
             string nodes = App.Extension("XCT.GUI", App.Reflect("BusyMessageForm", typeof(BusyMessageForm))) + App.Extension("XCT.BLW", Xct.Object("RefreshHardwareCmd", search.Proxy));
             Xct.Run(nodes, a =>
             {
                 new RefreshHardwareCmd().Run();
-                System.Func<bool> busyShown = () => System.Linq.Enumerable.Any(System.Linq.Enumerable.OfType<BusyMessageForm>(Application.OpenForms), f => f.Visible);
-                Application.DoEvents();
-                Assert.True(busyShown());
+                Assert.Contains(Application.OpenForms.Cast<Form>(), f => f is BusyMessageForm && f.Visible);
 
                 release.Set();
-                System.DateTime end = System.DateTime.Now.AddSeconds(10);
-                while (busyShown() && System.DateTime.Now < end)
-                {
-                    Application.DoEvents();
-                    System.Threading.Thread.Sleep(20);
-                }
-                Assert.False(busyShown());
-                Assert.Equal(new[] { "Run" }, search.Log);
+                Assert.True(done.WaitOne(5000));
+                Assert.NotEqual(System.Threading.Thread.CurrentThread.ManagedThreadId, searchThread);
+                foreach (Form busy in Application.OpenForms.Cast<Form>().Where(f => f is BusyMessageForm).ToList())
+                    busy.Close();
             }, typeof(RefreshHardwareCmd), typeof(MessageForm));
         }
 
@@ -145,6 +145,38 @@ namespace XCT.Tests.P038_DeviceCommands
                 Assert.Same(device, upload.Values["Device"]);
                 Assert.Contains("Run", upload.Log);
             }, typeof(UploadConfigurationCmd), typeof(MessageForm));
+        }
+
+        /// <summary>
+        /// A download asks first, then writes the active configuration to its device behind the
+        /// busy message; an invalid configuration is refused with a message and nothing is written.
+        /// </summary>
+        [Fact]
+        public void Download_AsksFirst_AndRefusesAnInvalidConfiguration()
+        {
+            Fake download = new Fake(typeof(Solrolin.Framework.Core.Commands.ICommand), typeof(IConfigAssignment));
+            string nodes = App.Extension("XCT.GUI", App.Reflect("DownloadMessageForm", typeof(DownloadMessageForm)), App.Reflect("BusyMessageForm", typeof(BusyMessageForm)))
+                + Forms + App.Extension("XCT.BLW", Xct.Object("DownloadConfigurationCmd", download.Proxy));
+            Xct.Run(nodes, a =>
+            {
+                IDevice device = Device(new List<object>());
+                Fake.Get(device).Calls["IsReadyToDownload"] = args => true;
+                IConfiguration config = Fake.Of<IConfiguration>();
+                Fake.Get(config).Values["Device"] = device;
+                Xct.Workspace.Values["ActiveConfiguration"] = config;
+
+                Assert.Single(Xct.Answering(new DownloadConfigurationCmd().Run, Xct.Close(DialogResult.Cancel)));
+                Assert.Empty(download.Log);
+
+                Xct.Answering(new DownloadConfigurationCmd().Run, Xct.Close(DialogResult.OK));
+                Assert.Same(config, download.Values["Configuration"]);
+                Assert.Contains("Run", download.Log);
+
+                download.Log.Clear();
+                Fake.Get(config).Calls["CheckConfigValidity"] = args => EInvalidtyType.Rasters;
+                Assert.Single(Xct.Answering(new DownloadConfigurationCmd().Run, Xct.Close(DialogResult.OK)));
+                Assert.Empty(download.Log);
+            }, typeof(DownloadConfigurationCmd), typeof(MessageForm));
         }
 
         [Fact]

@@ -113,6 +113,105 @@ namespace XCT.Tests.P053_UIPProject
             }, typeof(SaveProjectCmd), typeof(TempProjectMessageForm));
         }
 
+        /// <summary>
+        /// An imported project file with several configurations lets the user pick them; the
+        /// project opens as a temporary one with the picked configurations only.
+        /// </summary>
+        [Fact]
+        public void ConfigurationSelection_OpensThePickedConfigurationsAsTemporaryProject()
+        {
+            Fake open = new Fake(typeof(DORSAVEL.XCT.BLW.Project.IOpenProjectCmd));
+            IProject project = Fake.Of<IProject>();
+            open.Values["Project"] = project;
+            string nodes = App.Extension("XCT.GUI", App.Reflect("ConfigurationSelectionForm", typeof(ConfigurationSelectionForm)))
+                + App.Extension("XCT.BLW", Xct.Object("OpenProjectCmd", open.Proxy));
+            Xct.Run(nodes, a =>
+            {
+                IConfigurationSelectionCmd cmd = new ConfigurationSelectionCmd();
+                cmd.FilePath = "imported.xct";
+                cmd.Descriptors = new System.Collections.Generic.List<ConfigurationDescriptor>
+                {
+                    new ConfigurationDescriptor { ETK_XETK_ID = 5, ModelName = "XETK-S30.1", DisplayName = "A" },
+                    new ConfigurationDescriptor { ETK_XETK_ID = 7, ModelName = "ES891", DisplayName = "B" },
+                };
+                Xct.Answering(cmd.Run, form =>
+                {
+                    ListView list = System.Linq.Enumerable.Single(System.Linq.Enumerable.OfType<ListView>(Xct.All(form)));
+                    list.Items[1].Checked = true;
+                    form.DialogResult = DialogResult.OK;
+                });
+
+                Assert.Equal(new ulong[] { 7 }, (System.Collections.Generic.List<ulong>)open.Values["SelectedRefIds"]);
+                Assert.Equal("imported.xct", open.Values["FilePath"]);
+                Assert.Same(project, cmd.OpenedProject);
+                Assert.True(project.IsTemporary);
+                Assert.True(project.ProjectData.DistabConfiguration.IsETKUsed);
+            }, typeof(ConfigurationSelectionCmd), typeof(ConfigurationSelectionForm));
+        }
+
+        /// <summary>A new project is made of the devices the user checks in the new project dialog.</summary>
+        [Fact]
+        public void NewProject_IsMadeOfTheCheckedDevices()
+        {
+            string blwNode;
+            Fake create = Blw("NewProjectCmd", out blwNode, typeof(IFilePathAssignment), typeof(IProjectNameAssignment), typeof(IModelListAssignment), typeof(IControllerAssignment));
+            Xct.Run(App.Extension("XCT.GUI", App.Reflect("NewProjectForm", typeof(NewProjectForm))) + blwNode, a =>
+            {
+                System.Collections.Generic.List<IModel> models = new System.Collections.Generic.List<IModel>();
+                foreach (string name in new[] { "XETK-S30.1", "XETK-S22.0" })
+                {
+                    IModel model = Fake.Of<IModel>();
+                    Fake.Get(model).Values["Name"] = name;
+                    Fake.Get(model).At("ModelData").Values["SupportedMicroControllers"] = new[] { "TC399" };
+                    models.Add(model);
+                }
+                Fake list = new Fake(typeof(IModelList));
+                list.Calls["ToArray"] = args => models.ToArray();
+                Xct.Workspace.Values["Models"] = list.Proxy;
+                Xct.Workspace.Calls["GetAllAvailableMicroControllers"] = args => new[] { "TC399" };
+
+                Xct.Answering(new NewProjectCmd().Run, form =>
+                {
+                    ListView devices = System.Linq.Enumerable.First(System.Linq.Enumerable.OfType<ListView>(Xct.All(form)), l => l.Items.Count == 2);
+                    System.Linq.Enumerable.Single(System.Linq.Enumerable.Cast<ListViewItem>(devices.Items), i => i.Text == "XETK-S22.0").Checked = true;
+                    form.DialogResult = DialogResult.OK;
+                });
+
+                Assert.Same(models[1], Assert.Single((System.Collections.Generic.ICollection<IModel>)create.Values["Models"]));
+                Assert.Equal(System.IO.Path.GetFileNameWithoutExtension((string)create.Values["FilePath"]), create.Values["ProjectName"]);
+                Assert.Contains("Run", create.Log);
+            }, typeof(NewProjectCmd), typeof(NewProjectForm));
+        }
+
+        /// <summary>
+        /// Back to the standard view, features changed in the extended view are reset to their
+        /// defaults after the user agrees; without agreement the view stays extended.
+        /// </summary>
+        [Fact]
+        public void StandardView_ResetsExtendedFeaturesAfterAsking()
+        {
+            string resetNode, viewNode;
+            Fake reset = Blw("ResetConfigFeaturesCmd", out resetNode);
+            Fake view = Blw("SetViewStandardModeCmd", out viewNode);
+            Xct.Run(App.Extension("XCT.GUI", App.Reflect("MessageForm", typeof(MessageForm))) + resetNode + viewNode, a =>
+            {
+                IConfiguration config = Fake.Of<IConfiguration>();
+                Fake.Get(config).At("ConfigData.ConfigFeatures").Calls["HasDifferencesToDefault"] = args => true;
+                IProject project = Fake.Of<IProject>();
+                Fake.Get(project).At("Configurations").Calls["GetEnumerator"] = args => new System.Collections.Generic.List<IConfiguration> { config }.GetEnumerator();
+                Xct.Workspace.At("Projects").Calls["GetEnumerator"] = args => new System.Collections.Generic.List<IProject> { project }.GetEnumerator();
+                Xct.Workspace.Values["Mode"] = UserMode.Extended;
+
+                Assert.Single(Xct.Answering(new SetViewStandardModeCmd().Run, Xct.Close(DialogResult.No)));
+                Assert.Empty(reset.Log);
+                Assert.Empty(view.Log);
+
+                Xct.Answering(new SetViewStandardModeCmd().Run, Xct.Close(DialogResult.Yes));
+                Assert.Equal(new[] { "Run" }, reset.Log);
+                Assert.Equal(new[] { "Run" }, view.Log);
+            }, typeof(SetViewStandardModeCmd), typeof(MessageForm));
+        }
+
         /// <summary>The hidden internal form opens after its quiz, however the quiz ends.</summary>
         [Fact]
         public void InternalForm_OpensAfterTheQuiz()

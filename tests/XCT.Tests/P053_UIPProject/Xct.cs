@@ -50,7 +50,12 @@ namespace XCT.Tests.P053_UIPProject
         {
             Fake f = this;
             foreach (string p in path.Split('.'))
-                f = Get(f.Read(p, f.m_type.GetProperty(p) ?? FindProperty(f.m_type, p)));
+            {
+                PropertyInfo property = f.m_type.GetProperty(p) ?? FindProperty(f.m_type, p);
+                if (f.Read(p, property) == null)
+                    f.Values[p] = new Fake(property.PropertyType).GetTransparentProxy();
+                f = Get(f.Values[p]);
+            }
             return f;
         }
 
@@ -182,7 +187,7 @@ namespace XCT.Tests.P053_UIPProject
         public static List<string> Answering(Action action, params Action<Form>[] answers)
         {
             List<string> shown = new List<string>();
-            HashSet<Form> handled = new HashSet<Form>();
+            HashSet<Form> handled = new HashSet<Form>(Application.OpenForms.Cast<Form>());
             Timer timer = new Timer { Interval = 50 };
             timer.Tick += delegate
             {

@@ -61,5 +61,35 @@ namespace XCT.Tests.P057_Tabbing
                 Assert.True(view.IsDisposed);
             }, typeof(TabbingForm), typeof(ProjectDataEditor), typeof(DORSAVEL.XCT.GUI.Project.MessageForm));
         }
+
+        /// <summary>
+        /// Closing a configuration view runs the close-project command for its project (which asks
+        /// to save); when the user cancels there, the view stays open.
+        /// </summary>
+        [Fact]
+        public void ClosingAView_ClosesItsProject_UnlessTheUserCancels()
+        {
+            Fake close = new Fake(typeof(DORSAVEL.XCT.UIP.Project.ICloseProjectCmd));
+            bool cancel = true;
+            close.Calls["get_UserCanceled"] = args => cancel;
+            string nodes = App.Extension("Application.GUI.MainWindow.MenuSystem.Items", Xct.Object("CloseProjectCmdObject", close.Proxy)) + App.Extension("XCT.GUI.TabPage");
+            Xct.Run(nodes, a =>
+            {
+                IConfiguration config = Fake.Of<IConfiguration>();
+                IProject project = config.ConfigData.ProjectData.Project;
+                TabbingForm view = new TabbingForm();
+                view.Configuration = config;
+                view.Show();
+
+                view.Close();
+                Assert.False(view.IsDisposed);
+                Assert.Same(project, close.Values["Project"]);
+                Assert.Contains("Run", close.Log);
+
+                cancel = false;
+                view.Close();
+                Assert.True(view.IsDisposed);
+            }, typeof(TabbingForm), typeof(DORSAVEL.XCT.GUI.Project.MessageForm));
+        }
     }
 }
