@@ -22,6 +22,13 @@ namespace XCT.Tests
 
         public Fake<T> With(string name, object value) { Members[name] = value; return this; }
 
+        /// <summary>A collection interface T that enumerates the items.</summary>
+        public static T Of<TItem>(params TItem[] items)
+        {
+            var fake = new Fake<T>().With("GetEnumerator", (Func<object[], object>)(a => ((IEnumerable<TItem>)items).GetEnumerator())).With("Count", items.Length);
+            return fake.Object;
+        }
+
         public void Raise(string evt, params object[] args) { if (Events.TryGetValue(evt, out var d) && d != null) d.DynamicInvoke(args); }
 
         public override IMessage Invoke(IMessage msg)
@@ -53,5 +60,54 @@ namespace XCT.Tests
             }
             return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
         }
+    }
+}
+
+namespace XCT.Tests
+{
+    using DORSAVEL.XCT.ASC.Logging;
+    using Solrolin.Framework.Services.ResourceService;
+
+    /// <summary>
+    /// Puts fakes into the service caches of an editor's ServiceProxy/WorkspaceProxy (what SAF would
+    /// have created): texts are their keys, log entries are recorded.
+    /// </summary>
+    public static class Services
+    {
+        public static void Set(System.Type proxy, string field, object value)
+        {
+            proxy.GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, value);
+        }
+
+        public static List<string> Inject(Assembly editor, string ns)
+        {
+            var log = new List<string>();
+            var logging = new Fake<ILogging>();
+            logging.Members["AddResourceEntry"] = (Func<object[], object>)(a => { log.Add((string)a[0]); return null; });
+            logging.Members["AddEntry"] = (Func<object[], object>)(a => { log.Add(a[0].ToString()); return null; });
+            var resources = new Fake<IResourceService>();
+            resources.Members["LoadString"] = (Func<object[], object>)(a => a[0]);
+            resources.Members["LoadIcon"] = (Func<object[], object>)(a => System.Drawing.SystemIcons.Information);
+            resources.Members["LoadBitmap"] = (Func<object[], object>)(a => new System.Drawing.Bitmap(16, 16));
+            // the editors' own proxies, and the project's (047) public one that code under 'using BLC.Project' binds to
+            foreach (System.Type proxy in new[] { editor.GetType(ns + ".ServiceProxy"), typeof(DORSAVEL.XCT.BLC.Project.ServiceProxy) })
+            {
+                Set(proxy, "m_sLogging", logging.Object);
+                Set(proxy, "m_sResourceService", resources.Object);
+            }
+            return log;
+        }
+
+        public static void Workspace(Assembly editor, string ns, object workspace)
+        {
+            Set(editor.GetType(ns + ".WorkspaceProxy"), "m_sWorkspace", workspace);
+            Set(typeof(DORSAVEL.XCT.BLC.Project.WorkspaceProxy), "m_sWorkspace", workspace);
+        }
+
+        public static object Call(object target, string method, params object[] args) =>
+            target.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).Invoke(target, args);
+
+        public static object Get(object target, string field) =>
+            target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(target);
     }
 }
