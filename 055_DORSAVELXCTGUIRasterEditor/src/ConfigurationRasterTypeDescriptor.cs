@@ -5,6 +5,9 @@ using System.Collections.Generic;
 using DORSAVEL.XCT.BLC.Model;
 using Solrolin.Framework.Core;
 using DORSAVEL.XCT.BLC.Project;
+using ITimerTrigger = DORSAVEL.XCT.BLC.Project.ITimerTrigger;
+using ITraceTrigger = DORSAVEL.XCT.BLC.Project.ITraceTrigger;
+using IStimEvent = DORSAVEL.XCT.BLC.Project.IStimEvent;
 
 namespace DORSAVEL.XCT.GUI.RasterEditor
 {

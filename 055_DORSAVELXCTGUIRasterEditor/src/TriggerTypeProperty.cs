@@ -2,8 +2,6 @@ using Solrolin.Framework.Core;
 using System;
 using System.Collections;
 using System.Windows.Forms;
-using DORSAVEL.XCT.BLC.Confighandling;
-using DORSAVEL.XCT.BLC.GRAPH;
 using DORSAVEL.XCT.BLC.Project;
 using DORSAVEL.XCT.GUI.Project;
 

@@ -2,7 +2,6 @@ using System;
 using Solrolin.Framework.Core.Commands;
 using Solrolin.Framework.Core.GAL;
 using DORSAVEL.XCT.BLC.Project;
-using DORSAVEL.XCT.GUI.Services.GUI;
 
 namespace DORSAVEL.XCT.GUI.RasterEditor.Commands
 {

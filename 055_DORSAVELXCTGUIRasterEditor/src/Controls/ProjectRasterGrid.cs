@@ -1,5 +1,9 @@
 using DORSAVEL.XCT.BLC.Model;
 using DORSAVEL.XCT.BLC.Project;
+using IHardwareTrigger = DORSAVEL.XCT.BLC.Project.IHardwareTrigger;
+using ITimerTrigger = DORSAVEL.XCT.BLC.Project.ITimerTrigger;
+using ITraceTrigger = DORSAVEL.XCT.BLC.Project.ITraceTrigger;
+using IStimEvent = DORSAVEL.XCT.BLC.Project.IStimEvent;
 using DORSAVEL.XCT.GUI.Project;
 using FunctionLibrary.SAFWrapping;
 using System;
