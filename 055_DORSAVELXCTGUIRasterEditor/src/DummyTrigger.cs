@@ -40,6 +40,8 @@ namespace DORSAVEL.XCT.GUI.RasterEditor
 
         public ITriggers Triggers { get { return null; } }
 
+        public IModificationController ModificationController { get { return null; } }
+
         #endregion ITrigger Members
     }
 }
