@@ -1,5 +1,4 @@
 using DORSAVEL.XCT.BLC.Project;
-using DORSAVEL.XCT.Framework.Types;
 using Syncfusion.Windows.Forms.Grid;
 using System;
 using System.Globalization;

@@ -1,7 +1,6 @@
 using System;
 using DORSAVEL.XCT.BLC.Model;
 using DORSAVEL.XCT.BLC.Project;
-using DORSAVEL.XCT.GUI.TypedControls;
 using Syncfusion.Windows.Forms.Grid;
 
 namespace DORSAVEL.XCT.GUI.TimerTrigger

@@ -5,7 +5,6 @@ using DORSAVEL.XCT.BLC.Project;
 using DORSAVEL.XCT.BLC.Model;
 using FunctionLibrary;
 using FunctionLibrary.SAFWrapping;
-using DORSAVEL.XCT.GUI.ConfigFeatureElements;
 
 namespace DORSAVEL.XCT.GUI.TimerTrigger
 {
