@@ -1,7 +1,7 @@
 // Writes the encrypted files of the sample input with the setup's own code (run from the repo root after a build:
 // csharp 071_SetupHost/SampleSource/MakeSample.csx):
 //  - Sample/config/InstallationConfiguration from SampleSource/InstallationConfiguration.xml (InstallationConfigurationHandler.Save)
-//  - Sample/Config/Checksum: the SHA-512 of the sample's data files, in the setup's checksum format (WebInstallerResources)
+//  - Sample/config/Checksum: the SHA-512 of the sample's data files, in the setup's checksum format (WebInstallerResources)
 LoadAssembly("bin/WebInstaller.Common.dll");
 LoadAssembly("bin/DORSAVEL.GENESIS.Bootstrapper.dll");
 using System.IO;
@@ -30,7 +30,6 @@ using (var plain = new MemoryStream())
     new XmlSerializer(typeof(WebInstallerResources)).Serialize(plain, resources);
     plain.Position = 0;
     var key = (string)typeof(InstallationConfigurationHandler).GetField("edkey", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
-    Directory.CreateDirectory(Path.Combine(sample, "Config"));
-    InstallationConfigurationHandler.Encrypt(plain, Path.Combine(sample, "Config", "Checksum"), key);
+    InstallationConfigurationHandler.Encrypt(plain, Path.Combine(sample, "config", "Checksum"), key);
 }
 Console.WriteLine("sample written");

@@ -164,7 +164,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper.Checks
             }
 
             // The manifest has a fixed name under Config, relative to sourcePath.
-            string checksumFilePath = Path.Combine(this.sourcePath, "Config", "Checksum");
+            string checksumFilePath = Path.Combine(this.sourcePath, "config", "Checksum");
             if (!DorsavelFile.Exists(checksumFilePath))
             {
                 // Logs the folder rather than the file path, matching the blocker message below.
