@@ -97,28 +97,36 @@ namespace XCT.Tests.P003_Bootstrapper
             }
         }
 
+        // Points inside the wizard window (client coordinates) of its buttons and of the page controls the tests use.
+        public static readonly Action<SetupRunner> Next = Click(566, 530);
+        public static readonly Action<SetupRunner> Cancel = Click(694, 530);
+        public static readonly Action<SetupRunner> AcceptEula = Click(6, 494);
+        public static readonly Action<SetupRunner> ChooseRepair = Click(52, 211);
+        public static readonly Action<SetupRunner> ChooseUninstall = Click(52, 275);
+
+        /// <summary>"Yes" of the cancel confirmation, the newest window of the setup.</summary>
+        public static readonly Action<SetupRunner> ConfirmYes = Click(195, 89, 2000, newest: true);
+
         /// <summary>Clicks at a point of the setup window (coordinates inside the window), after the wizard settled.</summary>
-        public static Action<SetupRunner> Click(int x, int y, int waitMs = 3000) => runner =>
+        public static Action<SetupRunner> Click(int x, int y, int waitMs = 4000, bool newest = false) => runner =>
         {
-            string window = WaitForWindow();
+            string window = WaitForWindow(newest);
             Thread.Sleep(waitMs);
             Xdotool($"mousemove --window {window} {x} {y} click 1");
         };
 
-        public static Action<SetupRunner> Key(string key, int waitMs = 3000) => runner =>
-        {
-            Thread.Sleep(waitMs);
-            Xdotool("key " + key);
-        };
+        /// <summary>Waits while the setup works (installing), before the next step.</summary>
+        public static Action<SetupRunner> Wait(int ms) => runner => Thread.Sleep(ms);
 
-        private static string WaitForWindow()
+        private static string WaitForWindow(bool newest)
         {
             for (int i = 0; i < 60; i++)
             {
                 string ids = Xdotool("search --name \"Sample Product\"").Trim();
                 if (ids.Length > 0)
                 {
-                    return ids.Split('\n').First();
+                    var all = ids.Split('\n');
+                    return newest ? all.Last() : all.First();
                 }
 
                 Thread.Sleep(1000);
