@@ -167,6 +167,7 @@ namespace XCT.Tests.P053_UIPProject
             {
                 f.Values.Clear(); f.Calls.Clear(); f.Log.Clear();
             }
+            ForgetCachedServices();
             StringBuilder xml = new StringBuilder("<TypeLibraries><TypeLibrary location=\"" + typeof(Xct).Assembly.Location + "\"/></TypeLibraries><Resources>");
             foreach (Type t in resourcesOf)
                 xml.Append("<Resource location=\"" + t.Assembly.Location + "\"/>");
@@ -178,6 +179,26 @@ namespace XCT.Tests.P053_UIPProject
             xml.Append(App.Extension("XCT.BLC", Object("Workspace", Workspace.GetTransparentProxy())));
             xml.Append(extensions);
             return App.Run(xml.ToString(), body);
+        }
+
+        /// <summary>
+        /// The parts' proxies keep the services they found in static fields; a test run before this one may have left
+        /// other services there, so they are emptied and the parts find this run's stand-ins.
+        /// </summary>
+        static void ForgetCachedServices()
+        {
+            foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                if (!assembly.GetName().Name.StartsWith("DORSAVEL.XCT", StringComparison.Ordinal))
+                    continue;
+                Type[] types;
+                try { types = assembly.GetTypes(); }
+                catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
+                foreach (Type type in types.Where(t => t.Name.EndsWith("Proxy", StringComparison.Ordinal) && !t.IsGenericTypeDefinition))
+                    foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
+                        if (!field.IsInitOnly && !field.IsLiteral && !field.FieldType.IsValueType && !field.FieldType.ContainsGenericParameters)
+                            field.SetValue(null, null);
+            }
         }
 
         /// <summary>
