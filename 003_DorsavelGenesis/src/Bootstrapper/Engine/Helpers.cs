@@ -356,14 +356,19 @@ namespace DORSAVEL.GENESIS.Bootstrapper.Utilities
             return new DorsavelRegistryKey(RegistryKey.OpenBaseKey(hive, view));
         }
 
+        /// <summary>A value of a key under HKEY_LOCAL_MACHINE (keyName relative to it); defaultValue when key or value is missing.</summary>
         internal static object GetValue(string keyName, string valueName, object defaultValue)
         {
-            return Registry.GetValue(keyName, valueName, defaultValue);
+            using (var key = Registry.LocalMachine.OpenSubKey(keyName))
+            {
+                return key?.GetValue(valueName, defaultValue) ?? defaultValue;
+            }
         }
 
+        /// <summary>The default value of a key under HKEY_LOCAL_MACHINE.</summary>
         internal static object GetValue(string keyName, object defaultValue)
         {
-            return Registry.GetValue(keyName, string.Empty, defaultValue);
+            return GetValue(keyName, string.Empty, defaultValue);
         }
     }
 }

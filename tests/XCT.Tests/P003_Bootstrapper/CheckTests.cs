@@ -1,0 +1,161 @@
+using System;
+using System.CodeDom.Compiler;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using Dorsavel.Genesis.BootstrapperConfiguration;
+using DORSAVEL.GENESIS.Bootstrapper;
+using Microsoft.Win32;
+using Xunit;
+
+namespace XCT.Tests.P003_Bootstrapper
+{
+    /// <summary>
+    /// The system checks and the package blocker checks, each blocking or passing a silent install as its
+    /// input says (exit codes as far as Linux passes them on: the low byte).
+    /// </summary>
+    [Collection("Setup")]
+    public class CheckTests
+    {
+        private const string Silent = "/silent /EULAAccepted /NoRestart /SkipOSCheck";
+
+        // A changed configuration no longer matches the sample's checksum file.
+        private const string SilentChanged = Silent + " /SkipChecksum";
+        private const int Blocked = 65539 & 0xFF;   // PackageBlocksSetup
+
+        private static void AddBlockerCheck(SetupRunner setup, CheckBase check)
+        {
+            check.executeOnInstall = true;
+            setup.ChangeConfiguration(configuration =>
+                configuration.Packages.MSIPackage.First(p => p.ID == "GENESISBootstrapperSetup").InstallationBlockerChecks = new[] { check });
+        }
+
+        private static int RunWithBlockerCheck(CheckBase check)
+        {
+            using (var setup = new SetupRunner())
+            {
+                AddBlockerCheck(setup, check);
+                int exitCode = setup.Run(SilentChanged);
+                Assert.Equal(exitCode == 0, setup.IsInstalled(SetupRunner.ProductCode));
+                return exitCode;
+            }
+        }
+
+        [Fact]
+        public void RunningProcessBlocks()
+        {
+            using (var sleep = Process.Start(new ProcessStartInfo("sleep", "120") { UseShellExecute = false }))
+            {
+                try
+                {
+                    Assert.Equal(Blocked, RunWithBlockerCheck(new CheckForRunningProcess { processName = "sleep", resultIfCheckNotExecutable = ECheckResult.Success }));
+                    Assert.Equal(0, RunWithBlockerCheck(new CheckForRunningProcess { processName = "no-such-process", resultIfCheckNotExecutable = ECheckResult.Success }));
+                }
+                finally
+                {
+                    sleep.Kill();
+                }
+            }
+        }
+
+        [Fact]
+        public void MsiVersionOfAMissingProductBlocksAsConfigured()
+        {
+            Func<ECheckResult, CheckMsiProductVersion> check = notExecutable => new CheckMsiProductVersion
+            {
+                MSIProductCode = SetupRunner.AddOnCode,
+                MSIProductVersion = "1.0.0",
+                compareOperator = CompareType.GreaterThanOrEqual,
+                resultIfCheckNotExecutable = notExecutable
+            };
+            Assert.Equal(Blocked, RunWithBlockerCheck(check(ECheckResult.Error)));
+            Assert.Equal(0, RunWithBlockerCheck(check(ECheckResult.Success)));
+        }
+
+        [Fact]
+        public void CustomCheckDllBlocksWhenItsCheckFails()
+        {
+            foreach (var passes in new[] { false, true })
+            {
+                using (var setup = new SetupRunner())
+                {
+                    CompileCustomCheck(Path.Combine(setup.Folder, "Packages", "SamplePackage", "SampleCheck.dll"), passes);
+                    AddBlockerCheck(setup, new CustomCheckDll { dllName = "SampleCheck", fullyQualifiedClassType = "SampleCheck.Check" });
+                    Assert.Equal(passes ? 0 : Blocked, setup.Run(SilentChanged));
+                }
+            }
+        }
+
+        [Fact]
+        public void ChangedPackageFailsTheChecksum()
+        {
+            using (var setup = new SetupRunner())
+            {
+                File.AppendAllText(Path.Combine(setup.Folder, "Packages", "SampleAddOn", "SampleAddOn.msi"), "ProductName=changed\n");
+                Assert.Equal(65559 & 0xFF, setup.Run(Silent));   // ExecutableCorrupted
+                Assert.Equal(0, setup.Run(Silent + " /SkipChecksum"));
+            }
+        }
+
+        [Fact]
+        public void InstallationInProgressAndPendingRestartBlock()
+        {
+            const string inProgress = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Installer\InProgress";
+            const string rebootRequired = @"SOFTWARE\Microsoft\Windows\CurrentVersion\WindowsUpdate\Auto Update\RebootRequired";
+            using (var setup = new SetupRunner())
+            {
+                try
+                {
+                    Registry.LocalMachine.CreateSubKey(inProgress).Dispose();
+                    Assert.Equal(65562 & 0xFF, setup.Run(Silent + " /WaitForInstallationInProgress"));
+                    Registry.LocalMachine.DeleteSubKeyTree(inProgress);
+
+                    Registry.LocalMachine.CreateSubKey(rebootRequired).Dispose();
+                    Assert.Equal(65561 & 0xFF, setup.Run(Silent + " /WaitForPendingRestart"));
+                    Registry.LocalMachine.DeleteSubKeyTree(rebootRequired);
+
+                    Assert.Equal(0, setup.Run(Silent + " /WaitForInstallationInProgress /WaitForPendingRestart"));
+                }
+                finally
+                {
+                    Registry.LocalMachine.DeleteSubKeyTree(inProgress, false);
+                    Registry.LocalMachine.DeleteSubKeyTree(rebootRequired, false);
+                }
+            }
+        }
+
+        [Fact]
+        public void TooLongSetupPathIsRefused()
+        {
+            using (var setup = new SetupRunner(new string('p', 200) + Path.DirectorySeparatorChar + new string('q', 60)))
+            {
+                Assert.Equal(65553 & 0xFF, setup.Run(Silent));   // MaxPathExceeded
+            }
+        }
+
+        private static void CompileCustomCheck(string dllPath, bool passes)
+        {
+            string source = @"
+using System.Collections.Generic;
+using DORSAVEL.GENESIS.Bootstrapper.Interfaces;
+namespace SampleCheck
+{
+    public class Check : System.MarshalByRefObject, ICustomCheck
+    {
+        public IGlobalVariables GlobalVariables { get; set; }
+        public IInstallerPackage Package { get; set; }
+        public void SetLocaleManager(ILocaleManager localeManager) { }
+        public void Initialize() { }
+        public ECustomCheckResult Execute(out Dictionary<ELocale, string> resultMessages)
+        {
+            resultMessages = new Dictionary<ELocale, string> { { ELocale.en_us, ""Sample check"" } };
+            return ECustomCheckResult." + (passes ? "CheckPassed" : "CheckFailed") + @";
+        }
+    }
+}";
+            var parameters = new CompilerParameters(new[] { "System.dll", typeof(DORSAVEL.GENESIS.Bootstrapper.Interfaces.ICustomCheck).Assembly.Location }, dllPath);
+            var result = CodeDomProvider.CreateProvider("CSharp").CompileAssemblyFromSource(parameters, source);
+            Assert.False(result.Errors.HasErrors, string.Join("\n", result.Errors.Cast<CompilerError>()));
+        }
+    }
+}
