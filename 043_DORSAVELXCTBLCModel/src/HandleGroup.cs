@@ -1,7 +1,7 @@
 using System;
 using System.Xml;
+using FunctionLibrary;
 
-using DORSAVEL.XCT.FunctionLibrary;
 
 namespace DORSAVEL.XCT.BLC.Model
 {

@@ -1,10 +1,10 @@
 #pragma warning disable 1591, 1587, 1591, 1658
-using DORSAVEL.FunctionLibrary;
 using System;
 using System.Collections.Generic;
 using System.Xml;
 using System.IO;
 using System.Xml.XPath;
+using FunctionLibrary;
 namespace DORSAVEL.XCT.BLC.Model
 {
     /// <summary>

@@ -11,7 +11,8 @@ namespace DORSAVEL.XCT.BLC.Model
     public interface IConfigFeatureHandling
     {
         IConfigFeature[]            ConfigFeatures          { get; set; }
-        IEnablingTable[]            EnablingTables          { get; set; }
+        IFeatureConditionTable[]    EnablingTables          { get; set; }
+        IFeatureConditionTable[]    DisablingTables         { get; }
         IPlausibilityTable[]        PlausibilityTables      { get; set; }
         /// <summary>
         /// Groups of export conditions.
@@ -26,6 +27,7 @@ namespace DORSAVEL.XCT.BLC.Model
         /// Finds a feature by key.
         /// </summary>
         IConfigFeature GetConfigFeature(String strKey);
+        String[] GetVerificationRelevantKeys(bool useHardwareFeatures);
         /// <summary>
         /// Shortcuts for the features that select the device and the MCU.
         /// </summary>

@@ -35,7 +35,15 @@ namespace DORSAVEL.XCT.BLC.Model
     /// <summary>
     /// Composite declared by user 
     /// </summary>
-    COMPOSITE
+    COMPOSITE,
+    /// <summary>
+    /// Config feature types as the device model files and the config features name them
+    /// </summary>
+    NumericTextInput,
+    DisplayOnly,
+    McuType,
+    DeviceType,
+    UNDEFINED = 11,
   }
 
   /// <summary>
@@ -54,7 +62,10 @@ namespace DORSAVEL.XCT.BLC.Model
     /// <summary>
     /// Always if defined in XET
     /// </summary>
-    RasterPrio
+    RasterPrio,
+    Automatic = AutoGenerate,
+    Priority = RasterPrio,
+    Trigger = RasterPrioIfNoTrace,
   }
 
   /// <summary>

@@ -156,8 +156,8 @@ namespace DORSAVEL.XCT.BLC.Project
 
             foreach (IConfiguration configuration in configurations)
             {
-                Model.IModelData modelData = configuration.ModelData;
-                Model.IA2LExport modelCommands = modelData.A2LExport;
+                DORSAVEL.XCT.BLC.Model.IModelData modelData = configuration.ModelData;
+                DORSAVEL.XCT.BLC.Model.IA2LExport modelCommands = modelData.A2LExport;
                 if (modelData.VisualParameters.BypassMethods.SynchronizedDmaStim.IsAvailable)
                 {
                     // These supported flags are only ever set and never reset. Calling this method
@@ -260,7 +260,7 @@ namespace DORSAVEL.XCT.BLC.Project
         private static bool IsEcuBufferedCalibrationUsed(IProjectData projectdata)
         {
             if (projectdata.PageSwitchMethod.Version == PsmVersion.BufferedEcuEdition ||
-                projectdata.CalibrationHandles.ActiveLertVersions.Contains(Model.LertVersions.BufferedEcuEdition))
+                projectdata.CalibrationHandles.ActiveLertVersions.Contains(DORSAVEL.XCT.BLC.Model.LertVersions.BufferedEcuEdition))
             {
                 return true;
             }

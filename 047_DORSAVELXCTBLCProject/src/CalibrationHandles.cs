@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using DORSAVEL.XCT.ASC.ResourceService;
 using DORSAVEL.XCT.BLC.Model;
 using DORSAVEL.XCT.ASC.Logging;
 using FunctionLibrary;
@@ -404,6 +403,16 @@ namespace DORSAVEL.XCT.BLC.Project
                 _activeLertVersions.Add(version);
                 SetActiveCalibrationHandles();
             }
+        }
+
+        /// <summary>
+        /// The non-moveable handles are the active list while that version is active, else the moveable ones.
+        /// </summary>
+        private void SetActiveCalibrationHandles()
+        {
+            activeCalibrationHandles = _activeLertVersions.Contains(LertVersions.FIXED_SIZE_NON_MOVEABLE)
+                ? fixedSizeNonMoveableHandles
+                : fixedSizeMoveableHandles;
         }
 
         public void DeactivateLertVersion(LertVersions version)

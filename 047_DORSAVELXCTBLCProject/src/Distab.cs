@@ -1,11 +1,7 @@
 using DORSAVEL.XCT.ASC;
 using DORSAVEL.XCT.ASC.Logging;
-using DORSAVEL.XCT.BLC.Project.Properties;
-using DORSAVEL.XCT.HAC.Utility;
-using XCT.Common.Constants;
 using System.Linq;
 using DORSAVEL.XCT.BLC.Model;
-using XCT.Common.Constants.DaqParameterHelperClasses;
 
 namespace DORSAVEL.XCT.BLC.Project {
     /// <summary>
@@ -171,9 +167,9 @@ namespace DORSAVEL.XCT.BLC.Project {
             if (ohiDISTAB != null)
             {
                 m_address           = ohiDISTAB.ADDRESS;
-                m_length            = ohiDISTAB.LENGTH;
+                m_length            = (uint)ohiDISTAB.LENGTH;
                 m_outputAddress     = ohiDISTAB.OUTPUT_ADDRESS;
-                m_outputLength      = ohiDISTAB.OUTPUT_LENGTH;
+                m_outputLength      = (uint)ohiDISTAB.OUTPUT_LENGTH;
             }
 
         }

@@ -3,11 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
-using AIN;
 using DORSAVEL.XCT.BLC.Model;
-using DORSAVEL.XCT.BLC.Interfaces;
 using FunctionLibrary;
-using ServiceProxy;
 using DORSAVEL.XCT.ASC.Logging;
 
 
@@ -737,7 +734,7 @@ namespace DORSAVEL.XCT.BLC.Project
                     {
                         foreach (string s in missingEntries)
                         {
-                            Logging.AddResourceEntry("Text.FlashConfig.MetaDataNotInFile", LoggingLevel.Information, s, metaDataFile);
+                            ServiceProxy.Logging.AddResourceEntry("Text.FlashConfig.MetaDataNotInFile", LoggingLevel.Information, s, metaDataFile);
                         }
                     }
                 }
@@ -745,7 +742,7 @@ namespace DORSAVEL.XCT.BLC.Project
                 {
                     if (missingEntries.Count > 0)
                     {
-                        Logging.AddResourceEntry("Text.FlashConfig.InvalidConfigImported", LoggingLevel.Information, AbsoluteFlashProgrammingPath);
+                        ServiceProxy.Logging.AddResourceEntry("Text.FlashConfig.InvalidConfigImported", LoggingLevel.Information, AbsoluteFlashProgrammingPath);
 
                         DeleteFlashProgrammingFiles();
                     }
@@ -788,7 +785,7 @@ namespace DORSAVEL.XCT.BLC.Project
                 catch (Exception)
                 {
                     // An error here is not that critical.
-                    Logging.AddResourceEntry("Text.FlashConfig.DeletingFolderFailed", LoggingLevel.Warning, path);
+                    ServiceProxy.Logging.AddResourceEntry("Text.FlashConfig.DeletingFolderFailed", LoggingLevel.Warning, path);
                 }
             }
 

@@ -2,7 +2,7 @@ namespace DORSAVEL.XCT.BLC.Project
 {
     using System;
     using System.Collections.Generic;
-    using DORSAVEL.XCT.FunctionLibrary;
+    using FunctionLibrary;
 
 
     /// <summary>

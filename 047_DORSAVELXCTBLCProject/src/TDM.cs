@@ -1,6 +1,4 @@
-using CSharpLib;
 using DORSAVEL.XCT.ASC.Logging;
-using DORSAVEL.XCT.BLC.Project.Data_structures;
 
 namespace DORSAVEL.XCT.BLC.Project
 {
@@ -120,7 +118,7 @@ namespace DORSAVEL.XCT.BLC.Project
             {
                 m_headerAddress = ohiDISTAB.ADDRESS;
                 m_outputAddress = ohiDISTAB.OUTPUT_ADDRESS;
-                m_outputLength = ohiDISTAB.OUTPUT_LENGTH;
+                m_outputLength = (uint)ohiDISTAB.OUTPUT_LENGTH;
             }
         }
     }

@@ -1,7 +1,6 @@
 using DORSAVEL.XCT.BLC.Model;
-using DORSAVEL.ETK.TargetInterface;
-using DORSAVEL.FunctionLibrary;
 using DORSAVEL.XCT.ASC.Logging;
+using FunctionLibrary;
 
 namespace DORSAVEL.XCT.BLC.Project
 {

@@ -30,13 +30,19 @@ namespace DORSAVEL.XCT.BLC.Project
     public enum UserMode
     {
         Standard,
-        Extended
+        Extended,
+        Admin = Extended,
+        BEGINNER = Standard,
+        Default = Standard,
+        EXPERT = Extended,
+        Normal = Standard,
     }
 
     public enum RemoveDataReason
     {
         Modification,
-        Save
+        Save,
+        ConfigurationModified = Modification,
     }
 
     public enum XetkEventKeys
@@ -135,7 +141,7 @@ namespace DORSAVEL.XCT.BLC.Project
 
         A2lExportResult GetA2LMerge(IA2LExportSettings exportSettings, string sourceFilePath);
 
-        IDictionary<IConfigFeature, IConfiguration> GetA2LInvalidConfigFeatures();
+        IDictionary<DORSAVEL.XCT.BLC.Model.IConfigFeature, IConfiguration> GetA2LInvalidConfigFeatures();
 
         bool ContainsDeviceType(IModelData deviceModel);
 

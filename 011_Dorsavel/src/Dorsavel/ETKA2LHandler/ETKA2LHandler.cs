@@ -1,5 +1,5 @@
 using System;
-using ValreRex.Asap2Parser;
+using ValreRex.ASAP2.Parser;
 
 /// <summary>
 /// Port type of an address section of an A2L file.
@@ -36,6 +36,13 @@ public enum xetkAccessType
 	/// The address section describes variables which are linked to monitoring maneuver.
 	/// </summary>
 	MONITORING_VARIABLE,
+
+	/// <summary>Name the callers use for NOT_RELEVANT_FOR_ETK_XETK (not written to XML).</summary>
+	[System.Xml.Serialization.XmlIgnore]
+	NONE = NOT_RELEVANT_FOR_ETK_XETK,
+
+	/// <summary>Segment not mapped to the emulation memory (used by the ETK device plug-in).</summary>
+	NOT_MAPPED,
 }
 
 [System.Serializable()]
@@ -63,6 +70,10 @@ public enum prgType
 	LIMITED_EMU_RAM,
 	EXCLUDE_FROM_FLASH,
 	SERAM,
+	USER_DEFINED_MEMORY,
+	RAM,
+	RAM_DATA,
+	DATA_XDATA,
 }
 
 [System.Serializable()]
@@ -71,6 +82,8 @@ public enum prgType
 public enum locationType {
 	INTERN,
 	EXTERN,
+	EXECUTABLE,
+	NOT_EXECUTABLE,
 }
 
 [System.Serializable()]
@@ -108,6 +121,10 @@ public enum frameLocation {
 public enum interfaceSpeed {
 	INTERFACE_SPEED_8MBIT,
 	INTERFACE_SPEED_100MBIT,
+
+	/// <summary>Name the callers use for INTERFACE_SPEED_100MBIT (not written to XML).</summary>
+	[System.Xml.Serialization.XmlIgnore]
+	SPEED_100 = INTERFACE_SPEED_100MBIT,
 }
 
 [System.Serializable()]
@@ -115,6 +132,12 @@ public enum interfaceSpeed {
 public enum errorBehavior {
 	NO_RESET,
 	PERMANENT_RESET,
+	ERRLEV_ERROR,
+}
+
+/// <summary>Access type code the ETK device plug-in writes into the signal-info blob for trace-window addresses.</summary>
+public enum ETK_XETK_ACCESS_TYPE {
+	COD_VAR = 16,
 }
 
 [System.Serializable()]
@@ -135,7 +158,14 @@ namespace Dorsavel.ETKA2LHandler
 		/// <summary>The A2L file is parsed for INCA client.</summary>
 		INCA = 0,
 		/// <summary>The A2L file is parsed for XCT client.</summary>
-		XCT = 1
+		XCT = 1,
+		/// <summary>Names the callers use for these clients.</summary>
+		Inca = INCA,
+		Xcp = XCT,
+		A2LPC_AUTOMOTIVE = XCT,
+		ClientApp = XCT,
+		/// <summary>The A2L file is parsed for the workbench client.</summary>
+		WORKBENCH = 2
 	};
 
 	public enum OhiDeviceType
@@ -150,7 +180,36 @@ namespace Dorsavel.ETKA2LHandler
 		XETKM_System,
 		FETKM_System,
 		METK,
-		NotRelevant
+		NotRelevant,
+
+		// The names the ETK device plug-in (Dorsavel.ETKDevice) uses for these device types.
+		UNKNOWN = NotRelevant,
+		OhiDeviceTypeEtk = ETK,
+		eDEV_XETK = XETK,
+		OhiDeviceTypeXetk = XETK,
+		XETK_ASAP1B_NET4 = XETK,
+		XETK_ASAP1B_QNX4 = XETK,
+		XETK_ASAP1B_NET4_USB = XETK,
+		eFastEtk = FETK,
+		OhiDeviceTypeFetk = FETK,
+		OhiDeviceTypeFetkFlash = FETK,
+		OhiDeviceTypeGenericFetk = FETK,
+		FETK_ASAP1B = FETK,
+		eGeneralEtk = GETK,
+		GETK_ASAP1B = GETK,
+		GETK_ASAP1B_BATTERY = GETK,
+		eGlobalEtkInfo = GETK_System,
+		eDEV_XETK_SLAVE = XETKM,
+		OhiDeviceTypeGenericXetkm = XETKM,
+		eFastEtkM = FETKM,
+		OhiDeviceTypeGenericFetkm = FETKM,
+		FETKM_ETHERNET = FETKM,
+		FETKM_USB = FETKM,
+		eSYS_XETK_SLAVE = XETKM_System,
+		eFastEtkMSystem = FETKM_System,
+		Metk = METK,
+		OhiDeviceTypeMetk = METK,
+		METK_USB = METK
 	};
 
 	public enum RasterTriggerType
@@ -191,7 +250,8 @@ namespace Dorsavel.ETKA2LHandler
 		ETK_XETK_AML_VERSION_2_9_0,
 		ETK_XETK_AML_VERSION_2_10_0,
 		ETK_XETK_AML_VERSION_2_11_0,
-		AMLunknown
+		AMLunknown,
+		Unknown = AMLunknown
 	}
 
 	public delegate void OnA2LErrorDelegate(string pathName, uint line, uint column, ParseErrorSeverity severity, uint errorNo, string errorText);
@@ -211,7 +271,13 @@ namespace Dorsavel.ETKA2LHandler
 		/// <summary>
 		/// An error that will halt the process of parsing.
 		/// </summary>
-		FatalError = 3
+		FatalError = 3,
+
+		/// <summary>Names the callers use for these severities.</summary>
+		PES_PARSE_IGNORED = Warning,
+		PES_ERROR = Error,
+		Severity_Error = Error,
+		ERROR = Error
 	}
 
 	public delegate void OnA2LProgressDelegate(string pathName, uint line);

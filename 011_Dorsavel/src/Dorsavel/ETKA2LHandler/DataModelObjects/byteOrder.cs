@@ -1,5 +1,5 @@
-namespace Dorsavel.ETKA2LHandler.DataModelObjects
-{
+// Global namespace: the users name these generated classes as global::<name>.
+
     /// <summary>
     /// Serialized by name, so these identifiers must match the XML exactly.
     /// </summary>
@@ -10,5 +10,8 @@ namespace Dorsavel.ETKA2LHandler.DataModelObjects
         BYTE_ORDER_MSB_FIRST,
         
         BYTE_ORDER_MSB_LAST,
+
+        /// <summary>Name the callers use for BYTE_ORDER_MSB_LAST (Intel order; not written to XML).</summary>
+        [System.Xml.Serialization.XmlIgnore]
+        INTEL = BYTE_ORDER_MSB_LAST,
     }
-}
