@@ -443,8 +443,8 @@ namespace DORSAVEL.XCT.BLC.Project
             {
                 return;                
             }
-            // The type name must match an enum member name exactly; any other non-empty name maps
-            // to Unknown.
+            // The type name must match an enum member name exactly (XETK, XETKM, FETKM, METK by their
+            // own names); any other non-empty name maps to Unknown.
             string name = ModelData.XETK.DeviceTypeName;
 
             if (name == EDeviceType.ETK.ToString())
@@ -467,7 +467,7 @@ namespace DORSAVEL.XCT.BLC.Project
             {
                 m_deviceType = EDeviceType.CCPplus;
             }
-            else
+            else if (!Enum.TryParse(name, out m_deviceType))
             {
                m_deviceType = EDeviceType.Unknown;
             }
