@@ -30,7 +30,7 @@ namespace XCT.Tests.P043_Model
             Assert.Equal(ByteOrder.BYTE_ORDER_MSB_LAST, model.ByteOrder);
             Assert.True(model.SupportsMicroController("TC399"));
             Assert.False(model.SupportsMicroController("TC277"));
-            Assert.Equal("Device", model.ConfigFeatureHandling.GetDeviceFeature().Key);
+            Assert.Equal("Extension", model.ConfigFeatureHandling.GetDeviceFeature().Key);
         }
 
         [Fact]

@@ -1,0 +1,62 @@
+using System.IO;
+using System.Linq;
+using DORSAVEL.XCT.BLC.Project;
+using DORSAVEL.XCT.BLW.Project;
+using Solrolin.Framework.Core.Commands;
+using Xunit;
+
+namespace XCT.Tests.P049_BLW
+{
+    [Collection("FrameworkApplication")]
+    public class ProjectCommandTests
+    {
+        static string NewFile(string name) { return Path.Combine(P016_FrameworkCore.TestApplication.NewDir(), name); }
+
+        static string Log { get { lock (TestLog.Entries) return string.Join("\n", TestLog.Entries); } }
+
+        /// <summary>A new project with one XETK-S30.1 configuration, saved to the file and open in the workspace.</summary>
+        static IProject NewProject(IWorkspace ws, string file, string model = "XETK-S30.1")
+        {
+            BlwApp.Cmd<ICommand>("RefreshModelsCmd");
+            BlwApp.Cmd<ICommand>("NewProjectCmd", c =>
+            {
+                ((IFilePathAssignment)c).FilePath = file;
+                ((IProjectNameAssignment)c).ProjectName = Path.GetFileNameWithoutExtension(file);
+                ((IModelListAssignment)c).Models = new[] { ws.Models.Find(model) };
+            });
+            Assert.True(File.Exists(file), Log);
+            return ws.Projects.Cast<IProject>().Last();
+        }
+
+        [Fact]
+        public void ProjectLifeCycle_NewSaveAsCloseOpenAddExistingSaveAllCloseAll()
+        {
+            BlwApp.Run(ws =>
+            {
+                IProject project = NewProject(ws, NewFile("First.xct"));
+                Assert.Equal("XETK-S30.1", project.Configurations[0].ModelIdentifier);
+
+                string copy = NewFile("Copy.xct");
+                BlwApp.Cmd<ICommand>("SaveProjectAsCmd", c => { ((IFilePathAssignment)c).FilePath = copy; ((IProjectAssignment)c).Project = project; });
+                Assert.True(File.Exists(copy), Log);
+
+                BlwApp.Cmd<ICommand>("CloseProjectCmd", c => ((IProjectAssignment)c).Project = project);
+                Assert.Equal(0, ws.Projects.Count);
+
+                IProject reopened = BlwApp.Cmd<IOpenProjectCmd>("OpenProjectCmd", c => c.FilePath = copy).Project;
+                Assert.Equal("XETK-S30.1", reopened.Configurations.Single().ModelIdentifier);
+
+                // A project of the other model of the group: its configuration joins the open project.
+                string other = NewFile("Other.xct");
+                BlwApp.Cmd<ICommand>("CloseProjectCmd", c => ((IProjectAssignment)c).Project = NewProject(ws, other, "XETK-S21.0"));
+                BlwApp.Cmd<ICommand>("AddExistingProjectCmd", c => { ((IFilePathAssignment)c).FilePath = other; ((IProjectAssignment)c).Project = reopened; });
+                Assert.True(2 == reopened.Configurations.Count, Log);
+
+                BlwApp.Cmd<ICommand>("SaveAllCmd");
+                Assert.False(reopened.ModificationController.Modified, Log);
+                BlwApp.Cmd<ICommand>("CloseAllCmd");
+                Assert.Equal(0, ws.Projects.Count);
+            });
+        }
+    }
+}
