@@ -157,6 +157,7 @@ namespace DORSAVEL.XCT.BLC.Project
         m_pConfigurations.Add(c);
 
         // Inits
+        ((IProjectAssignment)c).Project = this.Project;
         c.ModificationController.Parent = this;
         // Selection and notification go to the project, while modification goes to this list. A
         // change in the configuration then marks the list as modified and reaches the project

@@ -58,5 +58,30 @@ namespace XCT.Tests.P049_BLW
                 Assert.Equal(0, ws.Projects.Count);
             });
         }
+
+        [Fact]
+        public void Configurations_AddMoveResetDelete()
+        {
+            BlwApp.Run(ws =>
+            {
+                IProject first = NewProject(ws, NewFile("A.xct"));
+                BlwApp.Cmd<ICommand>("AddNewConfigurationCmd", c => { ((IProjectAssignment)c).Project = first; ((IModelListAssignment)c).Models = new[] { ws.Models.Find("XETK-S21.0") }; });
+                Assert.Equal(2, first.Configurations.Count);
+
+                IProject second = NewProject(ws, NewFile("B.xct"), "XETK-S21.0");
+                IConfiguration moved = first.Configurations[0];
+                BlwApp.Cmd<ICommand>("MoveConfigurationCmd", c => { ((IConfigAssignment)c).Configuration = moved; ((IProjectAssignment)c).Project = second; });
+                Assert.Equal(1, first.Configurations.Count);
+                Assert.Same(second, moved.Project);
+
+                IConfigFeature trace = moved.ConfigData.ConfigFeatures.GetConfigFeature("TraceMode");
+                trace.Value = "On";
+                BlwApp.Cmd<ICommand>("ResetConfigFeaturesCmd");
+                Assert.Equal("Off", trace.Value);
+
+                BlwApp.Cmd<ICommand>("DeleteConfigurationCmd", c => ((IConfigAssignment)c).Configuration = moved);
+                Assert.Equal(1, second.Configurations.Count);
+            });
+        }
     }
 }
