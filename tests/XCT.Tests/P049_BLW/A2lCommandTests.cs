@@ -1,0 +1,41 @@
+using System.IO;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using DORSAVEL.XCT.BLC.Project;
+using DORSAVEL.XCT.BLW.Project;
+using Solrolin.Framework.Core.Commands;
+using Xunit;
+
+namespace XCT.Tests.P049_BLW
+{
+    [Collection("FrameworkApplication")]
+    public class A2lCommandTests
+    {
+        static string Sample(string name, [CallerFilePath] string here = "") { return Path.Combine(Path.GetDirectoryName(here), "Samples", name); }
+
+        static string Log { get { lock (TestLog.Entries) return string.Join("\n", TestLog.Entries); } }
+
+        /// <summary>Imports the A2L into a project file and opens it, as the main window does.</summary>
+        static IProject Import(string a2l)
+        {
+            BlwApp.Cmd<ICommand>("RefreshModelsCmd");
+            var import = BlwApp.Cmd<IImportA2LFileCmd>("ImportA2lFileCmd", c => c.FilePath = a2l);
+            ConfigurationDescriptor descriptor = Assert.Single(import.Descriptors);
+            Assert.Equal("XETK-S30.1", descriptor.ModelName);
+            return BlwApp.Cmd<IOpenProjectCmd>("OpenProjectCmd", c => c.FilePath = import.ProjectFilePath).Project;
+        }
+
+        [Fact]
+        public void ImportA2l_CreatesAProjectOfTheNamedModel()
+        {
+            BlwApp.Run(ws =>
+            {
+                IProject project = Import(Sample("XetkS30.a2l"));
+                Assert.NotNull(project);
+                IConfiguration config = project.Configurations.Single();
+                Assert.Equal("XETK-S30.1", config.ModelIdentifier);
+                Assert.Equal("MPC5777M", config.ConfigData.ConfigFeatures.GetConfigFeature("CpuType").Value);
+            });
+        }
+    }
+}
