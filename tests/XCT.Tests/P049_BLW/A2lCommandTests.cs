@@ -37,5 +37,39 @@ namespace XCT.Tests.P049_BLW
                 Assert.Equal("MPC5777M", config.ConfigData.ConfigFeatures.GetConfigFeature("CpuType").Value);
             });
         }
+
+        [Fact]
+        public void ProjectConfigFile_GeneratedFromOneProjectAndAppliedToAnother()
+        {
+            BlwApp.Run(ws =>
+            {
+                IProject imported = Import(Sample("XetkS30.a2l"));
+                string configFile = Path.Combine(P016_FrameworkCore.TestApplication.NewDir(), "Extension.xml");
+                BlwApp.Cmd<ICommand>("GenerateProjectConfigFileCmd", c =>
+                {
+                    ((IFilePathAssignment)c).FilePath = configFile;
+                    ((IProjectAssignment)c).Project = imported;
+                    ((IProjectConfigFileRadioButtonsSelection)c).RadioButtonCalibrationHandlesSelection = 1;
+                });
+                var doc = new System.Xml.XmlDocument();
+                doc.Load(configFile);
+                Assert.Equal(0x80001000.ToString(), doc.SelectSingleNode("FixedA2LProjectExtension/CalibrationHandles/CalibrationHandle/OriginalAddress").InnerText);
+
+                // A new project of the model takes the calibration handle from the file.
+                string file = Path.Combine(P016_FrameworkCore.TestApplication.NewDir(), "New.xct");
+                BlwApp.Cmd<ICommand>("NewProjectCmd", c =>
+                {
+                    ((IFilePathAssignment)c).FilePath = file;
+                    ((IProjectNameAssignment)c).ProjectName = "New";
+                    ((IModelListAssignment)c).Models = new[] { ws.Models.Find("XETK-S30.1") };
+                });
+                IProject target = ws.Projects.Cast<IProject>().Last();
+                BlwApp.Cmd<IApplyProjectConfigFileCmd>("ApplyProjectConfigFileCmd", c => { c.Project = target; c.ProjectConfigFilePath = configFile; });
+                ICalibrationHandle handle = target.ProjectData.CalibrationHandles.GetCalibrationHandle(0x80001000);
+                Assert.NotNull(handle);
+                Assert.Equal(0xD0004000ul, handle.EmulatedAddress);
+                Assert.Equal(0x400u, handle.Size);
+            });
+        }
     }
 }
