@@ -39,6 +39,19 @@ namespace XCT.Tests.P049_BLW
         }
 
         [Fact]
+        public void ConvertToFixedProject_KeepsFixedSizeHandles()
+        {
+            BlwApp.Run(ws =>
+            {
+                IProject project = Import(Sample("XetkS30.a2l"));
+                BlwApp.Cmd<IConvertToFixedProjectCmd>("ConvertToFixedProjectCmd", c => c.Project = project);
+                Assert.Contains(DORSAVEL.XCT.BLC.Model.LertVersions.FIXED_SIZE, project.ProjectData.CalibrationHandles.ActiveLertVersions);
+                Assert.NotNull(project.ProjectData.CalibrationHandles.GetCalibrationHandle(0x80001000));
+                Assert.False(project.ProjectData.DistabConfiguration.FixedUsage);
+            });
+        }
+
+        [Fact]
         public void ProjectConfigFile_GeneratedFromOneProjectAndAppliedToAnother()
         {
             BlwApp.Run(ws =>
