@@ -51,6 +51,41 @@ namespace XCT.Tests.P049_BLW
             });
         }
 
+        /// <summary>Export settings as the export commands fill them for an ETK/XETK export.</summary>
+        static IA2LExportSettings EtkExportSettings(IProject project)
+        {
+            var settings = Solrolin.Framework.Core.SAF.New<IA2LExportSettings>("XCT.BLC.A2LExportSettings");
+            settings.AdaptModelBasedRestrictions(project.Configurations);
+            settings.EtkXetkExport = true;
+            settings.SelectedEtkXetkAmlVersion = FunctionLibrary.Converters.VersionStringToValue(project.ProjectData.GeneralProjectData.EtkXetkAmlVersion);
+            return settings;
+        }
+
+        [Fact]
+        public void ExportA2lEntries_WritesTheEtkXetkBlocksWithTheirAml()
+        {
+            BlwApp.Run(ws =>
+            {
+                IProject project = Import(Sample("XetkS30.a2l"));
+                A2lExportResult result = project.GetA2lExport(EtkExportSettings(project));
+                Assert.Contains("ETK_XETK_AML_VERSION_2_11_0", result.A2LExport);
+                Assert.Contains("\"ETK_XETK\" taggedstruct", result.A2LExport);
+                Assert.DoesNotContain("AML file not found", result.A2LExport);
+            });
+        }
+
+        [Fact]
+        public void MergeA2lEntries_IntoTheImportedFile()
+        {
+            BlwApp.Run(ws =>
+            {
+                IProject project = Import(Sample("XetkS30.a2l"));
+                A2lExportResult result = project.GetA2LMerge(EtkExportSettings(project), Sample("XetkS30.a2l"));
+                Assert.Contains("/begin PROJECT Demo", result.A2LExport);
+                Assert.Contains("ETK_XETK_AML_VERSION_2_11_0", result.A2LExport);
+            });
+        }
+
         [Fact]
         public void ProjectConfigFile_GeneratedFromOneProjectAndAppliedToAnother()
         {
