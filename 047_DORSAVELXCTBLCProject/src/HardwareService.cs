@@ -33,7 +33,7 @@ namespace DORSAVEL.XCT.BLC.Project
     static HardwareService()
     {
       //register Asap1bAccess.dll as in-process COM server
-      string serverName = Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName);
+      string serverName = AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar);
       serverName += "\\Asap1bAccess.dll";
 
       COMSupport.RegisterInprocServer(serverName);
@@ -109,7 +109,7 @@ namespace DORSAVEL.XCT.BLC.Project
     {
       // The search needs a file next to the executable with the same name and ".bin" in place of
       // ".exe". For example, "Tool.exe" requires "Tool.bin".
-      string binPath = Process.GetCurrentProcess().MainModule.FileName.Replace(".exe", ".bin");
+      string binPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, Path.GetFileName(Environment.GetCommandLineArgs()[0])).Replace(".exe", ".bin");
       if (!File.Exists(binPath))
       {
         // If that file is missing, an error is logged and no search happens.
