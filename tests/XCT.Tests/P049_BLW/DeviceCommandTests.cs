@@ -1,0 +1,81 @@
+using System;
+using System.IO;
+using System.Linq;
+using DORSAVEL.XCT.BLC.Project;
+using Solrolin.Framework.Core;
+using Solrolin.Framework.Core.Commands;
+using Xunit;
+
+namespace XCT.Tests.P049_BLW
+{
+    [Collection("FrameworkApplication")]
+    public class DeviceCommandTests
+    {
+        static string Log { get { lock (TestLog.Entries) return string.Join("\n", TestLog.Entries.Where(e => !e.StartsWith("Debug"))); } }
+
+        /// <summary>
+        /// Stand-in devices with their own state folder; the XETK-S30.1 already holds the configuration of the given
+        /// project file (as a configured device does). The search then runs over the selected loopback adapter.
+        /// </summary>
+        static IDevice SearchConfiguredDevice(IWorkspace ws, string projectFile)
+        {
+            string dir = P016_FrameworkCore.TestApplication.NewDir();
+            string settings = Path.Combine(dir, "Asap1bAccess.StandIn.xml");
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Asap1bAccess.StandIn.xml"), settings);
+            Environment.SetEnvironmentVariable("ASAP1B_STANDIN_SETTINGS", settings);
+            string state = Path.Combine(dir, "Asap1bAccess.StandIn.state", "XETK-S30.1-A-0001001");
+            Directory.CreateDirectory(state);
+            var doc = new System.Xml.XmlDocument();
+            doc.Load(projectFile);
+            File.WriteAllText(Path.Combine(state, "configuration.xml"), doc.SelectSingleNode("XCT/ETK_XETK_DATA").OuterXml);
+
+            string bin = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, Path.GetFileName(Environment.GetCommandLineArgs()[0])).Replace(".exe", ".bin");
+            File.WriteAllText(bin, "");
+            var adapters = SAF.New<DORSAVEL.XCT.HAC.Project.INetworkAdapterManager>("XCT.HAC.NetworkAdapterManager");
+            adapters.UpdateNwAdapters();
+            foreach (var adapter in adapters.NetworkAdapters)
+                for (int i = 0; i < adapter.ipAddList.Count; i++)
+                    if (adapter.ipAddList[i].StartsWith("127."))
+                        adapter.selectedByUserList.Add((uint)i);
+            BlwApp.Cmd<ICommand>("RefreshHardwareCmd");
+            // As the console and the main window's timer do: the workspace takes the found devices on Update.
+            for (int i = 0; i < 50 && ws.Devices.Count == 0; i++)
+            {
+                ws.Update();
+                System.Threading.Thread.Sleep(100);
+            }
+            IDevice device = ws.Devices.Cast<IDevice>().FirstOrDefault(d => d.ModelIdentifier == "XETK-S30.1");
+            Assert.True(device != null, ws.Devices.Count + " " + string.Join(",", ws.Devices.Cast<IDevice>().Select(d => d.ModelIdentifier)) + Log);
+            return device;
+        }
+
+        [Fact]
+        public void DownloadConfiguration_ToTheStandInDevice()
+        {
+            BlwApp.Run(ws =>
+            {
+                string file = Path.Combine(P016_FrameworkCore.TestApplication.NewDir(), "Device.xct");
+                BlwApp.Cmd<ICommand>("RefreshModelsCmd");
+                BlwApp.Cmd<ICommand>("NewProjectCmd", c =>
+                {
+                    ((IFilePathAssignment)c).FilePath = file;
+                    ((IProjectNameAssignment)c).ProjectName = "Device";
+                    ((IModelListAssignment)c).Models = new[] { ws.Models.Find("XETK-S30.1") };
+                });
+                IProject project = ws.Projects.Cast<IProject>().Single();
+                IDevice device = SearchConfiguredDevice(ws, file);
+
+                IConfiguration config = project.Configurations[0];
+                config.ConfigData.ConfigFeatures.GetConfigFeature("EcuInterface").Value = "DAP";
+                BlwApp.Cmd<DORSAVEL.XCT.BLW.Project.IDownloadConfigurationCmd>("DownloadConfigurationToCmd", c => { c.Configuration = config; c.Device = device; });
+                Assert.Same(device, config.Device);
+
+                string stored = File.ReadAllText(Path.Combine(Path.GetDirectoryName(Environment.GetEnvironmentVariable("ASAP1B_STANDIN_SETTINGS")), "Asap1bAccess.StandIn.state", "XETK-S30.1-A-0001001", "configuration.xml"));
+                // The device keeps the hardware features of the chosen states: DAP is ECU interface 2.
+                var storedDoc = new System.Xml.XmlDocument();
+                storedDoc.LoadXml(stored);
+                Assert.Equal("2", storedDoc.SelectSingleNode("//XETK/XETK_CONFIG_PAIRS/CONFIG[PARAMETER='HwEcuInterface']/VALUE").InnerText);
+            });
+        }
+    }
+}
