@@ -1,0 +1,123 @@
+using System.IO;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using DORSAVEL.XCT.BLC.Project;
+using DORSAVEL.XCT.BLW.Project;
+using Solrolin.Framework.Core.Commands;
+using Xunit;
+
+namespace XCT.Tests.P049_BLW
+{
+    [Collection("FrameworkApplication")]
+    public class A2lCommandTests
+    {
+        static string Sample(string name, [CallerFilePath] string here = "") { return Path.Combine(Path.GetDirectoryName(here), "Samples", name); }
+
+        static string Log { get { lock (TestLog.Entries) return string.Join("\n", TestLog.Entries); } }
+
+        /// <summary>Imports the A2L into a project file and opens it, as the main window does.</summary>
+        static IProject Import(string a2l)
+        {
+            BlwApp.Cmd<ICommand>("RefreshModelsCmd");
+            var import = BlwApp.Cmd<IImportA2LFileCmd>("ImportA2lFileCmd", c => c.FilePath = a2l);
+            ConfigurationDescriptor descriptor = Assert.Single(import.Descriptors);
+            Assert.Equal("XETK-S30.1", descriptor.ModelName);
+            return BlwApp.Cmd<IOpenProjectCmd>("OpenProjectCmd", c => c.FilePath = import.ProjectFilePath).Project;
+        }
+
+        [Fact]
+        public void ImportA2l_CreatesAProjectOfTheNamedModel()
+        {
+            BlwApp.Run(ws =>
+            {
+                IProject project = Import(Sample("XetkS30.a2l"));
+                Assert.NotNull(project);
+                IConfiguration config = project.Configurations.Single();
+                Assert.Equal("XETK-S30.1", config.ModelIdentifier);
+                Assert.Equal("MPC5777M", config.ConfigData.ConfigFeatures.GetConfigFeature("CpuType").Value);
+            });
+        }
+
+        [Fact]
+        public void ConvertToFixedProject_KeepsFixedSizeHandles()
+        {
+            BlwApp.Run(ws =>
+            {
+                IProject project = Import(Sample("XetkS30.a2l"));
+                BlwApp.Cmd<IConvertToFixedProjectCmd>("ConvertToFixedProjectCmd", c => c.Project = project);
+                Assert.Contains(DORSAVEL.XCT.BLC.Model.LertVersions.FIXED_SIZE, project.ProjectData.CalibrationHandles.ActiveLertVersions);
+                Assert.NotNull(project.ProjectData.CalibrationHandles.GetCalibrationHandle(0x80001000));
+                Assert.False(project.ProjectData.DistabConfiguration.FixedUsage);
+            });
+        }
+
+        /// <summary>Export settings as the export commands fill them for an ETK/XETK export.</summary>
+        static IA2LExportSettings EtkExportSettings(IProject project)
+        {
+            var settings = Solrolin.Framework.Core.SAF.New<IA2LExportSettings>("XCT.BLC.A2LExportSettings");
+            settings.AdaptModelBasedRestrictions(project.Configurations);
+            settings.EtkXetkExport = true;
+            settings.SelectedEtkXetkAmlVersion = FunctionLibrary.Converters.VersionStringToValue(project.ProjectData.GeneralProjectData.EtkXetkAmlVersion);
+            return settings;
+        }
+
+        [Fact]
+        public void ExportA2lEntries_WritesTheEtkXetkBlocksWithTheirAml()
+        {
+            BlwApp.Run(ws =>
+            {
+                IProject project = Import(Sample("XetkS30.a2l"));
+                A2lExportResult result = project.GetA2lExport(EtkExportSettings(project));
+                Assert.Contains("ETK_XETK_AML_VERSION_2_11_0", result.A2LExport);
+                Assert.Contains("\"ETK_XETK\" taggedstruct", result.A2LExport);
+                Assert.DoesNotContain("AML file not found", result.A2LExport);
+            });
+        }
+
+        [Fact]
+        public void MergeA2lEntries_IntoTheImportedFile()
+        {
+            BlwApp.Run(ws =>
+            {
+                IProject project = Import(Sample("XetkS30.a2l"));
+                A2lExportResult result = project.GetA2LMerge(EtkExportSettings(project), Sample("XetkS30.a2l"));
+                Assert.Contains("/begin PROJECT Demo", result.A2LExport);
+                Assert.Contains("ETK_XETK_AML_VERSION_2_11_0", result.A2LExport);
+            });
+        }
+
+        [Fact]
+        public void ProjectConfigFile_GeneratedFromOneProjectAndAppliedToAnother()
+        {
+            BlwApp.Run(ws =>
+            {
+                IProject imported = Import(Sample("XetkS30.a2l"));
+                string configFile = Path.Combine(P016_FrameworkCore.TestApplication.NewDir(), "Extension.xml");
+                BlwApp.Cmd<ICommand>("GenerateProjectConfigFileCmd", c =>
+                {
+                    ((IFilePathAssignment)c).FilePath = configFile;
+                    ((IProjectAssignment)c).Project = imported;
+                    ((IProjectConfigFileRadioButtonsSelection)c).RadioButtonCalibrationHandlesSelection = 1;
+                });
+                var doc = new System.Xml.XmlDocument();
+                doc.Load(configFile);
+                Assert.Equal(0x80001000.ToString(), doc.SelectSingleNode("FixedA2LProjectExtension/CalibrationHandles/CalibrationHandle/OriginalAddress").InnerText);
+
+                // A new project of the model takes the calibration handle from the file.
+                string file = Path.Combine(P016_FrameworkCore.TestApplication.NewDir(), "New.xct");
+                BlwApp.Cmd<ICommand>("NewProjectCmd", c =>
+                {
+                    ((IFilePathAssignment)c).FilePath = file;
+                    ((IProjectNameAssignment)c).ProjectName = "New";
+                    ((IModelListAssignment)c).Models = new[] { ws.Models.Find("XETK-S30.1") };
+                });
+                IProject target = ws.Projects.Cast<IProject>().Last();
+                BlwApp.Cmd<IApplyProjectConfigFileCmd>("ApplyProjectConfigFileCmd", c => { c.Project = target; c.ProjectConfigFilePath = configFile; });
+                ICalibrationHandle handle = target.ProjectData.CalibrationHandles.GetCalibrationHandle(0x80001000);
+                Assert.NotNull(handle);
+                Assert.Equal(0xD0004000ul, handle.EmulatedAddress);
+                Assert.Equal(0x400u, handle.Size);
+            });
+        }
+    }
+}
