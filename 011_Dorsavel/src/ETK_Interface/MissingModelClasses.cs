@@ -87,6 +87,9 @@ public partial class RASTERSRASTERQP_BLOBETK_XETK_SPECIFIC
 public partial class RASTERSRASTERQP_BLOBETK_XETK_SPECIFICECU_PROPERTY
 {
     public RASTERSRASTERQP_BLOBETK_XETK_SPECIFICECU_PROPERTYPERFORMANCE PERFORMANCE { get; set; }
+
+    [XmlElement("NOT_ALLOWED_BITS")]
+    public global::NOT_ALLOWED_BITS[] NOT_ALLOWED_BITS { get; set; }
 }
 
 [System.SerializableAttribute()]
@@ -216,6 +219,10 @@ public partial class ETK_XETK_DATARECONFIGURABLE_CALIBRATION_METHOD
 public partial class ETK_XETK_DATARECONFIGURABLE_CALIBRATION_METHODCALIBRATION_SETTINGS
 {
     public uint RANGES_COUNT { get; set; }
+    public ulong HANDLE_RANGE_LOWER { get; set; }
+    public ulong HANDLE_RANGE_UPPER { get; set; }
+    public ulong PAGE_SIZE_MIN { get; set; }
+    public ulong PAGE_SIZE_MAX { get; set; }
 
     [XmlArrayItem("RANGE", IsNullable = false)]
     public ETK_XETK_DATARECONFIGURABLE_CALIBRATION_METHODCALIBRATION_SETTINGSRANGE[] RANGES { get; set; }

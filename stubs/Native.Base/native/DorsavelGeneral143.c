@@ -74,10 +74,10 @@ int RegisterApp(const char *appName, const char *appPath)
     return 1;
 }
 
-const char *getAppDataPath(void) { return folder("%s/.local/share/DORSAVEL/%s", app()); }
-const char *getDORSAVELLogFilePath(void) { return folder("%s/.local/share/DORSAVEL/%s", "Log"); }
-const char *getDORSAVELTempFilePath(void) { return folder("%s/.cache/DORSAVEL/%s", "Temp"); }
-const char *getDORSAVELSharedFilePath(void) { return folder("%s/.local/share/DORSAVEL/%s", "Shared"); }
+const char *getAppDataPath(void) { return folder("%s/.local/share/DORSAVEL/%s/", app()); }
+const char *getDORSAVELLogFilePath(void) { return folder("%s/.local/share/DORSAVEL/%s/", "Log"); }
+const char *getDORSAVELTempFilePath(void) { return folder("%s/.cache/DORSAVEL/%s/", "Temp"); }
+const char *getDORSAVELSharedFilePath(void) { return folder("%s/.local/share/DORSAVEL/%s/", "Shared"); }
 
 const char *GetAppPathFromRegistry(void)
 {

@@ -130,7 +130,7 @@ namespace XCT.Tests.P024_FunctionLibrary
         }
 
         // The temp folder of stubs/Native.Base lacks the trailing separator the callers append file names to.
-        [Fact(Skip = "needs getDORSAVELTempFilePath of stubs/Native.Base to end in a separator")]
+        [Fact]
         public void TempFiles_LieInTheTempFolderAndAreRemoved()
         {
             string tempDir = DorsavelGeneralDll.getDorsavelTempFilePath();
