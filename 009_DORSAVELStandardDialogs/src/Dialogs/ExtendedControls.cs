@@ -10,6 +10,25 @@ namespace DORSAVEL.StandardDialogs.Dialogs
 	internal class ExtendedRichTextBox : RichTextBox
 	{
 		/// <summary>
+		/// A null or empty text clears the box (as the RichTextBox of .NET does; Mono's rejects it).
+		/// </summary>
+		public new string Rtf
+		{
+			get { return base.Rtf; }
+			set
+			{
+				if (string.IsNullOrEmpty(value))
+				{
+					Text = string.Empty;
+				}
+				else
+				{
+					base.Rtf = value;
+				}
+			}
+		}
+
+		/// <summary>
 		/// Keeps the loaded text off the side edges: left and right become the indents of the
 		/// whole text. The managed RichTextBox has no formatting rectangle, so top and bottom are
 		/// not applied.

@@ -125,20 +125,26 @@ namespace DORSAVEL.StandardDialogs.HelperClasses
 		/// </summary>
 		public string GetNLSResource(string key, ELanguageType type)
 		{
+			// The names are written out: the short names share the values, so ToString could give
+			// "DE" instead of "German".
 			string nlsLanguage;
 			switch (type)
 			{
 				case ELanguageType.German:
-				case ELanguageType.French:
-				case ELanguageType.Japanese:
-				case ELanguageType.Chinese:
-					nlsLanguage = type.ToString();
+					nlsLanguage = "German";
 					break;
+				case ELanguageType.French:
+					nlsLanguage = "French";
+					break;
+				case ELanguageType.Japanese:
+					nlsLanguage = "Japanese";
+					break;
+				case ELanguageType.Chinese:
 				case ELanguageType.ChineseTraditional:
-					nlsLanguage = ELanguageType.Chinese.ToString();
+					nlsLanguage = "Chinese";
 					break;
 				default:
-					nlsLanguage = ELanguageType.English.ToString();
+					nlsLanguage = "English";
 					break;
 			}
 			return StringResource.ResourceManager.GetString(key + "_" + nlsLanguage, StringResource.Culture);
