@@ -36,6 +36,32 @@ namespace DORSAVEL.XCT.BLC.Model
         /// <summary>
         /// Unknown Version
         /// </summary>
-        Unknown = -1
+        Unknown = -1,
+        FixedSize = V2,
+        ReconfigurableSize = V3,
+        FlashRangeSpecific = FlashRangeSpecificEmuRAM,
+        FixedSizeMovable = FixedSizeNonMoveableEmuRAM,
+        FIXED_SIZE = V2,
+        RECONFIGURABLE_SIZE = V3,
+        FLASH_RANGE_SPECIFIC = FlashRangeSpecificEmuRAM,
+        FIXED_SIZE_NON_MOVEABLE = FixedSizeNonMoveableEmuRAM,
+        FIXED_SIZE_FLASH_RANGE_SPECIFIC = FixedFlashRangeSpecific,
+        OVERLAY_MANAGEMENT_DISABLED = SinglePage,
+        ECU_BUFFERED_CALIBRATION = EcuBufferedCalibration,
+        NOT_DEFINED = Unknown,
+        BufferedEcuEdition = EcuBufferedCalibration,
+        ETK = 7,
+        ETKplus = 8,
+        EcuSensPlus = 9,
+        Legacy = 10,
+        BINSUITE = FlashRangeSpecificEmuRAM,
+        LertEmulationIr = FixedSizeNonMoveableEmuRAM,
+        LertFixedSize = V2,
+        LertV3 = V3,
+        LertV4 = FlashRangeSpecificEmuRAM,
+        NotSupported = Unknown,
+        Version3 = V3,
+        Version_3_xx = V3,
+        Version_4_xx = V2,
     }
 }

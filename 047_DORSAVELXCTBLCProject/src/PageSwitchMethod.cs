@@ -1,5 +1,6 @@
 namespace DORSAVEL.XCT.BLC.Project {
 	using System;
+	using DORSAVEL.XCT.BLC.Model;
 	using FunctionLibrary;
 
 	public partial class PageSwitchMethod : Modifiable, IPageSwitchMethod {
@@ -447,6 +448,15 @@ namespace DORSAVEL.XCT.BLC.Project {
 					DORSAVEL.XCT.ASC.Logging.LoggingLevel.Warning,
 					_omd.Version, modelPsm.OMD.SupportedVersions[0]);
 				_omd.Version = modelPsm.OMD.SupportedVersions[0];
+			}
+		}
+
+		private void CheckOmdCid(DORSAVEL.XCT.BLC.Model.IPageSwitchMethod modelPsm) {
+			// An OMD CID outside the supported list is replaced silently, without a log entry.
+			if (!modelPsm.OMD.IsAvailable) return;
+
+			if (!ContainsValue(modelPsm.OMD.SupportedCIDs, _omd.CID)) {
+				_omd.CID = modelPsm.OMD.SupportedCIDs[0];
 			}
 		}
 

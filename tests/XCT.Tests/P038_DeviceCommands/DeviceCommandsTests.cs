@@ -1,0 +1,200 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using DORSAVEL.XCT.BLC.Project;
+using DORSAVEL.XCT.GUI.Project;
+using DORSAVEL.XCT.HAC.Project;
+using DORSAVEL.XCT.UIP.HardwareList;
+using Xunit;
+using XCT.Tests.P053_UIPProject;
+using App = XCT.Tests.P016_FrameworkCore.TestApplication;
+
+namespace XCT.Tests.P038_DeviceCommands
+{
+    [Collection("FrameworkApplication")]
+    public class DeviceCommandsTests
+    {
+        static readonly string Forms = App.Extension("XCT.GUI", App.Reflect("MessageForm", typeof(MessageForm)), App.Reflect("EditDeviceAliasForm", typeof(EditDeviceAliasForm)));
+
+        static IDevice Device(List<object> written)
+        {
+            IDevice device = Fake.Of<IDevice>();
+            Fake f = Fake.Get(device);
+            f.Calls["WriteECUReset"] = a => { written.Add(a[0]); return true; };
+            f.Calls["WriteECUPage"] = a => { written.Add(a[0]); return true; };
+            return device;
+        }
+
+        [Fact]
+        public void EditAlias_WritesTheNewAlias_AndKeepsTheOldOneWhenTheDeviceRefuses()
+        {
+            Xct.Run(Forms, a =>
+            {
+                IDevice device = Device(new List<object>());
+                Fake f = Fake.Get(device);
+                f.Values["Alias"] = "old";
+                bool accept = false;
+                f.Calls["WriteAlias"] = args => accept;
+                EditDeviceAliasCmd cmd = new EditDeviceAliasCmd();
+                cmd.SetContext(device);
+                System.Action<Form> rename = form => { ((IEditDeviceAliasForm)form).Alias = "bench"; form.DialogResult = DialogResult.OK; };
+
+                Xct.Answering(cmd.Run, rename);
+                Assert.Equal("old", device.Alias);
+
+                accept = true;
+                Xct.Answering(cmd.Run, rename);
+                Assert.Equal("bench", device.Alias);
+            }, typeof(EditDeviceAliasCmd), typeof(MessageForm));
+        }
+
+        [Fact]
+        public void SetReset_AsksFirst_ThenWritesItsResetMode()
+        {
+            Xct.Run(Forms, a =>
+            {
+                List<object> written = new List<object>();
+                IDevice device = Device(written);
+                SetLogicalResetECUCmd logical = new SetLogicalResetECUCmd();
+                logical.SetContext(device);
+                SetResetECUCmd physical = new SetResetECUCmd();
+                physical.SetContext(device);
+
+                Assert.Single(Xct.Answering(logical.Run, Xct.Close(DialogResult.No)));
+                Assert.Empty(written);
+                Xct.Answering(physical.Run, Xct.Close(DialogResult.Yes));
+                Assert.Equal(new object[] { EcuResetMode.Physical_Reset }, written);
+                Assert.True(device.ECUReset);
+
+                // Once a reset is set, a further one is written without asking.
+                Assert.Empty(Xct.Answering(logical.Run));
+                Assert.Equal(2, written.Count);
+                Assert.NotEqual(EcuResetMode.Physical_Reset, written[1]);
+            }, typeof(SetResetECUCmd), typeof(MessageForm));
+        }
+
+        [Fact]
+        public void HexEditor_WarnsOnce_ThenShowsTheDeviceMemory()
+        {
+            string editor = App.Extension("XCT.GUI", App.Reflect("HexEditor", typeof(DORSAVEL.XCT.GUI.HexEditor.HexEditor)));
+            Xct.Run(Forms + editor, a =>
+            {
+                IDevice device = Device(new List<object>());
+                Fake.Get(device).At("HardwareDevice").Calls["GetRawBytes"] = args => new byte[] { 0xDE, 0xAD, 0xBE, 0xEF };
+                ShowHexEditorCmd cmd = new ShowHexEditorCmd();
+                cmd.SetContext(device);
+                string dump = null;
+                System.Action<Form> read = form =>
+                {
+                    Application.DoEvents();
+                    dump = System.Linq.Enumerable.First(System.Linq.Enumerable.OfType<TextBox>(Xct.All(form)), t => t.Multiline).Text;
+                    form.Close();
+                };
+
+                Assert.Equal(2, Xct.Answering(cmd.Run, Xct.Close(DialogResult.Yes), read).Count);
+                Assert.Equal("00000000  DE AD BE EF", dump.Trim());
+                Assert.Single(Xct.Answering(cmd.Run, read));
+            }, typeof(ShowHexEditorCmd), typeof(MessageForm));
+        }
+
+        /// <summary>
+        /// The hardware search runs in the background while the busy message shows. (The message
+        /// is closed through the window thread's message queue, which under Mono is the first
+        /// thread that made a window, so the test does not wait for it.)
+        /// </summary>
+        [Fact]
+        public void RefreshHardware_SearchesInTheBackground_BehindABusyMessage()
+        {
+            Fake search = new Fake(typeof(Solrolin.Framework.Core.Commands.ICommand));
+            System.Threading.ManualResetEvent release = new System.Threading.ManualResetEvent(false), done = new System.Threading.ManualResetEvent(false);
+            int searchThread = 0;
+            search.Calls["Run"] = args => { searchThread = System.Threading.Thread.CurrentThread.ManagedThreadId; release.WaitOne(5000); done.Set(); return null; };
+            string nodes = App.Extension("XCT.GUI", App.Reflect("BusyMessageForm", typeof(BusyMessageForm))) + App.Extension("XCT.BLW", Xct.Object("RefreshHardwareCmd", search.Proxy));
+            Xct.Run(nodes, a =>
+            {
+                new RefreshHardwareCmd().Run();
+                Assert.Contains(Application.OpenForms.Cast<Form>(), f => f is BusyMessageForm && f.Visible);
+
+                release.Set();
+                Assert.True(done.WaitOne(5000));
+                Assert.NotEqual(System.Threading.Thread.CurrentThread.ManagedThreadId, searchThread);
+                foreach (Form busy in Application.OpenForms.Cast<Form>().Where(f => f is BusyMessageForm).ToList())
+                    busy.Close();
+            }, typeof(RefreshHardwareCmd), typeof(MessageForm));
+        }
+
+        /// <summary>An upload asks first and hands the configuration and the device to the upload.</summary>
+        [Fact]
+        public void Upload_AsksFirst_ThenUploadsIntoTheConfiguration()
+        {
+            Fake upload = new Fake(typeof(Solrolin.Framework.Core.Commands.ICommand), typeof(IConfigAssignment), typeof(IDeviceAssignment));
+            string nodes = App.Extension("XCT.GUI", App.Reflect("UploadMessageForm", typeof(UploadMessageForm))) + App.Extension("XCT.BLW", Xct.Object("UploadConfigurationCmd", upload.Proxy));
+            Xct.Run(nodes, a =>
+            {
+                IDevice device = Device(new List<object>());
+                Fake.Get(device).Calls["IsReadyToUpload"] = args => true;
+                IConfiguration config = Fake.Of<IConfiguration>();
+                Xct.Workspace.Values["ActiveDevice"] = device;
+                Xct.Workspace.Values["ActiveConfiguration"] = config;
+
+                Assert.Single(Xct.Answering(new UploadConfigurationCmd().Run, Xct.Close(DialogResult.Cancel)));
+                Assert.Empty(upload.Log);
+
+                Xct.Answering(new UploadConfigurationCmd().Run, Xct.Close(DialogResult.OK));
+                Assert.Same(config, upload.Values["Configuration"]);
+                Assert.Same(device, upload.Values["Device"]);
+                Assert.Contains("Run", upload.Log);
+            }, typeof(UploadConfigurationCmd), typeof(MessageForm));
+        }
+
+        /// <summary>
+        /// A download asks first, then writes the active configuration to its device behind the
+        /// busy message; an invalid configuration is refused with a message and nothing is written.
+        /// </summary>
+        [Fact]
+        public void Download_AsksFirst_AndRefusesAnInvalidConfiguration()
+        {
+            Fake download = new Fake(typeof(Solrolin.Framework.Core.Commands.ICommand), typeof(IConfigAssignment));
+            string nodes = App.Extension("XCT.GUI", App.Reflect("DownloadMessageForm", typeof(DownloadMessageForm)), App.Reflect("BusyMessageForm", typeof(BusyMessageForm)))
+                + Forms + App.Extension("XCT.BLW", Xct.Object("DownloadConfigurationCmd", download.Proxy));
+            Xct.Run(nodes, a =>
+            {
+                IDevice device = Device(new List<object>());
+                Fake.Get(device).Calls["IsReadyToDownload"] = args => true;
+                IConfiguration config = Fake.Of<IConfiguration>();
+                Fake.Get(config).Values["Device"] = device;
+                Xct.Workspace.Values["ActiveConfiguration"] = config;
+
+                Assert.Single(Xct.Answering(new DownloadConfigurationCmd().Run, Xct.Close(DialogResult.Cancel)));
+                Assert.Empty(download.Log);
+
+                Xct.Answering(new DownloadConfigurationCmd().Run, Xct.Close(DialogResult.OK));
+                Assert.Same(config, download.Values["Configuration"]);
+                Assert.Contains("Run", download.Log);
+
+                download.Log.Clear();
+                Fake.Get(config).Calls["CheckConfigValidity"] = args => EInvalidtyType.Rasters;
+                Assert.Single(Xct.Answering(new DownloadConfigurationCmd().Run, Xct.Close(DialogResult.OK)));
+                Assert.Empty(download.Log);
+            }, typeof(DownloadConfigurationCmd), typeof(MessageForm));
+        }
+
+        [Fact]
+        public void SwitchPage_WritesTheOtherPage()
+        {
+            Xct.Run(Forms, a =>
+            {
+                List<object> written = new List<object>();
+                IDevice device = Device(written);
+                SwitchECUPageCmd cmd = new SwitchECUPageCmd();
+                cmd.SetContext(device);
+
+                device.CurrentDevicePage = EMemoryPage.Working;
+                cmd.Run();
+                device.CurrentDevicePage = EMemoryPage.Reference;
+                cmd.Run();
+                Assert.Equal(new object[] { EMemoryPage.Reference, EMemoryPage.Working }, written);
+            }, typeof(SwitchECUPageCmd), typeof(MessageForm));
+        }
+    }
+}
