@@ -40,7 +40,8 @@ namespace XCT.Tests.P028_SyncFusionUI
 
         public static readonly string MenuPlugin =
               App.Extension("Application.GUI", "<Reflect extension=\"MainWindow\" type=\"Solrolin.Framework.Core.GAL.SyncFusionUI.SfWdiMainWindow\" assembly=\"" + typeof(SfMainFrameBarManager).Assembly.Location + "\" singleton=\"true\"/>")
-            + App.Extension("Test.Controls", App.Reflect("Notes", typeof(NotesControl)))
+            + App.Extension("Test.Controls", App.Reflect("Notes", typeof(NotesControl)),
+                "<SfStatusBar extension=\"Status\" dock=\"Bottom\" height=\"22\"><OrderedReflect extension=\"Text\" type=\"" + typeof(SfStatusBarPanel).FullName + "\" assembly=\"" + System.IO.Path.Combine(GuiApp.BinDir, "SyncFusionUI.dll") + "\"/></SfStatusBar>")
             + App.Extension("Test.Pads", "<SfPad extension=\"Notes\" text=\"Notes\" position=\"right\" control=\"Test.Controls.Notes\" singleton=\"true\"/>")
             + App.Extension("Application.GUI.MainWindow.MenuSystem.Bars", "<SfMenuBar extension=\"Main\" name=\"Main Menu\" is_main_menu=\"true\"/>", "<SfToolBar extension=\"Standard\" name=\"Standard\"/>")
             + App.Extension("Application.GUI.MainWindow.MenuSystem.Items",
@@ -111,6 +112,11 @@ namespace XCT.Tests.P028_SyncFusionUI
                 notes().PerformClick();
                 GuiApp.Pump(100);
                 Assert.False(notes().Checked);
+
+                // A status bar with its panels, as the menu system's controls are made.
+                Syncfusion.Windows.Forms.Tools.StatusBarAdv status = SAF.New<Syncfusion.Windows.Forms.Tools.StatusBarAdv>("Test.Controls.Status");
+                Assert.Equal(DockStyle.Bottom, status.Dock);
+                Assert.IsType<SfStatusBarPanel>(status.Panels.Single());
 
                 // Views are tabbed MDI children; removing one closes it.
                 TestView view = new TestView();
