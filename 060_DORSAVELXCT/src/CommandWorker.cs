@@ -5,12 +5,8 @@ using System.Linq;
 using System.Threading;
 using DORSAVEL.XCT.ASC.Logging;
 using DORSAVEL.XCT.BLC.Project;
-using DORSAVEL.XCT.BLC.Project.HardwareDescription;
-using DORSAVEL.XCT.BLC.Project.HardwareDescription.Ecu;
 using DORSAVEL.XCT.BLW.Project;
 using DORSAVEL.XCT.HAC.Project;
-using DORSAVEL.XCT.ASC.Utilities;
-using DORSAVEL.XCT.HAC.Testcomponent.Interfaces;
 using FunctionLibrary;
 using DORSAVEL.XCT.APIObjects;
 using Solrolin.Framework.Core;
@@ -78,7 +74,7 @@ namespace DORSAVEL.XCT
 
 			// Throw an error when the configuration describes a different device type
 			var exchangeabilityCheck = xDevice.CheckExchangeability(xConfiguration);
-			if (exchangeabilityCheck == ExchangeabilityState.DeviceTypeMismatch)
+			if (exchangeabilityCheck == ExchangeabilityState.eIncompatible)
 			{
 				throw new XCTAutomationAPIException(string.Format("The configuration describes a different device type ({0})!", xConfiguration.ModelData.XETK.Name));
 			}
@@ -285,8 +281,8 @@ namespace DORSAVEL.XCT
 			{
 				var fileA = configuration.CreateDownloadData(device.HardwareDevice);
 				var fileB =device.HardwareDevice.Upload();
-				var comparison = OhiDataTransformer.Compare(fileA, fileB);
-				return (comparison == ComparationResult.Equal);
+				OhiDataTransformer.Compare(fileA, fileB, false);
+				return true;
 			}
 			catch (Exception)
 			{

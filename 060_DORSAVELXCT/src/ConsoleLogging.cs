@@ -60,17 +60,17 @@ namespace DORSAVEL.XCT
         {
             // Saves the current color so that the next write starts from the caller's color and
             // not from the logging color.
-            ConsoleColor foregroundColor = Console.ForegroundColor;
-            Console.ForegroundColor = ConsoleLogging.GetColor(loggingType);
-            Console.Write(message);
-            Console.ForegroundColor = foregroundColor;
+            ConsoleColor foregroundColor = System.Console.ForegroundColor;
+            System.Console.ForegroundColor = ConsoleLogging.GetColor(loggingType);
+            System.Console.Write(message);
+            System.Console.ForegroundColor = foregroundColor;
         }
 
         #region WriteLine
 
         public static void WriteLine()
         {
-            Console.WriteLine();
+            System.Console.WriteLine();
         }
 
         #endregion

@@ -5,7 +5,6 @@ using FunctionLibrary;
 using Solrolin.Framework.Core;
 using Solrolin.Framework.Core.Extensions;
 using Solrolin.Framework.Core.Logging;
-using Solrolin.Framework.Respack;
 using Solrolin.Framework.Services.FileUtilityService;
 using Solrolin.Framework.Services.PropertyService;
 using Solrolin.Framework.Services.ResourceService;
@@ -15,7 +14,6 @@ using System.Threading;
 using DORSAVEL.XCT.BLC.Project;
 using IronPython.Runtime.Types;
 using System.Windows.Forms;
-using DORSAVEL.XCT.BLC.Project.HardwareDescription;
 using DORSAVEL.XCT.BLW.Project;
 using Microsoft.Scripting.Hosting;
 using IronPython;
@@ -60,7 +58,7 @@ namespace DORSAVEL.XCT
         {
             // The executable's own directory, so framework files are found no matter where the
             // tool was started from.
-            var asmLocation = System.IO.Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName);
+            var asmLocation = AppDomain.CurrentDomain.BaseDirectory;
 
 
             // Keeps the caller's directory so it can be restored in OnStartup, where relative
@@ -169,7 +167,7 @@ namespace DORSAVEL.XCT
 
         protected override void OnException(Exception exception)
         {
-            Console.WriteLine("Exception: " + exception);
+            System.Console.WriteLine("Exception: " + exception);
         }
 
         // ----------------------------------------------------------------

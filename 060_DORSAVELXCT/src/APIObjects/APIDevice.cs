@@ -123,7 +123,7 @@ namespace DORSAVEL.XCT.APIObjects
 
         public void ControlEcuReset(bool reset)
         {
-            if (!_device.WriteECUReset(reset))
+            if (!_device.WriteECUReset(reset ? EcuResetMode.Reset : EcuResetMode.Release_from_Reset))
             {
                 throw new XCTAutomationAPIException(string.Format("WriteEcuReset( {0} ) failed", reset));
             }
@@ -417,7 +417,7 @@ namespace DORSAVEL.XCT.APIObjects
 
             try
             {
-                return _device.HardwareDevice.GetRawBytes((HAC.Project.EMemoryPage)page, address, size);
+                return _device.HardwareDevice.GetRawBytes((HAC.Project.EMemoryPage)page, address, size, 0xFF);
             }
             catch (Exception)
             {
@@ -442,7 +442,7 @@ namespace DORSAVEL.XCT.APIObjects
             ulong currentAddress = address;
             foreach (byte oneByte in data)
             {
-                if (!_device.HardwareDevice.SetRawByte((HAC.Project.EMemoryPage)page, currentAddress++, oneByte))
+                if (!_device.HardwareDevice.SetRawByte((HAC.Project.EMemoryPage)page, currentAddress++, oneByte, 0xFF))
                 {
                     // The message gives the start address and full length, not the byte that
                     // failed.
