@@ -15,11 +15,31 @@ namespace XCT.Tests.P060_XCTConsole
         public int ExitCode;
         public string Output;
 
-        public ConsoleRunner(string devices = null)
+        /// <summary>The stand-in XETK-S30.1 at 127.0.0.2.</summary>
+        public const string Xetk = "<Device serialNumber='XETK-S30.1-A-0001001' systemSerialNumber='0001001' etkType='0x5000' systemType='0x3000100' "
+            + "ipAddress='127.0.0.2' subnetMask='255.0.0.0' macAddress='00-00-5E-00-53-01' hostName='xetk-0001001' search='Etk' baseId='5' extensionId='1' "
+            + "hardwareName='XETK-S30.1' firmwareVersion='0x010200' />";
+
+        /// <summary>The configuration a device of model XETK-S30.1 holds.</summary>
+        public const string XetkConfiguration = "<ETK_XETK_DATA><PROJECT_ID>P1</PROJECT_ID><ETK_XETK_DEVICES><AMLVersion>ETK_XETK_AML_VERSION_2_11_0</AMLVersion>"
+            + "<XETKS><XETK><DEVICE_ID>0</DEVICE_ID><XETK_CONFIG_PAIRS><CONFIG><PARAMETER>Device</PARAMETER><VALUE>XETK-S30.1</VALUE></CONFIG></XETK_CONFIG_PAIRS></XETK></XETKS>"
+            + "</ETK_XETK_DEVICES><TP_BLOB><BYTE_ORDER>BYTE_ORDER_MSB_LAST</BYTE_ORDER></TP_BLOB><MEMORY_SEGMENTS /></ETK_XETK_DATA>";
+
+        /// <summary>
+        /// A run against the stand-in devices given (none: an empty network), searched on the loopback adapter the
+        /// saved adapter settings select; a device with a configuration holds the XETK-S30.1 one.
+        /// </summary>
+        public ConsoleRunner(string devices = "", bool configured = true)
         {
             Directory.CreateDirectory(Dir);
-            if (devices != null)
-                File.WriteAllText(Path.Combine(Dir, "devices.xml"), "<Asap1bAccessStandIn>" + devices + "</Asap1bAccessStandIn>");
+            File.WriteAllText(Path.Combine(Dir, "devices.xml"), "<Asap1bAccessStandIn>" + devices + "</Asap1bAccessStandIn>");
+            string state = Path.Combine(Dir, "devices.state", "XETK-S30.1-A-0001001");
+            Directory.CreateDirectory(state);
+            if (configured)
+                File.WriteAllText(Path.Combine(state, "configuration.xml"), XetkConfiguration);
+            string settings = Path.Combine(Dir, ".config", "DORSAVEL", "XCT");
+            Directory.CreateDirectory(settings);
+            File.WriteAllText(Path.Combine(settings, "NWAdapterSettings.xml"), "<NetworkAdapterSettings><SelectedAddress adapter='lo' ipAddress='127.0.0.1' /></NetworkAdapterSettings>");
         }
 
         public static string Sample(string name) { return Path.Combine(Repo, "bin", "Samples", name); }
@@ -40,9 +60,7 @@ namespace XCT.Tests.P060_XCTConsole
             info.EnvironmentVariables["HOME"] = Dir;
             info.EnvironmentVariables["MONO_IOMAP"] = "all";
             info.EnvironmentVariables["TERM"] = "xterm";
-            string settings = Path.Combine(Dir, "devices.xml");
-            if (File.Exists(settings))
-                info.EnvironmentVariables["ASAP1B_STANDIN_SETTINGS"] = settings;
+            info.EnvironmentVariables["ASAP1B_STANDIN_SETTINGS"] = Path.Combine(Dir, "devices.xml");
             using (Process process = Process.Start(info))
             {
                 var error = process.StandardError.ReadToEndAsync();
