@@ -38,5 +38,93 @@ namespace XCT.Tests.P053_UIPProject
                 Assert.Contains("Run", blw.Log);
             }, typeof(DeleteConfigurationCmd), typeof(ConfigMessageForm));
         }
+
+        /// <summary>
+        /// Closing a modified project asks to save: Yes saves and then closes, No closes without
+        /// saving, Cancel keeps the project and tells the caller.
+        /// </summary>
+        [Fact]
+        public void CloseProject_AsksToSaveAModifiedProject()
+        {
+            string saveNode, closeNode;
+            Fake save = Blw("SaveProjectCmd", out saveNode, typeof(IProjectAssignment));
+            Fake close = Blw("CloseProjectCmd", out closeNode, typeof(IProjectAssignment));
+            Xct.Run(App.Extension("XCT.GUI", App.Reflect("ProjectMessageForm", typeof(ProjectMessageForm))) + saveNode + closeNode, a =>
+            {
+                IProject project = Fake.Of<IProject>();
+                Fake modification = Fake.Get(project).At("ModificationController");
+                save.Calls["Run"] = args => { modification.Values["Modified"] = false; return null; };
+                Xct.Workspace.Values["ActiveProject"] = project;
+
+                modification.Values["Modified"] = true;
+                CloseProjectCmd cmd = new CloseProjectCmd();
+                Assert.Single(Xct.Answering(cmd.Run, Xct.Close(DialogResult.Cancel)));
+                Assert.True(cmd.UserCanceled);
+                Assert.Empty(save.Log);
+                Assert.Empty(close.Log);
+
+                Xct.Answering(new CloseProjectCmd().Run, Xct.Close(DialogResult.No));
+                Assert.Empty(save.Log);
+                Assert.Same(project, close.Values["Project"]);
+                Assert.Contains("Run", close.Log);
+
+                close.Log.Clear();
+                cmd = new CloseProjectCmd();
+                Xct.Answering(cmd.Run, Xct.Close(DialogResult.Yes));
+                Assert.Same(project, save.Values["Project"]);
+                Assert.Equal(new[] { "set_Project", "Run" }, save.Log);
+                Assert.Contains("Run", close.Log);
+                Assert.False(cmd.UserCanceled);
+            }, typeof(CloseProjectCmd), typeof(ProjectMessageForm));
+        }
+
+        /// <summary>
+        /// Saving a project saves it where it is; a temporary project first asks for its name and
+        /// path and is saved there as a project of its own.
+        /// </summary>
+        [Fact]
+        public void SaveProject_SavesInPlace_OrAsksNameAndPathForATemporaryProject()
+        {
+            string saveNode, saveAsNode;
+            Fake save = Blw("SaveProjectCmd", out saveNode, typeof(IProjectAssignment));
+            Fake saveAs = Blw("SaveProjectAsCmd", out saveAsNode, typeof(IProjectAssignment), typeof(IFilePathAssignment));
+            Xct.Run(App.Extension("XCT.GUI", App.Reflect("TempProjectMessageForm", typeof(TempProjectMessageForm))) + saveNode + saveAsNode, a =>
+            {
+                IProject project = Fake.Of<IProject>();
+                Xct.Workspace.Values["ActiveProject"] = project;
+
+                Assert.Empty(Xct.Answering(new SaveProjectCmd().Run));
+                Assert.Same(project, save.Values["Project"]);
+                Assert.Contains("Run", save.Log);
+
+                string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "P053_" + System.Guid.NewGuid().ToString("N") + ".xct");
+                project.IsTemporary = true;
+                var shown = Xct.Answering(new SaveProjectCmd().Run, form =>
+                {
+                    ((ITempProjectMessageForm)form).ProjectName = "Bench";
+                    ((ITempProjectMessageForm)form).FilePath = path;
+                    form.DialogResult = DialogResult.OK;
+                });
+                Assert.Single(shown);
+                Assert.Equal(path, saveAs.Values["FilePath"]);
+                Assert.Same(project, saveAs.Values["Project"]);
+                Assert.Equal("Bench", project.Name);
+                Assert.False(project.IsTemporary);
+            }, typeof(SaveProjectCmd), typeof(TempProjectMessageForm));
+        }
+
+        /// <summary>The hidden internal form opens after its quiz, however the quiz ends.</summary>
+        [Fact]
+        public void InternalForm_OpensAfterTheQuiz()
+        {
+            string forms = App.Extension("XCT.GUI", App.Reflect("RecaptchaForm", typeof(DORSAVEL.XCT.GUI.Project.InternalForms.RecaptchaForm)),
+                App.Reflect("TelnetiaForm", typeof(DORSAVEL.XCT.GUI.Project.InternalForms.TelnetiaForm)));
+            Xct.Run(forms, a =>
+            {
+                var shown = Xct.Answering(new DORSAVEL.XCT.UIP.Project.Commands.InternalCommands.ShowTelnetiaForm().Run,
+                    Xct.Close(DialogResult.Cancel), Xct.Close(DialogResult.OK));
+                Assert.Equal(new[] { "Recaptcha", "Telnetia" }, shown);
+            }, typeof(CloseProjectCmd));
+        }
     }
 }

@@ -1,0 +1,168 @@
+using System.Collections.Generic;
+using System.Windows.Forms;
+using DORSAVEL.XCT.BLC.Project;
+using DORSAVEL.XCT.GUI.Project;
+using DORSAVEL.XCT.HAC.Project;
+using DORSAVEL.XCT.UIP.HardwareList;
+using Xunit;
+using XCT.Tests.P053_UIPProject;
+using App = XCT.Tests.P016_FrameworkCore.TestApplication;
+
+namespace XCT.Tests.P038_DeviceCommands
+{
+    [Collection("FrameworkApplication")]
+    public class DeviceCommandsTests
+    {
+        static readonly string Forms = App.Extension("XCT.GUI", App.Reflect("MessageForm", typeof(MessageForm)), App.Reflect("EditDeviceAliasForm", typeof(EditDeviceAliasForm)));
+
+        static IDevice Device(List<object> written)
+        {
+            IDevice device = Fake.Of<IDevice>();
+            Fake f = Fake.Get(device);
+            f.Calls["WriteECUReset"] = a => { written.Add(a[0]); return true; };
+            f.Calls["WriteECUPage"] = a => { written.Add(a[0]); return true; };
+            return device;
+        }
+
+        [Fact]
+        public void EditAlias_WritesTheNewAlias_AndKeepsTheOldOneWhenTheDeviceRefuses()
+        {
+            Xct.Run(Forms, a =>
+            {
+                IDevice device = Device(new List<object>());
+                Fake f = Fake.Get(device);
+                f.Values["Alias"] = "old";
+                bool accept = false;
+                f.Calls["WriteAlias"] = args => accept;
+                EditDeviceAliasCmd cmd = new EditDeviceAliasCmd();
+                cmd.SetContext(device);
+                System.Action<Form> rename = form => { ((IEditDeviceAliasForm)form).Alias = "bench"; form.DialogResult = DialogResult.OK; };
+
+                Xct.Answering(cmd.Run, rename);
+                Assert.Equal("old", device.Alias);
+
+                accept = true;
+                Xct.Answering(cmd.Run, rename);
+                Assert.Equal("bench", device.Alias);
+            }, typeof(EditDeviceAliasCmd), typeof(MessageForm));
+        }
+
+        [Fact]
+        public void SetReset_AsksFirst_ThenWritesItsResetMode()
+        {
+            Xct.Run(Forms, a =>
+            {
+                List<object> written = new List<object>();
+                IDevice device = Device(written);
+                SetLogicalResetECUCmd logical = new SetLogicalResetECUCmd();
+                logical.SetContext(device);
+                SetResetECUCmd physical = new SetResetECUCmd();
+                physical.SetContext(device);
+
+                Assert.Single(Xct.Answering(logical.Run, Xct.Close(DialogResult.No)));
+                Assert.Empty(written);
+                Xct.Answering(physical.Run, Xct.Close(DialogResult.Yes));
+                Assert.Equal(new object[] { EcuResetMode.Physical_Reset }, written);
+                Assert.True(device.ECUReset);
+
+                // Once a reset is set, a further one is written without asking.
+                Assert.Empty(Xct.Answering(logical.Run));
+                Assert.Equal(2, written.Count);
+                Assert.NotEqual(EcuResetMode.Physical_Reset, written[1]);
+            }, typeof(SetResetECUCmd), typeof(MessageForm));
+        }
+
+        [Fact]
+        public void HexEditor_WarnsOnce_ThenShowsTheDeviceMemory()
+        {
+            string editor = App.Extension("XCT.GUI", App.Reflect("HexEditor", typeof(DORSAVEL.XCT.GUI.HexEditor.HexEditor)));
+            Xct.Run(Forms + editor, a =>
+            {
+                IDevice device = Device(new List<object>());
+                Fake.Get(device).At("HardwareDevice").Calls["GetRawBytes"] = args => new byte[] { 0xDE, 0xAD, 0xBE, 0xEF };
+                ShowHexEditorCmd cmd = new ShowHexEditorCmd();
+                cmd.SetContext(device);
+                string dump = null;
+                System.Action<Form> read = form =>
+                {
+                    Application.DoEvents();
+                    dump = System.Linq.Enumerable.First(System.Linq.Enumerable.OfType<TextBox>(Xct.All(form)), t => t.Multiline).Text;
+                    form.Close();
+                };
+
+                Assert.Equal(2, Xct.Answering(cmd.Run, Xct.Close(DialogResult.Yes), read).Count);
+                Assert.Equal("00000000  DE AD BE EF", dump.Trim());
+                Assert.Single(Xct.Answering(cmd.Run, read));
+            }, typeof(ShowHexEditorCmd), typeof(MessageForm));
+        }
+
+        /// <summary>The hardware search runs in the background behind a busy message that closes when it ends.</summary>
+        [Fact]
+        public void RefreshHardware_SearchesInTheBackground_BehindABusyMessage()
+        {
+            Fake search = new Fake(typeof(Solrolin.Framework.Core.Commands.ICommand));
+            System.Threading.ManualResetEvent release = new System.Threading.ManualResetEvent(false);
+            search.Calls["Run"] = args => { release.WaitOne(5000); return null; };
+            string nodes = App.Extension("XCT.GUI", App.Reflect("BusyMessageForm", typeof(BusyMessageForm))) + App.Extension("XCT.BLW", Xct.Object("RefreshHardwareCmd", search.Proxy));
+            Xct.Run(nodes, a =>
+            {
+                new RefreshHardwareCmd().Run();
+                System.Func<bool> busyShown = () => System.Linq.Enumerable.Any(System.Linq.Enumerable.OfType<BusyMessageForm>(Application.OpenForms), f => f.Visible);
+                Application.DoEvents();
+                Assert.True(busyShown());
+
+                release.Set();
+                System.DateTime end = System.DateTime.Now.AddSeconds(10);
+                while (busyShown() && System.DateTime.Now < end)
+                {
+                    Application.DoEvents();
+                    System.Threading.Thread.Sleep(20);
+                }
+                Assert.False(busyShown());
+                Assert.Equal(new[] { "Run" }, search.Log);
+            }, typeof(RefreshHardwareCmd), typeof(MessageForm));
+        }
+
+        /// <summary>An upload asks first and hands the configuration and the device to the upload.</summary>
+        [Fact]
+        public void Upload_AsksFirst_ThenUploadsIntoTheConfiguration()
+        {
+            Fake upload = new Fake(typeof(Solrolin.Framework.Core.Commands.ICommand), typeof(IConfigAssignment), typeof(IDeviceAssignment));
+            string nodes = App.Extension("XCT.GUI", App.Reflect("UploadMessageForm", typeof(UploadMessageForm))) + App.Extension("XCT.BLW", Xct.Object("UploadConfigurationCmd", upload.Proxy));
+            Xct.Run(nodes, a =>
+            {
+                IDevice device = Device(new List<object>());
+                Fake.Get(device).Calls["IsReadyToUpload"] = args => true;
+                IConfiguration config = Fake.Of<IConfiguration>();
+                Xct.Workspace.Values["ActiveDevice"] = device;
+                Xct.Workspace.Values["ActiveConfiguration"] = config;
+
+                Assert.Single(Xct.Answering(new UploadConfigurationCmd().Run, Xct.Close(DialogResult.Cancel)));
+                Assert.Empty(upload.Log);
+
+                Xct.Answering(new UploadConfigurationCmd().Run, Xct.Close(DialogResult.OK));
+                Assert.Same(config, upload.Values["Configuration"]);
+                Assert.Same(device, upload.Values["Device"]);
+                Assert.Contains("Run", upload.Log);
+            }, typeof(UploadConfigurationCmd), typeof(MessageForm));
+        }
+
+        [Fact]
+        public void SwitchPage_WritesTheOtherPage()
+        {
+            Xct.Run(Forms, a =>
+            {
+                List<object> written = new List<object>();
+                IDevice device = Device(written);
+                SwitchECUPageCmd cmd = new SwitchECUPageCmd();
+                cmd.SetContext(device);
+
+                device.CurrentDevicePage = EMemoryPage.Working;
+                cmd.Run();
+                device.CurrentDevicePage = EMemoryPage.Reference;
+                cmd.Run();
+                Assert.Equal(new object[] { EMemoryPage.Reference, EMemoryPage.Working }, written);
+            }, typeof(SwitchECUPageCmd), typeof(MessageForm));
+        }
+    }
+}
