@@ -54,6 +54,7 @@ namespace XCT.Tests.P060_XCTConsole
         public void DownloadToDeviceIsFollowedByAMatchingCompare()
         {
             var run = Imported(ConsoleRunner.Xetk).Run(Quote(ConsoleRunner.Sample("Download.py")) + " project.xct");
+            Assert.Contains("Downloading the configuration to the device succeeded", run.Output);
             Assert.Contains("device matches configuration: True", run.Output);
         }
 
