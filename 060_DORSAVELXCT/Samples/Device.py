@@ -1,5 +1,6 @@
 # XCTConsole Device.py: works on the first device found: alias, network settings, ECU memory, hardware
 # information and state, calibration wake-up, ECU reset and reboot.
+from System import Array, Byte
 device = XCT.SearchForHardware()[0]
 device.SetAlias("bench-1")
 print("alias '%s', address %s" % (device.Alias, device.IpAddress))
@@ -8,7 +9,7 @@ try:
 except Exception as e:
     print(e)
 print("firmware %s" % device.GetHardwareInfo(HWINFO.FirmwareVersion))
-device.WriteRawBytesToECU(EcuMemoryPage.WorkingPage, 0x80000000, bytearray([0x11, 0x22, 0x33, 0x44]))
+device.WriteRawBytesToECU(EcuMemoryPage.WorkingPage, 0x80000000, Array[Byte]([0x11, 0x22, 0x33, 0x44]))
 print("ECU memory: " + " ".join("%02X" % b for b in device.ReadRawBytesFromECU(EcuMemoryPage.WorkingPage, 0x80000000, 4)))
 print("calibration wake-up: %s" % device.StartCalibrationWakeup(0x80001000, 0xCAFE, 500))
 device.StopCalibrationWakeup()

@@ -64,6 +64,7 @@ namespace XCT.Tests.P060_XCTConsole
             var run = new ConsoleRunner(ConsoleRunner.Xetk).Run(Quote(ConsoleRunner.Sample("Device.py")));
             Assert.Contains("alias 'bench-1', address 127.0.0.2", run.Output);
             Assert.Contains("are not supported!", run.Output);
+            Assert.Contains("firmware ", run.Output);
             Assert.Contains("ECU memory: 11 22 33 44", run.Output);
             Assert.Contains("calibration wake-up: True", run.Output);
             var states = Regex.Matches(run.Output, "ECU reset state (\\d+)");
