@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -29,12 +30,13 @@ namespace XCT.Tests.P060_XCTConsole
             Assert.Contains("Invalid IP address specified: localhost", run.Output);
         }
 
-        /// <summary>A project imported from the A2L sample of 011 and saved as project.xct in the run's folder.</summary>
+        /// <summary>A project imported from the A2L sample and saved as project.xct in the run's folder (the scripts resolve
+        /// relative paths against their own folder, so the run passes full ones).</summary>
         private static ConsoleRunner Imported(string devices = "")
         {
             var run = new ConsoleRunner(devices);
-            string a2l = Path.Combine(ConsoleRunner.Repo, "tests", "XCT.Tests", "P011_ETKA2LHandler", "Samples", "Xetk_V2_11.a2l");
-            run.Run(Quote(ConsoleRunner.Sample("ImportA2L.py")) + " " + Quote(a2l) + " " + Quote(ConsoleRunner.Sample("ProjectConfig.xml")) + " project.xct");
+            run.Run(Quote(ConsoleRunner.Sample("ImportA2L.py")) + " " + Quote(ConsoleRunner.Sample("XetkS30.a2l")) + " "
+                + Quote(ConsoleRunner.Sample("ProjectConfig.xml")) + " " + Quote(Path.Combine(run.Dir, "project.xct")));
             Assert.True(File.Exists(Path.Combine(run.Dir, "project.xct")), run.Output);
             return run;
         }
@@ -45,7 +47,7 @@ namespace XCT.Tests.P060_XCTConsole
             var run = Imported();
             Assert.Contains("configuration ", run.Output);
             Directory.CreateDirectory(Path.Combine(run.Dir, "flash"));
-            run.Run(Quote(ConsoleRunner.Sample("Project.py")) + " project.xct flash copy.xct");
+            run.Run(Quote(ConsoleRunner.Sample("Project.py")) + " " + string.Join(" ", new[] { "project.xct", "flash", "copy.xct" }.Select(f => Quote(Path.Combine(run.Dir, f)))));
             Assert.Contains("flash configuration imported: ", run.Output);
             Assert.True(File.Exists(Path.Combine(run.Dir, "copy.xct")), run.Output);
         }
@@ -53,7 +55,8 @@ namespace XCT.Tests.P060_XCTConsole
         [Fact(Skip = WaitsFor047)]
         public void DownloadToDeviceIsFollowedByAMatchingCompare()
         {
-            var run = Imported(ConsoleRunner.Xetk).Run(Quote(ConsoleRunner.Sample("Download.py")) + " project.xct");
+            var imported = Imported(ConsoleRunner.Xetk);
+            var run = imported.Run(Quote(ConsoleRunner.Sample("Download.py")) + " " + Quote(Path.Combine(imported.Dir, "project.xct")));
             Assert.Contains("Downloading the configuration to the device succeeded", run.Output);
             Assert.Contains("device matches configuration: True", run.Output);
         }
