@@ -9,7 +9,7 @@ namespace XCT.Tests.P060_XCTConsole
     [Collection("FrameworkApplication")]
     public class AutomationApiTests
     {
-        private const string WaitsFor047 = "The workspace of 047 does not link the stand-in devices and A2L import finds no configuration yet";
+        private const string WaitsFor047 = "Waits for 047: the workspace does not yet link a stand-in device (Device.RetrievePageAvailability) nor open the imported project (Project.Open)";
 
         private static string Quote(string path) { return "'" + path + "'"; }
 
