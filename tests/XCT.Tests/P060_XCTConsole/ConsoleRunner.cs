@@ -57,6 +57,7 @@ namespace XCT.Tests.P060_XCTConsole
             info.UseShellExecute = false;
             info.RedirectStandardOutput = true;
             info.RedirectStandardError = true;
+            info.RedirectStandardInput = true;
             info.WorkingDirectory = Dir;
             info.EnvironmentVariables["HOME"] = Dir;
             info.EnvironmentVariables["MONO_IOMAP"] = "all";
