@@ -3,6 +3,7 @@ using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using System.Globalization;
+using System.IO;
 
 using Solrolin.Framework.Core;
 using Solrolin.Framework.Core.Extensions;
@@ -15,6 +16,7 @@ namespace DORSAVEL.XCT
   public class EntryPoint
   {
     static Mutex m_Mutex;
+    static FileStream m_Lock;
     /// <summary>
     /// Each read creates a new mutex and tries to take it without waiting. It is true only when no
     /// other instance holds it. The name comes from the assembly's full name, which includes its
@@ -25,6 +27,11 @@ namespace DORSAVEL.XCT
         get
       {
         m_Mutex = new Mutex(false, "Mutex "+Assembly.GetExecutingAssembly().ToString());
+
+        // Under Mono a named mutex is seen by its own process only; a lock on a file of the same name in
+        // the temp folder is seen by every process and ends with the process that holds it.
+        try { m_Lock = new FileStream(Path.Combine(Path.GetTempPath(), "Mutex " + Assembly.GetExecutingAssembly().GetName().Name), FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite); m_Lock.Lock(0, 1); }
+        catch (IOException) { return false; }
 
         return m_Mutex.WaitOne(TimeSpan.Zero, false);
       }
