@@ -1,0 +1,40 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using DORSAVEL.XCT;
+using DORSAVEL.XCT.Controls;
+using FunctionLibrary;
+using Xunit;
+using Xct = XCT.Tests.P053_UIPProject.Xct;
+
+namespace XCT.Tests.P032_XCT
+{
+    [Collection("FrameworkApplication")]
+    public class XctCommandsTests
+    {
+        [Fact]
+        public void AboutAndLanguageSelection_ShowTheirDialogs_AndOnlyOkKeepsTheChosenLanguage()
+        {
+            string before = DorsavelGeneralDll.GetApplicationLanguage();
+            try
+            {
+                Xct.Run("", a =>
+                {
+                    Assert.Equal(new[] { "About XCT" }, Xct.Answering(() => new AboutFormCmd().Run(), f => f.Close()));
+
+                    string other = before == "German" ? "French" : "German";
+                    Action<Form> choose = f => { IconComboBox box = Xct.All(f).OfType<IconComboBox>().Single(); box.SelectedIndex = box.FindIndex(other); };
+                    Assert.Equal(new[] { "Language" }, Xct.Answering(() => new ShowDorsavelLanguageSelectionCmd().Run(), f => { choose(f); f.DialogResult = DialogResult.Cancel; }));
+                    Assert.Equal(before, DorsavelGeneralDll.GetApplicationLanguage());
+
+                    Xct.Answering(() => new ShowDorsavelLanguageSelectionCmd().Run(), f => { choose(f); f.DialogResult = DialogResult.OK; });
+                    Assert.Equal(other, DorsavelGeneralDll.GetApplicationLanguage());
+                }, typeof(DORSAVEL.XCT.XCT));
+            }
+            finally
+            {
+                DorsavelGeneralDll.SetApplicationLanguage(before);
+            }
+        }
+    }
+}
