@@ -38,5 +38,192 @@ namespace XCT.Tests.P053_UIPProject
                 Assert.Contains("Run", blw.Log);
             }, typeof(DeleteConfigurationCmd), typeof(ConfigMessageForm));
         }
+
+        /// <summary>
+        /// Closing a modified project asks to save: Yes saves and then closes, No closes without
+        /// saving, Cancel keeps the project and tells the caller.
+        /// </summary>
+        [Fact]
+        public void CloseProject_AsksToSaveAModifiedProject()
+        {
+            string saveNode, closeNode;
+            Fake save = Blw("SaveProjectCmd", out saveNode, typeof(IProjectAssignment));
+            Fake close = Blw("CloseProjectCmd", out closeNode, typeof(IProjectAssignment));
+            Xct.Run(App.Extension("XCT.GUI", App.Reflect("ProjectMessageForm", typeof(ProjectMessageForm))) + saveNode + closeNode, a =>
+            {
+                IProject project = Fake.Of<IProject>();
+                Fake modification = Fake.Get(project).At("ModificationController");
+                save.Calls["Run"] = args => { modification.Values["Modified"] = false; return null; };
+                Xct.Workspace.Values["ActiveProject"] = project;
+
+                modification.Values["Modified"] = true;
+                CloseProjectCmd cmd = new CloseProjectCmd();
+                Assert.Single(Xct.Answering(cmd.Run, Xct.Close(DialogResult.Cancel)));
+                Assert.True(cmd.UserCanceled);
+                Assert.Empty(save.Log);
+                Assert.Empty(close.Log);
+
+                Xct.Answering(new CloseProjectCmd().Run, Xct.Close(DialogResult.No));
+                Assert.Empty(save.Log);
+                Assert.Same(project, close.Values["Project"]);
+                Assert.Contains("Run", close.Log);
+
+                close.Log.Clear();
+                cmd = new CloseProjectCmd();
+                Xct.Answering(cmd.Run, Xct.Close(DialogResult.Yes));
+                Assert.Same(project, save.Values["Project"]);
+                Assert.Equal(new[] { "set_Project", "Run" }, save.Log);
+                Assert.Contains("Run", close.Log);
+                Assert.False(cmd.UserCanceled);
+            }, typeof(CloseProjectCmd), typeof(ProjectMessageForm));
+        }
+
+        /// <summary>
+        /// Saving a project saves it where it is; a temporary project first asks for its name and
+        /// path and is saved there as a project of its own.
+        /// </summary>
+        [Fact]
+        public void SaveProject_SavesInPlace_OrAsksNameAndPathForATemporaryProject()
+        {
+            string saveNode, saveAsNode;
+            Fake save = Blw("SaveProjectCmd", out saveNode, typeof(IProjectAssignment));
+            Fake saveAs = Blw("SaveProjectAsCmd", out saveAsNode, typeof(IProjectAssignment), typeof(IFilePathAssignment));
+            Xct.Run(App.Extension("XCT.GUI", App.Reflect("TempProjectMessageForm", typeof(TempProjectMessageForm))) + saveNode + saveAsNode, a =>
+            {
+                IProject project = Fake.Of<IProject>();
+                Xct.Workspace.Values["ActiveProject"] = project;
+
+                Assert.Empty(Xct.Answering(new SaveProjectCmd().Run));
+                Assert.Same(project, save.Values["Project"]);
+                Assert.Contains("Run", save.Log);
+
+                string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "P053_" + System.Guid.NewGuid().ToString("N") + ".xct");
+                project.IsTemporary = true;
+                var shown = Xct.Answering(new SaveProjectCmd().Run, form =>
+                {
+                    ((ITempProjectMessageForm)form).ProjectName = "Bench";
+                    ((ITempProjectMessageForm)form).FilePath = path;
+                    form.DialogResult = DialogResult.OK;
+                });
+                Assert.Single(shown);
+                Assert.Equal(path, saveAs.Values["FilePath"]);
+                Assert.Same(project, saveAs.Values["Project"]);
+                Assert.Equal("Bench", project.Name);
+                Assert.False(project.IsTemporary);
+            }, typeof(SaveProjectCmd), typeof(TempProjectMessageForm));
+        }
+
+        /// <summary>
+        /// An imported project file with several configurations lets the user pick them; the
+        /// project opens as a temporary one with the picked configurations only.
+        /// </summary>
+        [Fact]
+        public void ConfigurationSelection_OpensThePickedConfigurationsAsTemporaryProject()
+        {
+            Fake open = new Fake(typeof(DORSAVEL.XCT.BLW.Project.IOpenProjectCmd));
+            IProject project = Fake.Of<IProject>();
+            open.Values["Project"] = project;
+            string nodes = App.Extension("XCT.GUI", App.Reflect("ConfigurationSelectionForm", typeof(ConfigurationSelectionForm)))
+                + App.Extension("XCT.BLW", Xct.Object("OpenProjectCmd", open.Proxy));
+            Xct.Run(nodes, a =>
+            {
+                IConfigurationSelectionCmd cmd = new ConfigurationSelectionCmd();
+                cmd.FilePath = "imported.xct";
+                cmd.Descriptors = new System.Collections.Generic.List<ConfigurationDescriptor>
+                {
+                    new ConfigurationDescriptor { ETK_XETK_ID = 5, ModelName = "XETK-S30.1", DisplayName = "A" },
+                    new ConfigurationDescriptor { ETK_XETK_ID = 7, ModelName = "ES891", DisplayName = "B" },
+                };
+                Xct.Answering(cmd.Run, form =>
+                {
+                    ListView list = System.Linq.Enumerable.Single(System.Linq.Enumerable.OfType<ListView>(Xct.All(form)));
+                    list.Items[1].Checked = true;
+                    form.DialogResult = DialogResult.OK;
+                });
+
+                Assert.Equal(new ulong[] { 7 }, (System.Collections.Generic.List<ulong>)open.Values["SelectedRefIds"]);
+                Assert.Equal("imported.xct", open.Values["FilePath"]);
+                Assert.Same(project, cmd.OpenedProject);
+                Assert.True(project.IsTemporary);
+                Assert.True(project.ProjectData.DistabConfiguration.IsETKUsed);
+            }, typeof(ConfigurationSelectionCmd), typeof(ConfigurationSelectionForm));
+        }
+
+        /// <summary>A new project is made of the devices the user checks in the new project dialog.</summary>
+        [Fact]
+        public void NewProject_IsMadeOfTheCheckedDevices()
+        {
+            string blwNode;
+            Fake create = Blw("NewProjectCmd", out blwNode, typeof(IFilePathAssignment), typeof(IProjectNameAssignment), typeof(IModelListAssignment), typeof(IControllerAssignment));
+            Xct.Run(App.Extension("XCT.GUI", App.Reflect("NewProjectForm", typeof(NewProjectForm))) + blwNode, a =>
+            {
+                System.Collections.Generic.List<IModel> models = new System.Collections.Generic.List<IModel>();
+                foreach (string name in new[] { "XETK-S30.1", "XETK-S22.0" })
+                {
+                    IModel model = Fake.Of<IModel>();
+                    Fake.Get(model).Values["Name"] = name;
+                    Fake.Get(model).At("ModelData").Values["SupportedMicroControllers"] = new[] { "TC399" };
+                    models.Add(model);
+                }
+                Fake list = new Fake(typeof(IModelList));
+                list.Calls["ToArray"] = args => models.ToArray();
+                Xct.Workspace.Values["Models"] = list.Proxy;
+                Xct.Workspace.Calls["GetAllAvailableMicroControllers"] = args => new[] { "TC399" };
+
+                Xct.Answering(new NewProjectCmd().Run, form =>
+                {
+                    ListView devices = System.Linq.Enumerable.First(System.Linq.Enumerable.OfType<ListView>(Xct.All(form)), l => l.Items.Count == 2);
+                    System.Linq.Enumerable.Single(System.Linq.Enumerable.Cast<ListViewItem>(devices.Items), i => i.Text == "XETK-S22.0").Checked = true;
+                    form.DialogResult = DialogResult.OK;
+                });
+
+                Assert.Same(models[1], Assert.Single((System.Collections.Generic.ICollection<IModel>)create.Values["Models"]));
+                Assert.Equal(System.IO.Path.GetFileNameWithoutExtension((string)create.Values["FilePath"]), create.Values["ProjectName"]);
+                Assert.Contains("Run", create.Log);
+            }, typeof(NewProjectCmd), typeof(NewProjectForm));
+        }
+
+        /// <summary>
+        /// Back to the standard view, features changed in the extended view are reset to their
+        /// defaults after the user agrees; without agreement the view stays extended.
+        /// </summary>
+        [Fact]
+        public void StandardView_ResetsExtendedFeaturesAfterAsking()
+        {
+            string resetNode, viewNode;
+            Fake reset = Blw("ResetConfigFeaturesCmd", out resetNode);
+            Fake view = Blw("SetViewStandardModeCmd", out viewNode);
+            Xct.Run(App.Extension("XCT.GUI", App.Reflect("MessageForm", typeof(MessageForm))) + resetNode + viewNode, a =>
+            {
+                IConfiguration config = Fake.Of<IConfiguration>();
+                Fake.Get(config).At("ConfigData.ConfigFeatures").Calls["HasDifferencesToDefault"] = args => true;
+                IProject project = Fake.Of<IProject>();
+                Fake.Get(project).At("Configurations").Calls["GetEnumerator"] = args => new System.Collections.Generic.List<IConfiguration> { config }.GetEnumerator();
+                Xct.Workspace.At("Projects").Calls["GetEnumerator"] = args => new System.Collections.Generic.List<IProject> { project }.GetEnumerator();
+                Xct.Workspace.Values["Mode"] = UserMode.Extended;
+
+                Assert.Single(Xct.Answering(new SetViewStandardModeCmd().Run, Xct.Close(DialogResult.No)));
+                Assert.Empty(reset.Log);
+                Assert.Empty(view.Log);
+
+                Xct.Answering(new SetViewStandardModeCmd().Run, Xct.Close(DialogResult.Yes));
+                Assert.Equal(new[] { "Run" }, reset.Log);
+                Assert.Equal(new[] { "Run" }, view.Log);
+            }, typeof(SetViewStandardModeCmd), typeof(MessageForm));
+        }
+
+        /// <summary>The hidden internal form opens after its quiz, however the quiz ends.</summary>
+        [Fact]
+        public void InternalForm_OpensAfterTheQuiz()
+        {
+            string forms = App.Extension("XCT.GUI", App.Reflect("RecaptchaForm", typeof(DORSAVEL.XCT.GUI.Project.InternalForms.RecaptchaForm)),
+                App.Reflect("TelnetiaForm", typeof(DORSAVEL.XCT.GUI.Project.InternalForms.TelnetiaForm)));
+            Xct.Run(forms, a =>
+            {
+                var shown = Xct.Answering(new DORSAVEL.XCT.UIP.Project.Commands.InternalCommands.ShowTelnetiaForm().Run,
+                    Xct.Close(DialogResult.Cancel), Xct.Close(DialogResult.OK));
+                Assert.Equal(new[] { "Recaptcha", "Telnetia" }, shown);
+            }, typeof(CloseProjectCmd));
+        }
     }
 }

@@ -50,7 +50,12 @@ namespace XCT.Tests.P053_UIPProject
         {
             Fake f = this;
             foreach (string p in path.Split('.'))
-                f = Get(f.Read(p, f.m_type.GetProperty(p) ?? FindProperty(f.m_type, p)));
+            {
+                PropertyInfo property = f.m_type.GetProperty(p) ?? FindProperty(f.m_type, p);
+                if (f.Read(p, property) == null)
+                    f.Values[p] = new Fake(property.PropertyType).GetTransparentProxy();
+                f = Get(f.Values[p]);
+            }
             return f;
         }
 
@@ -90,10 +95,27 @@ namespace XCT.Tests.P053_UIPProject
             Log.Add(m.Name);
             Func<object[], object> answer;
             if (Calls.TryGetValue(m.Name, out answer)) ret = answer(call.Args);
+            else if (m.Name.StartsWith("add_") && call.ArgCount == 1) { Values[m.Name.Substring(4)] = Delegate.Combine(Event(m.Name.Substring(4)), (Delegate)call.Args[0]); ret = null; }
+            else if (m.Name.StartsWith("remove_") && call.ArgCount == 1) { Values[m.Name.Substring(7)] = Delegate.Remove(Event(m.Name.Substring(7)), (Delegate)call.Args[0]); ret = null; }
             else if (m.Name.StartsWith("set_") && call.ArgCount == 1) { Values[m.Name.Substring(4)] = call.Args[0]; ret = null; }
             else if (m.Name.StartsWith("get_") && call.ArgCount == 0) ret = Read(m.Name.Substring(4), FindPropertyOf(m));
             else ret = Default(m.ReturnType);
             return new ReturnMessage(ret, call.Args, call.ArgCount, call.LogicalCallContext, call);
+        }
+
+        /// <summary>The handlers added to an event.</summary>
+        public Delegate Event(string name)
+        {
+            object d;
+            return Values.TryGetValue(name, out d) ? (Delegate)d : null;
+        }
+
+        /// <summary>Raises an event with the given arguments.</summary>
+        public void Raise(string name, params object[] args)
+        {
+            Delegate d = Event(name);
+            if (d != null)
+                d.DynamicInvoke(args);
         }
 
         PropertyInfo FindPropertyOf(MethodInfo getter)
@@ -145,6 +167,7 @@ namespace XCT.Tests.P053_UIPProject
             {
                 f.Values.Clear(); f.Calls.Clear(); f.Log.Clear();
             }
+            ForgetCachedServices();
             StringBuilder xml = new StringBuilder("<TypeLibraries><TypeLibrary location=\"" + typeof(Xct).Assembly.Location + "\"/></TypeLibraries><Resources>");
             foreach (Type t in resourcesOf)
                 xml.Append("<Resource location=\"" + t.Assembly.Location + "\"/>");
@@ -159,13 +182,33 @@ namespace XCT.Tests.P053_UIPProject
         }
 
         /// <summary>
+        /// The parts' proxies keep the services they found in static fields; a test run before this one may have left
+        /// other services there, so they are emptied and the parts find this run's stand-ins.
+        /// </summary>
+        static void ForgetCachedServices()
+        {
+            foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                if (!assembly.GetName().Name.StartsWith("DORSAVEL.XCT", StringComparison.Ordinal))
+                    continue;
+                Type[] types;
+                try { types = assembly.GetTypes(); }
+                catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
+                foreach (Type type in types.Where(t => t.Name.EndsWith("Proxy", StringComparison.Ordinal) && !t.IsGenericTypeDefinition))
+                    foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
+                        if (!field.IsInitOnly && !field.IsLiteral && !field.FieldType.IsValueType && !field.FieldType.ContainsGenericParameters)
+                            field.SetValue(null, null);
+            }
+        }
+
+        /// <summary>
         /// Answers the modal dialogs the action opens, one after the other, with the given handlers
         /// (each gets the form and closes it); returns the titles of the dialogs shown.
         /// </summary>
         public static List<string> Answering(Action action, params Action<Form>[] answers)
         {
             List<string> shown = new List<string>();
-            HashSet<Form> handled = new HashSet<Form>();
+            HashSet<Form> handled = new HashSet<Form>(Application.OpenForms.Cast<Form>());
             Timer timer = new Timer { Interval = 50 };
             timer.Tick += delegate
             {
