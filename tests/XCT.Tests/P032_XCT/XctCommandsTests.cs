@@ -6,12 +6,25 @@ using DORSAVEL.XCT.Controls;
 using FunctionLibrary;
 using Xunit;
 using Xct = XCT.Tests.P053_UIPProject.Xct;
+using App = XCT.Tests.P016_FrameworkCore.TestApplication;
 
 namespace XCT.Tests.P032_XCT
 {
     [Collection("FrameworkApplication")]
     public class XctCommandsTests
     {
+        [Fact]
+        public void DisclaimerAndOptions_ShowTheirDialogs()
+        {
+            Type manager = typeof(Solrolin.Framework.Core.GAL.SyncFusionUI.SfOptionDialogManager);
+            Xct.Run(App.Extension("Application.GUI", App.Reflect("OptionDialogManager", manager, true))
+                + App.Extension("Application.GUI.OptionDialog.OptionPages", App.Reflect("MainWindow", typeof(DORSAVEL.XCT.GUI.OptionDialog.WindowManagerOptionPage))), a =>
+            {
+                Assert.Single(Xct.Answering(() => new ShowDisclaimerCmd().Run(), f => f.Close()));
+                Assert.Equal(new[] { "Options" }, Xct.Answering(() => new ShowOptionsCmd().Run(), f => f.Close()));
+            }, typeof(DORSAVEL.XCT.XCT));
+        }
+
         [Fact]
         public void AboutAndLanguageSelection_ShowTheirDialogs_AndOnlyOkKeepsTheChosenLanguage()
         {
