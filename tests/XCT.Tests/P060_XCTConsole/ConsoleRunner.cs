@@ -10,6 +10,9 @@ namespace XCT.Tests.P060_XCTConsole
     /// </summary>
     public class ConsoleRunner
     {
+        /// <summary>Until 047 builds its workspace the console cannot start: the models are read at its start.</summary>
+        public const string WaitsForWorkspace = "The console's start reads the device models into 047's workspace (XCT.BLC.Workspace), which does not compile yet (047 waits for 011 XSD members)";
+
         public static readonly string Repo = FindRepo();
         public readonly string Dir = Path.Combine(Path.GetTempPath(), "xctconsole_" + Guid.NewGuid().ToString("N"));
         public int ExitCode;

@@ -5,7 +5,7 @@ namespace XCT.Tests.P060_XCTConsole
     [Collection("FrameworkApplication")]
     public class XCTConsoleTests
     {
-        [Fact]
+        [Fact(Skip = ConsoleRunner.WaitsForWorkspace)]
         public void MissingScriptGivesTheCommandLineError()
         {
             var run = new ConsoleRunner().Run("");
@@ -13,7 +13,7 @@ namespace XCT.Tests.P060_XCTConsole
             Assert.DoesNotContain("Processed script successfully", run.Output);
         }
 
-        [Fact]
+        [Fact(Skip = ConsoleRunner.WaitsForWorkspace)]
         public void ScriptGetsItsArgumentsAndItsExitCodeEndsTheProgram()
         {
             var run = new ConsoleRunner().Run("'" + ConsoleRunner.Sample("Arguments.py") + "' one two three");
@@ -21,7 +21,7 @@ namespace XCT.Tests.P060_XCTConsole
             Assert.Equal(3, run.ExitCode);
         }
 
-        [Fact]
+        [Fact(Skip = ConsoleRunner.WaitsForWorkspace)]
         public void ErrorsArePrintedRedAndLoggedToXctLog()
         {
             var run = new ConsoleRunner();
