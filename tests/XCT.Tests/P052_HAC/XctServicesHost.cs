@@ -44,6 +44,7 @@ namespace XCT.Tests.P052_HAC
             Dir = dir;
             string settings = Path.Combine(dir, "Asap1bAccess.StandIn.xml");
             File.WriteAllText(settings, "<Asap1bAccessStandIn>" + devices + "</Asap1bAccessStandIn>");
+            string shippedSettings = Environment.GetEnvironmentVariable("ASAP1B_STANDIN_SETTINGS");
             Environment.SetEnvironmentVariable("ASAP1B_STANDIN_SETTINGS", settings);
 
             string bin = AppDomain.CurrentDomain.BaseDirectory;
@@ -60,9 +61,17 @@ namespace XCT.Tests.P052_HAC
             LogRecorder.Log.Clear();
             LogRecorder.Errors.Clear();
 
-            App.Run(App.Extension("XCT.GUI", App.Reflect("ApplicationLogControl", typeof(LogRecorder)), App.Reflect("ErrorWarningListControl", typeof(LogRecorder)))
-                    + App.Extension("Framework.Services", App.Reflect("ResourceService", typeof(ResourceService), true)) + extensions,
-                    a => body(), dir);
+            try
+            {
+                App.Run(App.Extension("XCT.GUI", App.Reflect("ApplicationLogControl", typeof(LogRecorder)), App.Reflect("ErrorWarningListControl", typeof(LogRecorder)))
+                        + App.Extension("Framework.Services", App.Reflect("ResourceService", typeof(ResourceService), true)) + extensions,
+                        a => body(), dir);
+            }
+            finally
+            {
+                // later tests find the stand-in devices the build ships again
+                Environment.SetEnvironmentVariable("ASAP1B_STANDIN_SETTINGS", shippedSettings);
+            }
         }
     }
 }

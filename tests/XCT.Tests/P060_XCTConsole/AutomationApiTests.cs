@@ -13,7 +13,7 @@ namespace XCT.Tests.P060_XCTConsole
 
         private static string Quote(string path) { return "'" + path + "'"; }
 
-        [Fact(Skip = ConsoleRunner.WaitsForWorkspace)]
+        [Fact]
         public void SearchForHardwareGivesUpAfterItsTimeOut()
         {
             var run = new ConsoleRunner().Run(Quote(ConsoleRunner.Sample("SearchHardware.py")));
@@ -21,7 +21,7 @@ namespace XCT.Tests.P060_XCTConsole
             Assert.Contains("0 device(s) found", run.Output);
         }
 
-        [Fact(Skip = ConsoleRunner.WaitsForWorkspace)]
+        [Fact]
         public void A2LExportSettingsTakeVersionsAndXcpTransport()
         {
             var run = new ConsoleRunner().Run(Quote(ConsoleRunner.Sample("A2LExportSettings.py")));

@@ -11,7 +11,6 @@ namespace XCT.Tests.P060_XCTConsole
     public class ConsoleRunner
     {
         /// <summary>Until 047 builds its workspace the console cannot start: the models are read at its start.</summary>
-        public const string WaitsForWorkspace = "The console's start reads the device models into 047's workspace (XCT.BLC.Workspace), which does not compile yet (047 waits for 011 XSD members)";
 
         public static readonly string Repo = FindRepo();
         public readonly string Dir = Path.Combine(Path.GetTempPath(), "xctconsole_" + Guid.NewGuid().ToString("N"));
@@ -48,7 +47,7 @@ namespace XCT.Tests.P060_XCTConsole
 
         public static string Sample(string name) { return Path.Combine(Repo, "bin", "Samples", name); }
 
-        public string Log { get { return File.ReadAllText(Path.Combine(Dir, ".local", "share", "DORSAVEL", "XCT.log")); } }
+        public string Log { get { return File.ReadAllText(Path.Combine(Dir, ".local", "share", "DORSAVEL", "Log", "XCT.log")); } }
 
         /// <summary>Runs the console; with terminal, inside a pseudo terminal (script) so its colours show.</summary>
         public ConsoleRunner Run(string arguments, bool terminal = false)

@@ -5,7 +5,7 @@ namespace XCT.Tests.P060_XCTConsole
     [Collection("FrameworkApplication")]
     public class XCTConsoleTests
     {
-        [Fact(Skip = ConsoleRunner.WaitsForWorkspace)]
+        [Fact]
         public void MissingScriptGivesTheCommandLineError()
         {
             var run = new ConsoleRunner().Run("");
@@ -13,7 +13,7 @@ namespace XCT.Tests.P060_XCTConsole
             Assert.DoesNotContain("Processed script successfully", run.Output);
         }
 
-        [Fact(Skip = ConsoleRunner.WaitsForWorkspace)]
+        [Fact]
         public void ScriptGetsItsArgumentsAndItsExitCodeEndsTheProgram()
         {
             var run = new ConsoleRunner().Run("'" + ConsoleRunner.Sample("Arguments.py") + "' one two three");
@@ -21,7 +21,7 @@ namespace XCT.Tests.P060_XCTConsole
             Assert.Equal(3, run.ExitCode);
         }
 
-        [Fact(Skip = ConsoleRunner.WaitsForWorkspace)]
+        [Fact]
         public void ErrorsArePrintedRedAndLoggedToXctLog()
         {
             var run = new ConsoleRunner();
