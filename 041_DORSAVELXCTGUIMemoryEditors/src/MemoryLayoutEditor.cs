@@ -915,8 +915,8 @@ namespace DORSAVEL.XCT.GUI.MemoryEditors
 				IMemoryLayoutType modelType = model.VisualParameters.MemoryLayout.Type;
 
 				// When a model is present, both locations are always offered.
-				gridControl[iRow, c_iColLocation].ChoiceList.Add(locationDisplayTable[MemorySegmentLocation.ExternalDownload]);
-				gridControl[iRow, c_iColLocation].ChoiceList.Add(locationDisplayTable[MemorySegmentLocation.InternalProgram]);
+				gridControl[iRow, c_iColLocation].ChoiceList.Add(locationDisplayTable[MemorySegmentLocation.Extern]);
+				gridControl[iRow, c_iColLocation].ChoiceList.Add(locationDisplayTable[MemorySegmentLocation.Intern]);
 			}
 		}
 
@@ -1124,7 +1124,7 @@ namespace DORSAVEL.XCT.GUI.MemoryEditors
 
 				case c_iColLocation:
 					// Text that is not found falls back to InternalProgram.
-					MemorySegmentLocation location = MemorySegmentLocation.InternalProgram;
+					MemorySegmentLocation location = MemorySegmentLocation.Intern;
 					foreach (KeyValuePair<MemorySegmentLocation, string> kvp in locationDisplayTable)
 					{
 						if (kvp.Value.Equals(strGrid))

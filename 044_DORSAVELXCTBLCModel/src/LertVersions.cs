@@ -63,5 +63,18 @@ namespace DORSAVEL.XCT.BLC.Model
         Version3 = V3,
         Version_3_xx = V3,
         Version_4_xx = V2,
+        None = Unknown,
+        V01_Old = V2,
+        V02_Reconfig = V3,
+        V02_Fixed = FixedSizeNonMoveableEmuRAM,
+        V03_Flash_Range_Specific = FlashRangeSpecificEmuRAM,
+        V04_Flash_Range_Specific_Fixed = FixedFlashRangeSpecific,
+        V05_SinglePage = SinglePage,
+        LertV06_EcuBufferedCalibration = EcuBufferedCalibration,
+        BSW_BASE = V2,
+        BSW_HANDLE_FIXED_DYN_LAYOUT = FixedSizeNonMoveableEmuRAM,
+        CLUSTER_OVERLAY = FlashRangeSpecificEmuRAM,
+        V30 = V3,
+        BSW_MULTI_CORE = 11,
     }
 }

@@ -1301,7 +1301,7 @@ namespace DORSAVEL.XCT.BLC.Project
         private bool IsAccessedByConfiguration(IProjectMemorySegment projectSegment, IConfiguration configuration)
         {
             IConfigMemorySegment configSegment = configuration.ConfigData.ConfigMemorySegments.GetCorrespondingMemorySegment(projectSegment);
-            if (configSegment != null && configSegment.Access != MemorySegmentAccess.NoAccess)
+            if (configSegment != null && configSegment.Access != MemorySegmentAccess.Ignore)
             { 
                 return true;
             }

@@ -1036,7 +1036,7 @@ namespace DORSAVEL.XCT.BLC.Project
             bool result =
                 !((segment.ProjectMemorySegment.Type == MemorySegmentType.Flash && !locations.IsAddressTableDataAllowed) ||
                   (segment.ProjectMemorySegment.Type == MemorySegmentType.Ram && !locations.IsAddressTableRamAllowed) ||
-                  (segment.Access == MemorySegmentAccess.None && !locations.IsSerialAccessAllowed));
+                  (segment.Access == MemorySegmentAccess.Ignore && !locations.IsSerialAccessAllowed));
             return result;
         }
 
@@ -1073,7 +1073,7 @@ namespace DORSAVEL.XCT.BLC.Project
                 result =
                     !((segment.ProjectMemorySegment.Type == MemorySegmentType.Flash && !locations.IsOutputTableDataAllowed) ||
                       (segment.ProjectMemorySegment.Type == MemorySegmentType.Ram && !locations.IsOutputTableRamAllowed) ||
-                      (segment.Access == MemorySegmentAccess.None && !locations.IsSerialAccessAllowed));
+                      (segment.Access == MemorySegmentAccess.Ignore && !locations.IsSerialAccessAllowed));
             }
 
             if (result)

@@ -297,7 +297,7 @@ namespace DORSAVEL.XCT.BLC.Project
         {
             // Switching to NO_ACCESS with no physical address set makes the physical address equal
             // to the virtual address. The status returned is always Valid.
-            if (eProperty == MemoryProperty.Access && _access == MemorySegmentAccess.NO_ACCESS && _physicalAddress == 0)
+            if (eProperty == MemoryProperty.Access && _access == MemorySegmentAccess.Ignore && _physicalAddress == 0)
             {
                 _physicalAddress = _projectMemorySegment.VirtualAddress;
             }

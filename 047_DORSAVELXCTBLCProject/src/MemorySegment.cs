@@ -50,7 +50,7 @@ namespace DORSAVEL.XCT.BLC.Project
             m_strName = null;
             m_eType = MemorySegmentType.Code;
             m_eAccess = MemorySegmentAccess.Execute;
-            m_lLocation = MemorySegmentLocation.External;
+            m_lLocation = MemorySegmentLocation.Extern;
             m_ulPhysical = 0;
             m_ulVirtual = 0;
             m_ulSize = 0;

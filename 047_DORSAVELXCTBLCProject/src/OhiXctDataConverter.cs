@@ -62,9 +62,9 @@ namespace DORSAVEL.XCT.BLC.Project
         {
             switch (location)
             {
-                case MemorySegmentLocation.INTERN:
+                case MemorySegmentLocation.Intern:
                     return "INTERN";
-                case MemorySegmentLocation.EXTERN:
+                case MemorySegmentLocation.Extern:
                     return "EXTERN";
             }
 
@@ -90,11 +90,11 @@ namespace DORSAVEL.XCT.BLC.Project
             switch (location)
             {
                 case locationType.INTERN:
-                    return MemorySegmentLocation.INTERN;
+                    return MemorySegmentLocation.Intern;
                 // Every location value that is not INTERN, including unknown ones, maps to EXTERN.
                 default:
                 case locationType.EXTERN:
-                    return MemorySegmentLocation.EXTERN;
+                    return MemorySegmentLocation.Extern;
             }
         }
 
@@ -271,10 +271,10 @@ namespace DORSAVEL.XCT.BLC.Project
         {
             switch (location)
             {
-                case MemorySegmentLocation.INTERN:
+                case MemorySegmentLocation.Intern:
                     return locationType.INTERN;
                 default:
-                case MemorySegmentLocation.EXTERN:
+                case MemorySegmentLocation.Extern:
                     return locationType.EXTERN;
             }
         }

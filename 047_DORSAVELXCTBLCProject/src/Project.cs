@@ -2037,7 +2037,7 @@ namespace DORSAVEL.XCT.BLC.Project
                     if (config != configuration && config.ConfigData != null)
                     {
                         IConfigMemorySegment pOther = config.ConfigData.ConfigMemorySegments.GetCorrespondingMemorySegment(projectSegment);
-                        if (pOther != null && pOther.Access != MemorySegmentAccess.Off)
+                        if (pOther != null && pOther.Access != MemorySegmentAccess.Ignore)
                         {
                             removable = false;
                             break;

@@ -208,7 +208,7 @@ namespace DORSAVEL.XCT.BLC.Project
 
             s.Name = descriptor.Name;
             s.Type = ConvertDescriptorType(descriptor.DefaultType);
-            s.Location = MemorySegmentLocation.External;
+            s.Location = MemorySegmentLocation.Extern;
             // The range is set through the internal setters so that no consistency pass runs
             // against the half-updated values in between.
             s.SetVirtualInternal(descriptor.Address);

@@ -23,6 +23,8 @@ namespace DORSAVEL.XCT.BLC.Project
       NOT_ALIGNED = Unaligned,
       OK = Ok,
       SIZE_NOT_CORRECT = InvalidSize,
+      ASSIGNED = Ok,
+      CONFLICT_NOT_USED = INFO,
    }
 
    /// <summary>
@@ -43,6 +45,9 @@ namespace DORSAVEL.XCT.BLC.Project
       EMULATION = Fixed,
       Manual = Fixed,
       Used = Fixed,
+      NOT_USED = NotUsed,
+      DYNAMIC = Dynamic,
+      FIXED = Fixed,
    }
 
    /// <summary>

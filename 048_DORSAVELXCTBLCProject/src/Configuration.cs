@@ -56,6 +56,9 @@ namespace DORSAVEL.XCT.BLC.Project
       OnSaveConfig = OnSave,
       OnUploadConfig = OnUpload,
       RemoveMember = OnRemove,
+      BeforeConfigurationDelete = OnRemove,
+      Deleted = OnRemove,
+      CcpConfigEnabled = 20,
    }
 
    /// <summary>

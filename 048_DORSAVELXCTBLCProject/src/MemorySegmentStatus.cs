@@ -51,5 +51,8 @@ namespace DORSAVEL.XCT.BLC.Project
         Overlap = Overlapping,
         VALID = OK,
         Valid = OK,
+        VirtualAddressWarning = 29,
+        Eclipsed = 30,
+        Error = 31,
     }
 }

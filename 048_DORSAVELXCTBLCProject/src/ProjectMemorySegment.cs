@@ -16,10 +16,6 @@ namespace DORSAVEL.XCT.BLC.Project
         RW = 9,
         Read = 10,
         ReadWrite = 11,
-        NO_ACCESS = Ignore,
-        NoAccess = Ignore,
-        None = Ignore,
-        Off = Ignore,
     }
 
     public enum MemorySegmentType
@@ -91,6 +87,17 @@ namespace DORSAVEL.XCT.BLC.Project
         ReferenceData = 64,
         ReferenceOfflineData = 65,
         SeramData = 66,
+        Ignore = 67,
+        ApplData = 68,
+        BootData = 69,
+        StartData = 70,
+        CodeTraceable = 71,
+        SwRevisionPattern = 72,
+        SwRevisionAddress = 73,
+        TracePoints = 74,
+        DataFreezeCalibration = 75,
+        DataFreezeMemory = 76,
+        DataFreezePointer = 77,
     }
 
     public enum MemorySegmentLocation
@@ -98,9 +105,6 @@ namespace DORSAVEL.XCT.BLC.Project
         Intern,
         Extern,
         All = 2,
-        EXTERN = Extern,
-        External = Extern,
-        INTERN = Intern,
     }
 
     public delegate void MemorySegmentNameDelegate(string memorySegmentName);
