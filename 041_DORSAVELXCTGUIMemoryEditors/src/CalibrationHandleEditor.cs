@@ -761,7 +761,7 @@ namespace DORSAVEL.XCT.GUI.MemoryEditors
         {
             // Auto-assignment needs a DATA memory segment. Without one, a warning is logged and
             // the handles are left unchanged.
-            if (!this.calibrationHandles.ProjectData.ProjectMemorySegments.HasTypedMemorySegment(MemorySegmentType.DATA))
+            if (!this.calibrationHandles.ProjectData.ProjectMemorySegments.HasTypedMemorySegment(MemorySegmentType.Data))
             {
                 //Do not auto assign because no data section exists, but simply log an entry for the user 
                 ServiceProxy.Logging.AddResourceEntry("Text.CalibrationHandleEditor.NoDataRegion", LoggingLevel.WARNING);
@@ -789,7 +789,7 @@ namespace DORSAVEL.XCT.GUI.MemoryEditors
 
         public void OnFixedAssignAllHandles(object sender, EventArgs e)
         {
-            if (!this.calibrationHandles.ProjectData.ProjectMemorySegments.HasTypedMemorySegment(MemorySegmentType.DATA))
+            if (!this.calibrationHandles.ProjectData.ProjectMemorySegments.HasTypedMemorySegment(MemorySegmentType.Data))
             {
                 //Do not auto assign because no data section exists, but simply log an entry for the user
                 ServiceProxy.Logging.AddResourceEntry("Text.CalibrationHandleEditor.NoDataRegion", LoggingLevel.WARNING);

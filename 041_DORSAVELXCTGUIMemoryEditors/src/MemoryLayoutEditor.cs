@@ -1123,7 +1123,7 @@ namespace DORSAVEL.XCT.GUI.MemoryEditors
 					break;
 
 				case c_iColLocation:
-					// Text that is not found falls back to InternalProgram.
+					// Text that is not found falls back to Intern.
 					MemorySegmentLocation location = MemorySegmentLocation.Intern;
 					foreach (KeyValuePair<MemorySegmentLocation, string> kvp in locationDisplayTable)
 					{

@@ -268,7 +268,7 @@ namespace DORSAVEL.XCT.BLC.Project
                     }
 
                     segment = _memorySegments.FindContainingSegment(_patternAddressRam, _patternLength);
-                    if (segment == null || segment.Type != MemorySegmentType.RAM)
+                    if (segment == null || segment.Type != MemorySegmentType.Ram)
                     {
                         _errorMessage = ServiceProxy.ResourceService.LoadString("Text.AdvancedCodeCheck.InvalidRamAddress");
                         ServiceProxy.Logging.AddEntry(_errorMessage, DORSAVEL.XCT.ASC.Logging.LoggingLevel.ERROR);

@@ -1370,7 +1370,7 @@ namespace DORSAVEL.XCT.BLC.Project
             foreach (IProjectMemorySegment segment in projectSegments.MemorySegment)
             {
                 //Add only those segments to the list that belong to the FLASH Memory region
-                if (segment.Type == MemorySegmentType.FLASH)
+                if (segment.Type == MemorySegmentType.Flash)
                 {
                     allFlashSegments.Add(segment.VirtualAddress, segment);
                 }
@@ -2156,7 +2156,7 @@ namespace DORSAVEL.XCT.BLC.Project
                     projectMemSegment.WarningMessage = string.Empty;
                 }
 
-                if (projectMemSegment.Type != MemorySegmentType.FLASH)
+                if (projectMemSegment.Type != MemorySegmentType.Flash)
                 {
                     continue;
                 }

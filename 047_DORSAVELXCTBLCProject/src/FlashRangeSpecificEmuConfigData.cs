@@ -574,8 +574,8 @@ namespace DORSAVEL.XCT.BLC.Project
             // collect all read addresses
             foreach (IProjectMemorySegment memSegment in projectData.ProjectMemorySegments.MemorySegment)
             {
-                if (memSegment.Type == MemorySegmentType.CODE ||
-                    memSegment.Type == MemorySegmentType.DATA ||
+                if (memSegment.Type == MemorySegmentType.Code ||
+                    memSegment.Type == MemorySegmentType.Data ||
                     memSegment.Type == MemorySegmentType.VALIDATION)
                 {
                     IAddressRange tmprange = new AddressRange(memSegment.VirtualAddress, memSegment.VirtualAddress + memSegment.Size - 1);

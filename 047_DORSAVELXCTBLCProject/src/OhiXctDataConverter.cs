@@ -125,7 +125,7 @@ namespace DORSAVEL.XCT.BLC.Project
                     // other memory type gives the external one.
                     return memType == memoryType.ROM ? MemorySegmentType.CALIBRATION_ROM : MemorySegmentType.CALIBRATION_ROM_EXTERNAL;
                 case prgType.RESERVED:
-                    return MemorySegmentType.RESERVED;
+                    return MemorySegmentType.Reserved;
                 case prgType.DATA:
                     switch (memType)
                     {
@@ -144,7 +144,7 @@ namespace DORSAVEL.XCT.BLC.Project
                 default:
                     // Unknown program types fall back to RESERVED, so the round trip through
                     // Xct2OhiType loses them.
-                    return MemorySegmentType.RESERVED;
+                    return MemorySegmentType.Reserved;
             }
         }
 
@@ -387,7 +387,7 @@ namespace DORSAVEL.XCT.BLC.Project
                 case xetkAccessType.ETK_XETK_EMULATION_MEMORY:
                     return MemorySegmentAccess.READ_WRITE;
                 case xetkAccessType.SERIAL_INTERFACE:
-                    return MemorySegmentAccess.READ;
+                    return MemorySegmentAccess.Read;
             }
         }
 
@@ -432,7 +432,7 @@ namespace DORSAVEL.XCT.BLC.Project
         private static void AddWriteAtDataUpdate(ProjectMemorySegment xctSegment, MEMORY_SEGMENT ohiSegment)
         {
             // Only the reserved variants are handled here. Plain RESERVED gets no attribute.
-            if (xctSegment.IsReserved && (xctSegment.Type != MemorySegmentType.RESERVED))
+            if (xctSegment.IsReserved && (xctSegment.Type != MemorySegmentType.Reserved))
             {
                 if (ohiSegment.IF_DATA_ETK_XETK == null)
                 {
