@@ -24,9 +24,9 @@ namespace DORSAVEL.XCT
             // Get log file path
             string sLogFilePath = FunctionLibrary.DorsavelGeneralDll.getDorsavelLogFilePath();
 
-			// The shell opens the folder path in a file browser window, because
-			// Process.Start(string) goes through the shell on .NET Framework.
-			Process.Start(sLogFilePath);
+			// The desktop (xdg-open) opens the folder path in a file browser window; Mono's shell start
+			// does not reach it.
+			Process.Start(new ProcessStartInfo("xdg-open", "\"" + sLogFilePath + "\"") { UseShellExecute = false });
 
         }
 

@@ -36,7 +36,7 @@ namespace DORSAVEL.XCT
 
       if (proces == null)
       {
-        proces = Process.Start(startOnlineHelpPath);
+        proces = Process.Start(new ProcessStartInfo("xdg-open", "\"" + startOnlineHelpPath + "\"") { UseShellExecute = false });
       }
       else
       {
@@ -57,7 +57,7 @@ namespace DORSAVEL.XCT
         catch (ArgumentException)
         {
 
-          proces = Process.Start(startOnlineHelpPath);
+          proces = Process.Start(new ProcessStartInfo("xdg-open", "\"" + startOnlineHelpPath + "\"") { UseShellExecute = false });
         
         }
       }

@@ -1,12 +1,13 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Runtime.InteropServices;
 using System.Threading;
 using Xunit;
 
 namespace XCT.Tests.P032_XCT
 {
-    /// <summary>XCT.exe started as the README starts it (bin/ at the root), in a home of its own.</summary>
+    /// <summary>XCT.exe started as the README starts it (bin/ at the root), in a home of its own, driven through X (xdotool).</summary>
     [Collection("FrameworkApplication")]
     public class XctStartTests
     {
@@ -20,40 +21,105 @@ namespace XCT.Tests.P032_XCT
             return Process.Start(info);
         }
 
-        [Fact(Skip = "Waits for XCT.GUI.ApplicationLogControl and XCT.GUI.ErrorWarningListControl (no part holds them; XCT.ASC.Logging and the main window need them) and for the Requires of the Sf* plug-in XML of 037/038/053/056/057")]
-        public void Start_ReachesTheMainWindow_AndASecondStartEndsAtOnce()
+        static string Xdotool(string args)
         {
-            string home = Path.Combine(Path.GetTempPath(), "xcthome_" + Guid.NewGuid().ToString("N"));
-            // The disclaimer is skipped when HKCU\Software\DORSAVEL\ETKTools\4.2 ADS_All is 1 (Mono keeps HKCU under $HOME/.mono).
-            string key = Path.Combine(home, ".mono", "registry", "CurrentUser", "software", "dorsavel", "etktools", "4.2");
-            Directory.CreateDirectory(key);
-            File.WriteAllText(Path.Combine(key, "values.xml"), "<values><value name=\"ADS_All\" type=\"int\">1</value></values>");
-            string log = Path.Combine(home, ".local", "share", "DORSAVEL", "XCT.log");
+            var p = Process.Start(new ProcessStartInfo("xdotool", args) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true });
+            string output = p.StandardOutput.ReadToEnd();
+            p.WaitForExit();
+            return output.Trim();
+        }
+
+        /// <summary>The id of the first window whose title matches, waiting for it up to a minute.</summary>
+        static string Window(string title)
+        {
+            for (int i = 0; i < 120; i++, Thread.Sleep(500))
+            {
+                string[] ids = Xdotool("search --name \"" + title + "\"").Split('\n');
+                if (ids[0].Length > 0)
+                    return ids[0];
+            }
+            throw new TimeoutException(title);
+        }
+
+        [StructLayout(LayoutKind.Sequential, Size = 192)]
+        struct XClientMessageEvent { public int type; public IntPtr serial; public int send_event; public IntPtr display; public IntPtr window; public IntPtr message_type; public int format; public IntPtr l0, l1; }
+        [DllImport("libX11.so.6")] static extern IntPtr XOpenDisplay(IntPtr name);
+        [DllImport("libX11.so.6")] static extern IntPtr XInternAtom(IntPtr display, string name, bool onlyIfExists);
+        [DllImport("libX11.so.6")] static extern int XSendEvent(IntPtr display, IntPtr window, bool propagate, IntPtr mask, ref XClientMessageEvent e);
+        [DllImport("libX11.so.6")] static extern int XCloseDisplay(IntPtr display);
+
+        /// <summary>What the close button of the window's frame does (Xvfb has no window manager): WM_DELETE_WINDOW.</summary>
+        static void Close(string window)
+        {
+            IntPtr d = XOpenDisplay(IntPtr.Zero);
+            var e = new XClientMessageEvent { type = 33, window = (IntPtr)long.Parse(window), message_type = XInternAtom(d, "WM_PROTOCOLS", false), format = 32, l0 = XInternAtom(d, "WM_DELETE_WINDOW", false) };
+            XSendEvent(d, e.window, false, IntPtr.Zero, ref e);
+            XCloseDisplay(d);
+        }
+
+        static string NewHome() { return Path.Combine(Path.GetTempPath(), "xcthome_" + Guid.NewGuid().ToString("N")); }
+
+        [Fact]
+        public void Disclaimer_DeclinedByClosingIt_EndsTheProgram()
+        {
+            string home = NewHome();
+            Process xct = Start(home);
+            try
+            {
+                string disclaimer = Window("Safety Advice");
+                Thread.Sleep(2000);
+                Close(disclaimer);
+                Assert.True(xct.WaitForExit(30000));
+                Assert.False(File.Exists(Path.Combine(home, ".config", "DORSAVEL", "XCT", "NWAdapterSettings.xml")));
+            }
+            finally
+            {
+                if (!xct.HasExited) xct.Kill();
+                Directory.Delete(home, true);
+            }
+        }
+
+        [Fact]
+        public void DisclaimerAccepted_ReachesTheMainWindow_ASecondStartEnds_ClosingSavesTheSettingsAndRemovesTempFiles()
+        {
+            string home = NewHome();
+            string temp = Path.Combine(home, ".cache", "DORSAVEL", "Temp");
+            Directory.CreateDirectory(temp);
+            File.WriteAllText(Path.Combine(temp, "XCTTempProject7.xct"), "");
+            string user = Path.Combine(home, ".config", "DORSAVEL", "XCT");
+            string log = Path.Combine(home, ".local", "share", "DORSAVEL", "Log", "XCT.log");
 
             Process first = Start(home);
             try
             {
-                string text = "";
-                for (int i = 0; i < 120 && !text.Contains("Application state 'Run'"); i++)
-                {
-                    Thread.Sleep(500);
-                    text = File.Exists(log) ? File.ReadAllText(log) : "";
-                }
-                Assert.Contains("Application state 'Run'", text);
+                string disclaimer = Window("Safety Advice");
                 Thread.Sleep(2000);
-                Assert.False(first.HasExited);
-                Assert.DoesNotContain("Failed to create main window", File.ReadAllText(log));
-                Assert.DoesNotContain("Failed to start the application", File.ReadAllText(log));
+                Xdotool("windowactivate --sync " + disclaimer);
+                Xdotool("key --window " + disclaimer + " Return");
+                string main = Window("^XCT$");
+                string text = "";
+                for (int i = 0; i < 60 && !text.Contains("Application state 'Run'"); i++, Thread.Sleep(500))
+                    text = File.ReadAllText(log);
+                Thread.Sleep(2000);
+                Assert.Contains("Application state 'Run'", text);
+                Assert.DoesNotContain("Error:", text);
                 // The templates were copied to the user's folder.
-                Assert.True(File.Exists(Path.Combine(home, ".config", "DORSAVEL", "XCT", "WindowManager.properties.xml")));
+                Assert.True(File.Exists(Path.Combine(user, "ApplicationSettings.xml")));
 
                 Process second = Start(home);
                 Assert.True(second.WaitForExit(20000));
                 Assert.False(first.HasExited);
+
+                Close(main);
+                Assert.True(first.WaitForExit(30000));
+                Assert.True(File.Exists(Path.Combine(user, "NWAdapterSettings.xml")));
+                Assert.Contains("Appearance.MainWindow.Current.Size.X", File.ReadAllText(Path.Combine(user, "WindowManager.properties.xml")));
+                Assert.Empty(Directory.GetFiles(temp));
             }
             finally
             {
                 if (!first.HasExited) first.Kill();
+                Directory.Delete(home, true);
             }
         }
     }
