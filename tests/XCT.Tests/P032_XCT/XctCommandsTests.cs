@@ -1,4 +1,7 @@
 using System;
+using System.Diagnostics;
+using System.IO;
+using System.Reflection;
 using System.Linq;
 using System.Windows.Forms;
 using DORSAVEL.XCT;
@@ -18,11 +21,59 @@ namespace XCT.Tests.P032_XCT
         {
             Type manager = typeof(Solrolin.Framework.Core.GAL.SyncFusionUI.SfOptionDialogManager);
             Xct.Run(App.Extension("Application.GUI", App.Reflect("OptionDialogManager", manager, true))
-                + App.Extension("Application.GUI.OptionDialog.OptionPages", App.Reflect("MainWindow", typeof(DORSAVEL.XCT.GUI.OptionDialog.WindowManagerOptionPage))), a =>
+                + App.Extension("Application.GUI.OptionDialog.OptionPages", App.Reflect("WindowManager", typeof(Solrolin.Framework.Core.GAL.SyncFusionUI.SfWindowManagerOptionDialogPage)))
+                + App.Extension("Application.GUI.OptionDialog.OptionPages.XCT", App.Reflect("MainWindow", typeof(DORSAVEL.XCT.GUI.OptionDialog.WindowManagerOptionPage)),
+                    App.Reflect("ApplicationStyle", typeof(DORSAVEL.XCT.GUI.OptionDialog.ApplicationStyleOptionPage)), App.Reflect("AvailableNwAdapters", typeof(DORSAVEL.XCT.GUI.OptionDialog.AdditionalNwAdapterOptionPage))), a =>
             {
                 Assert.Single(Xct.Answering(() => new ShowDisclaimerCmd().Run(), f => f.Close()));
-                Assert.Equal(new[] { "Options" }, Xct.Answering(() => new ShowOptionsCmd().Run(), f => f.Close()));
-            }, typeof(DORSAVEL.XCT.XCT));
+                int pages = 0;
+                Assert.Equal(new[] { "Options" }, Xct.Answering(() => new ShowOptionsCmd().Run(), f => { pages = Xct.All(f).OfType<Syncfusion.Windows.Forms.Tools.TreeViewAdv>().Single().Nodes.Cast<Syncfusion.Windows.Forms.Tools.TreeNodeAdv>().Sum(n => Leaves(n)); f.Close(); }));
+                // 028's and 045's main window pages (the same settings) share the entry "Appearance.Main Window".
+                Assert.Equal(3, pages);
+            }, typeof(DORSAVEL.XCT.XCT), typeof(DORSAVEL.XCT.GUI.OptionDialog.WindowManagerOptionPage), manager);
+        }
+
+        static int Leaves(Syncfusion.Windows.Forms.Tools.TreeNodeAdv node)
+        {
+            return node.Nodes.Count == 0 ? 1 : node.Nodes.Cast<Syncfusion.Windows.Forms.Tools.TreeNodeAdv>().Sum(n => Leaves(n));
+        }
+
+        [Fact]
+        public void OnlineHelpAndLogFolder_AreHandedToTheDesktop()
+        {
+            string dir = App.NewDir(), path = Environment.GetEnvironmentVariable("PATH");
+            File.WriteAllText(Path.Combine(dir, "xdg-open"), "#!/bin/sh\necho \"$1\" >> \"" + Path.Combine(dir, "opened.txt") + "\"\n");
+            Process.Start("chmod", "+x \"" + Path.Combine(dir, "xdg-open") + "\"").WaitForExit();
+            FieldInfo helpProcess = typeof(ShowOnlineHelpCmd).GetField("proces", BindingFlags.Static | BindingFlags.NonPublic);
+            try
+            {
+                Environment.SetEnvironmentVariable("PATH", dir + ":" + path);
+                new ShowOnlineHelpCmd().Run();
+                ((Process)helpProcess.GetValue(null)).WaitForExit();
+                new OpenLogFilesFolderCmd().Run();
+                for (int i = 0; i < 100 && File.ReadAllLines(Path.Combine(dir, "opened.txt")).Length < 2; i++)
+                    System.Threading.Thread.Sleep(100);
+                string[] opened = File.ReadAllLines(Path.Combine(dir, "opened.txt"));
+                Assert.Equal(TempFiles.OnlineHelpFilePath, opened[0]);
+                Assert.True(File.Exists(opened[0]));
+                Assert.Equal(DorsavelGeneralDll.getDorsavelLogFilePath(), opened[1]);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PATH", path);
+                helpProcess.SetValue(null, null);
+            }
+        }
+
+        [Fact]
+        public void AnUnhandledException_ShowsTheExceptionDialog()
+        {
+            object xct = System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(DORSAVEL.XCT.XCT));
+            MethodInfo onException = typeof(DORSAVEL.XCT.XCT).GetMethod("OnException", BindingFlags.Instance | BindingFlags.NonPublic);
+            string text = null;
+            Xct.Run("", a => Assert.Single(Xct.Answering(() => onException.Invoke(xct, new object[] { new InvalidOperationException("broken on purpose") }),
+                f => { text = string.Join(" ", Xct.All(f).Select(c => c.Text)); f.Close(); })));
+            Assert.Contains("broken on purpose", text);
         }
 
         [Fact]
