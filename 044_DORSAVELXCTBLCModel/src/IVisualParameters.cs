@@ -28,5 +28,6 @@ namespace DORSAVEL.XCT.BLC.Model
         /// </summary>
         bool OneShotMeasurementSupported        { get; }
         IDistabModel Distab { get; }
+        bool LoggerSupported { get; }
     }
 }

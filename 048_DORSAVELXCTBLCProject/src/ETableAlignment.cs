@@ -13,5 +13,9 @@ namespace DORSAVEL.XCT.BLC.Project
       eETAFourBytes = Alignment4Byte,
       eETASixteenBytes = Alignment16Byte,
       eETATwoBytes = Alignment2Byte,
+      AlignTo2Bytes = Alignment2Byte,
+      AlignTo4Bytes = Alignment4Byte,
+      AlignTo8Bytes = Alignment8Byte,
+      AlignTo16Bytes = Alignment16Byte,
    }
 }

@@ -15,5 +15,6 @@ namespace DORSAVEL.XCT.BLC.Project
       eExact = Matching,
       eExchangeable = Exchangeable,
       eIncompatible = NotExchangeable,
+      Incompatible = NotExchangeable,
    }
 }

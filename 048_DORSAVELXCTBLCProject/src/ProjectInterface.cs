@@ -36,6 +36,7 @@ namespace DORSAVEL.XCT.BLC.Project
         Default = Standard,
         EXPERT = Extended,
         Normal = Standard,
+        TestMode = 2,
     }
 
     public enum RemoveDataReason

@@ -289,7 +289,7 @@ namespace DORSAVEL.XCT.GUI.XCPLoggerEditor
                         foreach (IConfiguration compareConfig in project.Configurations)
                         {
                             if (compareConfig != _configuration &&
-                                _configuration.CheckExchangeability(compareConfig) != ExchangeabilityState.NotExchangeable)
+                                _configuration.CheckExchangeability(compareConfig) != ExchangeabilityState.Incompatible)
                             {
                                 _cbDifferences.Items.Add(compareConfig.Identifier);
                             }
