@@ -1457,7 +1457,7 @@ namespace DORSAVEL.XCT.BLC.Project
             XcpA2lExportData xcpA2LExportData = new XcpA2lExportData();
             m_pProjectData.ExtractXcpA2LExportData(xcpA2LExportData);
 
-            IConfigFeature pConfigFeature = Workspace.ActiveConfiguration.ConfigData.ConfigFeatures.GetConfigFeature("XcpChecksumAlgorithm");
+            IConfigFeature pConfigFeature = Workspace.ActiveConfiguration?.ConfigData.ConfigFeatures.GetConfigFeature("XcpChecksumAlgorithm");
             XcpChecksumAlgorithm nAlgorithm;
             // The checksum algorithm is changed only when the feature exists and its value parses
             // as a name of the enum. Otherwise the value from the project data stays.

@@ -430,22 +430,30 @@ namespace Interop.Asap1bAccess
         }
 
         /// <summary>
-        /// A2L file name, path and EPK of the downloaded configuration; empty before the first download.
+        /// File name, path and EPK of the downloaded configuration; empty before the first download and for a
+        /// device whose settings name no EPK (its protocol has no such information).
         /// </summary>
         public string[] GetAdditionalHwInfo()
         {
             StandInDevice device = ConnectedDevice;
-            if (!File.Exists(device.ConfigurationFile))
+            if (!File.Exists(device.ConfigurationFile) || device.Setting("epk", "") == "")
             {
                 return new string[0];
             }
             string source = device.Get("configurationSource", "");
-            return new[] { Path.GetFileName(source), Path.GetDirectoryName(source), device.Setting("epk", "") };
+            return new[] { Path.GetFileName(source), source == "" ? "" : Path.GetDirectoryName(source), device.Setting("epk", "") };
         }
 
+        /// <summary>
+        /// The ECU's ACC data and safety mailbox addresses; empty when the settings name neither (no ECU information).
+        /// </summary>
         public int[] GetEcuInfoBlock()
         {
             StandInDevice device = ConnectedDevice;
+            if (device.Setting("accDataAddress", "") == "" && device.Setting("safetyMailboxAddress", "") == "")
+            {
+                return new int[0];
+            }
             return new[]
             {
                 (int)StandInDevice.Number(device.Setting("accDataAddress", "0")),

@@ -9,8 +9,6 @@ namespace XCT.Tests.P060_XCTConsole
     [Collection("FrameworkApplication")]
     public class AutomationApiTests
     {
-        private const string WaitsFor047 = "Waits for 047: the workspace does not yet link a stand-in device (Device.RetrievePageAvailability) nor open the imported project (Project.Open)";
-
         private static string Quote(string path) { return "'" + path + "'"; }
 
         [Fact]
@@ -41,7 +39,7 @@ namespace XCT.Tests.P060_XCTConsole
             return run;
         }
 
-        [Fact(Skip = WaitsFor047)]
+        [Fact]
         public void ProjectFromA2LFileLoadsWithItsConfigurationsAndSavesAs()
         {
             var run = Imported();
@@ -52,7 +50,7 @@ namespace XCT.Tests.P060_XCTConsole
             Assert.True(File.Exists(Path.Combine(run.Dir, "copy.xct")), run.Output);
         }
 
-        [Fact(Skip = WaitsFor047)]
+        [Fact]
         public void DownloadToDeviceIsFollowedByAMatchingCompare()
         {
             var imported = Imported(ConsoleRunner.Xetk);
@@ -61,7 +59,7 @@ namespace XCT.Tests.P060_XCTConsole
             Assert.Contains("device matches configuration: True", run.Output);
         }
 
-        [Fact(Skip = WaitsFor047)]
+        [Fact]
         public void DeviceObjectsReachTheDevice()
         {
             var run = new ConsoleRunner(ConsoleRunner.Xetk).Run(Quote(ConsoleRunner.Sample("Device.py")));

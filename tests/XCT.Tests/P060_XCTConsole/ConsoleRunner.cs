@@ -10,8 +10,6 @@ namespace XCT.Tests.P060_XCTConsole
     /// </summary>
     public class ConsoleRunner
     {
-        /// <summary>Until 047 builds its workspace the console cannot start: the models are read at its start.</summary>
-
         public static readonly string Repo = FindRepo();
         public readonly string Dir = Path.Combine(Path.GetTempPath(), "xctconsole_" + Guid.NewGuid().ToString("N"));
         public int ExitCode;
