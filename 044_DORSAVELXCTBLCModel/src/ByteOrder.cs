@@ -8,6 +8,6 @@ namespace DORSAVEL.XCT.BLC.Model
 	{
 		BYTE_ORDER_MSB_FIRST,
 		BYTE_ORDER_MSB_LAST,
-		LittleEndian = 2,
+		LittleEndian = BYTE_ORDER_MSB_LAST,
 	}
 }

@@ -39,6 +39,34 @@ namespace XCT.Tests.P049_BLW
         }
 
         [Fact]
+        public void ImportXcpA2l_IntoTheProject()
+        {
+            BlwApp.Run(ws =>
+            {
+                IProject project = Import(Sample("XetkS30.a2l"));
+                BlwApp.Cmd<IImportXcpA2lFileCmd>("ImportXcpA2lFileCmd", c => c.SetContext(project, Sample("XcpEcu.a2l")));
+                Assert.True(project.ProjectData.ProjectMemorySegments.FindSegmentByName("XcpRam") != null, Log);
+            });
+        }
+
+        [Fact]
+        public void XcpDeviceConfiguration_WrittenForTheConfiguration()
+        {
+            BlwApp.Run(ws =>
+            {
+                IProject project = Import(Sample("XetkS30.a2l"));
+                string file = Path.Combine(P016_FrameworkCore.TestApplication.NewDir(), "XcpDevice.xml");
+                BlwApp.Cmd<ICommand>("CreateXcpDeviceConfigurationCmd", c => { ((IConfigAssignment)c).Configuration = project.Configurations[0]; ((IFilePathAssignment)c).FilePath = file; });
+                var doc = new System.Xml.XmlDocument();
+                doc.Load(file);
+                // The XETK with the hardware feature of its ECU interface, the model's byte order (MSB last) and the raster.
+                Assert.Equal("1", doc.SelectSingleNode("//XETK/XETK_CONFIG_PAIRS/CONFIG[PARAMETER='HwEcuInterface']/VALUE").InnerText);
+                Assert.Equal("BYTE_ORDER_MSB_LAST", doc.SelectSingleNode("//TP_BLOB/BYTE_ORDER").InnerText);
+                Assert.Equal("10ms", doc.SelectSingleNode("//RASTERS/RASTER/RASTER_NAME").InnerText);
+            });
+        }
+
+        [Fact]
         public void ConvertToFixedProject_KeepsFixedSizeHandles()
         {
             BlwApp.Run(ws =>

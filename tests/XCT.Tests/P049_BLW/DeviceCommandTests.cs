@@ -77,5 +77,33 @@ namespace XCT.Tests.P049_BLW
                 Assert.Equal("2", storedDoc.SelectSingleNode("//XETK/XETK_CONFIG_PAIRS/CONFIG[PARAMETER='HwEcuInterface']/VALUE").InnerText);
             });
         }
+
+        [Fact]
+        public void Upload_AsNewConfigurationAndAsNewProject()
+        {
+            BlwApp.Run(ws =>
+            {
+                string file = Path.Combine(P016_FrameworkCore.TestApplication.NewDir(), "Device.xct");
+                BlwApp.Cmd<ICommand>("RefreshModelsCmd");
+                BlwApp.Cmd<ICommand>("NewProjectCmd", c =>
+                {
+                    ((IFilePathAssignment)c).FilePath = file;
+                    ((IProjectNameAssignment)c).ProjectName = "Device";
+                    ((IModelListAssignment)c).Models = new[] { ws.Models.Find("XETK-S30.1") };
+                });
+                IProject project = ws.Projects.Cast<IProject>().Single();
+                IDevice device = SearchConfiguredDevice(ws, file);
+
+                BlwApp.Cmd<ICommand>("UploadAsNewConfigCmd", c => { ((IDeviceAssignment)c).Device = device; ((IProjectAssignment)c).Project = project; });
+                Assert.True(2 == project.Configurations.Count, Log);
+                Assert.Same(device, project.Configurations[1].Device);
+
+                string uploaded = Path.Combine(P016_FrameworkCore.TestApplication.NewDir(), "Uploaded.xct");
+                BlwApp.Cmd<ICommand>("UploadAsNewProjectCmd", c => { ((IFilePathAssignment)c).FilePath = uploaded; ((IDeviceAssignment)c).Device = device; });
+                IProject fromDevice = ws.Projects.Cast<IProject>().Single(p => p.Name == "Uploaded");
+                Assert.Equal("MPC5777M", fromDevice.Configurations.Single().ConfigData.ConfigFeatures.GetConfigFeature("CpuType").Value);
+                Assert.True(File.Exists(uploaded));
+            });
+        }
     }
 }
