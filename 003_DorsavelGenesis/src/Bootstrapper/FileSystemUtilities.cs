@@ -199,8 +199,9 @@ namespace DORSAVEL.GENESIS.Bootstrapper
 
                 // excludeFilesPattern is a search pattern applied to the files directly in each
                 // directory at every depth. Matched files are dropped by exact, case-sensitive
-                // name. A null pattern throws, and the error ends up as an IOException.
-                var excludeFileList = source.GetFiles(excludeFilesPattern);
+                // name. An empty pattern excludes nothing (Mono refuses it as a search pattern). A
+                // null pattern throws, and the error ends up as an IOException.
+                var excludeFileList = excludeFilesPattern.Length == 0 ? new FileInfo[0] : source.GetFiles(excludeFilesPattern);
                 var sourceFiles = fileList.Select(fi => new { fi, includeFile = excludeFileList.All(excludeFile => !excludeFile.Name.Equals(fi.Name)) }).Where(a => a.includeFile).Select(a => a.fi);
                 foreach (var fileInfo in sourceFiles.ToList())
                 {

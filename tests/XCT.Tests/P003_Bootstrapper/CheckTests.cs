@@ -73,6 +73,36 @@ namespace XCT.Tests.P003_Bootstrapper
         }
 
         [Fact]
+        public void FileVersionAndRegistryVersionBlockWhenTooLow()
+        {
+            const string key = @"SOFTWARE\XCT.Tests\Setup";
+            string dll = typeof(object).Assembly.Location;   // the runtime library, which carries a file version
+            Func<string, CheckFileVersion> fileVersion = version => new CheckFileVersion { filePath = dll, fileVersion = version, compareOperator = CompareType.GreaterThanOrEqual };
+            Func<string, CheckRegistryKeyValue> registryVersion = version => new CheckRegistryKeyValue
+            {
+                Item = new Dorsavel.Genesis.BootstrapperConfiguration.RegistryKey { keyPath = key, keyName = "Version", keyValue = version },
+                compareOperator = CheckRegistryKeyValueCompareOperator.VersionGreaterThanOrEqual,
+                keyRoot = RegistryRootTypeGenesis.HKEY_LOCAL_MACHINE
+            };
+            try
+            {
+                using (var value = Registry.LocalMachine.CreateSubKey(key))
+                {
+                    value.SetValue("Version", "2.1");
+                }
+
+                Assert.Equal(0, RunWithBlockerCheck(fileVersion("4.0")));
+                Assert.Equal(Blocked, RunWithBlockerCheck(fileVersion("99.0")));
+                Assert.Equal(0, RunWithBlockerCheck(registryVersion("2.0")));
+                Assert.Equal(Blocked, RunWithBlockerCheck(registryVersion("2.2")));
+            }
+            finally
+            {
+                Registry.LocalMachine.DeleteSubKeyTree(key, false);
+            }
+        }
+
+        [Fact]
         public void CustomCheckDllBlocksWhenItsCheckFails()
         {
             foreach (var passes in new[] { false, true })

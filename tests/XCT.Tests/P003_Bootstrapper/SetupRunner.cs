@@ -49,6 +49,9 @@ namespace XCT.Tests.P003_Bootstrapper
 
         public string Database { get; }
 
+        /// <summary>The temporary folder of the setup (TMPDIR).</summary>
+        public string Temp => Path.Combine(Root, "tmp");
+
         public string Output { get; private set; }
 
         public bool IsInstalled(string productCode) => File.Exists(Path.Combine(Database, productCode.ToUpperInvariant() + ".product"));
@@ -75,6 +78,7 @@ namespace XCT.Tests.P003_Bootstrapper
                 RedirectStandardError = true
             };
             start.EnvironmentVariables["MSI_STANDIN_DB"] = Database;
+            start.EnvironmentVariables["TMPDIR"] = Directory.CreateDirectory(Temp).FullName;
             using (var process = Process.Start(start))
             {
                 var output = process.StandardOutput.ReadToEndAsync();

@@ -1,3 +1,7 @@
+using System.IO;
+using System.Linq;
+using Dorsavel.Genesis.BootstrapperConfiguration;
+using Microsoft.Win32;
 using Xunit;
 
 namespace XCT.Tests.P003_Bootstrapper
@@ -15,6 +19,35 @@ namespace XCT.Tests.P003_Bootstrapper
 
                 Assert.Equal(0, setup.Run("/verysilent /uninstall /NoRestart /SkipOSCheck"));
                 Assert.False(setup.IsInstalled(SetupRunner.ProductCode));
+            }
+        }
+
+        [Fact]
+        public void FailedSilentInstallLeavesTheLogMailForTheMailClient()
+        {
+            const string mailClient = @"SOFTWARE\Clients\Mail";
+            using (var setup = new SetupRunner())
+            {
+                File.AppendAllText(Path.Combine(setup.Folder, "Packages", "SamplePackage", "SamplePackage.msi"), "ReturnCode=1603\n");
+                setup.ChangeConfiguration(configuration => configuration.Packages.MSIPackage.First(p => p.ID == "GENESISBootstrapperSetup").Variables =
+                    new[] { new Variable { name = "ENABLE_ERROR_REPORTING", defaultvalue = "Yes" } });
+                try
+                {
+                    using (var key = Registry.LocalMachine.CreateSubKey(mailClient))
+                    {
+                        key.SetValue(string.Empty, "Sample Mail");
+                    }
+
+                    Assert.NotEqual(0, setup.Run("/silent /EULAAccepted /NoRestart /SkipOSCheck /SkipChecksum"));
+                }
+                finally
+                {
+                    Registry.LocalMachine.DeleteSubKeyTree(mailClient, false);
+                }
+
+                string mail = File.ReadAllText(Directory.GetFiles(setup.Temp, "*.eml").First());
+                Assert.Contains("Subject: Sample Product V1.0.0", mail);
+                Assert.Contains("attachment; filename=BACKUP_Setup.", mail);   // the zip of the logs
             }
         }
 

@@ -365,10 +365,10 @@ namespace DORSAVEL.GENESIS.Bootstrapper.Utilities
             }
         }
 
-        /// <summary>The default value of a key under HKEY_LOCAL_MACHINE.</summary>
-        internal static object GetValue(string keyName, object defaultValue)
+        /// <summary>A value of a key under HKEY_LOCAL_MACHINE; null when key or value is missing.</summary>
+        internal static object GetValue(string keyName, string valueName)
         {
-            return GetValue(keyName, string.Empty, defaultValue);
+            return GetValue(keyName, valueName, null);
         }
     }
 }

@@ -28,6 +28,20 @@ namespace DORSAVEL.GENESIS.Bootstrapper.Utilities
             Type mailWriterType = typeof(SmtpClient)
                 .Assembly.GetType("System.Net.Mail.MailWriter");
 
+            if (mailWriterType == null)
+            {
+                // Mono has no MailWriter: the mail client's pickup directory writes the same message.
+                string pickupDirectory = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+                Directory.CreateDirectory(pickupDirectory);
+                using (var client = new SmtpClient { DeliveryMethod = SmtpDeliveryMethod.SpecifiedPickupDirectory, PickupDirectoryLocation = pickupDirectory })
+                {
+                    client.Send(message);
+                }
+
+                File.WriteAllText(fileName, "X-Unsent: 1" + Environment.NewLine + File.ReadAllText(Directory.GetFiles(pickupDirectory).Single()));
+                Directory.Delete(pickupDirectory, true);
+            }
+            else
             using (FileStream fileStream = File.Open(fileName, FileMode.Create))
             {
                 BinaryWriter writer = new BinaryWriter(fileStream);
