@@ -390,6 +390,14 @@ namespace DORSAVEL.XCT.BLC.Project {
             return GetRasterFeature("use_supplementary_distab") == "true";
         }
 
+        public bool HasPriorityConflicts() {
+            return !GetValidity(global::DORSAVEL.XCT.BLC.Project.ConfigRasters.PRIORITY_PROPERTY_NAME);
+        }
+
+        public bool HasRasterMinTimeConflicts() {
+            return !GetValidity(global::DORSAVEL.XCT.BLC.Project.ConfigRasters.RASTER_MIN_TIME_PROPERTY_NAME);
+        }
+
         public void ExtractData(RASTERSRASTERQP_BLOBETK_XETK_SPECIFIC ohiXETK_SPECIFIC,
                                 int index,
                                 int deviceId,

@@ -1374,6 +1374,20 @@ namespace DORSAVEL.XCT.BLC.Project
         }
 
         /// <summary>
+        /// Solves the time conflicts among the rasters of the given raster's type, then checks again.
+        /// </summary>
+        void IConfigRasters.SolveTimeConflict(IConfigRaster configRaster)
+        {
+            using (new PlausibilityCheckSuppressor())
+            {
+                ((IModifiable)configRaster.ProjectRaster.ProjectRasters).ModificationController.BeginModification();
+                SolveTimeConflict(configRaster);
+                ((IModifiable)configRaster.ProjectRaster.ProjectRasters).ModificationController.EndModification();
+            }
+            PlausibilityCheck();
+        }
+
+        /// <summary>
         /// Repairs invalid Assignments of Priority to Time regarding ConfigRasters
         /// </summary>
         /// <param name="configRaster"></param>

@@ -23,5 +23,10 @@ namespace DORSAVEL.XCT.BLC.Project
       NONE = none,
       Trace = TRACE,
       TransparentDataMode = TDM,
+      HardwareAcquisitionControl = DISTAB,
+      SoftwareAcquisitionControl = TDM,
+      ecu = DISTAB,
+      collectEcu = TDM,
+      eNO_ACQUISITION_CONTROL = none,
    }
 }

@@ -27,5 +27,7 @@ namespace DORSAVEL.XCT.BLC.Project
       eUndefined = 18,
       Id16 = Global,
       eGlobalDistab = Global,
+      on_demand = Global,
+      ID1 = Global,
    }
 }

@@ -9,5 +9,7 @@ namespace DORSAVEL.XCT.BLC.Project
       ProtocolBased,
       Mailbox = 2,
       None = 3,
+      PageSwitchMailbox = Mailbox,
+      RegisterPageSwitch = DirectRegister,
    }
 }

@@ -15,5 +15,8 @@ namespace DORSAVEL.XCT.BLC.Project
       NORMAL = Measurement,
       RESERVED = Reserved,
       STIM = Stim,
+      DeviceAdaptationRasterType = Bypass,
+      StimEvent = Stim,
+      Etk = Bypass,
    }
 }

@@ -10,5 +10,7 @@ namespace DORSAVEL.XCT.BLC.Project
       Dynamic = 2,
       FallingEdge = 3,
       RisingEdge = 4,
+      TriggerTypeDirect = Direct,
+      TriggerTypeIndirect = Indirect,
    }
 }

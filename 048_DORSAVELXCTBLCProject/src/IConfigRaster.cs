@@ -135,5 +135,13 @@ namespace DORSAVEL.XCT.BLC.Project
       /// Determines if the supplementary raster is used
       /// </summary>
       bool IsSupplementaryDistabUsed ();
+      /// <summary>
+      /// The last plausibility check found a priority conflict on this raster.
+      /// </summary>
+      bool HasPriorityConflicts();
+      /// <summary>
+      /// The last plausibility check found a minimum time conflict on this raster.
+      /// </summary>
+      bool HasRasterMinTimeConflicts();
    }
 }

@@ -146,5 +146,9 @@ namespace DORSAVEL.XCT.BLC.Project
       /// Updates the remaining DISTAB counts that the properties above report.
       /// </summary>
       void CalculateRemainingDistabMemory();
+      /// <summary>
+      /// Solves the time conflicts among the rasters of the given raster's type.
+      /// </summary>
+      void SolveTimeConflict(IConfigRaster configRaster);
    }
 }

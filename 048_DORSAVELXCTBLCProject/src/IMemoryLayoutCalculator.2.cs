@@ -33,6 +33,7 @@ namespace DORSAVEL.XCT.BLC.Project
         None,
         TraceByValueAddresses,
         ByValueError = TraceByValueAddresses,
+        TraceAddressOverlap = TraceByValueAddresses,
     }
 
     public delegate void MemoryLayoutCalculatorEventHandler(IMemoryLayoutCalculator calculator);

@@ -1,14 +1,14 @@
 namespace DORSAVEL.XCT.BLC.Project
 {
-    public enum PsmVersion : uint
+    public enum PsmVersion : int
     {
         OCT = 1,
         OMD,
         EBC,
         /// <summary>
-        /// Marks the mailbox as unused by setting every bit of the uint.
+        /// Marks the mailbox as unused (-1, every bit set when written as a uint).
         /// </summary>
-        VersionNotUsed = 0xFFFFFFFF,
+        VersionNotUsed = -1,
         BUFFERED_CALIBRATION = 4,
         BufferedEcuEdition = 5,
         EcuSensPlus = 6,
@@ -16,6 +16,8 @@ namespace DORSAVEL.XCT.BLC.Project
         Psm2 = 8,
         NOT_DEFINED = VersionNotUsed,
         NotAvailable = VersionNotUsed,
+        _2_0 = OMD,
+        _3_0 = EBC,
     }
 
     public interface IPsmMailbox : IModifiable

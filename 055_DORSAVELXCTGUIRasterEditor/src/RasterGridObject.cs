@@ -133,19 +133,19 @@ namespace DORSAVEL.XCT.GUI.RasterEditor
             if (trigger == Constants.s_newTimerTrigger)
             {
                 // A new timer trigger starts with the raster's minimum time as its period.
-                _ = m_configuration.ConfigData.Triggers.CreateTimerTrigger(ConfigRaster, ConfigRaster.ProjectRaster.RasterMinTime);
+                m_configuration.ConfigData.Triggers.CreateTimerTrigger(ConfigRaster, ConfigRaster.ProjectRaster.RasterMinTime);
             }
             else if (trigger == Constants.s_newTraceTrigger)
             {
-                _ = m_configuration.ConfigData.Triggers.CreateTraceTrigger(ConfigRaster, Constants.s_defaultTraceTriggerAddress);
+                m_configuration.ConfigData.Triggers.CreateTraceTrigger(ConfigRaster, Constants.s_defaultTraceTriggerAddress, null, null);
             }
             else if (trigger == Constants.s_newStimEvent)
             {
-                _ = m_configuration.ConfigData.Triggers.CreateStimEvent(ConfigRaster);
+                m_configuration.ConfigData.Triggers.CreateStimEvent(ConfigRaster);
             }
             else if (trigger == Constants.s_newStartMeasurementEvent)
             {
-                _ = m_configuration.ConfigData.Triggers.CreateStartMeasurementEvent(ConfigRaster);
+                m_configuration.ConfigData.Triggers.CreateStartMeasurementEvent(ConfigRaster);
             }
             else
             {

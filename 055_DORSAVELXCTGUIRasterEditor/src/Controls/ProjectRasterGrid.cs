@@ -9,6 +9,7 @@ using FunctionLibrary.SAFWrapping;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
@@ -827,10 +828,10 @@ namespace DORSAVEL.XCT.GUI.RasterEditor.Controls
             if (distabConfig.Version == 17u &&
                 distabConfig.MultipleDistabSupported)
             {
-                // The core ids are taken to be the enum values 0 to count-2, with one name
+                // The core ids are taken to be the enum values below on_demand (Global), with that name
                 // (on_demand) left out. Each core is labelled through the resource key
                 // "Text.DistabEditor.Core" plus the id.
-                int countEntries = Enum.GetNames(typeof(EDistabMemId)).Length - 1;
+                int countEntries = (int)EDistabMemId.on_demand;
                 for (uint id = 0; id < countEntries; id++)
                 {
                     string textMemId = ServiceProxy.ResourceService.LoadString("Text.DistabEditor.Core" + id.ToString());
@@ -853,7 +854,7 @@ namespace DORSAVEL.XCT.GUI.RasterEditor.Controls
             m_rasterTypeValues.Clear();
 
             ArrayList comboboxEntries = new ArrayList();
-            foreach (ERasterType rasterType in Enum.GetValues(typeof(ERasterType)))
+            foreach (ERasterType rasterType in Enum.GetValues(typeof(ERasterType)).Cast<ERasterType>().Distinct())
             {
                 // Stim event and Etk raster types appear only when the model data supports them.
                 if (((rasterType != ERasterType.StimEvent) || stimEventSupported)
@@ -885,7 +886,7 @@ namespace DORSAVEL.XCT.GUI.RasterEditor.Controls
             m_acquisitionControlValues.Clear();
 
             ArrayList comboboxEntries = new ArrayList();
-            foreach (EAcquisitionControl acquisitionControl in Enum.GetValues(typeof(EAcquisitionControl)))
+            foreach (EAcquisitionControl acquisitionControl in Enum.GetValues(typeof(EAcquisitionControl)).Cast<EAcquisitionControl>().Distinct())
             {
                 // ecu and collectEcu acquisition control are offered only when some DISTAB version
                 // (13, 16 or 17) is supported. Entries use the enum name directly, without
