@@ -14,7 +14,7 @@ namespace XCT.Tests.P055_RasterEditor
 {
     /// <summary>
     /// The headless BLW application (as P049's BlwApp) with the raster editor's and the HW settings grid's
-    /// plug-ins (their texts) too; the body gets the first configuration of a new XETK-S30.1 project.
+    /// plug-ins (their texts) too, and the config feature editor's (the icon of a difference row); the body gets the first configuration of a new XETK-S30.1 project.
     /// </summary>
     public static class EditorApp
     {
@@ -24,7 +24,7 @@ namespace XCT.Tests.P055_RasterEditor
             "Framework.Services.plugin.xml", "DORSAVEL.XCT.ASC.Logging.plugin.xml", "DORSAVEL.XCT.ASC.ErrorHandling.plugin.xml",
             "DORSAVEL.XCT.GUI.ErrorHandling.plugin.xml", "DORSAVEL.XCT.HAC.Project.plugin.xml", "DORSAVEL.XCT.EXT.Plugin.Resources.plugin.xml",
             "DORSAVEL.XCT.BLC.Model.plugin.xml", "DORSAVEL.XCT.BLC.Project.plugin.xml", "DORSAVEL.XCT.BLW.Project.plugin.xml",
-            "DORSAVEL.XCT.GUI.RasterEditor.plugin.xml", "DORSAVEL.XCT.GUI.TimerTrigger.plugin.xml",
+            "DORSAVEL.XCT.GUI.RasterEditor.plugin.xml", "DORSAVEL.XCT.GUI.TimerTrigger.plugin.xml", "DORSAVEL.XCT.GUI.ConfigFeatureEditor.plugin.xml",
         };
 
         public static void Run(Action<IConfiguration> body)
