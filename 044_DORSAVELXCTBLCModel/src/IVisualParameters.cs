@@ -28,5 +28,9 @@ namespace DORSAVEL.XCT.BLC.Model
         /// </summary>
         bool OneShotMeasurementSupported        { get; }
         IDistabModel Distab { get; }
+        /// <summary>
+        /// Tells whether the device can write debug information (model XML DebugInfo).
+        /// </summary>
+        bool DebugInfoSupported { get; }
     }
 }

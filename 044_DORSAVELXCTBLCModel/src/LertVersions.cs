@@ -63,5 +63,17 @@ namespace DORSAVEL.XCT.BLC.Model
         Version3 = V3,
         Version_3_xx = V3,
         Version_4_xx = V2,
+        /// <summary>
+        /// No calibration method: measurement only.
+        /// </summary>
+        None = Unknown,
+        // Calibration methods the download and export commands name; no model or project sets them yet.
+        Network = 20,
+        UCB16 = 21,
+        Mc4 = 22,
+        Mc5 = 23,
+        Mc5Undefined = 24,
+        Mc6 = 25,
+        NotRelevant = 26,
     }
 }

@@ -43,6 +43,10 @@ namespace DORSAVEL.XCT.BLC.Project
       EMULATION = Fixed,
       Manual = Fixed,
       Used = Fixed,
+      /// <summary>
+      /// A LERT measurement handle (not a calibration handle).
+      /// </summary>
+      LertMeasurementHandle = 7,
    }
 
    /// <summary>

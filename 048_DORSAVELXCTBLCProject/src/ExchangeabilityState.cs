@@ -15,5 +15,7 @@ namespace DORSAVEL.XCT.BLC.Project
       eExact = Matching,
       eExchangeable = Exchangeable,
       eIncompatible = NotExchangeable,
+      YES = Exchangeable,
+      NO = NotExchangeable,
    }
 }

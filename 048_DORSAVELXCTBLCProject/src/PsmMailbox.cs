@@ -16,6 +16,7 @@ namespace DORSAVEL.XCT.BLC.Project
         Psm2 = 8,
         NOT_DEFINED = VersionNotUsed,
         NotAvailable = VersionNotUsed,
+        NotSet = VersionNotUsed,
     }
 
     public interface IPsmMailbox : IModifiable

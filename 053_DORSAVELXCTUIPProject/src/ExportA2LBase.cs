@@ -6,6 +6,8 @@ using System.Windows.Forms;
 using DORSAVEL.XCT.BLC.Model;
 using DORSAVEL.XCT.BLC.Project;
 using DORSAVEL.XCT.GUI.Project;
+using IConfigFeature = DORSAVEL.XCT.BLC.Model.IConfigFeature;
+using PageSwitchMethodVersion = DORSAVEL.XCT.BLC.Project.PsmVersion;
 
 namespace DORSAVEL.XCT.UIP.Project
 {
