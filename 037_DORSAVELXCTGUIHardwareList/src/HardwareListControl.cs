@@ -19,6 +19,7 @@ using DORSAVEL.XCT.HAC.Project;
 using DORSAVEL.XCT.GUI.MainWindow;
 using DORSAVEL.XCT.GUI.Project;
 using Control = System.Windows.Forms.Control;
+using A2LExportConstants = DORSAVEL.XCT.GUI.Project.A2LExportConstants;
 
 namespace DORSAVEL.XCT.GUI.HardwareList
 {
@@ -727,7 +728,7 @@ namespace DORSAVEL.XCT.GUI.HardwareList
                                     if (pMonVar.DisplayVariable(showFunctionRestricted))
                                     {
                                         // update
-                                        pMonVar.UpdateRawBytes(pDevice.HardwareDevice.Endianess, pDevice.XetkMonitoringStatus);
+                                        pMonVar.UpdateRawBytes(pDevice.HardwareDevice.Endianess == EEndianess.LittleEndian ? EXetkMonVarByteOrder.LittleEndian : EXetkMonVarByteOrder.BigEndian, pDevice.XetkMonitoringStatus);
 
                                         // get Names Values
                                         string sName = pMonVar.DisplayName;

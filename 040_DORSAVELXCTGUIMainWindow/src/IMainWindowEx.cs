@@ -16,7 +16,12 @@ namespace DORSAVEL.XCT.GUI.MainWindow
         Office2007,
         Office2007Outlook,
         Office2010,
-        Whidbey
+        Whidbey,
+        Office2000,
+        VS2005,
+        Office2007White,
+        Office2007Silver,
+        Office2007Black
     }
 
     /// <summary>

@@ -11,6 +11,15 @@ namespace DORSAVEL.XCT.BLC.Model
         UNSIGNED    = 2,
         HEX         = 3,
         STRING      = 4,
-        VERSION     = 5
+        VERSION     = 5,
+        EHwInfoRadix_IP      = IP,
+        EHwInfoRadix_Dez     = DECIMAL,
+        EHwInfoRadix_UDez    = UNSIGNED,
+        EHwInfoRadix_Hex     = HEX,
+        /// <summary>
+        /// Text output; a DisplayMapping, where there is one, maps the value to its message.
+        /// </summary>
+        EHwInfoRadix_Message = STRING,
+        EHwInfoRadix_Version = VERSION
     }
 }

@@ -82,7 +82,15 @@ namespace DORSAVEL.XCT.BLC.Model
     SKIgnition,
     SKStandbyPower,
     SKPowerFailFlag,
-    SKEcuReset
+    SKEcuReset,
+    /// <summary>
+    /// The ECU state row: its icon shows whether the ECU runs or is held in reset.
+    /// </summary>
+    EXetkStatus_Ecu = SKEcuReset,
+    /// <summary>
+    /// A status row that marks a detected device; no device the hardware access reads reports it (its keys end at 10).
+    /// </summary>
+    EXetkStatus_Detected = 11
   }
   public enum XetkGender
   {

@@ -36,6 +36,10 @@ namespace DORSAVEL.XCT.BLC.Project
         Default = Standard,
         EXPERT = Extended,
         Normal = Standard,
+        /// <summary>
+        /// The mode that also shows restricted monitoring variables.
+        /// </summary>
+        EWorkspaceMode_Operator = Extended,
     }
 
     public enum RemoveDataReason
@@ -50,7 +54,8 @@ namespace DORSAVEL.XCT.BLC.Project
         /// <summary>
         /// Starts at 1, so a zero value of this enum matches no named key.
         /// </summary>
-        Reset = 1
+        Reset = 1,
+        XETK_EVENT_RESET_DEVICE = Reset
     }
 
     /// <summary>
