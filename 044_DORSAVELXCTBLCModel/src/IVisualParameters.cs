@@ -29,5 +29,9 @@ namespace DORSAVEL.XCT.BLC.Model
         bool OneShotMeasurementSupported        { get; }
         IDistabModel Distab { get; }
         bool LoggerSupported { get; }
+        /// <summary>
+        /// Tells whether the device can write debug information (model XML DebugInfo).
+        /// </summary>
+        bool DebugInfoSupported { get; }
     }
 }

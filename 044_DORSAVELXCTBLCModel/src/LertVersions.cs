@@ -76,5 +76,13 @@ namespace DORSAVEL.XCT.BLC.Model
         CLUSTER_OVERLAY = FlashRangeSpecificEmuRAM,
         V30 = V3,
         BSW_MULTI_CORE = 11,
+        // Calibration methods the download and export commands name; no model or project sets them yet.
+        Network = 20,
+        UCB16 = 21,
+        Mc4 = 22,
+        Mc5 = 23,
+        Mc5Undefined = 24,
+        Mc6 = 25,
+        NotRelevant = 26,
     }
 }

@@ -48,6 +48,10 @@ namespace DORSAVEL.XCT.BLC.Project
       NOT_USED = NotUsed,
       DYNAMIC = Dynamic,
       FIXED = Fixed,
+      /// <summary>
+      /// A LERT measurement handle (not a calibration handle).
+      /// </summary>
+      LertMeasurementHandle = 7,
    }
 
    /// <summary>

@@ -18,6 +18,7 @@ namespace DORSAVEL.XCT.BLC.Project
         NotAvailable = VersionNotUsed,
         _2_0 = OMD,
         _3_0 = EBC,
+        NotSet = VersionNotUsed,
     }
 
     public interface IPsmMailbox : IModifiable
