@@ -28,5 +28,10 @@ namespace DORSAVEL.XCT.BLC.Model
         /// </summary>
         bool OneShotMeasurementSupported        { get; }
         IDistabModel Distab { get; }
+        bool LoggerSupported { get; }
+        /// <summary>
+        /// Tells whether the device can write debug information (model XML DebugInfo).
+        /// </summary>
+        bool DebugInfoSupported { get; }
     }
 }
