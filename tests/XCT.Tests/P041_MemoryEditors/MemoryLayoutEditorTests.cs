@@ -36,7 +36,7 @@ namespace XCT.Tests.P041_MemoryEditors
                 var grid = (GridControl)Services.Get(editor, "gridControl");
                 // the new project holds the MCU's default layout: name, location, start and size of each segment
                 Assert.Equal(new[] { "CodeFlash", "CalibrationRam" }, Column(grid, 2));
-                Assert.Equal(new[] { "0x40000000", "0x4007FFFF", "0x80000" }, new[] { grid[2, 7].Text, grid[2, 8].Text, grid[2, 9].Text });
+                Assert.Equal(new[] { "0xD0000000", "0xD007FFFF", "0x80000" }, new[] { grid[2, 7].Text, grid[2, 8].Text, grid[2, 9].Text });
 
                 Services.Call(editor, "OnAddNewMemorySegment", null, EventArgs.Empty);
                 Assert.Equal(3, grid.RowCount);
@@ -73,7 +73,7 @@ namespace XCT.Tests.P041_MemoryEditors
                 Edit(4, "Extern");
                 Edit(9, "0x1000");
                 Assert.Equal(("Calib", MemorySegmentType.Calibration, MemorySegmentLocation.Extern, 0x1000UL), (segment.Name, segment.Type, segment.Location, segment.Size));
-                Assert.Equal(new[] { "Calib", "Calibration", "Extern", "0x40000FFF" }, new[] { grid[2, 2].Text, grid[2, 3].Text, grid[2, 4].Text, grid[2, 8].Text });
+                Assert.Equal(new[] { "Calib", "Calibration", "Extern", "0xD0000FFF" }, new[] { grid[2, 2].Text, grid[2, 3].Text, grid[2, 4].Text, grid[2, 8].Text });
 
                 bool Refused(int col, string text)
                 {
