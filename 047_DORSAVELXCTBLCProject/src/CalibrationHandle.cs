@@ -193,7 +193,7 @@ namespace DORSAVEL.XCT.BLC.Project
       if (usage == CalibrationHandleUsage.Detached &&
         _calibrationHandles.SupportsDynamicHandles)
       {
-        usage = CalibrationHandleUsage.Used;
+        usage = CalibrationHandleUsage.Dynamic;
       }
 
       if (raiseModified)

@@ -1,4 +1,6 @@
 using System;
+using System.Linq;
+using System.Drawing;
 using System.Windows.Forms;
 using DORSAVEL.XCT.BLC.Model;
 using DORSAVEL.XCT.BLC.Project;
@@ -14,7 +16,7 @@ namespace XCT.Tests.P041_MemoryEditors
     public class LertSettingsEditorTests
     {
         [Fact]
-        public void FixedSizeMode_CalibrationHandlesAddRemoveReset_MeasurementOnly()
+        public void FixedSizeMode_CalibrationHandlesAddEditResetRemove_MeasurementOnly()
         {
             EditorApp.Run("XETK-S30.1", (ws, config) =>
             {
@@ -23,15 +25,36 @@ namespace XCT.Tests.P041_MemoryEditors
                 object lert = Services.Get(page, "lertSettingsEditor");
                 var handleEditor = (CalibrationHandleEditor)Services.Get(lert, "staticHandleEditor");
                 ICalibrationHandles handles = config.Project.ProjectData.CalibrationHandles;
+                var grid = (GridControl)Services.Get(handleEditor, "calibHandles");
+                string[] Column(int col) => Enumerable.Range(1, grid.RowCount).Select(r => grid[r, col].Text).ToArray();
+                void Edit(int row, int col, string text)
+                {
+                    grid.CurrentCell.MoveTo(row, col);
+                    grid.CurrentCell.Renderer.ControlValue = text;
+                    Services.Call(handleEditor, "CurrentCellEditingComplete", grid, EventArgs.Empty);
+                }
 
                 Services.Call(lert, "OnActivateFixedSize", null, EventArgs.Empty);
                 Assert.True(handles.IsLertVersionActive(LertVersions.V01_Old));
 
                 handleEditor.OnAddNewHandle(null, EventArgs.Empty);
                 handleEditor.OnAddNewHandle(null, EventArgs.Empty);
-                var grid = (GridControl)Services.Get(handleEditor, "calibHandles");
                 Assert.Equal(2, handles.Count);
-                Assert.Equal(2, grid.RowCount);
+                // the MCU gives no minimum handle size: both new handles are refused, in the error colour
+                Assert.Equal(new[] { "Invalid size", "Invalid size" }, Column(1));
+                Assert.Equal(Color.LightPink, grid[1, 1].BackColor);
+
+                // a handle set to 'not used' shows no status and no emulated address to edit; another takes an address
+                Edit(1, 7, "Not used");
+                Edit(2, 6, "0xD0000100");
+                Assert.Equal(new[] { "", "Invalid size" }, Column(1));
+                Assert.False(grid[1, 6].Enabled);
+                Assert.Equal(0xD0000100UL, ((ICalibrationHandle)grid[2, 3].Tag).EmulatedAddress);
+
+                // reset: every handle is used again, dynamically, without an emulated address
+                handleEditor.OnResetAllHandles(null, EventArgs.Empty);
+                Assert.Equal(new[] { "Dynamic", "Dynamic" }, Column(7));
+                Assert.Equal(new[] { "", "" }, Column(6));
 
                 grid.Selections.SelectRange(GridRangeInfo.Row(1), true);
                 grid.CurrentCell.MoveTo(1, 0);
