@@ -14,11 +14,18 @@ namespace XCT.Tests.P041_MemoryEditors
 {
     /// <summary>
     /// BlwApp's application (services, business logic, workflow commands from their shipped plug-in XML) with the
-    /// dialogs (050) and the memory editors (041) besides, and a new project of one model open in its workspace.
+    /// dialogs (050) and the memory editors (041, 042) besides, and a new project of one model open in its workspace.
     /// </summary>
     public static class EditorApp
     {
         static readonly string Bin = AppDomain.CurrentDomain.BaseDirectory;
+
+        /// <summary>The page and its LERT editor watch Application.Idle for good; the test lets them go.</summary>
+        public static void Unhook(DORSAVEL.XCT.GUI.MemoryEditors.MemoryLayoutEditor page)
+        {
+            foreach (object control in new[] { page, Services.Get(page, "lertSettingsEditor") })
+                System.Windows.Forms.Application.Idle -= (EventHandler)Delegate.CreateDelegate(typeof(EventHandler), control, "OnIdle");
+        }
 
         public static void Run(string model, Action<IWorkspace, IConfiguration> body)
         {
@@ -29,7 +36,7 @@ namespace XCT.Tests.P041_MemoryEditors
                             field.SetValue(null, null);
             string dir = App.NewDir();
             var plugins = ((string[])typeof(BlwApp).GetField("Plugins", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null))
-                .Concat(new[] { "DORSAVEL.XCT.GUI.Project.plugin.xml", "DORSAVEL.XCT.GUI.RasterEditor.plugin.xml", "DORSAVEL.XCT.GUI.MemoryEditors.plugin.xml" });
+                .Concat(new[] { "DORSAVEL.XCT.GUI.Project.plugin.xml", "DORSAVEL.XCT.GUI.RasterEditor.plugin.xml", "DORSAVEL.XCT.GUI.MemoryGraphics.plugin.xml", "DORSAVEL.XCT.GUI.MemoryEditors.plugin.xml" });
             foreach (string plugin in plugins)
             {
                 string text = File.ReadAllText(Path.Combine(Bin, plugin));

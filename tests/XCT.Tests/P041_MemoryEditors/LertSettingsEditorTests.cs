@@ -64,6 +64,7 @@ namespace XCT.Tests.P041_MemoryEditors
 
                 Services.Call(lert, "OnActivateMeasurementOnly", null, EventArgs.Empty);
                 Assert.True(handles.IsLertVersionActive(LertVersions.None));
+                EditorApp.Unhook(page);
             });
         }
     }

@@ -28,6 +28,23 @@ namespace XCT.Tests.P041_MemoryEditors
         }
 
         [Fact]
+        public void ConfigurationView_HoldsTheMemoryPages_InTheOrderOfTheirPositions()
+        {
+            EditorApp.Run("XETK-S30.1", (ws, config) =>
+            {
+                using (var view = new DORSAVEL.XCT.GUI.Tabbing.TabbingForm())
+                {
+                    view.Configuration = config;
+                    var tabs = Xct.All(view).OfType<Syncfusion.Windows.Forms.Tools.TabControlAdv>().Single();
+                    var pages = tabs.TabPages.Cast<Syncfusion.Windows.Forms.Tools.TabPageAdv>().Where(p => p.Tag != null).ToList();
+                    Assert.Equal(new[] { "Memory Layout Editor", "Memory Layout Display" }, pages.Select(p => p.Text));
+                    Assert.Same(config, ((MemoryLayoutEditor)pages[0].Tag).Configuration);
+                    EditorApp.Unhook((MemoryLayoutEditor)pages[0].Tag);
+                }
+            });
+        }
+
+        [Fact]
         public void MemorySegments_DefaultLayoutShown_AddRemoveAndCreateDefaultLayout()
         {
             EditorApp.Run("XETK-S30.1", (ws, config) =>
@@ -50,6 +67,7 @@ namespace XCT.Tests.P041_MemoryEditors
 
                 Yes(() => Services.Call(editor, "OnCreateDefaultLayout", null, EventArgs.Empty));
                 Assert.Equal(new[] { "CodeFlash", "CalibrationRam" }, Column(grid, 2));
+                EditorApp.Unhook(editor);
             });
         }
 
@@ -86,6 +104,7 @@ namespace XCT.Tests.P041_MemoryEditors
                 Assert.True(Refused(6, "12 34"));
                 Assert.False(Refused(7, "0xAbC"));
                 Assert.False(Refused(2, "any name"));
+                EditorApp.Unhook(editor);
             });
         }
     }

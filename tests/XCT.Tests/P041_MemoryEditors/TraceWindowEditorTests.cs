@@ -47,6 +47,7 @@ namespace XCT.Tests.P041_MemoryEditors
                 Xct.Answering(() => Services.Call(editor, "GridKeyUp", grid, new KeyEventArgs(Keys.Delete)), Xct.Close(DialogResult.Yes));
                 Assert.Equal(1, config.ConfigData.TraceWindows.Count);
                 Assert.Equal("0x40001000", grid[1, 3].Text);
+                EditorApp.Unhook(page);
             });
         }
     }
