@@ -67,5 +67,32 @@ namespace XCT.Tests.P041_MemoryEditors
                 EditorApp.Unhook(page);
             });
         }
+
+        /// <summary>Fixed and reconfigurable size may be active together; single page and ECU buffered calibration stand alone.</summary>
+        [Fact]
+        public void LertModes_OnlyFixedAndReconfigurableSizeCombine()
+        {
+            EditorApp.Run("XETK-S30.1", (ws, config) =>
+            {
+                var page = new MemoryLayoutEditor();
+                page.Configuration = config;
+                object lert = Services.Get(page, "lertSettingsEditor");
+                ICalibrationHandles handles = config.Project.ProjectData.CalibrationHandles;
+                LertVersions[] Active() => handles.ActiveLertVersions.OrderBy(v => v).ToArray();
+
+                Services.Call(lert, "OnActivateFixedSize", null, EventArgs.Empty);
+                Services.Call(lert, "OnActivateReconfigurableSize", null, EventArgs.Empty);
+                Assert.Equal(new[] { LertVersions.V01_Old, LertVersions.V02_Reconfig }, Active());
+                Services.Call(lert, "OnActivateSinglePage", null, EventArgs.Empty);
+                Assert.Equal(new[] { LertVersions.V05_SinglePage }, Active());
+                Services.Call(lert, "OnActivateEcuBufferedCalibration", null, EventArgs.Empty);
+                Assert.Equal(new[] { LertVersions.LertV06_EcuBufferedCalibration }, Active());
+                // the fixed size item toggles
+                Services.Call(lert, "OnActivateFixedSize", null, EventArgs.Empty);
+                Services.Call(lert, "OnActivateFixedSize", null, EventArgs.Empty);
+                Assert.DoesNotContain(LertVersions.V01_Old, Active());
+                EditorApp.Unhook(page);
+            });
+        }
     }
 }
