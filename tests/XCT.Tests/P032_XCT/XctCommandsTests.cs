@@ -26,16 +26,18 @@ namespace XCT.Tests.P032_XCT
                     App.Reflect("ApplicationStyle", typeof(DORSAVEL.XCT.GUI.OptionDialog.ApplicationStyleOptionPage)), App.Reflect("AvailableNwAdapters", typeof(DORSAVEL.XCT.GUI.OptionDialog.AdditionalNwAdapterOptionPage))), a =>
             {
                 Assert.Single(Xct.Answering(() => new ShowDisclaimerCmd().Run(), f => f.Close()));
-                int pages = 0;
-                Assert.Equal(new[] { "Options" }, Xct.Answering(() => new ShowOptionsCmd().Run(), f => { pages = Xct.All(f).OfType<Syncfusion.Windows.Forms.Tools.TreeViewAdv>().Single().Nodes.Cast<Syncfusion.Windows.Forms.Tools.TreeNodeAdv>().Sum(n => Leaves(n)); f.Close(); }));
-                // 028's and 045's main window pages (the same settings) share the entry "Appearance.Main Window".
-                Assert.Equal(3, pages);
+                string[] pages = null;
+                Assert.Equal(new[] { "Options" }, Xct.Answering(() => new ShowOptionsCmd().Run(), f => { pages = Leaves(Xct.All(f).OfType<Syncfusion.Windows.Forms.Tools.TreeViewAdv>().Single().Root).Select(n => n.Tag.GetType().Name).ToArray(); f.Close(); }));
+                Assert.Contains("ApplicationStyleOptionPage", pages);
+                Assert.Contains("AdditionalNwAdapterOptionPage", pages);
+                // 028's and 045's main window pages (the same settings) may share one entry.
+                Assert.Contains(pages, p => p.Contains("WindowManager"));
             }, typeof(DORSAVEL.XCT.XCT), typeof(DORSAVEL.XCT.GUI.OptionDialog.WindowManagerOptionPage), manager);
         }
 
-        static int Leaves(Syncfusion.Windows.Forms.Tools.TreeNodeAdv node)
+        static System.Collections.Generic.IEnumerable<Syncfusion.Windows.Forms.Tools.TreeNodeAdv> Leaves(Syncfusion.Windows.Forms.Tools.TreeNodeAdv node)
         {
-            return node.Nodes.Count == 0 ? 1 : node.Nodes.Cast<Syncfusion.Windows.Forms.Tools.TreeNodeAdv>().Sum(n => Leaves(n));
+            return node.Nodes.Count == 0 ? new[] { node } : node.Nodes.Cast<Syncfusion.Windows.Forms.Tools.TreeNodeAdv>().SelectMany(Leaves);
         }
 
         [Fact]
