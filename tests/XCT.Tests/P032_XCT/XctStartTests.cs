@@ -18,6 +18,8 @@ namespace XCT.Tests.P032_XCT
             var info = new ProcessStartInfo("mono", "\"" + Path.Combine(Bin, "XCT.exe") + "\"") { UseShellExecute = false, WorkingDirectory = Bin };
             info.EnvironmentVariables["HOME"] = home;
             info.EnvironmentVariables["MONO_IOMAP"] = "all";
+            // The single-instance lock file lies in the temp folder; one of the home's own keeps other XCTs on this machine out.
+            info.EnvironmentVariables["TMPDIR"] = Directory.CreateDirectory(Path.Combine(home, "tmp")).FullName;
             return Process.Start(info);
         }
 
@@ -75,7 +77,7 @@ namespace XCT.Tests.P032_XCT
             finally
             {
                 if (!xct.HasExited) xct.Kill();
-                Directory.Delete(home, true);
+                if (Directory.Exists(home)) Directory.Delete(home, true);
             }
         }
 
@@ -119,7 +121,7 @@ namespace XCT.Tests.P032_XCT
             finally
             {
                 if (!first.HasExited) first.Kill();
-                Directory.Delete(home, true);
+                if (Directory.Exists(home)) Directory.Delete(home, true);
             }
         }
     }
