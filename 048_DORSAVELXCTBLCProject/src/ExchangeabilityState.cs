@@ -15,5 +15,8 @@ namespace DORSAVEL.XCT.BLC.Project
       eExact = Matching,
       eExchangeable = Exchangeable,
       eIncompatible = NotExchangeable,
+      Incompatible = NotExchangeable,
+      YES = Exchangeable,
+      NO = NotExchangeable,
    }
 }
