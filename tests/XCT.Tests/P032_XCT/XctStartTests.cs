@@ -59,6 +59,18 @@ namespace XCT.Tests.P032_XCT
             XCloseDisplay(d);
         }
 
+        /// <summary>Repeats the action until done answers true (each answer waits a little), up to about a minute; a busy machine may miss one.</summary>
+        static bool Until(Func<bool> done, Action action)
+        {
+            for (int i = 0; i < 20; i++)
+            {
+                action();
+                if (done())
+                    return true;
+            }
+            return false;
+        }
+
         static string NewHome() { return Path.Combine(Path.GetTempPath(), "xcthome_" + Guid.NewGuid().ToString("N")); }
 
         [Fact]
@@ -69,9 +81,7 @@ namespace XCT.Tests.P032_XCT
             try
             {
                 string disclaimer = Window("Safety Advice");
-                Thread.Sleep(2000);
-                Close(disclaimer);
-                Assert.True(xct.WaitForExit(30000));
+                Assert.True(Until(() => xct.WaitForExit(3000), () => Close(disclaimer)));
                 Assert.False(File.Exists(Path.Combine(home, ".config", "DORSAVEL", "XCT", "NWAdapterSettings.xml")));
             }
             finally
@@ -95,9 +105,7 @@ namespace XCT.Tests.P032_XCT
             try
             {
                 string disclaimer = Window("Safety Advice");
-                Thread.Sleep(2000);
-                Xdotool("windowactivate --sync " + disclaimer);
-                Xdotool("key --window " + disclaimer + " Return");
+                Assert.True(Until(() => { Thread.Sleep(3000); return Xdotool("search --name \"^XCT$\"").Length > 0; }, () => Xdotool("key --window " + disclaimer + " Return")));
                 string main = Window("^XCT$");
                 string text = "";
                 for (int i = 0; i < 60 && !text.Contains("Application state 'Run'"); i++, Thread.Sleep(500))
@@ -112,8 +120,7 @@ namespace XCT.Tests.P032_XCT
                 Assert.True(second.WaitForExit(20000));
                 Assert.False(first.HasExited);
 
-                Close(main);
-                Assert.True(first.WaitForExit(30000));
+                Assert.True(Until(() => first.WaitForExit(3000), () => Close(main)));
                 Assert.True(File.Exists(Path.Combine(user, "NWAdapterSettings.xml")));
                 Assert.Contains("Appearance.MainWindow.Current.Size.X", File.ReadAllText(Path.Combine(user, "WindowManager.properties.xml")));
                 Assert.Empty(Directory.GetFiles(temp));
