@@ -2,7 +2,10 @@
  * Windows Installer is a host that is not rebuilt: MsiInstallProductA reads the package (a text file of
  * key=value lines: ProductCode, UpgradeCode, ProductVersion, ProductName, Features, ReturnCode) and records
  * the product as "<ProductCode>.product" in the product database folder (MSI_STANDIN_DB, else ~/.mono/msi);
- * remove deletes the record, repair counts it. The DTF stand-in (ProductInstallation) reads the records. */
+ * remove deletes the record, repair counts it. The DTF stand-in (ProductInstallation) reads the records.
+ * A return code 3010 or 1641 (success, restart needed) still records the product.
+ * A restart (InitiateSystemShutdownExW) is not done: its time is recorded as "restart" in the same folder, and
+ * GetTickCount64 counts from it, as Windows counts from its start. */
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
@@ -11,6 +14,7 @@
 #include <sys/utsname.h>
 #include <unistd.h>
 #include <stdint.h>
+#include <time.h>
 
 static void db_folder(char *out, size_t n)
 {
@@ -57,7 +61,8 @@ unsigned int MsiInstallProductA(const char *packagePath, const char *commandLine
     FILE *pkg = fopen(path, "r");
     if (!pkg) return 1619; /* ERROR_INSTALL_PACKAGE_OPEN_FAILED */
     fclose(pkg);
-    if (read_value(path, "ReturnCode", value, sizeof value) && atoi(value) != 0) return (unsigned)atoi(value);
+    unsigned int result = read_value(path, "ReturnCode", value, sizeof value) ? (unsigned)atoi(value) : 0;
+    if (result != 0 && result != 3010 && result != 1641) return result;
     if (!read_value(path, "ProductCode", code, sizeof code)) return 1620; /* ERROR_INSTALL_PACKAGE_INVALID */
     record_file(code, rec, sizeof rec);
     FILE *in = fopen(path, "r"), *out = fopen(rec, "w");
@@ -69,7 +74,7 @@ unsigned int MsiInstallProductA(const char *packagePath, const char *commandLine
     const char *add = commandLine ? strstr(commandLine, "ADDLOCAL=") : NULL;
     if (add) { char feats[1024]; sscanf(add + 9, "%1023s", feats); fprintf(out, "Features=%s\n", feats); }
     fclose(out);
-    return 0;
+    return result;
 }
 
 unsigned int MsiConfigureProductExA(const char *productCode, int installLevel, int installState, const char *commandLine)
@@ -141,3 +146,32 @@ int SetSecurityDescriptorDacl(void *sd, int present, void *dacl, int defaulted) 
 /* user32: the system menu of the setup window (close box greyed while installing) */
 intptr_t GetSystemMenu(intptr_t hwnd, int revert) { return 0; }
 int EnableMenuItem(intptr_t menu, int id, int enable) { return 0; }
+
+/* Restart and uptime: the system of the stand-in "starts" when a restart is asked for (after its timeout). */
+static uint64_t now_ms(clockid_t clock) { struct timespec t; clock_gettime(clock, &t); return (uint64_t)t.tv_sec * 1000 + t.tv_nsec / 1000000; }
+
+int OpenProcessToken(intptr_t process, unsigned access_, intptr_t *token) { *token = 1; return 1; }
+int LookupPrivilegeValueW(const uint16_t *system, const uint16_t *name, int64_t *luid) { *luid = 19; /* SE_SHUTDOWN_PRIVILEGE */ return 1; }
+int AdjustTokenPrivileges(intptr_t token, int disableAll, void *newState, unsigned length, void *previous, void *returnLength) { return 1; }
+
+int InitiateSystemShutdownExW(const uint16_t *machine, const uint16_t *message, unsigned timeout, int force, int reboot, unsigned reason)
+{
+    char db[1024], file[1100]; db_folder(db, sizeof db);
+    snprintf(file, sizeof file, "%s/restart", db);
+    FILE *f = fopen(file, "w"); if (!f) { last_error = 5; return 0; }
+    fprintf(f, "%llu\n", (unsigned long long)(now_ms(CLOCK_REALTIME) + (uint64_t)timeout * 1000)); fclose(f);
+    return 1;
+}
+
+uint64_t GetTickCount64(void)
+{
+    char db[1024], file[1100], value[64]; db_folder(db, sizeof db);
+    snprintf(file, sizeof file, "%s/restart", db);
+    FILE *f = fopen(file, "r");
+    if (!f) return now_ms(CLOCK_BOOTTIME);
+    unsigned long long started = 0;
+    if (fgets(value, sizeof value, f)) started = strtoull(value, NULL, 10);
+    fclose(f);
+    uint64_t now = now_ms(CLOCK_REALTIME);
+    return now > started ? now - started : 0;
+}

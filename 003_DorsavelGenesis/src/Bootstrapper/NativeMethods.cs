@@ -110,5 +110,30 @@ namespace DORSAVEL.GENESIS.Bootstrapper
 
         [DllImport("kernel32.dll", SetLastError = true, CharSet = CharSet.Unicode, EntryPoint = "GetFinalPathNameByHandleW")]
         internal static extern uint GetFinalPathNameByHandle(SafeFileHandle hFile, StringBuilder lpszFilePath, uint cchFilePath, uint dwFlags);
+
+        /// <summary>Milliseconds since the system started (Shutdown, PauseResumeHelper).</summary>
+        [DllImport("kernel32.dll")]
+        internal static extern ulong GetTickCount64();
+
+        [DllImport("advapi32.dll", SetLastError = true)]
+        internal static extern bool OpenProcessToken(IntPtr processHandle, uint desiredAccess, out IntPtr tokenHandle);
+
+        [DllImport("advapi32.dll", SetLastError = true, CharSet = CharSet.Unicode, EntryPoint = "LookupPrivilegeValueW")]
+        internal static extern bool LookupPrivilegeValue(string systemName, string name, out long luid);
+
+        [DllImport("advapi32.dll", SetLastError = true)]
+        internal static extern bool AdjustTokenPrivileges(IntPtr tokenHandle, bool disableAllPrivileges, ref TokenPrivilege newState, uint bufferLength, IntPtr previousState, IntPtr returnLength);
+
+        [DllImport("advapi32.dll", SetLastError = true, CharSet = CharSet.Unicode, EntryPoint = "InitiateSystemShutdownExW")]
+        internal static extern bool InitiateSystemShutdownEx(string machineName, string message, uint timeout, bool forceAppsClosed, bool rebootAfterShutdown, uint reason);
+
+        /// <summary>One privilege (TOKEN_PRIVILEGES with a single LUID_AND_ATTRIBUTES).</summary>
+        [StructLayout(LayoutKind.Sequential, Pack = 4)]
+        internal struct TokenPrivilege
+        {
+            internal int Count;
+            internal long Luid;
+            internal int Attributes;
+        }
     }
 }

@@ -289,7 +289,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
         /// Checks if this page can be skipped in case the setup has resumed
         /// </summary>
         /// <returns>True if setup has resumed, false otherwise</returns>
-        public new bool CanSkip
+        public override bool CanSkip
         {
             get
             {

@@ -140,6 +140,12 @@ namespace DORSAVEL.GENESIS.Bootstrapper
         private void Finish()
         {
             currentPage?.Apply();
+            if (currentPage is InstallationCompletePage)
+            {
+                // A package asked for a restart: the user is asked, the setup pauses for an immediate one.
+                Logic.ShowRebootQuestionDialog(localeManager);
+            }
+
             finished = true;
             SetupForm?.Close();
         }

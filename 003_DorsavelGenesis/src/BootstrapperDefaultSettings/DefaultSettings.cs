@@ -4,11 +4,12 @@ namespace Dorsavel.Genesis.BootstrapperDefaultSettings
     // XmlSerializer names are the element and attribute names.
     using System.Xml.Serialization;
 
+    /// <summary>"true" comes first: InstallerPackage takes SelectForTypicalInstallation 0 as selected.</summary>
     [System.SerializableAttribute()]
     public enum BoolType
     {
-        @false,
-        @true
+        @true,
+        @false
     }
 
     /// <summary>Validation of a custom parameter value (VariableValidator: NONE, PATH, FILEEXISTS).</summary>

@@ -107,26 +107,30 @@ namespace XCT.Tests.P003_Bootstrapper
         public static readonly Action<SetupRunner> AcceptEula = Click(6, 494);
         public static readonly Action<SetupRunner> ChooseRepair = Click(52, 211);
         public static readonly Action<SetupRunner> ChooseUninstall = Click(52, 275);
+        public static readonly Action<SetupRunner> TickAddOn = Click(55, 107);
+
+        /// <summary>"OK" of the restart question (restart now is preselected), the newest window of the setup.</summary>
+        public static readonly Action<SetupRunner> RestartNow = Click(367, 209, 2000, window: "Restart Confirmation");
 
         /// <summary>"Yes" of the cancel confirmation, the newest window of the setup.</summary>
         public static readonly Action<SetupRunner> ConfirmYes = Click(195, 89, 2000, newest: true);
 
         /// <summary>Clicks at a point of the setup window (coordinates inside the window), after the wizard settled.</summary>
-        public static Action<SetupRunner> Click(int x, int y, int waitMs = 4000, bool newest = false) => runner =>
+        public static Action<SetupRunner> Click(int x, int y, int waitMs = 4000, bool newest = false, string window = "Sample Product") => runner =>
         {
-            string window = WaitForWindow(newest);
+            string id = WaitForWindow(newest, window);
             Thread.Sleep(waitMs);
-            Xdotool($"mousemove --window {window} {x} {y} click 1");
+            Xdotool($"mousemove --window {id} {x} {y} click 1");
         };
 
         /// <summary>Waits while the setup works (installing), before the next step.</summary>
         public static Action<SetupRunner> Wait(int ms) => runner => Thread.Sleep(ms);
 
-        private static string WaitForWindow(bool newest)
+        private static string WaitForWindow(bool newest, string name)
         {
             for (int i = 0; i < 60; i++)
             {
-                string ids = Xdotool("search --name \"Sample Product\"").Trim();
+                string ids = Xdotool($"search --name \"{name}\"").Trim();
                 if (ids.Length > 0)
                 {
                     var all = ids.Split('\n');

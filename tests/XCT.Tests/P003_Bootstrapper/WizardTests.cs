@@ -1,3 +1,8 @@
+using System;
+using System.IO;
+using System.Linq;
+using Dorsavel.Genesis.BootstrapperConfiguration;
+using Microsoft.Win32;
 using Xunit;
 using static XCT.Tests.P003_Bootstrapper.SetupRunner;
 
@@ -22,6 +27,71 @@ namespace XCT.Tests.P003_Bootstrapper
 
                 Assert.Equal(0, setup.Run("/SkipOSCheck", ChooseUninstall, Next, Next, Wait(8000), Next));
                 Assert.False(setup.IsInstalled(ProductCode));
+            }
+        }
+
+        [Fact]
+        public void ModifyInstallsTheComponentTickedInMaintenanceMode()
+        {
+            using (var setup = new SetupRunner())
+            {
+                string defaults = Path.Combine(setup.Folder, "InstallationDefaultSettings.xml");
+                File.WriteAllText(defaults, File.ReadAllText(defaults).Replace("Add-On\" SelectForTypicalInstallation=\"true", "Add-On\" SelectForTypicalInstallation=\"false"));
+                Assert.Equal(0, setup.Run("/silent /EULAAccepted /NoRestart /SkipOSCheck /SkipChecksum"));
+                Assert.False(setup.IsInstalled(AddOnCode));
+
+                // Maintenance mode: modify (preselected), the add-on ticked, ready to install, progress, complete.
+                Assert.Equal(0, setup.Run("/SkipOSCheck", Next, TickAddOn, Next, Next, Wait(8000), Next));
+                Assert.True(setup.IsInstalled(AddOnCode), setup.Output);
+            }
+        }
+
+        [Fact]
+        public void RestartAskedForByAPackagePausesTheSetupAndResumesItAfterwards()
+        {
+            const string runOnce = @"SOFTWARE\Microsoft\Windows\CurrentVersion\RunOnce", resumeValue = "DORSAVEL_GENESIS_Resume";
+            string resumeFile = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "DORSAVEL", "SETUP", "Resume", "ResumeConfiguration");
+            using (var setup = new SetupRunner())
+            {
+                try
+                {
+                    // The product returns 3010, which it lists as asking for an immediate restart.
+                    File.AppendAllText(Path.Combine(setup.Folder, "Packages", "SamplePackage", "SamplePackage.msi"), "ReturnCode=3010\n");
+                    setup.ChangeConfiguration(configuration => configuration.Packages.MSIPackage.First(p => p.ID == "GENESISBootstrapperSetup").Reboot = new Reboot
+                    {
+                        rebootNeededAfterInstall = BoolType.@true,
+                        rebootTime = RebootRebootTime.Immediate,
+                        rebootTimeSpecified = true,
+                        RebootErrorCodes = new[] { new ErrorCode { code = 3010, onInstall = BoolType.@true } }
+                    });
+
+                    // The install stops after the product (IntermediateReboot, 65565); the user restarts now.
+                    Assert.Equal(65565 & 0xFF, setup.Run("/SkipOSCheck /SkipChecksum", Next, Next, AcceptEula, Next, Next, Next, Wait(8000), Next, RestartNow));
+                    Assert.False(setup.IsInstalled(AddOnCode));
+
+                    // After the restart Windows runs the RunOnce entry and removes it: the setup resumes with the add-on.
+                    string command;
+                    using (var key = Registry.LocalMachine.OpenSubKey(runOnce, true))
+                    {
+                        command = (string)key.GetValue(resumeValue);
+                        key.DeleteValue(resumeValue);
+                    }
+
+                    Assert.EndsWith("/resumeinstall", command);
+
+                    // Welcome, system check, EULA and ready to install are passed by: component selection, progress, complete.
+                    Assert.Equal(0, setup.Run(command.Substring(command.LastIndexOf('"') + 1), Wait(4000), Next, Wait(8000), Next));
+                    Assert.True(setup.IsInstalled(AddOnCode), setup.Output);
+                    Assert.False(File.Exists(resumeFile));
+                }
+                finally
+                {
+                    File.Delete(resumeFile);
+                    using (var key = Registry.LocalMachine.OpenSubKey(runOnce, true))
+                    {
+                        key?.DeleteValue(resumeValue, false);
+                    }
+                }
             }
         }
 

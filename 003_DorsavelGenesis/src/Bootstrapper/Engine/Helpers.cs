@@ -204,10 +204,14 @@ namespace DORSAVEL.GENESIS.Bootstrapper
                     new ResumeConfiguration { ResumeArguments = string.Join("\n", arguments), PauseTime = DateTime.Now },
                     ResumeFile);
 
-                using (var runOnce = Registry.LocalMachine.CreateSubKey(RunOnceKey))
+                // With /NoAutoResume the user starts the setup again after the restart.
+                if (!globalVariables.NoAutoResume)
                 {
-                    string setupExe = Path.Combine(globalVariables.ApplicationStartupPath, "Setup.exe");
-                    runOnce.SetValue(RunOnceValue, "\"" + setupExe + "\" " + string.Join(" ", arguments));
+                    using (var runOnce = Registry.LocalMachine.CreateSubKey(RunOnceKey))
+                    {
+                        string setupExe = Path.Combine(globalVariables.ApplicationStartupPath, "Setup.exe");
+                        runOnce.SetValue(RunOnceValue, "\"" + setupExe + "\" " + string.Join(" ", arguments));
+                    }
                 }
 
                 LogWriter.WriteLogInfo("Setup paused; it resumes after the restart.");
@@ -239,6 +243,11 @@ namespace DORSAVEL.GENESIS.Bootstrapper
                 if (resumeConfiguration != null && PendingRestartSince(resumeConfiguration.PauseTime))
                 {
                     result.ErrorCode = ErrorCode.RebootNeededToResume;
+                }
+                else
+                {
+                    // Taken over by this run: a later start does not resume again.
+                    RemoveResumeSettings();
                 }
             }
             catch (Exception ex)
@@ -273,7 +282,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
         /// <summary>True while the system has not restarted since the setup paused.</summary>
         private static bool PendingRestartSince(DateTime pauseTime)
         {
-            var bootTime = DateTime.Now - TimeSpan.FromMilliseconds(Environment.TickCount & int.MaxValue);
+            var bootTime = DateTime.Now - TimeSpan.FromMilliseconds(NativeMethods.GetTickCount64());
             return bootTime < pauseTime;
         }
     }
@@ -306,6 +315,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper.Logic
 {
     using System;
     using System.Diagnostics;
+    using System.Runtime.InteropServices;
     using DORSAVEL.GENESIS.Logger;
     using Microsoft.Win32;
 
@@ -327,8 +337,19 @@ namespace DORSAVEL.GENESIS.Bootstrapper.Logic
             try
             {
                 LogWriter.WriteLogInfo("Restarting the system in " + delayTime + " seconds.");
-                using (Process.Start(new ProcessStartInfo("shutdown", "/r /t " + delayTime) { UseShellExecute = false, CreateNoWindow = true }))
+                // The shutdown privilege of the process token is switched on first (TOKEN_ADJUST_PRIVILEGES | TOKEN_QUERY, SE_PRIVILEGE_ENABLED).
+                var privilege = new NativeMethods.TokenPrivilege { Count = 1, Attributes = 2 };
+                if (!NativeMethods.OpenProcessToken(Process.GetCurrentProcess().Handle, 0x28, out IntPtr token)
+                    || !NativeMethods.LookupPrivilegeValue(null, "SeShutdownPrivilege", out privilege.Luid)
+                    || !NativeMethods.AdjustTokenPrivileges(token, false, ref privilege, 0, IntPtr.Zero, IntPtr.Zero))
                 {
+                    throw new System.ComponentModel.Win32Exception(Marshal.GetLastWin32Error());
+                }
+
+                // Reason: application, installation, planned.
+                if (!NativeMethods.InitiateSystemShutdownEx(null, null, (uint)Math.Max(0, delayTime), false, true, 0x80040002))
+                {
+                    throw new System.ComponentModel.Win32Exception(Marshal.GetLastWin32Error());
                 }
 
                 return true;

@@ -77,33 +77,57 @@ namespace DORSAVEL.GENESIS.Bootstrapper
             string source = PackageFile(package, package.InstallationCommand);
             string parameters = Resolve(package, package.InstallationCommandParameters);
             LogWriter.WriteLogInfo("Installing '" + package.DisplayName + "' from '" + source + "' " + parameters);
-            return package.PType == EPackageType.EXE
+            int returnCode = package.PType == EPackageType.EXE
                 ? RunCommand(source, parameters)
                 : (int)NativeMsi.MsiInstallProduct(source, parameters);
+            return Evaluate(package, returnCode, code => code.OnInstall);
         }
 
         internal int UninstallPackage(InstallerPackage package)
         {
             string parameters = Resolve(package, package.UninstallationCommandParameters);
             LogWriter.WriteLogInfo("Uninstalling '" + package.DisplayName + "'.");
-            if (package.PType == EPackageType.EXE)
-            {
-                return RunCommand(Resolve(package, package.UninstallationCommand), parameters);
-            }
-
-            return (int)NativeMsi.MsiConfigureProductEx(package.MSIProductCode, 0, 2, parameters);
+            int returnCode = package.PType == EPackageType.EXE
+                ? RunCommand(Resolve(package, package.UninstallationCommand), parameters)
+                : (int)NativeMsi.MsiConfigureProductEx(package.MSIProductCode, 0, 2, parameters);
+            return Evaluate(package, returnCode, code => code.OnUninstall);
         }
 
         internal static int RepairPackage(InstallerPackage package)
         {
             string parameters = Resolve(package, package.RepairCommandParameters);
             LogWriter.WriteLogInfo("Repairing '" + package.DisplayName + "'.");
-            if (package.PType == EPackageType.EXE)
+            int returnCode = package.PType == EPackageType.EXE
+                ? RunCommand(Resolve(package, package.RepairCommand), parameters)
+                : (int)NativeMsi.MsiReinstallProduct(package.MSIProductCode, 0x1 | 0x4 | 0x8 | 0x10 | 0x40 | 0x80);
+            return Evaluate(package, returnCode, code => code.OnRepair);
+        }
+
+        /// <summary>
+        /// A return code the package lists as a reboot code means success that needs a restart (RebootRequested; at the end of the
+        /// product installation unless the package restarts immediately); an ignorable code means success.
+        /// </summary>
+        private static int Evaluate(InstallerPackage package, int returnCode, Func<global::Utilities.Common.IErrorCode, bool> appliesNow)
+        {
+            if (returnCode != 0 && package.RebootErrorCodes?.Any(code => code.Code == returnCode && appliesNow(code)) == true)
             {
-                return RunCommand(Resolve(package, package.RepairCommand), parameters);
+                LogWriter.WriteLogInfo("'" + package.DisplayName + "' returned " + returnCode + ": it needs a restart.");
+                package.RebootRequested = true;
+                if (package.RebootNeededAfterInstall && package.RebootTime != ERebootTime.Immediate)
+                {
+                    BootstrapperLogic.Instance.GlobalVariables.RestartNeededAfterInstall = true;
+                }
+
+                return 0;
             }
 
-            return (int)NativeMsi.MsiReinstallProduct(package.MSIProductCode, 0x1 | 0x4 | 0x8 | 0x10 | 0x40 | 0x80);
+            if (returnCode != 0 && package.IgnorableErrorCodes?.Any(code => code.Code == returnCode && appliesNow(code)) == true)
+            {
+                LogWriter.WriteLogWarning("'" + package.DisplayName + "' returned " + returnCode + ", which it lists as ignorable.");
+                return 0;
+            }
+
+            return returnCode;
         }
 
         /// <summary>A previous version of a shared package is left to Windows Installer's upgrade; 0 = go on.</summary>
