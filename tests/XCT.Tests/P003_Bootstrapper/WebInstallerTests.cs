@@ -19,12 +19,14 @@ namespace XCT.Tests.P003_Bootstrapper
                 string packages = Path.Combine(setup.Folder, "Packages");
                 string msi = Path.Combine(packages, "SamplePackage", "SamplePackage.msi");
                 byte[] package = File.ReadAllBytes(msi);
+                byte[] addOn = File.ReadAllBytes(Path.Combine(packages, "SampleAddOn", "SampleAddOn.msi"));
                 Directory.Delete(packages, true);
-                AppendResources(Path.Combine(setup.Folder, "Setup.exe"), package);
+                AppendResources(Path.Combine(setup.Folder, "Setup.exe"), ("GENESISBootstrapperSetup", "SamplePackage", package), ("SampleAddOn", "SampleAddOn", addOn));
 
                 Assert.Equal(0, setup.Run("/silent /EULAAccepted /NoRestart /SkipOSCheck"));
                 Assert.Equal(package, File.ReadAllBytes(msi));
                 Assert.True(setup.IsInstalled(SetupRunner.ProductCode), setup.Output);
+                Assert.True(setup.IsInstalled(SetupRunner.AddOnCode));
             }
         }
 
@@ -32,12 +34,17 @@ namespace XCT.Tests.P003_Bootstrapper
         /// Appends the table the setup's ResourceManagerReader reads: the entries ("RS" manifest, "RD" file,
         /// each header followed by its data), the map "RM", and the trailer (count, map offset, "BSRM").
         /// </summary>
-        private static void AppendResources(string exe, byte[] package)
+        private static void AppendResources(string exe, params (string Id, string Folder, byte[] Data)[] packages)
         {
             var resources = new WebInstallerResources();
-            var description = new PackageResourceDescription { Id = "GENESISBootstrapperSetup", PackageId = "GENESISBootstrapperSetup", File = "Packages/SamplePackage/SamplePackage.msi" };
-            description.Files.Add(new ResourceDescription { Id = "SamplePackage.msi", File = description.File });
-            resources.Packages.Add(description);
+            foreach (var package in packages)
+            {
+                string file = "Packages/" + package.Folder + "/" + package.Folder + ".msi";
+                var description = new PackageResourceDescription { Id = package.Id, PackageId = package.Id, File = file };
+                description.Files.Add(new ResourceDescription { Id = package.Folder + ".msi", File = file });
+                resources.Packages.Add(description);
+            }
+
             byte[] manifest;
             using (var stream = new MemoryStream())
             {
@@ -50,8 +57,12 @@ namespace XCT.Tests.P003_Bootstrapper
                 long map = fs.Position;
                 RwHelper.WriteString(fs, "RM", false);
                 WriteEntry(fs, "RS", WebInstallerResources.WebInstallerResourceId, string.Empty, manifest);
-                WriteEntry(fs, "RD", "SamplePackage.msi", "Packages/SamplePackage/SamplePackage.msi", package);
-                RwHelper.WriteUInt16(fs, 2);
+                foreach (var package in packages)
+                {
+                    WriteEntry(fs, "RD", package.Folder + ".msi", "Packages/" + package.Folder + "/" + package.Folder + ".msi", package.Data);
+                }
+
+                RwHelper.WriteUInt16(fs, (ushort)(packages.Length + 1));
                 RwHelper.WriteUInt64(fs, (ulong)map);
                 RwHelper.WriteString(fs, "BSRM", false);
             }
