@@ -29,10 +29,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper.Interfaces
         Modify,
         Update,
         Lcm,
-        Silent,
-        Installation = Install, Normal = Install, Interactive = Install, Setup = Install,
-        MaintenanceMode = Maintenance,
-        Uninstallation = Uninstall, UninstallMode = Uninstall
+        Silent
     }
 
     /// <summary>The action chosen on the maintenance mode page.</summary>
@@ -41,9 +38,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper.Interfaces
         None,
         Modify,
         Repair,
-        Uninstall,
-        Undefined = None,
-        Change = Modify, CHANGE = Modify, AddRemove = Modify
+        Uninstall
     }
 
     /// <summary>Selection state of a package or feature in the component tree.</summary>

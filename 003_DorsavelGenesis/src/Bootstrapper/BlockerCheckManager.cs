@@ -160,7 +160,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
         {
             // On removal only, the first OS that fits this machine is written to the registry
             // before any check runs. This happens whatever the checks later decide.
-            if (mode == Interfaces.EOperationMode.UninstallMode)
+            if (mode == Interfaces.EOperationMode.Uninstall)
             {
                 List<SupportedOS[]> tempSupportOS = new List<SupportedOS[]>();
                 foreach (PackageSet Package in this.bootstrapperConfiguration.configDetails.PackageSets)

@@ -159,7 +159,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
                 ProcessMSPPackages(packagesOfPackageSet, globalVariables, allPackages);
             }
 
-            if (globalVariables.OperationMode == EOperationMode.Uninstallation)
+            if (globalVariables.OperationMode == EOperationMode.Uninstall)
             {
                 // For uninstallation the set order is reversed, so packages are processed in
                 // reverse of installation order.
@@ -210,7 +210,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
             if (internalDefaultSettings == null)
             {
                 if (BootstrapperLogic.Instance.GlobalVariables.OperationMode !=
-                    EOperationMode.Installation)
+                    EOperationMode.Install)
                 {
                     return;
                 }
@@ -501,7 +501,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
             InstallerPackage package,
             string id)
         {
-            if (globalVariables.OperationMode != EOperationMode.Installation)
+            if (globalVariables.OperationMode != EOperationMode.Install)
             {
                 return;
             }
@@ -989,7 +989,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
             // uninstall logs a warning, and every other mode logs only at debug level.
             switch (BootstrapperLogic.Instance.GlobalVariables.OperationMode)
             {
-                case EOperationMode.Installation:
+                case EOperationMode.Install:
                     FailureMessages.Add(string.Format(
                                             CultureInfo.CurrentCulture,
                                             BootstrapperLogic.Instance.CreateLocaleManager().GetBestTranslation(

@@ -20,8 +20,8 @@ namespace DORSAVEL.GENESIS.Bootstrapper
 
         public GlobalVariables()
         {
-            OperationMode = EOperationMode.Normal;
-            MaintenanceModeAction = EMaintenanceModeAction.Undefined;
+            OperationMode = EOperationMode.Install;
+            MaintenanceModeAction = EMaintenanceModeAction.None;
             RestartNeededAfterInstall = false;
             UserClosedApplication = false;
             Eula = new List<ILanguageSpecificFile>();

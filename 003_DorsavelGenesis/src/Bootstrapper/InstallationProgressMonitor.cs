@@ -304,7 +304,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
                     }
 
                     // Shall be installed or uninstalled?
-                    var shallPackageBeOperated = (GlobalVariables.OperationMode == EOperationMode.Installation)
+                    var shallPackageBeOperated = (GlobalVariables.OperationMode == EOperationMode.Install)
                         ? Installer.ShallPackageBeInstalled(package)
                         : Installer.ShallPackageBeUninstalled(package);
 
@@ -423,7 +423,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
         {
             // Modes other than Installation and Uninstallation fall through and count every
             // package as relevant and displayed.
-            if (globalVars.OperationMode == EOperationMode.Installation)
+            if (globalVars.OperationMode == EOperationMode.Install)
             {
                 // if package is not selected or already available, its not relevant at all.
                 if ((ESelectionState.NotSelected == package.UserSelection) || package.AvailabilityTest)
@@ -438,7 +438,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
                 }
             }
 
-            if (EOperationMode.Uninstallation == globalVars.OperationMode)
+            if (EOperationMode.Uninstall == globalVars.OperationMode)
             {
                 // if package is the setup package, doesn't have an uninstallation command or is not available then it is not relevant at all.
                 if (package == BootstrapperLogic.Instance.GetSetupPackage() || string.IsNullOrEmpty(package.UninstallationCommand) || !package.AvailabilityTest)
@@ -540,7 +540,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
         {
             // Outside installation no size can be measured, so every package gets the same weight
             // and the bar is split evenly.
-            if (package == null || GlobalVariables.OperationMode != EOperationMode.Installation)
+            if (package == null || GlobalVariables.OperationMode != EOperationMode.Install)
             {
                 return BarProgressMaximum;
             }

@@ -238,7 +238,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
                 else
                 {
                     //if modify mode
-                    if (BootstrapperLogic.Instance.GlobalVariables.OperationMode == EOperationMode.Maintenance && BootstrapperLogic.Instance.GlobalVariables.MaintenanceModeAction == EMaintenanceModeAction.AddRemove)
+                    if (BootstrapperLogic.Instance.GlobalVariables.OperationMode == EOperationMode.Maintenance && BootstrapperLogic.Instance.GlobalVariables.MaintenanceModeAction == EMaintenanceModeAction.Modify)
                     {
                         return ESelectionState.UnSelected;
                     }

@@ -157,7 +157,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
         private static string GetModeText()
         {
             var modeText = BootstrapperLogic.Instance.GlobalVariables.OperationMode.ToString();
-            if (BootstrapperLogic.Instance.GlobalVariables.OperationMode == EOperationMode.MaintenanceMode && BootstrapperLogic.Instance.GlobalVariables.MaintenanceModeAction != EMaintenanceModeAction.Undefined)
+            if (BootstrapperLogic.Instance.GlobalVariables.OperationMode == EOperationMode.Maintenance && BootstrapperLogic.Instance.GlobalVariables.MaintenanceModeAction != EMaintenanceModeAction.None)
             {
                 modeText = BootstrapperLogic.Instance.GlobalVariables.MaintenanceModeAction.ToString();
             }

@@ -197,7 +197,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
                     {
                         // Only in silent mode return an error because of a blocker.
                         if (BootstrapperLogic.Instance.GlobalVariables.SilentMode
-                            || (BootstrapperLogic.Instance.GlobalVariables.OperationMode != EOperationMode.Interactive))
+                            || (BootstrapperLogic.Instance.GlobalVariables.OperationMode != EOperationMode.Install))
                         {
                             // In interactive mode a blocking external package is left in its state
                             // and does not end the run here; it ends the run only when silent or
@@ -276,7 +276,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
         {
             // The mode condition is evaluated first, so the checksum check runs only in the modes
             // that need it.
-            return ((globalVariables.OperationMode == EOperationMode.Interactive) || (((globalVariables.OperationMode == EOperationMode.Maintenance) && (globalVariables.MaintenanceModeAction == EMaintenanceModeAction.Change)) && ((GlobalVariables)BootstrapperLogic.Instance.GlobalVariables).IsSourcePath))
+            return ((globalVariables.OperationMode == EOperationMode.Install) || (((globalVariables.OperationMode == EOperationMode.Maintenance) && (globalVariables.MaintenanceModeAction == EMaintenanceModeAction.Modify)) && ((GlobalVariables)BootstrapperLogic.Instance.GlobalVariables).IsSourcePath))
                    && (CheckIfChecksumCheckBlockSetup() == (int)EExitReturnType.NotValidSignatureOfSetupMsi);
         }
 
@@ -299,8 +299,8 @@ namespace DORSAVEL.GENESIS.Bootstrapper
                 }
             }
 
-            if ((BootstrapperLogic.Instance.GlobalVariables.OperationMode == EOperationMode.Interactive) ||
-                ((BootstrapperLogic.Instance.GlobalVariables.OperationMode == EOperationMode.Maintenance) && (BootstrapperLogic.Instance.GlobalVariables.MaintenanceModeAction == EMaintenanceModeAction.Change)))
+            if ((BootstrapperLogic.Instance.GlobalVariables.OperationMode == EOperationMode.Install) ||
+                ((BootstrapperLogic.Instance.GlobalVariables.OperationMode == EOperationMode.Maintenance) && (BootstrapperLogic.Instance.GlobalVariables.MaintenanceModeAction == EMaintenanceModeAction.Modify)))
             {
                 // After a resume, the setup package itself is not blocker-checked again in
                 // interactive or change mode; the match is by reference, not by equality.

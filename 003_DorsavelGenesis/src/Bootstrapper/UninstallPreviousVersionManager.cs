@@ -41,7 +41,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
             List<UninstallationNeededPackage> packagesToUninstall = new List<UninstallationNeededPackage>();
             localeManager = locale;
 
-            if (BootstrapperLogic.Instance.GlobalVariables.OperationMode == EOperationMode.Setup)
+            if (BootstrapperLogic.Instance.GlobalVariables.OperationMode == EOperationMode.Install)
             {
                 foreach (IInstallerPackage package in bootstrapperConfiguration.Packages)
                 {

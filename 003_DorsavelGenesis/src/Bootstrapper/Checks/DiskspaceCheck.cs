@@ -218,7 +218,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper.Checks
                         // The cache size is needed only on a fresh install or a maintenance
                         // CHANGE. Other modes add nothing.
                         if (BootstrapperLogic.Instance.GlobalVariables.OperationMode == EOperationMode.Install ||
-                            (BootstrapperLogic.Instance.GlobalVariables.OperationMode == EOperationMode.Maintenance && BootstrapperLogic.Instance.GlobalVariables.MaintenanceModeAction == EMaintenanceModeAction.CHANGE))
+                            (BootstrapperLogic.Instance.GlobalVariables.OperationMode == EOperationMode.Maintenance && BootstrapperLogic.Instance.GlobalVariables.MaintenanceModeAction == EMaintenanceModeAction.Modify))
                         {
                             requiredSize += installerPackage.MsiCacheSize;
                         }
