@@ -49,10 +49,18 @@ namespace XCT.Tests.P049_BLW
             return device;
         }
 
+        /// <summary>Runs the body in the application and gives the stand-in settings back afterwards.</summary>
+        static void Run(Action<IWorkspace> body)
+        {
+            string shipped = Environment.GetEnvironmentVariable("ASAP1B_STANDIN_SETTINGS");
+            try { BlwApp.Run(body); }
+            finally { Environment.SetEnvironmentVariable("ASAP1B_STANDIN_SETTINGS", shipped); }
+        }
+
         [Fact]
         public void DownloadConfiguration_ToTheStandInDevice()
         {
-            BlwApp.Run(ws =>
+            Run(ws =>
             {
                 string file = Path.Combine(P016_FrameworkCore.TestApplication.NewDir(), "Device.xct");
                 BlwApp.Cmd<ICommand>("RefreshModelsCmd");
@@ -81,7 +89,7 @@ namespace XCT.Tests.P049_BLW
         [Fact]
         public void Upload_AsNewConfigurationAndAsNewProject()
         {
-            BlwApp.Run(ws =>
+            Run(ws =>
             {
                 string file = Path.Combine(P016_FrameworkCore.TestApplication.NewDir(), "Device.xct");
                 BlwApp.Cmd<ICommand>("RefreshModelsCmd");

@@ -29,7 +29,7 @@ namespace XCT.Tests.P049_BLW
         }
 
         [Fact]
-        public void ProjectLifeCycle_NewSaveAsCloseOpenAddExistingSaveAllCloseAll()
+        public void ProjectLifeCycle_NewSaveAsSaveCloseOpenAddExistingSaveAllCloseAll()
         {
             BlwApp.Run(ws =>
             {
@@ -38,6 +38,9 @@ namespace XCT.Tests.P049_BLW
 
                 string copy = NewFile("Copy.xct");
                 BlwApp.Cmd<ICommand>("SaveProjectAsCmd", c => { ((IFilePathAssignment)c).FilePath = copy; ((IProjectAssignment)c).Project = project; });
+                Assert.True(File.Exists(copy), Log);
+                File.Delete(copy);
+                BlwApp.Cmd<ICommand>("SaveProjectCmd", c => ((IProjectAssignment)c).Project = project);
                 Assert.True(File.Exists(copy), Log);
 
                 BlwApp.Cmd<ICommand>("CloseProjectCmd", c => ((IProjectAssignment)c).Project = project);
