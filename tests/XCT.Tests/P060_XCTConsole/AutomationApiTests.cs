@@ -55,6 +55,8 @@ namespace XCT.Tests.P060_XCTConsole
         {
             var imported = Imported(ConsoleRunner.Xetk);
             var run = imported.Run(Quote(ConsoleRunner.Sample("Download.py")) + " " + Quote(Path.Combine(imported.Dir, "project.xct")));
+            // The device holds another configuration until the download.
+            Assert.Contains("device matches configuration before the download: False", run.Output);
             Assert.Contains("Downloading the configuration to the device succeeded", run.Output);
             Assert.Contains("device matches configuration: True", run.Output);
         }
