@@ -196,5 +196,65 @@ namespace XCT.Tests.P038_DeviceCommands
                 Assert.Equal(new object[] { EMemoryPage.Reference, EMemoryPage.Working }, written);
             }, typeof(SwitchECUPageCmd), typeof(MessageForm));
         }
+            /// <summary>
+        /// Download to a device of the context: the warning on a configuration that is not fixed (while the user
+        /// wants it) can stop it; confirmed, the configuration goes to that device, and a ticked "do not show
+        /// again" turns the warning off.
+        /// </summary>
+        [Fact]
+        public void DownloadTo_WarnsFirst_ThenDownloadsToTheContextDevice()
+        {
+            Fake download = new Fake(typeof(DORSAVEL.XCT.BLW.Project.IDownloadConfigurationCmd));
+            Fake settings = new Fake(typeof(IApplicationSettings));
+            string nodes = App.Extension("XCT.GUI", App.Reflect("DownloadMessageForm", typeof(DownloadMessageForm)), App.Reflect("BusyMessageForm", typeof(BusyMessageForm)))
+                + Forms + App.Extension("XCT.BLW", Xct.Object("DownloadConfigurationToCmd", download.Proxy)) + App.Extension("XCT.BLC", Xct.Object("ApplicationSettings", settings.Proxy));
+            Xct.Run(nodes, a =>
+            {
+                IDevice device = Device(new List<object>());
+                Fake.Get(device).Calls["IsReadyToDownload"] = args => true;
+                Fake.Get(device).At("HardwareConfiguration.ConfigData.ConfigFeatures").Values["ConfigFeature"] = new List<IConfigFeature>();
+                IConfiguration config = Fake.Of<IConfiguration>();
+                Fake.Get(config).At("Project.ProjectData.CalibrationHandles").Values["ActiveLertVersions"] = new HashSet<DORSAVEL.XCT.BLC.Model.LertVersions>();
+                Xct.Workspace.Values["ActiveConfiguration"] = config;
+                settings.Values["DisplayDynamicDownloadWarning"] = true;
+                DownloadConfigurationToCmd cmd = new DownloadConfigurationToCmd();
+                cmd.SetContext(device);
+
+                Assert.Single(Xct.Answering(cmd.Run, Xct.Close(DialogResult.Cancel)));
+                Assert.Empty(download.Log);
+
+                var shown = Xct.Answering(cmd.Run, form => { ((IMessageFormExtended)form).UserOption = true; form.DialogResult = DialogResult.OK; }, Xct.Close(DialogResult.OK));
+                Assert.Equal(2, shown.Count);
+                Assert.Same(config, download.Values["Configuration"]);
+                Assert.Same(device, download.Values["Device"]);
+                Assert.Contains("Run", download.Log);
+                Assert.Equal(false, settings.Values["DisplayDynamicDownloadWarning"]);
+                foreach (Form busy in Application.OpenForms.Cast<Form>().Where(f => f is BusyMessageForm).ToList())
+                    busy.Close();
+            }, typeof(DownloadConfigurationToCmd), typeof(MessageForm));
+        }
+
+        /// <summary>The debug information of the selected device is written to the log folder, which the message names.</summary>
+        [Fact]
+        public void GetDebugInfo_WritesTheSelectedDevicesInfoToTheLogFolder()
+        {
+            Xct.Run(Forms, a =>
+            {
+                IDevice device = Device(new List<object>());
+                string folder = null;
+                Fake.Get(device).Calls["WriteDebugInfoToFiles"] = args => { folder = (string)args[0]; return null; };
+                Fake.Get(device).At("ModelData.VisualParameters").Values["DebugInfoSupported"] = true;
+                Xct.Workspace.Values["ActiveDevice"] = device;
+                GetDebugInfoCmd cmd = new GetDebugInfoCmd();
+                Fake context = new Fake(typeof(Solrolin.Framework.Core.GAL.IMenuItemContext));
+                cmd.OnUpdateUI((Solrolin.Framework.Core.GAL.IMenuItemContext)context.Proxy);
+                Assert.Equal(true, context.Values["Enabled"]);
+
+                string message = null;
+                Xct.Answering(cmd.Run, form => { message = ((IMessageFormExtended)form).Message; form.DialogResult = DialogResult.No; });
+                Assert.Equal(FunctionLibrary.DorsavelGeneralDll.getDorsavelLogFilePath(), folder);
+                Assert.Contains(folder, message);
+            }, typeof(GetDebugInfoCmd), typeof(MessageForm));
+        }
     }
 }
