@@ -63,10 +63,19 @@ namespace DORSAVEL.XCT.BLC.Model
         Version3 = V3,
         Version_3_xx = V3,
         Version_4_xx = V2,
-        /// <summary>
-        /// No calibration method: measurement only.
-        /// </summary>
         None = Unknown,
+        V01_Old = V2,
+        V02_Reconfig = V3,
+        V02_Fixed = FixedSizeNonMoveableEmuRAM,
+        V03_Flash_Range_Specific = FlashRangeSpecificEmuRAM,
+        V04_Flash_Range_Specific_Fixed = FixedFlashRangeSpecific,
+        V05_SinglePage = SinglePage,
+        LertV06_EcuBufferedCalibration = EcuBufferedCalibration,
+        BSW_BASE = V2,
+        BSW_HANDLE_FIXED_DYN_LAYOUT = FixedSizeNonMoveableEmuRAM,
+        CLUSTER_OVERLAY = FlashRangeSpecificEmuRAM,
+        V30 = V3,
+        BSW_MULTI_CORE = 11,
         // Calibration methods the download and export commands name; no model or project sets them yet.
         Network = 20,
         UCB16 = 21,

@@ -15,6 +15,7 @@ namespace DORSAVEL.XCT.BLC.Project
       eExact = Matching,
       eExchangeable = Exchangeable,
       eIncompatible = NotExchangeable,
+      Incompatible = NotExchangeable,
       YES = Exchangeable,
       NO = NotExchangeable,
    }
