@@ -1,0 +1,85 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using DORSAVEL.XCT.BLC.Project;
+using DORSAVEL.XCT.GUI.HardwareList;
+using Solrolin.Framework.Core;
+using Solrolin.Framework.Core.Commands;
+using XCT.Tests.P049_BLW;
+using Xunit;
+using App = XCT.Tests.P016_FrameworkCore.TestApplication;
+
+namespace XCT.Tests.P037_HardwareList
+{
+    [Collection("FrameworkApplication")]
+    public class HardwareListTests
+    {
+        /// <summary>
+        /// The pad lists the devices the hardware search found and the workspace knows (the stand-in XETK-S30.1,
+        /// which holds a configuration; the unconfigured XETK-S21.0 is an unknown device) with type, serial number
+        /// and address; selecting one makes it the active device and shows its status.
+        /// </summary>
+        [Fact]
+        public void HardwareList_ShowsTheFoundDevices_AndTheStatusOfTheSelectedOne()
+        {
+            string dir = App.NewDir();
+            string settings = Path.Combine(dir, "Asap1bAccess.StandIn.xml");
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Asap1bAccess.StandIn.xml"), settings);
+            string shipped = Environment.GetEnvironmentVariable("ASAP1B_STANDIN_SETTINGS");
+            Environment.SetEnvironmentVariable("ASAP1B_STANDIN_SETTINGS", settings);
+            try
+            {
+                BlwApp.Run(ws =>
+                {
+                    string file = Path.Combine(dir, "Device.xct");
+                    BlwApp.Cmd<ICommand>("RefreshModelsCmd");
+                    BlwApp.Cmd<ICommand>("NewProjectCmd", c =>
+                    {
+                        ((IFilePathAssignment)c).FilePath = file;
+                        ((IProjectNameAssignment)c).ProjectName = "Device";
+                        ((IModelListAssignment)c).Models = new[] { ws.Models.Find("XETK-S30.1") };
+                    });
+                    string state = Directory.CreateDirectory(Path.Combine(dir, "Asap1bAccess.StandIn.state", "XETK-S30.1-A-0001001")).FullName;
+                    var doc = new System.Xml.XmlDocument();
+                    doc.Load(file);
+                    File.WriteAllText(Path.Combine(state, "configuration.xml"), doc.SelectSingleNode("XCT/ETK_XETK_DATA").OuterXml);
+
+                    File.WriteAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, Path.GetFileName(Environment.GetCommandLineArgs()[0])).Replace(".exe", ".bin"), "");
+                    var adapters = SAF.New<DORSAVEL.XCT.HAC.Project.INetworkAdapterManager>("XCT.HAC.NetworkAdapterManager");
+                    adapters.UpdateNwAdapters();
+                    foreach (var adapter in adapters.NetworkAdapters)
+                        for (int i = 0; i < adapter.ipAddList.Count; i++)
+                            if (adapter.ipAddList[i].StartsWith("127."))
+                                adapter.selectedByUserList.Add((uint)i);
+                    BlwApp.Cmd<ICommand>("RefreshHardwareCmd");
+                    for (int i = 0; i < 50 && ws.Devices.Count == 0; i++)
+                    {
+                        ws.Update();
+                        System.Threading.Thread.Sleep(100);
+                    }
+
+                    ws.ActiveDeviceSupport = true; // as the shown main window sets it
+                    using (Form host = new Form())
+                    {
+                        HardwareListControl pad = new HardwareListControl { Dock = DockStyle.Fill };
+                        host.Controls.Add(pad);
+                        host.Show();
+                        ListView devices = P053_UIPProject.Xct.All(pad).OfType<ListView>().First(l => l.Columns.Count == 5);
+                        ListViewItem row = Assert.Single(devices.Items.Cast<ListViewItem>());
+                        Assert.Equal(new[] { "XETK-S30.1", "", "0001001", "127.0.0.2:1802" }, row.SubItems.Cast<ListViewItem.ListViewSubItem>().Take(4).Select(s => s.Text));
+
+                        row.Selected = true;
+                        Assert.Same(row.Tag, ws.ActiveDevice);
+                        ListView status = P053_UIPProject.Xct.All(pad).OfType<ListView>().First(l => l != devices && l.Items.Count > 0);
+                        Assert.NotEmpty(status.Items);
+                    }
+                });
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("ASAP1B_STANDIN_SETTINGS", shipped);
+            }
+        }
+    }
+}
