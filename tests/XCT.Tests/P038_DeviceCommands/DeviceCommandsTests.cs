@@ -118,8 +118,8 @@ namespace XCT.Tests.P038_DeviceCommands
                 release.Set();
                 Assert.True(done.WaitOne(5000));
                 Assert.NotEqual(System.Threading.Thread.CurrentThread.ManagedThreadId, searchThread);
-                foreach (Form busy in Application.OpenForms.Cast<Form>().Where(f => f is BusyMessageForm).ToList())
-                    busy.Close();
+                foreach (BusyMessageForm busy in Application.OpenForms.OfType<BusyMessageForm>().ToList())
+                    busy.HideWindow(); // stops its clock as well
             }, typeof(RefreshHardwareCmd), typeof(MessageForm));
         }
 
@@ -155,7 +155,7 @@ namespace XCT.Tests.P038_DeviceCommands
         public void Download_AsksFirst_AndRefusesAnInvalidConfiguration()
         {
             Fake download = new Fake(typeof(Solrolin.Framework.Core.Commands.ICommand), typeof(IConfigAssignment));
-            string nodes = App.Extension("XCT.GUI", App.Reflect("DownloadMessageForm", typeof(DownloadMessageForm)), App.Reflect("BusyMessageForm", typeof(BusyMessageForm)))
+            string nodes = App.Extension("XCT.GUI", App.Reflect("DownloadMessageForm", typeof(DownloadMessageForm)), Xct.Object("BusyMessageForm", Fake.Of<IBusyMessageForm>()))
                 + Forms + App.Extension("XCT.BLW", Xct.Object("DownloadConfigurationCmd", download.Proxy));
             Xct.Run(nodes, a =>
             {
@@ -206,7 +206,7 @@ namespace XCT.Tests.P038_DeviceCommands
         {
             Fake download = new Fake(typeof(DORSAVEL.XCT.BLW.Project.IDownloadConfigurationCmd));
             Fake settings = new Fake(typeof(IApplicationSettings));
-            string nodes = App.Extension("XCT.GUI", App.Reflect("DownloadMessageForm", typeof(DownloadMessageForm)), App.Reflect("BusyMessageForm", typeof(BusyMessageForm)))
+            string nodes = App.Extension("XCT.GUI", App.Reflect("DownloadMessageForm", typeof(DownloadMessageForm)), Xct.Object("BusyMessageForm", Fake.Of<IBusyMessageForm>()))
                 + Forms + App.Extension("XCT.BLW", Xct.Object("DownloadConfigurationToCmd", download.Proxy)) + App.Extension("XCT.BLC", Xct.Object("ApplicationSettings", settings.Proxy));
             Xct.Run(nodes, a =>
             {
@@ -229,8 +229,6 @@ namespace XCT.Tests.P038_DeviceCommands
                 Assert.Same(device, download.Values["Device"]);
                 Assert.Contains("Run", download.Log);
                 Assert.Equal(false, settings.Values["DisplayDynamicDownloadWarning"]);
-                foreach (Form busy in Application.OpenForms.Cast<Form>().Where(f => f is BusyMessageForm).ToList())
-                    busy.Close();
             }, typeof(DownloadConfigurationToCmd), typeof(MessageForm));
         }
 

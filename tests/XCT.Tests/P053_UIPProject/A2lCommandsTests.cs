@@ -40,7 +40,7 @@ namespace XCT.Tests.P053_UIPProject
             return project;
         }
 
-        static readonly string Forms = App.Extension("XCT.GUI", App.Reflect("MessageForm", typeof(MessageForm)), App.Reflect("BusyMessageForm", typeof(BusyMessageForm)),
+        static readonly string Forms = App.Extension("XCT.GUI", App.Reflect("MessageForm", typeof(MessageForm)), Xct.Object("BusyMessageForm", Fake.Of<IBusyMessageForm>()),
             App.Reflect("A2LExportForm", typeof(A2LExportForm)), App.Reflect("TransportLayerSelectionForm", typeof(TransportLayerSelectionForm)));
 
         /// <summary>
