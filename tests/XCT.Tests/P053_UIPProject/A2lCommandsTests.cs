@@ -131,5 +131,55 @@ namespace XCT.Tests.P053_UIPProject
                 Assert.Contains("Run", generate.Log);
             }, typeof(GenerateProjectConfigFileCmd), typeof(MessageForm));
         }
+            /// <summary>
+        /// Import: the chosen A2L file goes to the workflow import; the configurations it describes go to the
+        /// configuration selection with the project file the import made.
+        /// </summary>
+        [Fact]
+        public void ImportA2l_ImportsTheChosenFile_AndLetsTheUserSelectItsConfigurations()
+        {
+            Fake import = new Fake(typeof(DORSAVEL.XCT.BLW.Project.IImportA2LFileCmd), typeof(IFilePathAssignment));
+            Fake select = new Fake(typeof(IConfigurationSelectionCmd), typeof(IFilePathAssignment));
+            var descriptors = new List<ConfigurationDescriptor> { new ConfigurationDescriptor { DisplayName = "A" } };
+            import.Values["Descriptors"] = descriptors;
+            import.Values["ProjectFilePath"] = "ecu.xct";
+            string nodes = Forms + App.Extension("XCT.BLW", Xct.Object("ImportA2lFileCmd", import.Proxy)) + App.Extension("XCT.UIP", Xct.Object("ConfigurationSelectionCmd", select.Proxy));
+            Xct.Run(nodes, a =>
+            {
+                string file = Path.Combine(App.NewDir(), "ecu.a2l");
+                File.WriteAllText(file, "ASAP2_VERSION 1 71");
+                try
+                {
+                    Assert.Single(Xct.Answering(new ImportA2lFileCmd().Run, ChooseFile(file)));
+                    Assert.Equal(file, import.Values["FilePath"]);
+                    Assert.Contains("Run", import.Log);
+                    Assert.Same(descriptors, select.Values["Descriptors"]);
+                    Assert.Equal("ecu.xct", select.Values["FilePath"]);
+                    Assert.Contains("Run", select.Log);
+                }
+                finally
+                {
+                    DORSAVEL.XCT.UIP.Project.Helpers.A2LSession.FilePath = null;
+                }
+            }, typeof(ImportA2lFileCmd), typeof(MessageForm));
+        }
+
+        /// <summary>The chosen project file is opened by the workflow command.</summary>
+        [Fact]
+        public void OpenProject_OpensTheChosenFile()
+        {
+            Fake open = new Fake(typeof(Solrolin.Framework.Core.Commands.ICommand), typeof(IFilePathAssignment));
+            Xct.Run(Forms + App.Extension("XCT.BLW", Xct.Object("OpenProjectCmd", open.Proxy)), a =>
+            {
+                string file = Path.Combine(App.NewDir(), "Engine.xct");
+                File.WriteAllText(file, "<XCT/>");
+                Assert.Single(Xct.Answering(new OpenProjectCmd().Run, Xct.Close(DialogResult.Cancel)));
+                Assert.Empty(open.Log);
+
+                Xct.Answering(new OpenProjectCmd().Run, ChooseFile(file));
+                Assert.Equal(file, open.Values["FilePath"]);
+                Assert.Contains("Run", open.Log);
+            }, typeof(OpenProjectCmd), typeof(MessageForm));
+        }
     }
 }
