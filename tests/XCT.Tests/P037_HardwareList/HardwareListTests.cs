@@ -18,7 +18,7 @@ namespace XCT.Tests.P037_HardwareList
         /// <summary>
         /// The pad lists the devices the hardware search found and the workspace knows (the stand-in XETK-S30.1,
         /// which holds a configuration; the unconfigured XETK-S21.0 is an unknown device) with type, serial number
-        /// and address; selecting one makes it the active device and shows its status.
+        /// and address; selecting one makes it the active device and shows its hardware information.
         /// </summary>
         [Fact]
         public void HardwareList_ShowsTheFoundDevices_AndTheStatusOfTheSelectedOne()
@@ -71,8 +71,11 @@ namespace XCT.Tests.P037_HardwareList
 
                         row.Selected = true;
                         Assert.Same(row.Tag, ws.ActiveDevice);
-                        ListView status = P053_UIPProject.Xct.All(pad).OfType<ListView>().First(l => l != devices && l.Items.Count > 0);
-                        Assert.NotEmpty(status.Items);
+                        // the rows the device model names, with the values the device reports (converted as the model says)
+                        var rows = P053_UIPProject.Xct.All(pad).OfType<ListView>().Where(l => l != devices)
+                            .SelectMany(l => l.Items.Cast<ListViewItem>()).ToDictionary(i => i.Text, i => i.SubItems[1].Text);
+                        Assert.Equal("127.0.0.2", rows["Default IP address"]);
+                        Assert.Equal("0x10200", rows["Firmware version"]);
                     }
                 });
             }
