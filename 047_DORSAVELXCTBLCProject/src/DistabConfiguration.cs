@@ -1323,7 +1323,7 @@ namespace DORSAVEL.XCT.BLC.Project
         return;
 
       //Determine the amount of the occurrences of the distab memory ID among all ECU distabs (ECU areas)
-      IEnumerable<EDistabMemId> memIds = Enum.GetValues(typeof(EDistabMemId)).Cast<EDistabMemId>();
+      IEnumerable<EDistabMemId> memIds = Enum.GetValues(typeof(EDistabMemId)).Cast<EDistabMemId>().Distinct();
 
       // The count starts at 0 for every enum value, so the increments cannot miss a key. Zero
       // entries are removed afterwards, leaving only the IDs actually used.

@@ -8,7 +8,7 @@ namespace DORSAVEL.XCT.BLC.Project
       Direct,
       Indirect,
       Dynamic = 2,
-      FallingEdge = 3,
-      RisingEdge = 4,
+      FallingEdge = Indirect,
+      RisingEdge = Direct,
    }
 }
