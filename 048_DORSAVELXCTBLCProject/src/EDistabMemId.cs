@@ -43,5 +43,7 @@ namespace DORSAVEL.XCT.BLC.Project
       Core_13 = Core13,
       Core_14 = Core14,
       Core_15 = Core15,
+      on_demand = Global,
+      ID1 = Global,
    }
 }

@@ -10,5 +10,7 @@ namespace DORSAVEL.XCT.BLC.Project
       Dynamic = 2,
       FallingEdge = Indirect,
       RisingEdge = Direct,
+      TriggerTypeDirect = Direct,
+      TriggerTypeIndirect = Indirect,
    }
 }

@@ -16,5 +16,7 @@ namespace DORSAVEL.XCT.BLC.Project
       eExchangeable = Exchangeable,
       eIncompatible = NotExchangeable,
       Incompatible = NotExchangeable,
+      YES = Exchangeable,
+      NO = NotExchangeable,
    }
 }
