@@ -33,11 +33,11 @@ namespace XCT.Tests.P035_DistabEditor
             Xct.Answering(() => Field<ToolStripMenuItem>(details, item).PerformClick(), Xct.Close(DialogResult.Yes));
         }
 
-        /// <summary>A new project of the model whose DISTAB page is made (as the configuration view does) when its configuration comes in.</summary>
+        /// <summary>A new project of the model; its DISTAB page is made from the XCT.GUI.TabPage node when the configuration comes in (as the configuration view does).</summary>
         static Editor NewEditor(IWorkspace ws, string model = "XETK-S30.1")
         {
             Editor editor = null;
-            ws.OnAddConfigEventHandler += (c, e) => { if (editor == null) { editor = new Editor(); editor.Configuration = c; } };
+            ws.OnAddConfigEventHandler += (c, e) => { if (editor == null) { editor = (Editor)Solrolin.Framework.Core.SAF.New<DORSAVEL.XCT.GUI.Tabbing.ITabPage>("XCT.GUI.TabPage.DistabEditor"); editor.Configuration = c; } };
             EditorApp.NewProject(ws, model);
             return editor;
         }

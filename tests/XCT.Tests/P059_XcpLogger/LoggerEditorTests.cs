@@ -30,14 +30,14 @@ namespace XCT.Tests.P059_XcpLogger
             finally { if (old == null) pool.Remove(Toggle); else pool[Toggle] = old; }
         }
 
-        /// <summary>A new project of the model whose logger page is made (as the configuration view does) when its configuration comes in.</summary>
+        /// <summary>A new project of the model; its logger page is made from the XCT.GUI.TabPage node when the configuration comes in (as the configuration view does).</summary>
         static LoggerEditor NewEditor(IWorkspace ws, List<bool> visibility, string model = "XETK-S30.1")
         {
             LoggerEditor editor = null;
             ws.OnAddConfigEventHandler += (c, e) =>
             {
                 if (editor != null) return;
-                editor = new LoggerEditor();
+                editor = (LoggerEditor)Solrolin.Framework.Core.SAF.New<DORSAVEL.XCT.GUI.Tabbing.ITabPage>("XCT.GUI.TabPage.LoggerEditor");
                 editor.VisibilityChanged += (page, visible) => visibility.Add(visible);
                 editor.Configuration = c;
             };
