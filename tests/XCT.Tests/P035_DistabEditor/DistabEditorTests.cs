@@ -33,11 +33,29 @@ namespace XCT.Tests.P035_DistabEditor
             Xct.Answering(() => Field<ToolStripMenuItem>(details, item).PerformClick(), Xct.Close(DialogResult.Yes));
         }
 
+        static readonly System.Collections.Generic.List<Editor> made = new System.Collections.Generic.List<Editor>();
+
+        /// <summary>
+        /// Runs the body in the editors' application; the DISTAB17 details of the pages it made leave the
+        /// application's idle event afterwards (they join it for good when made).
+        /// </summary>
+        static void Run(Action<IWorkspace> body)
+        {
+            try { EditorApp.Run(body); }
+            finally
+            {
+                MethodInfo onIdle = typeof(DynamicDistabEditor).GetMethod("OnIdle", BindingFlags.NonPublic | BindingFlags.Instance);
+                foreach (Editor editor in made)
+                    Application.Idle -= (EventHandler)Delegate.CreateDelegate(typeof(EventHandler), Field<System.Collections.Generic.Dictionary<uint, UserControl>>(editor, "detailedDialogsMap")[17], onIdle);
+                made.Clear();
+            }
+        }
+
         /// <summary>A new project of the model; its DISTAB page is made from the XCT.GUI.TabPage node when the configuration comes in (as the configuration view does).</summary>
         static Editor NewEditor(IWorkspace ws, string model = "XETK-S30.1")
         {
             Editor editor = null;
-            ws.OnAddConfigEventHandler += (c, e) => { if (editor == null) { editor = (Editor)Solrolin.Framework.Core.SAF.New<DORSAVEL.XCT.GUI.Tabbing.ITabPage>("XCT.GUI.TabPage.DistabEditor"); editor.Configuration = c; } };
+            ws.OnAddConfigEventHandler += (c, e) => { if (editor == null) { editor = (Editor)Solrolin.Framework.Core.SAF.New<DORSAVEL.XCT.GUI.Tabbing.ITabPage>("XCT.GUI.TabPage.DistabEditor"); made.Add(editor); editor.Configuration = c; } };
             EditorApp.NewProject(ws, model);
             return editor;
         }
@@ -49,7 +67,7 @@ namespace XCT.Tests.P035_DistabEditor
         [Fact]
         public void VersionChoice_OffersTheModelsVersions_ShowsTheirDetails_AndIsSaved()
         {
-            EditorApp.Run(ws =>
+            Run(ws =>
             {
                 Editor editor = NewEditor(ws);
                 IProject project = editor.Configuration.Project;
@@ -74,7 +92,7 @@ namespace XCT.Tests.P035_DistabEditor
         [Fact]
         public void Distab17Areas_MemoryIdsAddressesAlignment_AreEditedAndSaved_ARejectedValueKeepsTheOld()
         {
-            EditorApp.Run(ws =>
+            Run(ws =>
             {
                 Editor editor = NewEditor(ws);
                 Choose(editor, "17 and later");
@@ -103,7 +121,7 @@ namespace XCT.Tests.P035_DistabEditor
         [Fact]
         public void Distab17Limits_Triggers_PriorityRanges_AddEditRemove()
         {
-            EditorApp.Run(ws =>
+            Run(ws =>
             {
                 Editor editor = NewEditor(ws);
                 Choose(editor, "17 and later");
