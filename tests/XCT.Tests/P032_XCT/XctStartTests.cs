@@ -113,6 +113,9 @@ namespace XCT.Tests.P032_XCT
                 Thread.Sleep(2000);
                 Assert.Contains("Application state 'Run'", text);
                 Assert.DoesNotContain("Error:", text);
+                // The device models were read at the start (autostart), and the hardware search finds the file it needs beside XCT.exe.
+                Assert.Contains("Searched for supported device models", text);
+                Assert.True(File.Exists(Path.Combine(Bin, "XCT.bin")));
                 // The templates were copied to the user's folder.
                 Assert.True(File.Exists(Path.Combine(user, "ApplicationSettings.xml")));
 
