@@ -31,12 +31,12 @@ namespace XCT.Tests.P032_XCT
             return output.Trim();
         }
 
-        /// <summary>The id of the first window whose title matches, waiting for it up to a minute.</summary>
+        /// <summary>The id of the first shown window whose title matches (not a hidden one another test left), waiting up to a minute.</summary>
         static string Window(string title)
         {
             for (int i = 0; i < 120; i++, Thread.Sleep(500))
             {
-                string[] ids = Xdotool("search --name \"" + title + "\"").Split('\n');
+                string[] ids = Xdotool("search --onlyvisible --name \"" + title + "\"").Split('\n');
                 if (ids[0].Length > 0)
                     return ids[0];
             }
@@ -105,7 +105,7 @@ namespace XCT.Tests.P032_XCT
             try
             {
                 string disclaimer = Window("Safety Advice");
-                Assert.True(Until(() => { Thread.Sleep(3000); return Xdotool("search --name \"^XCT$\"").Length > 0; }, () => Xdotool("key --window " + disclaimer + " Return")));
+                Assert.True(Until(() => { Thread.Sleep(3000); return Xdotool("search --onlyvisible --name \"^XCT$\"").Length > 0; }, () => Xdotool("key --window " + disclaimer + " Return")));
                 string main = Window("^XCT$");
                 string text = "";
                 for (int i = 0; i < 60 && !text.Contains("Application state 'Run'"); i++, Thread.Sleep(500))
