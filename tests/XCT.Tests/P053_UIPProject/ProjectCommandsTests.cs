@@ -225,5 +225,100 @@ namespace XCT.Tests.P053_UIPProject
                 Assert.Equal(new[] { "Recaptcha", "Telnetia" }, shown);
             }, typeof(CloseProjectCmd));
         }
+
+        /// <summary>Add new configuration offers the devices that suit the project's controller and appends the checked ones.</summary>
+        [Fact]
+        public void AddNewConfiguration_AppendsTheCheckedDevicesThatSuitTheProject()
+        {
+            string blwNode;
+            Fake add = Blw("AddNewConfigurationCmd", out blwNode, typeof(IProjectAssignment), typeof(IModelListAssignment));
+            Xct.Run(App.Extension("XCT.GUI", App.Reflect("AddNewConfigForm", typeof(AddNewConfigForm))) + blwNode, a =>
+            {
+                System.Collections.Generic.List<IModel> models = new System.Collections.Generic.List<IModel>();
+                foreach (string cpu in new[] { "TC399", "TC277" })
+                {
+                    IModel model = Fake.Of<IModel>();
+                    Fake.Get(model).Values["Name"] = cpu;
+                    Fake.Get(model).At("ModelData").Values["SupportedMicroControllers"] = new[] { cpu };
+                    models.Add(model);
+                }
+                Fake list = new Fake(typeof(IModelList));
+                list.Calls["ToArray"] = args => models.ToArray();
+                Xct.Workspace.Values["Models"] = list.Proxy;
+                Xct.Workspace.Calls["GetAllAvailableMicroControllers"] = args => new[] { "TC399", "TC277" };
+                IConfiguration config = Fake.Of<IConfiguration>();
+                Fake.Get(config).At("ModelData").Values["SupportedMicroControllers"] = new[] { "TC399" };
+                Fake.Get(config).At("ConfigData").Values["CurrentMicroController"] = "TC399";
+                IProject project = Fake.Of<IProject>();
+                Fake.Get(project).At("Configurations").Calls["get_Item"] = args => config;
+                Xct.Workspace.Values["ActiveProject"] = project;
+
+                string[] offered = null;
+                Xct.Answering(new AddNewConfigurationCmd().Run, form =>
+                {
+                    ListView devices = System.Linq.Enumerable.First(System.Linq.Enumerable.OfType<ListView>(Xct.All(form)), l => l.Items.Count > 0);
+                    offered = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(System.Linq.Enumerable.Cast<ListViewItem>(devices.Items), i => i.Text));
+                    devices.Items[0].Checked = true;
+                    form.DialogResult = DialogResult.OK;
+                });
+
+                Assert.Equal(new[] { "TC399" }, offered);
+                Assert.Same(project, add.Values["Project"]);
+                Assert.Same(models[0], Assert.Single((System.Collections.Generic.ICollection<IModel>)add.Values["Models"]));
+                Assert.Contains("Run", add.Log);
+            }, typeof(AddNewConfigurationCmd), typeof(AddNewConfigForm));
+        }
+
+        /// <summary>
+        /// Moving the only configuration of a project into another project asks first, appends it there and deletes
+        /// the source configuration and the emptied project's file; a destination that holds the device type already
+        /// refuses the copy with an error.
+        /// </summary>
+        [Fact]
+        public void MoveConfiguration_AppendsToTheOtherProject_AndDeletesTheSource()
+        {
+            string deleteNode;
+            Fake delete = Blw("DeleteConfigurationCmd", out deleteNode, typeof(IConfigAssignment));
+            Xct.Run(App.Extension("XCT.GUI", App.Reflect("MoveCopyAsForm", typeof(MoveCopyAsForm)), App.Reflect("MessageForm", typeof(MessageForm))) + deleteNode, a =>
+            {
+                IConfiguration config = Fake.Of<IConfiguration>(), other = Fake.Of<IConfiguration>(), appended = Fake.Of<IConfiguration>();
+                IProject source = Fake.Of<IProject>(), destination = Fake.Of<IProject>();
+                foreach (var pair in new[] { System.Tuple.Create(source, config), System.Tuple.Create(destination, other) })
+                {
+                    Fake.Get(pair.Item2).At("ConfigData").Values["CurrentMicroController"] = "TC399";
+                    Fake configs = Fake.Get(pair.Item1).At("Configurations");
+                    configs.Calls["get_Item"] = args => pair.Item2;
+                    configs.Calls["get_Count"] = args => 1;
+                }
+                Fake.Get(config).Values["Project"] = source;
+                source.FilePath = System.IO.Path.GetTempFileName();
+                IModel model = Fake.Of<IModel>();
+                Fake.Get(model).Values["ModelData"] = config.ModelData;
+                object appendedModel = null;
+                Fake.Get(destination).Calls["Append"] = args => { appendedModel = args[0]; return appended; };
+                Xct.Workspace.Values["ActiveConfiguration"] = config;
+                Xct.Workspace.Calls["GetExchangeableModels"] = args => new System.Collections.Generic.List<IModel> { model };
+                Xct.Workspace.At("Projects").Calls["GetEnumerator"] = args => new System.Collections.Generic.List<IProject> { source, destination }.GetEnumerator();
+
+                var shown = Xct.Answering(new MoveCopyConfigurationAsCmd().Run, form =>
+                {
+                    System.Linq.Enumerable.Single(System.Linq.Enumerable.OfType<CheckBox>(Xct.All(form)), c => c.Name == "createCopyBox").Checked = false;
+                    form.DialogResult = DialogResult.OK;
+                }, Xct.Close(DialogResult.Yes));
+                Assert.Equal(2, shown.Count);
+                Assert.Same(model, appendedModel);
+                Assert.Contains("Populate", Fake.Get(appended).Log);
+                Assert.True(destination.ModificationController.Modified);
+                Assert.Same(config, delete.Values["Configuration"]);
+                Assert.False(System.IO.File.Exists(source.FilePath));
+
+                delete.Log.Clear();
+                Fake.Get(destination).Calls["ContainsDeviceType"] = args => true;
+                Assert.Single(Xct.Answering(new MoveCopyConfigurationAsCmd().Run, Xct.Close(DialogResult.OK)));
+                Assert.Single(Fake.Get(destination).Log, "Append");
+                Assert.Contains("Add", Xct.ErrorBuffer.Log);
+                Assert.Empty(delete.Log);
+            }, typeof(MoveCopyConfigurationAsCmd), typeof(MoveCopyAsForm));
+        }
     }
 }
