@@ -49,7 +49,7 @@ namespace XCT.Tests.P038_DeviceCommands
         }
 
         [Fact]
-        public void SetReset_AsksFirst_ThenWritesItsResetMode()
+        public void SetAndReleaseReset_AskFirst_ThenWriteTheirResetMode()
         {
             Xct.Run(Forms, a =>
             {
@@ -70,6 +70,13 @@ namespace XCT.Tests.P038_DeviceCommands
                 Assert.Empty(Xct.Answering(logical.Run));
                 Assert.Equal(2, written.Count);
                 Assert.NotEqual(EcuResetMode.Physical_Reset, written[1]);
+
+                // The release asks while a reset is set.
+                ReleaseResetECUCmd release = new ReleaseResetECUCmd();
+                release.SetContext(device);
+                Assert.Single(Xct.Answering(release.Run, Xct.Close(DialogResult.Yes)));
+                Assert.Equal(EcuResetMode.Release_from_Reset, written[2]);
+                Assert.False(device.ECUReset);
             }, typeof(SetResetECUCmd), typeof(MessageForm));
         }
 
@@ -253,6 +260,96 @@ namespace XCT.Tests.P038_DeviceCommands
                 Assert.Equal(FunctionLibrary.DorsavelGeneralDll.getDorsavelLogFilePath(), folder);
                 Assert.Contains(folder, message);
             }, typeof(GetDebugInfoCmd), typeof(MessageForm));
+        }
+
+        /// <summary>The calibration wake-up starts only when the active configuration holds a valid one; stop stops it.</summary>
+        [Fact]
+        public void CalWakeup_StartsOnlyWithAValidWakeupOfTheConfiguration_AndStops()
+        {
+            Xct.Run(Forms, a =>
+            {
+                IDevice device = Device(new List<object>());
+                Fake.Get(device).Calls["IsReadyToDownload"] = args => true;
+                IConfiguration config = Fake.Of<IConfiguration>();
+                Fake wakeup = Fake.Get(config).At("ConfigData.CalibrationWakeupEnable");
+                Xct.Workspace.Values["ActiveConfiguration"] = config;
+                StartCalWakeupCmd start = new StartCalWakeupCmd();
+                start.SetContext(device);
+                StopCalWakeupCmd stop = new StopCalWakeupCmd();
+                stop.SetContext(device);
+
+                Assert.Single(Xct.Answering(start.Run, Xct.Close(DialogResult.OK)));
+                wakeup.Values["Enabled"] = true;
+                wakeup.At("CalibrationWakeupData").Values["Valid"] = true;
+                Assert.Empty(Xct.Answering(start.Run));
+                stop.Run();
+                Assert.Equal(new[] { "StartCalibrationWakeup", "StopCalibrationWakeup" }, Fake.Get(device).Log.Where(n => n.EndsWith("CalibrationWakeup")));
+            }, typeof(StartCalWakeupCmd), typeof(MessageForm));
+        }
+
+        /// <summary>A reboot asks first, then reboots the device and searches the hardware again; disconnect removes the device.</summary>
+        [Fact]
+        public void Reboot_AsksFirst_AndDisconnectRemovesTheDevice()
+        {
+            Fake search = new Fake(typeof(Solrolin.Framework.Core.Commands.ICommand));
+            System.Threading.ManualResetEvent searched = new System.Threading.ManualResetEvent(false);
+            search.Calls["Run"] = args => searched.Set();
+            string nodes = Forms + App.Extension("XCT.GUI", Xct.Object("BusyMessageForm", Fake.Of<IBusyMessageForm>())) + App.Extension("XCT.BLW", Xct.Object("RefreshHardwareCmd", search.Proxy));
+            Xct.Run(nodes, a =>
+            {
+                IDevice device = Device(new List<object>());
+                RebootXetkCmd reboot = new RebootXetkCmd();
+                reboot.SetContext(device);
+
+                Assert.Single(Xct.Answering(reboot.Run, Xct.Close(DialogResult.No)));
+                Assert.DoesNotContain("RebootDevice", Xct.Workspace.Log);
+                Xct.Answering(reboot.Run, Xct.Close(DialogResult.Yes));
+                Assert.Contains("RebootDevice", Xct.Workspace.Log);
+                Assert.True(searched.WaitOne(5000));
+
+                DisconnectDeviceCmd disconnect = new DisconnectDeviceCmd();
+                disconnect.SetContext(device);
+                object[] removed = null;
+                Xct.Workspace.Calls["RemoveDevice"] = args => { removed = args; return null; };
+                disconnect.Run();
+                Assert.Equal(new object[] { device, true }, removed);
+            }, typeof(RebootXetkCmd), typeof(MessageForm));
+        }
+
+        /// <summary>Fixed IP settings entered in the dialog are written to the device; automatic ones take the device's defaults.</summary>
+        [Fact]
+        public void EditIPSettings_WritesFixedOrDefaultSettings()
+        {
+            Fake hardware = new Fake(typeof(DORSAVEL.XCT.HAC.Project.IHardware));
+            hardware.Values["Synchronization"] = Fake.Of<DORSAVEL.XCT.HAC.Project.ISynchronization>();
+            string nodes = App.Extension("XCT.GUI", App.Reflect("EditNetworkSettingsForm", typeof(EditNetworkSettingsForm))) + App.Extension("XCT.HAC", Xct.Object("Hardware", hardware.Proxy));
+            Xct.Run(nodes, a =>
+            {
+                IDevice device = Device(new List<object>());
+                Fake defaults = Fake.Get(device).At("HardwareDevice.DefaultIPSettings");
+                defaults.Values["Address"] = 0xC0A80001u;
+                defaults.Values["SubnetMask"] = 0xFFFFFF00u;
+                EditIPSettingsCmd cmd = new EditIPSettingsCmd();
+                cmd.SetContext(device);
+
+                Xct.Answering(cmd.Run, form =>
+                {
+                    IEditIPSettingsForm edit = (IEditIPSettingsForm)form;
+                    edit.AutoSettings = false;
+                    edit.IPAddress = 0x7F000001u;
+                    edit.SubnetMask = 0xFF000000u;
+                    form.DialogResult = DialogResult.OK;
+                });
+                Assert.True(device.IPSettings.Fixed);
+                Assert.Equal(0x7F000001u, device.IPSettings.Address);
+                Assert.Equal(0xFF000000u, device.IPSettings.SubnetMask);
+                Assert.Contains("WriteIPSettings", Fake.Get(device).Log);
+
+                Xct.Answering(cmd.Run, form => { ((IEditIPSettingsForm)form).AutoSettings = true; form.DialogResult = DialogResult.OK; });
+                Assert.False(device.IPSettings.Fixed);
+                Assert.Equal(0xC0A80001u, device.IPSettings.Address);
+                Assert.True(hardware.Values.ContainsKey("ConflictLogFlag"));
+            }, typeof(EditIPSettingsCmd), typeof(EditNetworkSettingsForm));
         }
     }
 }
