@@ -351,5 +351,47 @@ namespace XCT.Tests.P038_DeviceCommands
                 Assert.True(hardware.Values.ContainsKey("ConflictLogFlag"));
             }, typeof(EditIPSettingsCmd), typeof(EditNetworkSettingsForm));
         }
+
+        /// <summary>
+        /// Upload as new configuration asks first and uploads into the active project; upload as new project uploads
+        /// into a temporary project file; a device that is not ready uploads nothing.
+        /// </summary>
+        [Fact]
+        public void UploadAsNew_UploadsIntoTheActiveProject_OrANewTemporaryProject()
+        {
+            Fake asConfig = new Fake(typeof(Solrolin.Framework.Core.Commands.ICommand), typeof(IProjectAssignment), typeof(IDeviceAssignment));
+            Fake asProject = new Fake(typeof(Solrolin.Framework.Core.Commands.ICommand), typeof(IProjectNameAssignment), typeof(IFilePathAssignment), typeof(IDeviceAssignment));
+            string nodes = App.Extension("XCT.GUI", App.Reflect("UploadAsNewConfigForm", typeof(UploadAsNewConfigForm)))
+                + App.Extension("XCT.BLW", Xct.Object("UploadAsNewConfigCmd", asConfig.Proxy), Xct.Object("UploadAsNewProjectCmd", asProject.Proxy));
+            Xct.Run(nodes, a =>
+            {
+                IDevice device = Device(new List<object>());
+                IProject project = Fake.Of<IProject>();
+                Xct.Workspace.Values["ActiveProject"] = project;
+                UploadAsNewConfigurationCmd config = new UploadAsNewConfigurationCmd();
+                config.SetContext(device);
+                UploadAsNewProjectCmd newProject = new UploadAsNewProjectCmd();
+                newProject.SetContext(device);
+
+                config.Run();
+                newProject.Run();
+                Assert.Empty(asConfig.Log);
+                Assert.Empty(asProject.Log);
+                Assert.Equal(2, Xct.ErrorBuffer.Log.Count);
+
+                Fake.Get(device).Calls["IsReadyToUpload"] = args => true;
+                Assert.Single(Xct.Answering(config.Run, Xct.Close(DialogResult.Cancel)));
+                Assert.Empty(asConfig.Log);
+                Xct.Answering(config.Run, Xct.Close(DialogResult.OK));
+                Assert.Same(project, asConfig.Values["Project"]);
+                Assert.Same(device, asConfig.Values["Device"]);
+                Assert.Contains("Run", asConfig.Log);
+
+                newProject.Run();
+                Assert.Same(device, asProject.Values["Device"]);
+                Assert.Equal(System.IO.Path.GetFileNameWithoutExtension((string)asProject.Values["FilePath"]), asProject.Values["ProjectName"]);
+                Assert.Contains("Run", asProject.Log);
+            }, typeof(UploadAsNewConfigurationCmd), typeof(UploadAsNewConfigForm));
+        }
     }
 }
