@@ -393,5 +393,39 @@ namespace XCT.Tests.P038_DeviceCommands
                 Assert.Contains("Run", asProject.Log);
             }, typeof(UploadAsNewConfigurationCmd), typeof(UploadAsNewConfigForm));
         }
+
+        /// <summary>Compare tells whether the device holds what a download of the active configuration would write, and names the difference.</summary>
+        [Fact]
+        public void Compare_TellsWhetherTheDeviceHoldsTheConfiguration()
+        {
+            Xct.Run(Forms, a =>
+            {
+                ETK_XETK_DATA desired;
+                FunctionLibrary.XcpA2lExportData xcp;
+                FunctionLibrary.OhiDataTransformer.LoadFromFile(Sample(), out desired, out xcp);
+                ETK_XETK_DATA current = FunctionLibrary.OhiDataTransformer.CreateDeepCopy(desired);
+                IDevice device = Device(new List<object>());
+                Fake.Get(device).At("HardwareDevice").Calls["Upload"] = args => current;
+                IConfiguration config = Fake.Of<IConfiguration>();
+                Fake.Get(config).Calls["CreateDownloadData"] = args => desired;
+                Fake.Get(config).At("ModelData.ConfigFeatureHandling").Calls["GetVerificationRelevantKeys"] = args => new string[0];
+                Xct.Workspace.Values["ActiveConfiguration"] = config;
+                CompareConfigurationWithDeviceCmd cmd = new CompareConfigurationWithDeviceCmd();
+                cmd.SetContext(device);
+                string message = null;
+                System.Action<Form> read = form => { message = ((IMessageFormExtended)form).Message; form.DialogResult = DialogResult.OK; };
+
+                Xct.Answering(cmd.Run, read);
+                Assert.Contains("equal", message);
+                current.MEMORY_SEGMENTS[1].ADDRESS += 0x100;
+                Xct.Answering(cmd.Run, read);
+                Assert.Contains("differ. Wrong address!", message);
+            }, typeof(CompareConfigurationWithDeviceCmd), typeof(MessageForm));
+        }
+
+        static string Sample([System.Runtime.CompilerServices.CallerFilePath] string here = "")
+        {
+            return System.IO.Path.Combine(System.IO.Path.GetDirectoryName(here), "..", "P024_FunctionLibrary", "Samples", "Project.xct");
+        }
     }
 }
