@@ -135,9 +135,11 @@ namespace Solrolin.Framework.Core {
 
 		/// <summary>
 		/// Runs the application and shuts it down when the entry point returns. An exception goes
-		/// to the log and to OnException.
+		/// to the log and to OnException, so does one a window leaves in the message loop (a menu
+		/// command's), after which the loop goes on.
 		/// </summary>
 		public void Run(RunMode runMode) {
+			System.Windows.Forms.Application.ThreadException += OnThreadException;
 			try {
 				OnInitializeFrameworkDirectories();
 				m_frameworkLogObserver = OnCreateFrameworkLoggingObserver();
@@ -170,6 +172,7 @@ namespace Solrolin.Framework.Core {
 				CloseSplashScreen();
 				OnException(exception);
 			} finally {
+				System.Windows.Forms.Application.ThreadException -= OnThreadException;
 				if (!m_isDown) {
 					try {
 						Shutdown();
@@ -257,6 +260,11 @@ namespace Solrolin.Framework.Core {
 		#endregion
 
 		#region Implementation
+		private void OnThreadException(object sender, System.Threading.ThreadExceptionEventArgs e) {
+			DefaultApplicationLog.AddEntry(e.Exception);
+			OnException(e.Exception);
+		}
+
 		private void ChangeState(FrameworkApplicationState state) {
 			if (!state.IsValid(this)) {
 				throw new FrameworkException("Invalid application state.", string.Format(CultureInfo.InvariantCulture, "The application is not set up for the state '{0}'.", state.State), "Check the OnCreate... overrides of the application class.");
