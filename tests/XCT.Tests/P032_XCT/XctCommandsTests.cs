@@ -76,6 +76,18 @@ namespace XCT.Tests.P032_XCT
             Xct.Run("", a => Assert.Single(Xct.Answering(() => onException.Invoke(xct, new object[] { new InvalidOperationException("broken on purpose") }),
                 f => { text = string.Join(" ", Xct.All(f).Select(c => c.Text)); f.Close(); })));
             Assert.Contains("broken on purpose", text);
+            // A command's exception that a click leaves in the message loop (Network Settings: the outside program is not here)
+            // reaches OnException too (here the test application's), clicked through X as the menu is.
+            Form form = new Form();
+            Button button = new Button { Parent = form };
+            button.Click += delegate { form.DialogResult = DialogResult.Cancel; };
+            button.Click += delegate { new DORSAVEL.XCT.UIP.HardwareList.OpenNetworkSettingsCmd().Run(); };
+            Assert.Throws<System.ComponentModel.Win32Exception>(() => Xct.Run("", a => Xct.Answering(() => form.ShowDialog(), f =>
+            {
+                System.Drawing.Point p = button.PointToScreen(new System.Drawing.Point(5, 5));
+                Process.Start("xdotool", "mousemove " + p.X + " " + p.Y + " click 1").WaitForExit();
+            })));
+            form.Dispose();
         }
 
         [Fact]
