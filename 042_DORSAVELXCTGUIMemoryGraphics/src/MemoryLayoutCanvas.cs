@@ -52,6 +52,7 @@ namespace DORSAVEL.XCT.GUI.MemoryGraphics
 				if (m_pConfiguration != null)
 				{
 					m_pConfiguration.AfterMemoryLayoutRecalculatedEventHandler -= OnMemoryLayoutRecalculated;
+					m_pConfiguration.ConfigData.ConfigMemorySegments.AfterPlausibilityChecked -= OnSegmentsChecked;
 				}
 
 				m_pConfiguration = value;
@@ -59,10 +60,17 @@ namespace DORSAVEL.XCT.GUI.MemoryGraphics
 				if (m_pConfiguration != null)
 				{
 					m_pConfiguration.AfterMemoryLayoutRecalculatedEventHandler += OnMemoryLayoutRecalculated;
+					// Added, edited and removed segments and a loaded default layout end in their plausibility check.
+					m_pConfiguration.ConfigData.ConfigMemorySegments.AfterPlausibilityChecked += OnSegmentsChecked;
 				}
 
 				UpdateLayout();
 			}
+		}
+
+		private void OnSegmentsChecked()
+		{
+			OnMemoryLayoutRecalculated(m_pConfiguration, EventArgs.Empty);
 		}
 
 		private void OnMemoryLayoutRecalculated(IConfiguration sender, EventArgs e)
