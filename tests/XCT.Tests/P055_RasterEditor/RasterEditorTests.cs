@@ -84,6 +84,11 @@ namespace XCT.Tests.P055_RasterEditor
                 var timer = Assert.IsAssignableFrom<ITimerTrigger>(rasters[0].Trigger);
                 Assert.Same(timer, config.ConfigData.Triggers.TimerTrigger.Single());
                 Assert.Equal(500ul, timer.Time);
+
+                // "New trace" (where the model has trace windows) gives the timer-triggered raster a new trace trigger in its place
+                var newTrace = Asm.GetType("DORSAVEL.XCT.GUI.RasterEditor.Constants").GetField("s_newTraceTrigger", Any).GetValue(null);
+                Call(Activator.CreateInstance(objects, rasters[0], config), "SetTriggerSource", newTrace);
+                Assert.Same(config.ConfigData.Triggers.TraceTrigger.Single(), Assert.IsAssignableFrom<ITraceTrigger>(rasters[0].Trigger));
             });
         }
 
