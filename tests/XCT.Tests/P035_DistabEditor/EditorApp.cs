@@ -1,7 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
-using System.Reflection;
 using DORSAVEL.XCT.BLC.Project;
 using DORSAVEL.XCT.BLW.Project;
 using Solrolin.Framework.Core.Commands;
@@ -18,25 +16,13 @@ namespace XCT.Tests.P035_DistabEditor
     {
         public static void Run(Action<IWorkspace> body)
         {
-            FieldInfo field = typeof(BlwApp).GetField("Plugins", BindingFlags.NonPublic | BindingFlags.Static);
-            string[] shipped = (string[])field.GetValue(null);
-            field.SetValue(null, shipped.Concat(new[] { "DORSAVEL.XCT.GUI.Project.plugin.xml", "DORSAVEL.XCT.GUI.ConfigFeatureEditor.plugin.xml", "DORSAVEL.XCT.GUI.DistabEditor.plugin.xml", "DORSAVEL.XCT.GUI.XCPLoggerEditor.plugin.xml" }).ToArray());
-            try { BlwApp.Run(body); }
-            finally { field.SetValue(null, shipped); }
+            BlwApp.Run(body, "DORSAVEL.XCT.GUI.Project.plugin.xml", "DORSAVEL.XCT.GUI.ConfigFeatureEditor.plugin.xml", "DORSAVEL.XCT.GUI.DistabEditor.plugin.xml", "DORSAVEL.XCT.GUI.XCPLoggerEditor.plugin.xml");
         }
 
         /// <summary>A new project with one configuration of the model, saved to a new file and open in the workspace.</summary>
         public static IProject NewProject(IWorkspace ws, string model = "XETK-S30.1")
         {
-            string file = Path.Combine(P016_FrameworkCore.TestApplication.NewDir(), "P.xct");
-            BlwApp.Cmd<ICommand>("RefreshModelsCmd");
-            BlwApp.Cmd<ICommand>("NewProjectCmd", c =>
-            {
-                ((IFilePathAssignment)c).FilePath = file;
-                ((IProjectNameAssignment)c).ProjectName = "P";
-                ((IModelListAssignment)c).Models = new[] { ws.Models.Find(model) };
-            });
-            return ws.Projects.Cast<IProject>().Last();
+            return BlwApp.NewProject(ws, Path.Combine(P016_FrameworkCore.TestApplication.NewDir(), "P.xct"), model);
         }
 
         /// <summary>Saves the project, closes it and opens its file again.</summary>

@@ -33,13 +33,7 @@ namespace XCT.Tests.P037_HardwareList
                 BlwApp.Run(ws =>
                 {
                     string file = Path.Combine(dir, "Device.xct");
-                    BlwApp.Cmd<ICommand>("RefreshModelsCmd");
-                    BlwApp.Cmd<ICommand>("NewProjectCmd", c =>
-                    {
-                        ((IFilePathAssignment)c).FilePath = file;
-                        ((IProjectNameAssignment)c).ProjectName = "Device";
-                        ((IModelListAssignment)c).Models = new[] { ws.Models.Find("XETK-S30.1") };
-                    });
+                    BlwApp.NewProject(ws, file);
                     string state = Directory.CreateDirectory(Path.Combine(dir, "Asap1bAccess.StandIn.state", "XETK-S30.1-A-0001001")).FullName;
                     var doc = new System.Xml.XmlDocument();
                     doc.Load(file);

@@ -49,8 +49,9 @@ namespace XCT.Tests.P049_BLW
             SetDirectory(FrameworkDirectory.Root, Bin);
         }
 
-        /// <summary>Runs the body in a started application with the shipped plug-ins (assemblies from the build folder).</summary>
-        public static void Run(Action<IWorkspace> body)
+        /// <summary>Runs the body in a started application with the shipped plug-ins (assemblies from the build folder)
+        /// and the extra ones named.</summary>
+        public static void Run(Action<IWorkspace> body, params string[] extraPlugins)
         {
             RunRaw(() =>
             {
@@ -58,19 +59,19 @@ namespace XCT.Tests.P049_BLW
                 // As the configuration views do: a configuration that comes into the workspace is selected.
                 ws.OnAddConfigEventHandler += (config, e) => config.SelectionController.Selected = true;
                 body(ws);
-            });
+            }, extraPlugins);
         }
 
-        public static void RunRaw(Action body)
+        public static void RunRaw(Action body, params string[] extraPlugins)
         {
             // The parts keep the services they asked SAF for in static proxies; a new application gets new ones.
             foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies().Where(a => a.GetName().Name.StartsWith("DORSAVEL.XCT")))
                 foreach (var type in assembly.GetTypes().Where(t => t.Name.EndsWith("Proxy")))
                     foreach (var field in type.GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public))
-                        if (!field.IsInitOnly && !field.FieldType.IsValueType)
+                        if (!field.IsInitOnly && !field.FieldType.IsValueType && !field.FieldType.ContainsGenericParameters)
                             field.SetValue(null, null);
             string dir = NewDir();
-            foreach (string plugin in Plugins)
+            foreach (string plugin in Plugins.Concat(extraPlugins))
             {
                 string text = File.ReadAllText(Path.Combine(Bin, plugin));
                 text = Regex.Replace(text, "(assembly|location)=\"([^\"/\\\\]+\\.dll)\"", m => m.Groups[1].Value + "=\"" + Path.Combine(Bin, m.Groups[2].Value) + "\"");
@@ -83,6 +84,20 @@ namespace XCT.Tests.P049_BLW
             app.Run(RunMode.StandAlone);
             if (app.Caught != null)
                 ExceptionDispatchInfo.Capture(app.Caught).Throw();
+        }
+
+        /// <summary>Reads the device models and creates a new project of one model, saved to the file (named after it)
+        /// and open in the workspace, as the New Project dialog does.</summary>
+        public static IProject NewProject(IWorkspace ws, string file, string model = "XETK-S30.1")
+        {
+            Cmd<ICommand>("RefreshModelsCmd");
+            Cmd<ICommand>("NewProjectCmd", c =>
+            {
+                ((IFilePathAssignment)c).FilePath = file;
+                ((IProjectNameAssignment)c).ProjectName = Path.GetFileNameWithoutExtension(file);
+                ((IModelListAssignment)c).Models = new[] { ws.Models.Find(model) };
+            });
+            return ws.Projects.Cast<IProject>().Last();
         }
 
         /// <summary>Creates the command by its SAF name, lets the caller assign its inputs and runs it.</summary>

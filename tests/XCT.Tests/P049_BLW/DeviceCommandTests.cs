@@ -63,14 +63,8 @@ namespace XCT.Tests.P049_BLW
             Run(ws =>
             {
                 string file = Path.Combine(P016_FrameworkCore.TestApplication.NewDir(), "Device.xct");
-                BlwApp.Cmd<ICommand>("RefreshModelsCmd");
-                BlwApp.Cmd<ICommand>("NewProjectCmd", c =>
-                {
-                    ((IFilePathAssignment)c).FilePath = file;
-                    ((IProjectNameAssignment)c).ProjectName = "Device";
-                    ((IModelListAssignment)c).Models = new[] { ws.Models.Find("XETK-S30.1") };
-                });
-                IProject project = ws.Projects.Cast<IProject>().Single();
+                IProject project = BlwApp.NewProject(ws, file);
+                Assert.Single(ws.Projects.Cast<IProject>());
                 IDevice device = SearchConfiguredDevice(ws, file);
 
                 IConfiguration config = project.Configurations[0];
@@ -92,14 +86,8 @@ namespace XCT.Tests.P049_BLW
             Run(ws =>
             {
                 string file = Path.Combine(P016_FrameworkCore.TestApplication.NewDir(), "Device.xct");
-                BlwApp.Cmd<ICommand>("RefreshModelsCmd");
-                BlwApp.Cmd<ICommand>("NewProjectCmd", c =>
-                {
-                    ((IFilePathAssignment)c).FilePath = file;
-                    ((IProjectNameAssignment)c).ProjectName = "Device";
-                    ((IModelListAssignment)c).Models = new[] { ws.Models.Find("XETK-S30.1") };
-                });
-                IProject project = ws.Projects.Cast<IProject>().Single();
+                IProject project = BlwApp.NewProject(ws, file);
+                Assert.Single(ws.Projects.Cast<IProject>());
                 IDevice device = SearchConfiguredDevice(ws, file);
 
                 BlwApp.Cmd<ICommand>("UploadAsNewConfigCmd", c => { ((IDeviceAssignment)c).Device = device; ((IProjectAssignment)c).Project = project; });

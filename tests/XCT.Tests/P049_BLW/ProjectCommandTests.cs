@@ -17,15 +17,9 @@ namespace XCT.Tests.P049_BLW
         /// <summary>A new project with one XETK-S30.1 configuration, saved to the file and open in the workspace.</summary>
         static IProject NewProject(IWorkspace ws, string file, string model = "XETK-S30.1")
         {
-            BlwApp.Cmd<ICommand>("RefreshModelsCmd");
-            BlwApp.Cmd<ICommand>("NewProjectCmd", c =>
-            {
-                ((IFilePathAssignment)c).FilePath = file;
-                ((IProjectNameAssignment)c).ProjectName = Path.GetFileNameWithoutExtension(file);
-                ((IModelListAssignment)c).Models = new[] { ws.Models.Find(model) };
-            });
+            IProject project = BlwApp.NewProject(ws, file, model);
             Assert.True(File.Exists(file), Log);
-            return ws.Projects.Cast<IProject>().Last();
+            return project;
         }
 
         [Fact]
