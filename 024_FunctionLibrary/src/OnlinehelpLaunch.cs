@@ -12,7 +12,7 @@ namespace FunctionLibrary
 
     public static Dictionary<string, KeyEventHandler> EventHandlers { get; } = new Dictionary<string, KeyEventHandler>();
 
-    public static Action<string> OpenPage { get; set; } = pagePath => Process.Start(pagePath);
+    public static Action<string> OpenPage { get; set; } = pagePath => Process.Start(new ProcessStartInfo("xdg-open", pagePath) { UseShellExecute = false });
 
     public static bool EventHandled { get; set; } = false;
 
@@ -69,7 +69,7 @@ namespace FunctionLibrary
 
     public static void OpenStartupPage()
     {
-      OpenPage(TempFiles.OnlineHelpFilePath);
+      OpenPage("\"" + TempFiles.OnlineHelpFilePath + "\"");
     }
 
     /// <summary>

@@ -153,19 +153,35 @@ namespace XCT.Tests.P024_FunctionLibrary
         [Fact]
         public void OnlineHelp_F1OpensTheTopicOfTheControl()
         {
-            string opened = null;
-            OnlineHelpLaunch.OpenPage = page => opened = page;
-            using (var panel = new Panel())
-            using (var child = new TextBox())
+            // A recording xdg-open first on PATH stands for the desktop.
+            string dir = Directory.CreateDirectory(TempFile("")).FullName, path = Environment.GetEnvironmentVariable("PATH"), opened = Path.Combine(dir, "opened.txt");
+            File.WriteAllText(Path.Combine(dir, "xdg-open"), "#!/bin/sh\necho \"$1\" >> \"" + opened + "\"\n");
+            System.Diagnostics.Process.Start("chmod", "+x \"" + Path.Combine(dir, "xdg-open") + "\"").WaitForExit();
+            Environment.SetEnvironmentVariable("PATH", dir + Path.PathSeparator + path);
+            try
             {
-                panel.Controls.Add(child);
-                OnlineHelpLaunch.RegisterControl(panel, "RasterEditor");
-                OnlineHelpLaunch.EventHandlers["RasterEditor"](child, new KeyEventArgs(Keys.F1));
+                using (var panel = new Panel())
+                using (var child = new TextBox())
+                {
+                    panel.Controls.Add(child);
+                    OnlineHelpLaunch.RegisterControl(panel, "RasterEditor");
+                    OnlineHelpLaunch.EventHandlers["RasterEditor"](child, new KeyEventArgs(Keys.F1));
+                }
+                Assert.True(OnlineHelpLaunch.EventHandled);
+                OnlineHelpLaunch.OpenStartupPage();
+                for (int i = 0; i < 100 && (!File.Exists(opened) || File.ReadAllLines(opened).Length < 2); i++)
+                    System.Threading.Thread.Sleep(100);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PATH", path);
             }
 
             string helpDir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Help", "XCT_Help_EN").Replace("\\", "/");
-            Assert.Equal("\"file:///" + helpDir + "/Content/Topics/XETKRefRasterEditor.htm\"", opened);
-            Assert.True(OnlineHelpLaunch.EventHandled);
+            string[] pages = File.ReadAllLines(opened);
+            Directory.Delete(dir, true);
+            Assert.Contains("file:///" + helpDir + "/Content/Topics/XETKRefRasterEditor.htm", pages);
+            Assert.Contains(TempFiles.OnlineHelpFilePath, pages);
             Assert.Equal(helpDir, new XCTOnlineHelpAppInfo().HelpDirPath.Replace("\\", "/"));
             Assert.Equal("XCTEnglishUS.chm", new XCTOnlineHelpManager().GetLocalizedDefaultFileName("chm"));
         }
