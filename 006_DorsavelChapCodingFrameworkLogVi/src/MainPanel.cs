@@ -2045,8 +2045,8 @@ namespace Dorsavel.Chap.CodingFramework.LogViewerGui
             foreach (ListViewItem item in this.listViewFilesMerge.SelectedItems)
             {
                 // The full path is rebuilt from the Path and Name columns, i.e. DirectoryName and
-                // file name joined with a backslash, to find the entry in the logger's input list.
-                m_Logger.RemoveInputFile($"{item.SubItems[1].Text}\\{item.SubItems[0].Text}");
+                // file name joined, to find the entry in the logger's input list.
+                m_Logger.RemoveInputFile(Path.Combine(item.SubItems[1].Text, item.SubItems[0].Text));
             }
 
             // A second loop removes the rows, because removing rows while the first loop

@@ -1993,7 +1993,7 @@ namespace Dorsavel.Chap.CodingFramework.LogViewerGui
             {
                 // The path is rebuilt from directory and file name, so it has to match the string
                 // that was passed to AddInputFile.
-                m_Logger.RemoveInputFile(selectedMergeFile.SubItems[1].Text + "\\" + selectedMergeFile.SubItems[0].Text); //create Path from File,directory info
+                m_Logger.RemoveInputFile(Path.Combine(selectedMergeFile.SubItems[1].Text, selectedMergeFile.SubItems[0].Text)); //create Path from File,directory info
             }
             foreach (ListViewItem selectedMergeFile in listViewFilesMerge.SelectedItems)
             {

@@ -64,6 +64,27 @@ namespace XCT.Tests.P006_LogViewer
         }
 
         [Fact]
+        public void RemovingAMergedFileDropsItsEntriesAndTheTitlesCount()
+        {
+            UiThread.Run(() =>
+            {
+                string a = LogFiles.Write(_dir, "a.log", "ModA", 3, new[] { 3 });
+                Drop(a, LogFiles.Write(_dir, "b.log", "ModB", 2, new[] { 3 }));
+                Assert.Equal(a + " (+1 others) - LogViewer", _panel.Text);
+
+                // LogFile(s) tab: b.log selected, Remove, then back to the Viewer tab.
+                var files = Get<ListView>("listViewFilesMerge");
+                Assert.NotEqual(IntPtr.Zero, files.Handle);
+                files.Items.Cast<ListViewItem>().Single(i => i.Text == "b.log").Selected = true;
+                Call("btRemoveMerge_Click", _panel, EventArgs.Empty);
+                Apply();
+                Assert.Equal(new[] { "a.log" }, files.Items.Cast<ListViewItem>().Select(i => i.Text));
+                Assert.Equal(new[] { "ModA text 1", "ModA text 2", "ModA text 3" }, Rows.Select(r => r.Split('\t').Last()));
+                Assert.Equal(a + " - LogViewer", _panel.Text);
+            });
+        }
+
+        [Fact]
         public void CategoryModuleAndColumnFiltersHideWhatIsUnchecked()
         {
             UiThread.Run(() =>
