@@ -1,12 +1,14 @@
 /* Stand-in for the kernel32.dll INI profile functions (GetPrivateProfileInt,
  * GetPrivateProfileString, WritePrivateProfileString), on plain text files in the Windows INI
  * layout: "[section]" lines and "key=value" lines, names compared without case. Strings arrive
- * as 8-bit (ANSI/UTF-8) text. */
+ * as 8-bit (ANSI/UTF-8) text. A missing user data folder (LocalApplicationData) is created, as
+ * Windows always has it. */
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
 #include <strings.h>
 #include <ctype.h>
+#include <sys/stat.h>
 
 typedef struct { char **v; int n; int cap; } lines_t;
 
@@ -67,12 +69,27 @@ static int read_lines(const char *file, lines_t *l)
     return 1;
 }
 
+/* Windows always has the user's local application data folder (LocalApplicationData, under Mono
+ * $XDG_DATA_HOME or ~/.local/share); a new home may lack it, so it is made for a file in it. */
+static void local_data_folder(const char *path)
+{
+    char dir[4096], *p;
+    const char *x = getenv("XDG_DATA_HOME"), *h = getenv("HOME");
+    if (x && *x) snprintf(dir, sizeof dir, "%s", x);
+    else snprintf(dir, sizeof dir, "%s/.local/share", h ? h : "");
+    if (strncmp(path, dir, strlen(dir)) != 0 || path[strlen(dir)] != '/') return;
+    for (p = dir + 1; *p; p++)
+        if (*p == '/') { *p = '\0'; mkdir(dir, 0755); *p = '/'; }
+    mkdir(dir, 0755);
+}
+
 static int write_lines(const char *file, lines_t *l)
 {
     char path[4096];
     FILE *f;
     int i;
     norm_path(file, path, sizeof path);
+    local_data_folder(path);
     f = fopen(path, "w");
     if (!f) return 0;
     for (i = 0; i < l->n; i++) fprintf(f, "%s\r\n", l->v[i]);
