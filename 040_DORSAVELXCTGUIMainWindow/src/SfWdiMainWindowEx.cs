@@ -339,6 +339,8 @@ namespace DORSAVEL.XCT.GUI.MainWindow {
                 location.Y = (int)oLocationY;
             }
 
+            // The default start position would place the window itself and ignore this location.
+            this.StartPosition = FormStartPosition.Manual;
             this.Location = location;
         }
 
@@ -386,6 +388,9 @@ namespace DORSAVEL.XCT.GUI.MainWindow {
         /// empty included, becomes normal with the startup size, by default 800 x 600.
         /// </summary>
         private void InitializeSize() {
+            // The sizes set here are the window's own: the font scaling of the first show
+            // (AutoScaleBaseSize, Mono's font differs) must not enlarge them afterwards.
+            this.AutoScale = false;
             IPropertySet propertySet = ServiceProxy.PropertyService.GetPropertySet("WindowManager");
             if(propertySet != null) {
                 object oRunMode = propertySet.GetProperty("Appearance.MainWindow.Startup.ApplicationRunMode", "normal");
