@@ -34,6 +34,8 @@ namespace DORSAVEL.XCT.BLC.Model
 		RAM						= Data,
 		EmulationRom			= Emulation,
 		CalibrationData			= 0x800000,
-		CALIBRATION				= Calibration
+		CALIBRATION				= Calibration,
+		CODE_BLOCK				= 0x1000000,
+		Reserved				= 0x2000000
 	}
 }
