@@ -16,11 +16,31 @@ namespace XCT.Tests.P047_Project
         static string Log { get { lock (TestLog.Entries) return string.Join("\n", TestLog.Entries); } }
 
         /// <summary>The sample project: an XETK-S30.1 on an MPC5777M, its calibration RAM inside the MCU's data RAM.</summary>
-        static IConfiguration Import([CallerFilePath] string here = "")
+        static IConfiguration Import(string a2l = "../P049_BLW/Samples/XetkS30.a2l", [CallerFilePath] string here = "")
         {
             BlwApp.Cmd<ICommand>("RefreshModelsCmd");
-            var import = BlwApp.Cmd<IImportA2LFileCmd>("ImportA2lFileCmd", c => c.FilePath = Path.Combine(Path.GetDirectoryName(here), "..", "P049_BLW", "Samples", "XetkS30.a2l"));
+            var import = BlwApp.Cmd<IImportA2LFileCmd>("ImportA2lFileCmd", c => c.FilePath = Path.Combine(Path.GetDirectoryName(here), a2l));
             return BlwApp.Cmd<IOpenProjectCmd>("OpenProjectCmd", c => c.FilePath = import.ProjectFilePath).Project.Configurations.Single();
+        }
+
+        /// <summary>
+        /// The validity check the A2L export and the download make: a project from an A2L with code, data and variables
+        /// segments and two timer rasters passes it, and so does a new project with the MCU's default memory layout.
+        /// </summary>
+        [Fact]
+        public void ProjectFromA2l_AndNewProjectWithTheDefaultLayout_PassTheValidityCheck()
+        {
+            BlwApp.Run(ws =>
+            {
+                IConfiguration config = Import("Samples/Bench.a2l");
+                string invalid;
+                Assert.True(EInvalidtyType.NoError == config.Project.CheckProjectValidity(true, out invalid), invalid + ": " + config.CheckConfigValidity(false) + Log);
+                Assert.Equal(3, config.ConfigData.ConfigMemorySegments.MemorySegment.Count);
+                Assert.Equal(2, config.ConfigData.ConfigRasters.ConfigRaster.Count(r => r.Enabled && r.Trigger is ITimerTrigger));
+
+                IProject created = BlwApp.NewProject(ws, Path.Combine(P016_FrameworkCore.TestApplication.NewDir(), "Default.xct"));
+                Assert.True(EInvalidtyType.NoError == created.CheckProjectValidity(true, out invalid), invalid + ": " + created.Configurations[0].CheckConfigValidity(false) + Log);
+            });
         }
 
         [Fact]

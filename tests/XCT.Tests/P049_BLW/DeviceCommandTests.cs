@@ -28,7 +28,12 @@ namespace XCT.Tests.P049_BLW
             var doc = new System.Xml.XmlDocument();
             doc.Load(projectFile);
             File.WriteAllText(Path.Combine(state, "configuration.xml"), doc.SelectSingleNode("XCT/ETK_XETK_DATA").OuterXml);
+            return Search(ws);
+        }
 
+        /// <summary>Searches the stand-in devices over the selected loopback adapter; the XETK-S30.1 must be found with its model.</summary>
+        static IDevice Search(IWorkspace ws)
+        {
             string bin = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, Path.GetFileName(Environment.GetCommandLineArgs()[0])).Replace(".exe", ".bin");
             File.WriteAllText(bin, "");
             var adapters = SAF.New<DORSAVEL.XCT.HAC.Project.INetworkAdapterManager>("XCT.HAC.NetworkAdapterManager");
@@ -49,11 +54,12 @@ namespace XCT.Tests.P049_BLW
             return device;
         }
 
-        /// <summary>Runs the body in the application and gives the stand-in settings back afterwards.</summary>
-        static void Run(Action<IWorkspace> body)
+        /// <summary>Runs each body in an application of its own (one start of the program each) and gives the stand-in
+        /// settings back afterwards.</summary>
+        static void Run(params Action<IWorkspace>[] bodies)
         {
             string shipped = Environment.GetEnvironmentVariable("ASAP1B_STANDIN_SETTINGS");
-            try { BlwApp.Run(body); }
+            try { foreach (var body in bodies) BlwApp.Run(body); }
             finally { Environment.SetEnvironmentVariable("ASAP1B_STANDIN_SETTINGS", shipped); }
         }
 
@@ -77,6 +83,34 @@ namespace XCT.Tests.P049_BLW
                 var storedDoc = new System.Xml.XmlDocument();
                 storedDoc.LoadXml(stored);
                 Assert.Equal("2", storedDoc.SelectSingleNode("//XETK/XETK_CONFIG_PAIRS/CONFIG[PARAMETER='HwEcuInterface']/VALUE").InnerText);
+            });
+        }
+
+        /// <summary>
+        /// A device keeps the model of the configuration downloaded to it: the device's hardware features name its model
+        /// and microcontroller, so it stays ready to upload and the next start of the program finds it with its model and
+        /// uploads the downloaded microcontroller.
+        /// </summary>
+        [Fact]
+        public void DownloadedDevice_IsFoundWithItsModelAtTheNextSearch()
+        {
+            Run(ws =>
+            {
+                string file = Path.Combine(P016_FrameworkCore.TestApplication.NewDir(), "Device.xct");
+                IConfiguration config = BlwApp.NewProject(ws, file).Configurations[0];
+                IDevice device = SearchConfiguredDevice(ws, file);
+                config.ConfigData.ConfigFeatures.GetConfigFeature("CpuType").Value = "TC399";
+                config.ConfigData.ConfigFeatures.GetConfigFeature("EcuInterface").Value = "DAP";
+                BlwApp.Cmd<DORSAVEL.XCT.BLW.Project.IDownloadConfigurationCmd>("DownloadConfigurationToCmd", c => { c.Configuration = config; c.Device = device; });
+                Assert.Equal("XETK-S30.1", device.HardwareConfiguration.ModelIdentifier);
+                Assert.True(device.IsReadyToUpload(config));
+            }, ws =>
+            {
+                BlwApp.Cmd<ICommand>("RefreshModelsCmd");
+                IDevice device = Search(ws);
+                string uploaded = Path.Combine(P016_FrameworkCore.TestApplication.NewDir(), "Uploaded.xct");
+                BlwApp.Cmd<ICommand>("UploadAsNewProjectCmd", c => { ((IFilePathAssignment)c).FilePath = uploaded; ((IDeviceAssignment)c).Device = device; });
+                Assert.Equal("TC399", ws.Projects.Cast<IProject>().Single().Configurations.Single().ConfigData.ConfigFeatures.GetConfigFeature("CpuType").Value);
             });
         }
 
