@@ -719,7 +719,7 @@ namespace DORSAVEL.XCT.BLC.Project
             // Segments of the execute program type are never written as MEMORY_SEGMENT entries.
             foreach (MEMORY_SEGMENT segment in _ohiData.MEMORY_SEGMENTS)
             {
-                if (segment.PRG_TYPE != prgType.CODE)
+                if (segment.PRG_TYPE != prgType.EXECUTE)
                 {
                     methodCreator.Append(this.CreateMemorySegment(segment));
                     methodCreator.Append("\r\n");

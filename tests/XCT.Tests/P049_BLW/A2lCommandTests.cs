@@ -99,6 +99,7 @@ namespace XCT.Tests.P049_BLW
                 Assert.Contains("ETK_XETK_AML_VERSION_2_11_0", result.A2LExport);
                 Assert.Contains("\"ETK_XETK\" taggedstruct", result.A2LExport);
                 Assert.DoesNotContain("AML file not found", result.A2LExport);
+                Assert.Contains("Code \"Program code\" CODE FLASH", result.A2LExport);
             });
         }
 

@@ -74,6 +74,7 @@ public enum prgType
 	RAM,
 	RAM_DATA,
 	DATA_XDATA,
+	EXECUTE,
 }
 
 [System.Serializable()]
