@@ -2467,7 +2467,7 @@ namespace DORSAVEL.XCT.BLC.Project
                         {
                             m_valid = false;
                             string format = ServiceProxy.ResourceService.LoadString("Text.Trigger.TimerTrigger.TimerIdOutOfBounds");
-                            raster.ErrorMessage = string.Format(format, maxLines);
+                            raster.ErrorMessage = string.Format(format, raster.ProjectRaster.Name, timeTrigger.ID, 1, maxLines);
                         }
 
                         if (usedTimerIds.Any(t => { return t.TimerId == timeTrigger.TimerId; }))
