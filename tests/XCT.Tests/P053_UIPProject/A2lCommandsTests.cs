@@ -73,6 +73,25 @@ namespace XCT.Tests.P053_UIPProject
                 Assert.Equal("MONITORING", File.ReadAllText(Path.Combine(dir, "Monitoring.a2l")));
             }, typeof(ExportA2lEntriesCmd), typeof(MessageForm));
         }
+
+        /// <summary>The export refuses a project with an invalid configuration and tells which configuration and why.</summary>
+        [Fact]
+        public void ExportA2lEntries_RefusesAnInvalidProject_NamingTheConfigurationAndTheReason()
+        {
+            Xct.Run(Forms, a =>
+            {
+                IProject project = ExportableProject(App.NewDir());
+                Fake.Get(project).Calls["CheckProjectValidity"] = args => { args[1] = "Engine XETK"; return EInvalidtyType.MemorySegments; };
+                Xct.Workspace.Values["ActiveProject"] = project;
+                string message = null;
+
+                var shown = Xct.Answering(new ExportA2lEntriesCmd().Run, form => { message = ((IMessageForm)form).Message; form.DialogResult = DialogResult.OK; });
+
+                Assert.Equal(new[] { "Project 'Engine' is invalid" }, shown);
+                Assert.Equal("The configuration 'Engine XETK' is invalid: Invalid Project Memory Segments. Correct it before exporting the A2L entries.", message);
+                Assert.DoesNotContain("GetA2lExport", Fake.Get(project).Log);
+            }, typeof(ExportA2lEntriesCmd), typeof(MessageForm));
+        }
             /// <summary>
         /// The merge reads the XCP transport layers of the chosen A2L file, lets the user pick among them and
         /// writes the project's entries merged into that file.
