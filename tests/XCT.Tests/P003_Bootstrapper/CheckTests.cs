@@ -163,6 +163,29 @@ namespace XCT.Tests.P003_Bootstrapper
             }
         }
 
+        [Fact]
+        public void DefaultValueOfAMissingFileFailsItsValidation()
+        {
+            using (var setup = new SetupRunner())
+            {
+                string file = Path.Combine(setup.Folder, "InstallationDefaultSettings.xml");
+                var settings = DORSAVEL.Genesis.BootstrapperXml.InstallationDefaultSettingsHandler.Deserialize(file);
+                settings.Package.First(p => p.ID == "GENESISBootstrapperSetup").CustomParameters = new[]
+                {
+                    new Dorsavel.Genesis.BootstrapperDefaultSettings.Variable
+                    {
+                        name = "LICENSE_FILE", defaultValue = Path.Combine(setup.Root, "no-such.lic"),
+                        validation = Dorsavel.Genesis.BootstrapperDefaultSettings.VariableValidation.fileexists
+                    }
+                };
+                DORSAVEL.Genesis.BootstrapperXml.InstallationDefaultSettingsHandler.Save(settings, file);
+
+                // The validation's own failure (GeneralFailure), not an unknown error from its message text.
+                Assert.Equal(65547 & 0xFF, setup.Run(SilentChanged));
+                Assert.False(setup.IsInstalled(SetupRunner.ProductCode));
+            }
+        }
+
         private static void CompileCustomCheck(string dllPath, bool passes)
         {
             string source = @"
