@@ -94,7 +94,7 @@ namespace DORSAVEL.XCT.UIP.Project
                                                                 String.Format(ServiceProxy.ResourceService.LoadString("Text.Dialog.InvalidConfigurationBeforeClosing.Caption"), prj.Name);
                                     prjMessageFrom.Message = noInvalidConfigurations ?
                                                                 ServiceProxy.ResourceService.LoadString("Text.Dialog.SaveBeforeClosing.Message") :
-                                                                ServiceProxy.ResourceService.LoadString("Text.Dialog.InvalidConfigurationBeforeClosing.Message");
+                                                                ServiceProxy.ResourceService.LoadString("Text.Dialog.InvalidConfigurationBeforeShutdown.Message");
                                     prjMessageFrom.Image = noInvalidConfigurations
                                                                 ? ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.Unsaved")
                                                                 : ServiceProxy.ResourceService.LoadBitmap("Image.Save.ConfigFeature.Error128x128");
