@@ -324,11 +324,11 @@ namespace DORSAVEL.XCT.BLC.Project
 
         public ConfigMemorySegment CreateMemorySegment(IProjectData projectData, global::MEMORY_SEGMENT ohiSegment, bool overwriteProjectData)
         {
-            // The project segment is looked up by address and size, and the result is cast with
-            // "as". A match that is not a ProjectMemorySegment therefore gives a null project
-            // segment.
-            ProjectMemorySegment projectSegment = projectData.ProjectMemorySegments.GetMatchingMemorySegment(
-                ohiSegment.ADDRESS, ohiSegment.SIZE) as ProjectMemorySegment;
+            // The project segment is found by address and size, or created when the project lacks
+            // it (a configuration copied from another project); an existing one takes the file's
+            // data only when overwriteProjectData is set.
+            ProjectMemorySegment projectSegment = projectData.ProjectMemorySegments.CreateMemorySegment(
+                ohiSegment, overwriteProjectData) as ProjectMemorySegment;
             ConfigMemorySegment configSegment = new ConfigMemorySegment(this, projectSegment);
             this.Add(configSegment);
             return configSegment;

@@ -251,13 +251,21 @@ namespace DORSAVEL.XCT.BLC.Project
                 if (rasterEntry.QP_BLOB.ETK_XETK_SPECIFICS == null)
                 { continue; }
                 IProjectRaster projectRaster = projectData.ProjectRasters.GetProjectRaster(rasterEntry.RASTER_NAME);
+                if (projectRaster == null)
+                {
+                    // A raster the project lacks (a configuration copied from another project) is
+                    // created with a free ID and takes the stored name, priority and time.
+                    projectRaster = projectData.ProjectRasters.CreateProjectRaster();
+                    uint freeId = projectRaster.ID;
+                    projectRaster.ApplyValues(rasterEntry);
+                    projectRaster.ID = freeId;
+                }
 
                 // The first specific whose reference list contains deviceID wins.
                 RASTERSRASTERQP_BLOBETK_XETK_SPECIFIC matchingXEtkSpecific = GetMatchingConfigRasterDefinition(rasterEntry.QP_BLOB.ETK_XETK_SPECIFICS, deviceID);
                 if (matchingXEtkSpecific != null)
                 {
-                    // Matching is by project raster name, not by reference. A null projectRaster
-                    // never matches, so a new entry is created.
+                    // Matching is by project raster name, not by reference.
                     IConfigRaster matchedConfigRaster = FindMatchingConfigRaster(capCopy, projectRaster);
 
                     if (matchedConfigRaster == null)

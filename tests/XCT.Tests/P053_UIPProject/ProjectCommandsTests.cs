@@ -320,5 +320,51 @@ namespace XCT.Tests.P053_UIPProject
                 Assert.Empty(delete.Log);
             }, typeof(MoveCopyConfigurationAsCmd), typeof(MoveCopyAsForm));
         }
+
+        /// <summary>An A2L file imported into a project file and opened, as the main window does.</summary>
+        static IProject Import(string a2l)
+        {
+            var import = P049_BLW.BlwApp.Cmd<DORSAVEL.XCT.BLW.Project.IImportA2LFileCmd>("ImportA2lFileCmd", c => c.FilePath = a2l);
+            return P049_BLW.BlwApp.Cmd<DORSAVEL.XCT.BLW.Project.IOpenProjectCmd>("OpenProjectCmd", c => c.FilePath = import.ProjectFilePath).Project;
+        }
+
+        /// <summary>
+        /// A configuration copied into an existing project that lacks its memory segments and rasters brings them
+        /// along (a raster with an ID of its own there); the project saves and reopens with both configurations.
+        /// </summary>
+        [Fact]
+        public void CopyConfiguration_IntoAnExistingProjectWithOtherSegmentsAndRasters_SavesAndReopens()
+        {
+            string sample = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(Here()), "..", "P049_BLW", "Samples", "XetkS30.a2l");
+            string other = System.IO.Path.Combine(App.NewDir(), "Other.a2l");
+            System.IO.File.WriteAllText(other, System.IO.File.ReadAllText(sample).Replace("\"Extension\" \"1\"", "\"Extension\" \"2\"").Replace("\"10ms\"", "\"5ms\"")
+                .Replace("0x80000000 0x10000", "0xA0000000 0x8000").Replace("0xD0000000 0x8000", "0xD0010000 0x2000"));
+            P049_BLW.BlwApp.Run(ws =>
+            {
+                P049_BLW.BlwApp.Cmd<ICommand>("RefreshModelsCmd");
+                IProject destination = Import(other);
+                IConfiguration source = Import(sample).Configurations[0];
+                Assert.Same(source, ws.ActiveConfiguration);
+
+                Assert.Single(Xct.Answering(new MoveCopyConfigurationAsCmd().Run, Xct.Close(DialogResult.OK)));
+                Assert.Equal(2, destination.Configurations.Count);
+                P049_BLW.BlwApp.Cmd<ICommand>("SaveProjectCmd", c => ((IProjectAssignment)c).Project = destination);
+                P049_BLW.BlwApp.Cmd<ICommand>("CloseProjectCmd", c => ((IProjectAssignment)c).Project = destination);
+
+                IProject reopened = P049_BLW.BlwApp.Cmd<DORSAVEL.XCT.BLW.Project.IOpenProjectCmd>("OpenProjectCmd", c => c.FilePath = destination.FilePath).Project;
+                Assert.Equal(new[] { "XETK-S21.0", "XETK-S30.1" }, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.OrderBy(System.Linq.Enumerable.Select(reopened.Configurations, c => c.ModelIdentifier), m => m)));
+                var rasters = reopened.ProjectData.ProjectRasters.ProjectRaster;
+                Assert.Equal(new[] { "10ms", "5ms" }, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.OrderBy(System.Linq.Enumerable.Select(rasters, r => r.Name), n => n)));
+                Assert.NotEqual(rasters[0].ID, rasters[1].ID);
+                Assert.Equal(4, reopened.ProjectData.ProjectMemorySegments.MemorySegment.Count);
+                foreach (IConfiguration config in reopened.Configurations)
+                {
+                    Assert.Equal(2, config.ConfigData.ConfigRasters.ConfigRaster.Count);
+                    Assert.Equal(4, config.ConfigData.ConfigMemorySegments.MemorySegment.Count);
+                }
+            }, "DORSAVEL.XCT.GUI.Project.plugin.xml");
+        }
+
+        static string Here([System.Runtime.CompilerServices.CallerFilePath] string here = "") { return here; }
     }
 }
