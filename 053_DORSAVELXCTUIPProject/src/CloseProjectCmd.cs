@@ -36,15 +36,16 @@ namespace DORSAVEL.XCT.UIP.Project
         }
 
         private IProject m_pProject;
+        private IProject m_pHandedProject;
         /// <summary>
-        /// Write-only, and any value set here is replaced by the workspace's active project
-        /// whenever a workspace exists.
+        /// Write-only: the project to close; when none is handed, the workspace's active project
+        /// is closed.
         /// </summary>
         public IProject Project
         {
             set
             {
-                m_pProject = value;
+                m_pHandedProject = value;
             }
         }
 
@@ -78,7 +79,8 @@ namespace DORSAVEL.XCT.UIP.Project
                 {
 
 
-                    if (WorkspaceProxy.Workspace != null)
+                    m_pProject = m_pHandedProject;
+                    if (m_pProject == null && WorkspaceProxy.Workspace != null)
                     {
                         m_pProject = WorkspaceProxy.Workspace.ActiveProject;
                     }

@@ -594,8 +594,9 @@ namespace DORSAVEL.XCT.GUI.Tabbing
       try
       {
         // This is a close started by the close-project command itself, so running the command
-        // again is skipped.
-        if (m_bClosedViaMenuCommand)
+        // again is skipped; so is a main window close another view has cancelled already (Mono
+        // asks every view even after one cancels).
+        if (m_bClosedViaMenuCommand || e.Cancel)
           return;
 
         IProject pProject = null;

@@ -1,6 +1,7 @@
 // Stand-in for the Syncfusion component Syncfusion.Windows.Forms.Tools.TabbedMDIManager (Syncfusion.Tools.Windows):
 // shows the MDI children of a form as tabs above the MDI area. Each child gets a tab with its caption; clicking a tab
-// activates the child, activating a child selects its tab; the children fill the MDI area (maximized).
+// activates the child, activating a child selects its tab, closing one activates the tab that takes its place; the
+// children fill the MDI area (maximized).
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -133,7 +134,18 @@ namespace Syncfusion.Windows.Forms.Tools {
       Form child = (Form)sender;
       child.TextChanged -= OnChildTextChanged;
       child.FormClosed -= OnChildClosed;
+      int index = m_children.IndexOf(child);
       m_children.Remove(child);
+      // The tab that takes the closed one's place (or the last tab) becomes the active child, with its Activated event:
+      // Mono raises it only for a child that is not the container's active control yet, which the next child already is.
+      if (index >= 0 && m_children.Count > 0) {
+        foreach (Control control in m_container.Controls) {
+          if (control is MdiClient) {
+            m_container.ActiveControl = control;
+          }
+        }
+        m_children[Math.Min(index, m_children.Count - 1)].Activate();
+      }
       UpdateTabs();
     }
 

@@ -50,7 +50,7 @@ namespace XCT.Tests.P049_BLW
         }
 
         /// <summary>Runs the body in a started application with the shipped plug-ins (assemblies from the build folder)
-        /// and the extra ones named.</summary>
+        /// and the extra ones named (a full path names a description of the test's own).</summary>
         public static void Run(Action<IWorkspace> body, params string[] extraPlugins)
         {
             RunRaw(() =>
@@ -75,7 +75,7 @@ namespace XCT.Tests.P049_BLW
             {
                 string text = File.ReadAllText(Path.Combine(Bin, plugin));
                 text = Regex.Replace(text, "(assembly|location)=\"([^\"/\\\\]+\\.dll)\"", m => m.Groups[1].Value + "=\"" + Path.Combine(Bin, m.Groups[2].Value) + "\"");
-                File.WriteAllText(Path.Combine(dir, plugin), text);
+                File.WriteAllText(Path.Combine(dir, Path.GetFileName(plugin)), text);
             }
             // The log pad and the error list are GUI controls; the headless run writes to the test's lists instead.
             File.WriteAllText(Path.Combine(dir, "Framework.xml"), Plugin("Main", Extension("XCT.GUI",

@@ -365,6 +365,70 @@ namespace XCT.Tests.P053_UIPProject
             }, "DORSAVEL.XCT.GUI.Project.plugin.xml");
         }
 
+        /// <summary>
+        /// Closing the main window (File > Exit) with modified projects, each in its configuration view in the tabbed
+        /// MDI area: one save prompt for each project; Yes saves, No discards, Cancel keeps that project and the ones
+        /// not asked yet open, and the window with them.
+        /// </summary>
+        [Fact]
+        public void Exit_AsksOnceForEachModifiedProject()
+        {
+            // The close command as the configuration view finds it, with its texts (the project menu's plug-in needs the main window's).
+            string closeNode = System.IO.Path.Combine(App.NewDir(), "CloseProjectCmdObject.plugin.xml");
+            System.IO.File.WriteAllText(closeNode, App.Plugin("CloseProjectCmdObject", "<Resources><Resource location=\"" + typeof(CloseProjectCmd).Assembly.Location + "\"/></Resources>" + App.Extension("Application.GUI.MainWindow.MenuSystem.Items", App.Reflect("CloseProjectCmdObject", typeof(CloseProjectCmd)))));
+            P049_BLW.BlwApp.Run(ws =>
+            {
+                string dir = App.NewDir();
+                IProject[] projects = new IProject[4];
+                string[] files = new string[4];
+                System.DateTime before = new System.DateTime(2000, 1, 1, 0, 0, 0, System.DateTimeKind.Utc);
+                for (int i = 0; i < 4; i++)
+                {
+                    files[i] = System.IO.Path.Combine(dir, "P" + i + ".xct");
+                    projects[i] = P049_BLW.BlwApp.NewProject(ws, files[i]);
+                    System.IO.File.SetLastWriteTimeUtc(files[i], before);
+                    // Edit > Add segment in the memory layout editor.
+                    projects[i].Configurations[0].CreateMemorySegment();
+                    Assert.True(projects[i].ModificationController.Modified);
+                }
+                Form main = new Form { IsMdiContainer = true };
+                Syncfusion.Windows.Forms.Tools.TabbedMDIManager tabs = new Syncfusion.Windows.Forms.Tools.TabbedMDIManager();
+                tabs.AttachToMdiContainer(main);
+                main.Show();
+                Form first = null;
+                foreach (IProject project in projects)
+                {
+                    Form view = new DORSAVEL.XCT.GUI.Tabbing.TabbingForm { Configuration = project.Configurations[0], MdiParent = main };
+                    view.Show();
+                    first = first ?? view;
+                }
+                first.Activate();
+                Assert.Same(projects[0], ws.ActiveProject);
+                try
+                {
+                    // New projects are temporary: Yes takes the name and path the prompt asks for.
+                    var shown = Xct.Answering(main.Close, form =>
+                    {
+                        ((ITempProjectMessageForm)form).ProjectName = "P0";
+                        ((ITempProjectMessageForm)form).FilePath = files[0];
+                        form.DialogResult = DialogResult.Yes;
+                    }, Xct.Close(DialogResult.No), Xct.Close(DialogResult.Cancel));
+                    Assert.Equal(3, shown.Count);
+                    Assert.NotEqual(before, System.IO.File.GetLastWriteTimeUtc(files[0]));
+                    Assert.Equal(before, System.IO.File.GetLastWriteTimeUtc(files[1]));
+                    Assert.Equal(new[] { projects[2], projects[3] }, System.Linq.Enumerable.ToArray(ws.Projects));
+                    Assert.False(main.IsDisposed);
+                }
+                finally
+                {
+                    foreach (IProject project in System.Linq.Enumerable.ToArray(ws.Projects))
+                        P049_BLW.BlwApp.Cmd<ICommand>("CloseProjectCmd", c => ((IProjectAssignment)c).Project = project);
+                    Xct.Answering(main.Dispose);
+                    tabs.Dispose();
+                }
+            }, "DORSAVEL.XCT.GUI.Project.plugin.xml", "DORSAVEL.XCT.GUI.ProjectData.plugin.xml", closeNode);
+        }
+
         static string Here([System.Runtime.CompilerServices.CallerFilePath] string here = "") { return here; }
     }
 }
