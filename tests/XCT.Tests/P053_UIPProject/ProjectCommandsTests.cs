@@ -320,5 +320,115 @@ namespace XCT.Tests.P053_UIPProject
                 Assert.Empty(delete.Log);
             }, typeof(MoveCopyConfigurationAsCmd), typeof(MoveCopyAsForm));
         }
+
+        /// <summary>An A2L file imported into a project file and opened, as the main window does.</summary>
+        static IProject Import(string a2l)
+        {
+            var import = P049_BLW.BlwApp.Cmd<DORSAVEL.XCT.BLW.Project.IImportA2LFileCmd>("ImportA2lFileCmd", c => c.FilePath = a2l);
+            return P049_BLW.BlwApp.Cmd<DORSAVEL.XCT.BLW.Project.IOpenProjectCmd>("OpenProjectCmd", c => c.FilePath = import.ProjectFilePath).Project;
+        }
+
+        /// <summary>
+        /// A configuration copied into an existing project that lacks its memory segments and rasters brings them
+        /// along (a raster with an ID of its own there); the project saves and reopens with both configurations.
+        /// </summary>
+        [Fact]
+        public void CopyConfiguration_IntoAnExistingProjectWithOtherSegmentsAndRasters_SavesAndReopens()
+        {
+            string sample = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(Here()), "..", "P049_BLW", "Samples", "XetkS30.a2l");
+            string other = System.IO.Path.Combine(App.NewDir(), "Other.a2l");
+            System.IO.File.WriteAllText(other, System.IO.File.ReadAllText(sample).Replace("\"Extension\" \"1\"", "\"Extension\" \"2\"").Replace("\"10ms\"", "\"5ms\"")
+                .Replace("0x80000000 0x10000", "0xA0000000 0x8000").Replace("0xD0000000 0x8000", "0xD0010000 0x2000"));
+            P049_BLW.BlwApp.Run(ws =>
+            {
+                P049_BLW.BlwApp.Cmd<ICommand>("RefreshModelsCmd");
+                IProject destination = Import(other);
+                IConfiguration source = Import(sample).Configurations[0];
+                Assert.Same(source, ws.ActiveConfiguration);
+
+                Assert.Single(Xct.Answering(new MoveCopyConfigurationAsCmd().Run, Xct.Close(DialogResult.OK)));
+                Assert.Equal(2, destination.Configurations.Count);
+                P049_BLW.BlwApp.Cmd<ICommand>("SaveProjectCmd", c => ((IProjectAssignment)c).Project = destination);
+                P049_BLW.BlwApp.Cmd<ICommand>("CloseProjectCmd", c => ((IProjectAssignment)c).Project = destination);
+
+                IProject reopened = P049_BLW.BlwApp.Cmd<DORSAVEL.XCT.BLW.Project.IOpenProjectCmd>("OpenProjectCmd", c => c.FilePath = destination.FilePath).Project;
+                Assert.Equal(new[] { "XETK-S21.0", "XETK-S30.1" }, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.OrderBy(System.Linq.Enumerable.Select(reopened.Configurations, c => c.ModelIdentifier), m => m)));
+                var rasters = reopened.ProjectData.ProjectRasters.ProjectRaster;
+                Assert.Equal(new[] { "10ms", "5ms" }, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.OrderBy(System.Linq.Enumerable.Select(rasters, r => r.Name), n => n)));
+                Assert.NotEqual(rasters[0].ID, rasters[1].ID);
+                Assert.Equal(4, reopened.ProjectData.ProjectMemorySegments.MemorySegment.Count);
+                foreach (IConfiguration config in reopened.Configurations)
+                {
+                    Assert.Equal(2, config.ConfigData.ConfigRasters.ConfigRaster.Count);
+                    Assert.Equal(4, config.ConfigData.ConfigMemorySegments.MemorySegment.Count);
+                }
+            }, "DORSAVEL.XCT.GUI.Project.plugin.xml");
+        }
+
+        /// <summary>
+        /// Closing the main window (File > Exit) with modified projects, each in its configuration view in the tabbed
+        /// MDI area: one save prompt for each project; Yes saves, No discards, Cancel keeps that project and the ones
+        /// not asked yet open, and the window with them.
+        /// </summary>
+        [Fact]
+        public void Exit_AsksOnceForEachModifiedProject()
+        {
+            // The close command as the configuration view finds it, with its texts (the project menu's plug-in needs the main window's).
+            string closeNode = System.IO.Path.Combine(App.NewDir(), "CloseProjectCmdObject.plugin.xml");
+            System.IO.File.WriteAllText(closeNode, App.Plugin("CloseProjectCmdObject", "<Resources><Resource location=\"" + typeof(CloseProjectCmd).Assembly.Location + "\"/></Resources>" + App.Extension("Application.GUI.MainWindow.MenuSystem.Items", App.Reflect("CloseProjectCmdObject", typeof(CloseProjectCmd)))));
+            P049_BLW.BlwApp.Run(ws =>
+            {
+                string dir = App.NewDir();
+                IProject[] projects = new IProject[4];
+                string[] files = new string[4];
+                System.DateTime before = new System.DateTime(2000, 1, 1, 0, 0, 0, System.DateTimeKind.Utc);
+                for (int i = 0; i < 4; i++)
+                {
+                    files[i] = System.IO.Path.Combine(dir, "P" + i + ".xct");
+                    projects[i] = P049_BLW.BlwApp.NewProject(ws, files[i]);
+                    System.IO.File.SetLastWriteTimeUtc(files[i], before);
+                    // Edit > Add segment in the memory layout editor.
+                    projects[i].Configurations[0].CreateMemorySegment();
+                    Assert.True(projects[i].ModificationController.Modified);
+                }
+                Form main = new Form { IsMdiContainer = true };
+                Syncfusion.Windows.Forms.Tools.TabbedMDIManager tabs = new Syncfusion.Windows.Forms.Tools.TabbedMDIManager();
+                tabs.AttachToMdiContainer(main);
+                main.Show();
+                Form first = null;
+                foreach (IProject project in projects)
+                {
+                    Form view = new DORSAVEL.XCT.GUI.Tabbing.TabbingForm { Configuration = project.Configurations[0], MdiParent = main };
+                    view.Show();
+                    first = first ?? view;
+                }
+                first.Activate();
+                Assert.Same(projects[0], ws.ActiveProject);
+                try
+                {
+                    // New projects are temporary: Yes takes the name and path the prompt asks for.
+                    var shown = Xct.Answering(main.Close, form =>
+                    {
+                        ((ITempProjectMessageForm)form).ProjectName = "P0";
+                        ((ITempProjectMessageForm)form).FilePath = files[0];
+                        form.DialogResult = DialogResult.Yes;
+                    }, Xct.Close(DialogResult.No), Xct.Close(DialogResult.Cancel));
+                    Assert.Equal(3, shown.Count);
+                    Assert.NotEqual(before, System.IO.File.GetLastWriteTimeUtc(files[0]));
+                    Assert.Equal(before, System.IO.File.GetLastWriteTimeUtc(files[1]));
+                    Assert.Equal(new[] { projects[2], projects[3] }, System.Linq.Enumerable.ToArray(ws.Projects));
+                    Assert.False(main.IsDisposed);
+                }
+                finally
+                {
+                    foreach (IProject project in System.Linq.Enumerable.ToArray(ws.Projects))
+                        P049_BLW.BlwApp.Cmd<ICommand>("CloseProjectCmd", c => ((IProjectAssignment)c).Project = project);
+                    Xct.Answering(main.Dispose);
+                    tabs.Dispose();
+                }
+            }, "DORSAVEL.XCT.GUI.Project.plugin.xml", "DORSAVEL.XCT.GUI.ProjectData.plugin.xml", closeNode);
+        }
+
+        static string Here([System.Runtime.CompilerServices.CallerFilePath] string here = "") { return here; }
     }
 }
