@@ -123,6 +123,16 @@ namespace XCT.Tests.P003_Bootstrapper
             Xdotool($"mousemove --window {id} {x} {y} click 1");
         };
 
+        /// <summary>
+        /// Clicks at a point of the setup window once a control of it shows the text, e.g. a page's headline (under Mono
+        /// each control's text names its X window; the page is set up before its headline shows).
+        /// </summary>
+        public static Action<SetupRunner> ClickWhenShown(string text, int x, int y) => runner =>
+        {
+            WaitForWindow(false, text);
+            Xdotool($"mousemove --window {WaitForWindow(false, "Sample Product")} {x} {y} click 1");
+        };
+
         /// <summary>Waits while the setup works (installing), before the next step.</summary>
         public static Action<SetupRunner> Wait(int ms) => runner => Thread.Sleep(ms);
 
@@ -140,7 +150,7 @@ namespace XCT.Tests.P003_Bootstrapper
                 Thread.Sleep(1000);
             }
 
-            throw new TimeoutException("The setup window did not open.");
+            throw new TimeoutException("The setup window did not show: " + name);
         }
 
         private static string Xdotool(string arguments)

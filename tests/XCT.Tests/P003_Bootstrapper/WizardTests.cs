@@ -47,6 +47,26 @@ namespace XCT.Tests.P003_Bootstrapper
         }
 
         [Fact]
+        public void MandatoryPackageKeepsItsTickOnTheComponentPageAndIsInstalled()
+        {
+            using (var setup = new SetupRunner())
+            {
+                // The sample product is the mandatory package: a click on its box (first node) leaves it ticked.
+                Assert.Equal(0, setup.Run(
+                    "/SkipOSCheck",
+                    ClickWhenShown("Welcome to the setup", 566, 530),
+                    ClickWhenShown("End User License Agreement", 6, 494),
+                    ClickWhenShown("End User License Agreement", 566, 530),
+                    ClickWhenShown("Select component for installation", 55, 91),
+                    ClickWhenShown("Select component for installation", 566, 530),
+                    ClickWhenShown("Ready to install", 566, 530),
+                    ClickWhenShown("Installation completed", 566, 530)));
+                Assert.True(setup.IsInstalled(ProductCode), setup.Output);
+                Assert.True(setup.IsInstalled(AddOnCode));
+            }
+        }
+
+        [Fact]
         public void RestartAskedForByAPackagePausesTheSetupAndResumesItAfterwards()
         {
             const string runOnce = @"SOFTWARE\Microsoft\Windows\CurrentVersion\RunOnce", resumeValue = "DORSAVEL_GENESIS_Resume";

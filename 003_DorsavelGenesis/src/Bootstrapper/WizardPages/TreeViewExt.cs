@@ -23,6 +23,17 @@ namespace DORSAVEL.GENESIS.Bootstrapper.WizardPages
             SetState(node, true, SystemColors.GrayText);
         }
 
+        /// <summary>A node that is not enabled (e.g. a mandatory package) keeps its box as the user finds it.</summary>
+        protected override void OnBeforeCheck(TreeViewCancelEventArgs e)
+        {
+            if (e.Action != TreeViewAction.Unknown && e.Node is TreeNodeExt node && !node.Enabled)
+            {
+                e.Cancel = true;
+            }
+
+            base.OnBeforeCheck(e);
+        }
+
         private static void SetState(TreeNode node, bool isChecked, Color color)
         {
             if (node.Checked != isChecked)
