@@ -235,11 +235,21 @@ namespace DORSAVEL.GENESIS.Bootstrapper
 
         private static string NextTextId(EButtonFunction function)
         {
+            var variables = BootstrapperLogic.Instance.GlobalVariables;
             switch (function)
             {
                 case EButtonFunction.Install:
+                    return "ButtonInstall.Text";
                 case EButtonFunction.ProceedToInstallation:
-                    return function == EButtonFunction.Install ? "ButtonInstall.Text" : "ButtonProceedToInstallation.Text";
+                    // The ready page's Next starts the action chosen: uninstall, or a maintenance action (modify, repair).
+                    if (variables.OperationMode == EOperationMode.Uninstall)
+                    {
+                        return "ButtonUninstall.Text";
+                    }
+
+                    return variables.OperationMode == EOperationMode.Maintenance && variables.MaintenanceModeAction != EMaintenanceModeAction.None
+                        ? "Button" + variables.MaintenanceModeAction + ".Text"
+                        : "ButtonProceedToInstallation.Text";
                 case EButtonFunction.BackPage:
                     return "ButtonFinish.Text";
                 default:
