@@ -677,7 +677,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper.NLS {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Components to be uninstalled.
+        ///   Looks up a localized string similar to Components to be modified.
         /// </summary>
         internal static string ComponentsModify_Text {
             get {
@@ -686,7 +686,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper.NLS {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Components to be uninstalled.
+        ///   Looks up a localized string similar to Components to be repaired.
         /// </summary>
         internal static string ComponentsRepair_Text {
             get {
@@ -1153,7 +1153,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper.NLS {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Select component to remove.
+        ///   Looks up a localized string similar to Select component to modify.
         /// </summary>
         internal static string MainHeadlineComponentsModify_Text {
             get {
@@ -2346,7 +2346,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper.NLS {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to The setup is now ready to start the removal process..
+        ///   Looks up a localized string similar to The setup is now ready to start the modification process..
         /// </summary>
         internal static string SubHeadlineReadyToModify_Text {
             get {
