@@ -321,7 +321,8 @@ namespace DORSAVEL.GENESIS.Bootstrapper
             System.Globalization.CultureInfo.CurrentCulture,
             GetLocalisedString("SubHeadlineComplete" + Mode + (GlobalVariables.GlobalErrorCode == 0 ? string.Empty : "Interrupted") + ".Text"),
             GlobalVariables.ProductName,
-            InternalGlobalVariables.InstallationPath);
+            // The full path of the installation folder: Program Files by default, which Mono leaves empty (the root then).
+            Path.GetFullPath(InternalGlobalVariables.InstallationPath + Path.DirectorySeparatorChar));
 
         public override ContainerPageSettings ContainerPageSettings => new ContainerPageSettings { EnablePreviousPageButton = false, EnableCancelButton = false };
 
