@@ -10,6 +10,13 @@ namespace XCT.Tests.P039_Logging
     [Collection("FrameworkApplication")]
     public class LoggingTests
     {
+        /// <summary>The entries of a list that this test wrote (the messages it gave), in their order.</summary>
+        static string[] Own(System.Collections.Generic.IEnumerable<string> entries)
+        {
+            string[] messages = { "outside", "w1", "i1", "t1", "e1", "hidden" };
+            return entries.Where(e => messages.Contains(e.Substring(e.IndexOf(": ") + 2))).ToArray();
+        }
+
         [Fact]
         public void Entries_ReachTheLogOnceAndTheListOfTheActiveCategory()
         {
@@ -17,7 +24,6 @@ namespace XCT.Tests.P039_Logging
             {
                 ILogging logging = SAF.New<ILogging>("XCT.ASC.Logging");
                 Assert.Same(logging, SAF.New<ILogging>("XCT.ASC.Logging"));
-                int start = LogRecorder.Log.Count;
 
                 logging.AddEntry("outside", LoggingLevel.Error);
                 using (new CategoryManager(Categories.Projects))
@@ -29,18 +35,18 @@ namespace XCT.Tests.P039_Logging
                     logging.AddEntry(new System.Exception("e1"));
                 }
 
-                Assert.Equal(new[] { "Error: outside", "Warn: w1", "Info: i1", "Timeout: t1", "Error: e1" }, LogRecorder.Log.Skip(start));
-                Assert.Equal(new[] { "Projects warning: w1", "Projects timeout: t1", "Projects error: e1" }, LogRecorder.Errors);
+                Assert.Equal(new[] { "Error: outside", "Warn: w1", "Info: i1", "Timeout: t1", "Error: e1" }, Own(LogRecorder.Log));
+                Assert.Equal(new[] { "Projects warning: w1", "Projects timeout: t1", "Projects error: e1" }, Own(LogRecorder.Errors));
 
                 logging.SuppressLogging();
                 logging.AddEntry("hidden", LoggingLevel.Error);
                 logging.EnableLogging();
                 logging.ClearLoggingBuffer();
                 logging.AddEntry("w1", LoggingLevel.Warning);
-                Assert.Equal(new[] { "Error: e1", "Warn: w1" }, LogRecorder.Log.Skip(start + 4));
+                Assert.Equal(new[] { "Error: e1", "Warn: w1" }, Own(LogRecorder.Log).Skip(4));
 
                 logging.ClearErrorAndWarningsList();
-                Assert.Empty(LogRecorder.Errors);
+                Assert.Empty(Own(LogRecorder.Errors));
             });
         }
     }

@@ -58,7 +58,16 @@ namespace XCT.Tests.P049_BLW
                 IWorkspace ws = SAF.New<IWorkspace>("XCT.BLC.Workspace");
                 // As the configuration views do: a configuration that comes into the workspace is selected.
                 ws.OnAddConfigEventHandler += (config, e) => config.SelectionController.Selected = true;
-                body(ws);
+                try { body(ws); }
+                finally
+                {
+                    // The hardware search and the device selection start the hardware service's poll, which outlives this
+                    // application (a static service): it is stopped, as the workspace's finalizer does, and the found devices
+                    // are let go (after a tick still running), so that no later tick asks them.
+                    ws.HardwareAccess.StopPeriodicalHardwareUpdate();
+                    foreach (IDevice device in ws.Devices)
+                        ws.HardwareAccess.UninitializeDevice(device);
+                }
             }, extraPlugins);
         }
 
