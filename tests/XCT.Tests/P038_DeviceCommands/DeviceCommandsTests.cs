@@ -105,6 +105,17 @@ namespace XCT.Tests.P038_DeviceCommands
         }
 
         /// <summary>
+        /// Set when the background search has counted its errors, its last step: after it the search's thread uses
+        /// no stand-in that the next test resets.
+        /// </summary>
+        static System.Threading.ManualResetEvent SearchEnds()
+        {
+            System.Threading.ManualResetEvent counted = new System.Threading.ManualResetEvent(false);
+            Xct.ErrorMessaging.Calls["CountErrors"] = args => { counted.Set(); return 0; };
+            return counted;
+        }
+
+        /// <summary>
         /// The hardware search runs in the background while the busy message shows. (The message
         /// is closed through the window thread's message queue, which under Mono is the first
         /// thread that made a window, so the test does not wait for it.)
@@ -119,11 +130,13 @@ namespace XCT.Tests.P038_DeviceCommands
             string nodes = App.Extension("XCT.GUI", App.Reflect("BusyMessageForm", typeof(BusyMessageForm))) + App.Extension("XCT.BLW", Xct.Object("RefreshHardwareCmd", search.Proxy));
             Xct.Run(nodes, a =>
             {
+                System.Threading.ManualResetEvent counted = SearchEnds();
                 new RefreshHardwareCmd().Run();
                 Assert.Contains(Application.OpenForms.Cast<Form>(), f => f is BusyMessageForm && f.Visible);
 
                 release.Set();
                 Assert.True(done.WaitOne(5000));
+                Assert.True(counted.WaitOne(60000));
                 Assert.NotEqual(System.Threading.Thread.CurrentThread.ManagedThreadId, searchThread);
                 foreach (BusyMessageForm busy in Application.OpenForms.OfType<BusyMessageForm>().ToList())
                     busy.HideWindow(); // stops its clock as well
@@ -297,6 +310,7 @@ namespace XCT.Tests.P038_DeviceCommands
             string nodes = Forms + App.Extension("XCT.GUI", Xct.Object("BusyMessageForm", Fake.Of<IBusyMessageForm>())) + App.Extension("XCT.BLW", Xct.Object("RefreshHardwareCmd", search.Proxy));
             Xct.Run(nodes, a =>
             {
+                System.Threading.ManualResetEvent counted = SearchEnds();
                 IDevice device = Device(new List<object>());
                 RebootXetkCmd reboot = new RebootXetkCmd();
                 reboot.SetContext(device);
@@ -306,6 +320,7 @@ namespace XCT.Tests.P038_DeviceCommands
                 Xct.Answering(reboot.Run, Xct.Close(DialogResult.Yes));
                 Assert.Contains("RebootDevice", Xct.Workspace.Log);
                 Assert.True(searched.WaitOne(5000));
+                Assert.True(counted.WaitOne(60000));
 
                 DisconnectDeviceCmd disconnect = new DisconnectDeviceCmd();
                 disconnect.SetContext(device);
