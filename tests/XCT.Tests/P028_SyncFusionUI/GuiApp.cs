@@ -73,7 +73,8 @@ namespace XCT.Tests.P028_SyncFusionUI
         /// <summary>
         /// Runs a static method of the test assembly, with the test folder as argument, in a new
         /// application domain based on the output folder without shadow copies: the GUI layer finds
-        /// its assemblies beside each other there, and its static state is new for each run.
+        /// its assemblies beside each other there, and its static state is new for each run. The
+        /// parts whose tests use it run in a test process of their own (README's test command).
         /// </summary>
         public static void InDomain(Type type, string method, string dir)
         {
@@ -89,6 +90,17 @@ namespace XCT.Tests.P028_SyncFusionUI
             finally
             {
                 AppDomain.Unload(domain);
+            }
+        }
+
+        /// <summary>Lets the window handle its messages, idle work and timers until done answers true (up to a minute).</summary>
+        public static void Pump(Func<bool> done)
+        {
+            DateTime end = DateTime.Now.AddMinutes(1);
+            while (!done() && DateTime.Now < end)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(20);
             }
         }
 
