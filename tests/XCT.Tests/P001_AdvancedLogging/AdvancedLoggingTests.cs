@@ -51,10 +51,12 @@ namespace XCT.Tests.P001_AdvancedLogging
                 SAF.New<ICommand>("Application.GUI.Commands.ShowApplicationLog").Run();
                 DefaultApplicationLog.AddEntry("First entry", MessageType.Info);
                 DefaultApplicationLog.AddEntry("Second entry", MessageType.Error);
-                GuiApp.Pump(800);
+                // The pad's update timer brings the entries into its list.
+                AdvLoggingCtrl control = null;
+                ListView list = null;
+                GuiApp.Pump(() => (control = Find<AdvLoggingCtrl>((Form)window)) != null &&
+                    (list = Find<ListView>(control)).Items.Cast<ListViewItem>().Any(i => i.SubItems[2].Text == "Second entry"));
 
-                AdvLoggingCtrl control = Find<AdvLoggingCtrl>((Form)window);
-                ListView list = Find<ListView>(control);
                 Assert.True(control.Visible);
                 Assert.Equal(new[] { "Level", "Time", "Message" }, list.Columns.Cast<ColumnHeader>().Select(c => c.Text));
                 string[] messages = list.Items.Cast<ListViewItem>().Select(i => i.SubItems[2].Text).ToArray();

@@ -77,9 +77,9 @@ namespace XCT.Tests.P008_Help
 
                 FixedMode.Mode = HelpModes.ShowHelp;
                 editor.PressF1();
-                for (int i = 0; i < 100 && !File.Exists(opened); i++)
+                // The viewer runs on its own; its line is whole once it ends with the line break.
+                for (int i = 0; i < 600 && !(File.Exists(opened) && File.ReadAllText(opened).EndsWith("\n")); i++)
                     Thread.Sleep(50);
-                Thread.Sleep(100);
                 Assert.Contains(topic, File.ReadAllText(opened));
 
                 // Show control tells in a message box which control caught F1 and copies its name.

@@ -110,7 +110,6 @@ namespace XCT.Tests.P032_XCT
                 string text = "";
                 for (int i = 0; i < 60 && !text.Contains("Application state 'Run'"); i++, Thread.Sleep(500))
                     text = File.ReadAllText(log);
-                Thread.Sleep(2000);
                 Assert.Contains("Application state 'Run'", text);
                 Assert.DoesNotContain("Error:", text);
                 // The device models were read at the start (autostart), and the hardware search finds the file it needs beside XCT.exe.

@@ -45,7 +45,7 @@ namespace XCT.Tests.P056_Tabbing
                 Assert.True(Checked(showLog));
                 IApplicationLog log = SAF.New<IApplicationLog>("XCT.GUI.ApplicationLogControl");
                 log.AddEntry("Download failed", XctMessageType.Error);
-                GuiApp.Pump(800);
+                GuiApp.Pump(() => Texts((Control)log, 2).Contains("Download failed"));
                 Assert.Contains("Download failed", Texts((Control)log, 2));
                 showLog.Run();
                 Assert.False(Checked(showLog));
