@@ -319,7 +319,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
 
         protected override string SubHeadlineText => string.Format(
             System.Globalization.CultureInfo.CurrentCulture,
-            GetLocalisedString("SubHeadlineComplete" + Mode + (GlobalVariables.GlobalErrorCode == 0 ? string.Empty : "Interrupted") + ".Text"),
+            GetLocalisedString("SubHeadlineComplete" + (GlobalVariables.GlobalErrorCode == 0 ? Mode : Mode.Replace("UnInstall", "Uninstall") + "Interrupted") + ".Text"),
             GlobalVariables.ProductName,
             // The full path of the installation folder: Program Files by default, which Mono leaves empty (the root then).
             Path.GetFullPath(InternalGlobalVariables.InstallationPath + Path.DirectorySeparatorChar));
