@@ -101,46 +101,37 @@ namespace XCT.Tests.P003_Bootstrapper
             }
         }
 
-        // Points inside the wizard window (client coordinates) of its buttons and of the page controls the tests use.
-        public static readonly Action<SetupRunner> Next = Click(566, 530);
-        public static readonly Action<SetupRunner> Cancel = Click(694, 530);
-        public static readonly Action<SetupRunner> AcceptEula = Click(6, 494);
-        public static readonly Action<SetupRunner> ChooseRepair = Click(52, 211);
-        public static readonly Action<SetupRunner> ChooseUninstall = Click(52, 275);
-        public static readonly Action<SetupRunner> TickAddOn = Click(55, 107);
+        // Points inside the wizard window (client coordinates) of its buttons and of the page controls the tests use;
+        // each click waits for the headline of the page it is meant for (NLS/Main.resx).
+        public static Action<SetupRunner> Next(string page) => ClickWhenShown(page, 566, 530);
+        public static Action<SetupRunner> Cancel(string page) => ClickWhenShown(page, 694, 530);
+        public static readonly Action<SetupRunner> AcceptEula = ClickWhenShown("End User License Agreement", 6, 494);
+        public static readonly Action<SetupRunner> ChooseRepair = ClickWhenShown("Maintenance Mode", 52, 211);
+        public static readonly Action<SetupRunner> ChooseUninstall = ClickWhenShown("Maintenance Mode", 52, 275);
+        public static readonly Action<SetupRunner> TickAddOn = ClickWhenShown("Select component to modify", 55, 107);
 
-        /// <summary>"OK" of the restart question (restart now is preselected), the newest window of the setup.</summary>
-        public static readonly Action<SetupRunner> RestartNow = Click(367, 209, 2000, window: "Restart Confirmation");
+        /// <summary>"OK" of the restart question (restart now is preselected), once it shows.</summary>
+        public static readonly Action<SetupRunner> RestartNow = ClickWhenShown("Restart Confirmation", 367, 209, "Restart Confirmation");
 
-        /// <summary>"Yes" of the cancel confirmation, the newest window of the setup.</summary>
-        public static readonly Action<SetupRunner> ConfirmYes = Click(195, 89, 2000, newest: true);
-
-        /// <summary>Clicks at a point of the setup window (coordinates inside the window), after the wizard settled.</summary>
-        public static Action<SetupRunner> Click(int x, int y, int waitMs = 4000, bool newest = false, string window = "Sample Product") => runner =>
-        {
-            string id = WaitForWindow(newest, window);
-            Thread.Sleep(waitMs);
-            Xdotool($"mousemove --window {id} {x} {y} click 1");
-        };
+        /// <summary>"Yes" of the cancel confirmation, the newest window of the setup, once its question shows.</summary>
+        public static readonly Action<SetupRunner> ConfirmYes = ClickWhenShown("Are you sure you want to cancel the setup", 195, 89, newest: true);
 
         /// <summary>
-        /// Clicks at a point of the setup window once a control of it shows the text, e.g. a page's headline (under Mono
-        /// each control's text names its X window; the page is set up before its headline shows).
+        /// Clicks at a point of the setup window (or of the window named) once a control of it shows the text, e.g. a
+        /// page's headline (under Mono each control's text names its X window; the page is set up before its headline
+        /// shows).
         /// </summary>
-        public static Action<SetupRunner> ClickWhenShown(string text, int x, int y) => runner =>
+        public static Action<SetupRunner> ClickWhenShown(string text, int x, int y, string window = "Sample Product", bool newest = false) => runner =>
         {
             WaitForWindow(false, text);
-            Xdotool($"mousemove --window {WaitForWindow(false, "Sample Product")} {x} {y} click 1");
+            Xdotool($"mousemove --window {WaitForWindow(newest, window)} {x} {y} click 1");
         };
-
-        /// <summary>Waits while the setup works (installing), before the next step.</summary>
-        public static Action<SetupRunner> Wait(int ms) => runner => Thread.Sleep(ms);
 
         private static string WaitForWindow(bool newest, string name)
         {
             for (int i = 0; i < 60; i++)
             {
-                string ids = Xdotool($"search --name \"{name}\"").Trim();
+                string ids = Xdotool($"search --onlyvisible --name \"{name}\"").Trim();
                 if (ids.Length > 0)
                 {
                     var all = ids.Split('\n');

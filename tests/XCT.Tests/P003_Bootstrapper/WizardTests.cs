@@ -12,20 +12,26 @@ namespace XCT.Tests.P003_Bootstrapper
     [Collection("Setup")]
     public class WizardTests
     {
+        private static readonly Action<SetupRunner>[] InstallSteps =
+        {
+            Next("Welcome to the setup"), AcceptEula, Next("End User License Agreement"), Next("Select component for installation"),
+            Next("Ready to install"), Next("Installation completed")
+        };
+
         [Fact]
         public void InstallThroughTheWizardThenRepairAndUninstallInMaintenanceMode()
         {
             using (var setup = new SetupRunner())
             {
-                // Welcome, system check, EULA (accept), component selection, ready to install, progress, complete.
-                Assert.Equal(0, setup.Run("/SkipOSCheck", Next, Next, AcceptEula, Next, Next, Next, Wait(8000), Next));
+                // Welcome, system check (passes by itself), EULA (accept), component selection, ready to install, progress, complete.
+                Assert.Equal(0, setup.Run("/SkipOSCheck", InstallSteps));
                 Assert.True(setup.IsInstalled(ProductCode), setup.Output);
 
                 // The product is installed: the setup opens in maintenance mode.
-                Assert.Equal(0, setup.Run("/SkipOSCheck", ChooseRepair, Next, Next, Wait(8000), Next));
+                Assert.Equal(0, setup.Run("/SkipOSCheck", ChooseRepair, Next("Maintenance Mode"), Next("Ready to start the repair process"), Next("Repairing completed")));
                 Assert.Contains("RepairCount=1", setup.Record(ProductCode));
 
-                Assert.Equal(0, setup.Run("/SkipOSCheck", ChooseUninstall, Next, Next, Wait(8000), Next));
+                Assert.Equal(0, setup.Run("/SkipOSCheck", ChooseUninstall, Next("Maintenance Mode"), Next("Ready to start the uninstallation"), Next("Uninstallation completed")));
                 Assert.False(setup.IsInstalled(ProductCode));
             }
         }
@@ -41,7 +47,7 @@ namespace XCT.Tests.P003_Bootstrapper
                 Assert.False(setup.IsInstalled(AddOnCode));
 
                 // Maintenance mode: modify (preselected), the add-on ticked, ready to install, progress, complete.
-                Assert.Equal(0, setup.Run("/SkipOSCheck", Next, TickAddOn, Next, Next, Wait(8000), Next));
+                Assert.Equal(0, setup.Run("/SkipOSCheck", Next("Maintenance Mode"), TickAddOn, Next("Select component to modify"), Next("Ready to start the modification"), Next("Modification completed")));
                 Assert.True(setup.IsInstalled(AddOnCode), setup.Output);
             }
         }
@@ -86,7 +92,7 @@ namespace XCT.Tests.P003_Bootstrapper
                     });
 
                     // The install stops after the product (IntermediateReboot, 65565); the user restarts now.
-                    Assert.Equal(65565 & 0xFF, setup.Run("/SkipOSCheck /SkipChecksum", Next, Next, AcceptEula, Next, Next, Next, Wait(8000), Next, RestartNow));
+                    Assert.Equal(65565 & 0xFF, setup.Run("/SkipOSCheck /SkipChecksum", InstallSteps.Append(RestartNow).ToArray()));
                     Assert.False(setup.IsInstalled(AddOnCode));
 
                     // After the restart Windows runs the RunOnce entry and removes it: the setup resumes with the add-on.
@@ -100,7 +106,7 @@ namespace XCT.Tests.P003_Bootstrapper
                     Assert.EndsWith("/resumeinstall", command);
 
                     // Welcome, system check, EULA and ready to install are passed by: component selection, progress, complete.
-                    Assert.Equal(0, setup.Run(command.Substring(command.LastIndexOf('"') + 1), Wait(4000), Next, Wait(8000), Next));
+                    Assert.Equal(0, setup.Run(command.Substring(command.LastIndexOf('"') + 1), Next("Select component for installation"), Next("Installation completed")));
                     Assert.True(setup.IsInstalled(AddOnCode), setup.Output);
                     Assert.False(File.Exists(resumeFile));
                 }
@@ -121,7 +127,7 @@ namespace XCT.Tests.P003_Bootstrapper
             using (var setup = new SetupRunner())
             {
                 // ErrorCode.CanceledByUser (65543), as far as Linux passes exit codes on.
-                Assert.Equal(65543 & 0xFF, setup.Run("/SkipOSCheck", Next, Cancel, ConfirmYes));
+                Assert.Equal(65543 & 0xFF, setup.Run("/SkipOSCheck", Next("Welcome to the setup"), Cancel("End User License Agreement"), ConfirmYes));
                 Assert.False(setup.IsInstalled(ProductCode));
             }
         }
