@@ -30,7 +30,7 @@ namespace XCT.Tests.P053_UIPProject
                 Xct.Workspace.Values["ActiveConfiguration"] = config;
 
                 var shown = Xct.Answering(() => new DeleteConfigurationCmd().Run(), Xct.Close(DialogResult.Cancel));
-                Assert.Equal(new[] { "Delete Configuration Title" }, shown);
+                Assert.Equal(new[] { "Delete Configuration" }, shown);
                 Assert.DoesNotContain("Run", blw.Log);
 
                 Xct.Answering(() => new DeleteConfigurationCmd().Run(), Xct.Close(DialogResult.OK));
