@@ -34,33 +34,34 @@ namespace XCT.Tests.P041_MemoryEditors
                     Services.Call(handleEditor, "CurrentCellEditingComplete", grid, EventArgs.Empty);
                 }
 
-                Services.Call(lert, "OnActivateFixedSize", null, EventArgs.Empty);
+                // the new project starts in fixed size mode with the handle of the CPU's default overlay layout
                 Assert.True(handles.IsLertVersionActive(LertVersions.V01_Old));
+                Assert.Equal(1, handles.Count);
 
                 handleEditor.OnAddNewHandle(null, EventArgs.Empty);
                 handleEditor.OnAddNewHandle(null, EventArgs.Empty);
-                Assert.Equal(2, handles.Count);
-                // the MCU gives no minimum handle size: both new handles are refused, in the error colour
-                Assert.Equal(new[] { "Invalid size", "Invalid size" }, Column(1));
+                Assert.Equal(3, handles.Count);
+                // the handles no longer match the CPU's default layout: all are refused, in the error colour
+                Assert.Equal(new[] { "Invalid size", "Invalid size", "Invalid size" }, Column(1));
                 Assert.Equal(Color.LightPink, grid[1, 1].BackColor);
 
                 // a handle set to 'not used' shows no status and no emulated address to edit; another takes an address
                 Edit(1, 7, "Not used");
                 Edit(2, 6, "0xD0000100");
-                Assert.Equal(new[] { "", "Invalid size" }, Column(1));
+                Assert.Equal(new[] { "", "Invalid size", "Invalid size" }, Column(1));
                 Assert.False(grid[1, 6].Enabled);
                 Assert.Equal(0xD0000100UL, ((ICalibrationHandle)grid[2, 3].Tag).EmulatedAddress);
 
                 // reset: every handle is used again, dynamically, without an emulated address
                 handleEditor.OnResetAllHandles(null, EventArgs.Empty);
-                Assert.Equal(new[] { "Dynamic", "Dynamic" }, Column(7));
-                Assert.Equal(new[] { "", "" }, Column(6));
+                Assert.Equal(new[] { "Dynamic", "Dynamic", "Dynamic" }, Column(7));
+                Assert.Equal(new[] { "", "", "" }, Column(6));
 
                 grid.Selections.SelectRange(GridRangeInfo.Row(1), true);
                 grid.CurrentCell.MoveTo(1, 0);
                 Xct.Answering(() => handleEditor.OnRemoveSelectedHandles(null, EventArgs.Empty), Xct.Close(DialogResult.Yes));
-                Assert.Equal(1, handles.Count);
-                Assert.Equal(1, grid.RowCount);
+                Assert.Equal(2, handles.Count);
+                Assert.Equal(2, grid.RowCount);
 
                 Services.Call(lert, "OnActivateMeasurementOnly", null, EventArgs.Empty);
                 Assert.True(handles.IsLertVersionActive(LertVersions.None));
@@ -80,7 +81,7 @@ namespace XCT.Tests.P041_MemoryEditors
                 ICalibrationHandles handles = config.Project.ProjectData.CalibrationHandles;
                 LertVersions[] Active() => handles.ActiveLertVersions.OrderBy(v => v).ToArray();
 
-                Services.Call(lert, "OnActivateFixedSize", null, EventArgs.Empty);
+                // fixed size is active from the CPU's default overlay layout
                 Services.Call(lert, "OnActivateReconfigurableSize", null, EventArgs.Empty);
                 Assert.Equal(new[] { LertVersions.V01_Old, LertVersions.V02_Reconfig }, Active());
                 Services.Call(lert, "OnActivateSinglePage", null, EventArgs.Empty);
