@@ -1,10 +1,12 @@
 using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using System.Windows.Forms;
 using DORSAVEL.XCT.BLC.Project;
 using DORSAVEL.XCT.BLW.Project;
 using Solrolin.Framework.Core.Commands;
 using Xunit;
+using Xct = XCT.Tests.P053_UIPProject.Xct;
 
 namespace XCT.Tests.P049_BLW
 {
@@ -101,6 +103,27 @@ namespace XCT.Tests.P049_BLW
                 Assert.DoesNotContain("AML file not found", result.A2LExport);
                 Assert.Contains("Code \"Program code\" CODE FLASH", result.A2LExport);
             });
+        }
+
+        /// <summary>
+        /// A new project with its CPU's defaults (fixed size calibration from the default overlay layout beside the
+        /// model's page switch method) passes the export's checks: A2L > Export A2L Entries writes the file chosen.
+        /// </summary>
+        [Fact]
+        public void NewProject_ExportA2lEntries_WritesTheFile()
+        {
+            // The export command's texts, as the project menu's plug-in brings them.
+            string texts = Path.Combine(P016_FrameworkCore.TestApplication.NewDir(), "UipTexts.plugin.xml");
+            File.WriteAllText(texts, P016_FrameworkCore.TestApplication.Plugin("UipTexts", "<Resources><Resource location=\"" + typeof(DORSAVEL.XCT.UIP.Project.ExportA2lEntriesCmd).Assembly.Location + "\"/></Resources>"));
+            BlwApp.Run(ws =>
+            {
+                IProject project = BlwApp.NewProject(ws, Path.Combine(P016_FrameworkCore.TestApplication.NewDir(), "New.xct"));
+                string target = Path.ChangeExtension(project.FilePath, "a2l");
+                var shown = Xct.Answering(new DORSAVEL.XCT.UIP.Project.ExportA2lEntriesCmd().Run,
+                    P053_UIPProject.A2lCommandsTests.ChooseFile(target), Xct.Close(DialogResult.OK), Xct.Close(DialogResult.No));
+                Assert.True(File.Exists(target), string.Join(" | ", shown));
+                Assert.Contains("ETK_XETK_AML_VERSION_2_11_0", File.ReadAllText(target));
+            }, "DORSAVEL.XCT.GUI.Project.plugin.xml", texts);
         }
 
         [Fact]
