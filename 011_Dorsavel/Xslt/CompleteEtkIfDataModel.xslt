@@ -14,7 +14,7 @@
       <xsl:apply-templates select="ETK_XETK_LIST"/>
       <xsl:apply-templates select="TP_BLOB"/>
       <RASTERS>
-        <xsl:apply-templates select="RASTER"/>
+        <xsl:apply-templates select="RASTER | SOURCE"/>
       </RASTERS>
       <xsl:if test="IP_ADDRESS">
         <XCP_SETTINGS>
@@ -54,10 +54,11 @@
     </xsl:element>
   </xsl:template>
 
-  <!-- TP_BLOB <version>: BYTE_ORDER <order>, DISTAB_CFG <version>, TIMER_CFG with TIMER <id> <period in us> -->
+  <!-- TP_BLOB <version>: BYTE_ORDER <order>, DISTAB_CFG <version>, TIMER_CFG with TIMER <id> <period in us>; the A2L
+       export writes the order as the block's own value -->
   <xsl:template match="TP_BLOB">
     <TP_BLOB>
-      <BYTE_ORDER><xsl:value-of select="BYTE_ORDER/Element1/SubElement"/></BYTE_ORDER>
+      <BYTE_ORDER><xsl:value-of select="BYTE_ORDER/Element1/SubElement | *[starts-with(name(), 'Element')]/SubElement[starts-with(., 'BYTE_ORDER_')]"/></BYTE_ORDER>
       <xsl:if test="DISTAB_CFG">
         <DISTAB_CFG>
           <VERSION><xsl:value-of select="DISTAB_CFG/Element1/SubElement"/></VERSION>
@@ -106,6 +107,32 @@
                 <xsl:when test="Element2/SubElement = 'TRIGGER'"><TRIGGER_NO><xsl:value-of select="Element3/SubElement"/></TRIGGER_NO></xsl:when>
                 <xsl:when test="Element2/SubElement = 'TRACE'"><TRACE_TRIGGER><xsl:value-of select="Element3/SubElement"/></TRACE_TRIGGER></xsl:when>
               </xsl:choose>
+            </ETK_XETK_SPECIFIC>
+          </xsl:for-each>
+        </ETK_XETK_SPECIFICS>
+      </QP_BLOB>
+    </RASTER>
+  </xsl:template>
+
+  <!-- A raster as the A2L export writes it: SOURCE "<name>" <cse unit> <period number>, QP_BLOB <id> <priority>
+       <min time>, ETK_XETK_SPECIFIC with TIMER_REF|TRG_NBR|TRACE_TRIGGER_REF <number> and ETK_XETK_REF <device id> -->
+  <xsl:template match="SOURCE">
+    <RASTER>
+      <RASTER_NAME><xsl:value-of select="Element1/SubElement"/></RASTER_NAME>
+      <MINIMAL_PERIOD_NO><xsl:value-of select="Element3/SubElement"/></MINIMAL_PERIOD_NO>
+      <CSE_UNIT><xsl:value-of select="Element2/SubElement"/></CSE_UNIT>
+      <QP_BLOB>
+        <RASTER_ID><xsl:value-of select="QP_BLOB/Element1/SubElement"/></RASTER_ID>
+        <RASTER_PRIORITY><xsl:value-of select="QP_BLOB/Element2/SubElement"/></RASTER_PRIORITY>
+        <RASTER_MIN_TIME><xsl:value-of select="QP_BLOB/Element3/SubElement"/></RASTER_MIN_TIME>
+        <ETK_XETK_SPECIFICS>
+          <xsl:for-each select="QP_BLOB/ETK_XETK_SPECIFIC">
+            <ETK_XETK_SPECIFIC>
+              <ETK_XETK_REF><DEVICE_ID><xsl:value-of select="ETK_XETK_REF/Element1/SubElement"/></DEVICE_ID></ETK_XETK_REF>
+              <TRIGGER_TYPE>DIRECT</TRIGGER_TYPE>
+              <xsl:for-each select="TIMER_REF"><TIMER><xsl:value-of select="Element1/SubElement"/></TIMER></xsl:for-each>
+              <xsl:for-each select="TRG_NBR"><TRIGGER_NO><xsl:value-of select="Element1/SubElement"/></TRIGGER_NO></xsl:for-each>
+              <xsl:for-each select="TRACE_TRIGGER_REF"><TRACE_TRIGGER><xsl:value-of select="Element1/SubElement"/></TRACE_TRIGGER></xsl:for-each>
             </ETK_XETK_SPECIFIC>
           </xsl:for-each>
         </ETK_XETK_SPECIFICS>

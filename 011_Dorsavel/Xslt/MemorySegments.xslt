@@ -1,6 +1,6 @@
 <?xml version="1.0" encoding="utf-8"?>
 <!-- MOD_PAR/MEMORY_SEGMENT of the generic A2L XML into MEMORY_SEGMENTS. The IF_DATA ETK_XETK of a segment holds
-     ETK_XETK_ACCESS <access type> with DEVICES <device id>... -->
+     ETK_XETK_ACCESS <access type> with DEVICES <device id>... (the A2L export writes ETK_XETK_REF <device id>...) -->
 <xsl:stylesheet version="1.0" xmlns:xsl="http://www.w3.org/1999/XSL/Transform">
   <xsl:output method="xml" indent="yes"/>
 
@@ -22,11 +22,12 @@
                   <EMULATION_TYPE>
                     <xsl:choose>
                       <xsl:when test="Element1/SubElement = 'READ_WRITE'">ETK_XETK_EMULATION_MEMORY</xsl:when>
+                      <xsl:when test="Element1/SubElement = 'NONE'">NOT_RELEVANT_FOR_ETK_XETK</xsl:when>
                       <xsl:otherwise><xsl:value-of select="Element1/SubElement"/></xsl:otherwise>
                     </xsl:choose>
                   </EMULATION_TYPE>
                   <ETK_XETK_REF>
-                    <xsl:for-each select="DEVICES/Element1/SubElement">
+                    <xsl:for-each select="DEVICES/Element1/SubElement | ETK_XETK_REF/Element1/SubElement">
                       <DEVICE_ID><xsl:value-of select="."/></DEVICE_ID>
                     </xsl:for-each>
                   </ETK_XETK_REF>

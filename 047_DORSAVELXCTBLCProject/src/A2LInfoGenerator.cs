@@ -526,7 +526,7 @@ namespace DORSAVEL.XCT.BLC.Project
         public static string GetMemorySegmentType(prgType ohiType, memoryType memType)
         {
             // A data memory type always maps to DATA NOT_IN_ECU, whatever the program type.
-            if (memType == memoryType.RAM)
+            if (memType == memoryType.NOT_IN_ECU)
             {
                 return "DATA NOT_IN_ECU";
             }
@@ -542,6 +542,10 @@ namespace DORSAVEL.XCT.BLC.Project
                 case prgType.CODE:
                     return "CODE FLASH";
                 case prgType.DATA:
+                    if (memType == memoryType.RAM)
+                    {
+                        return "DATA RAM";
+                    }
                     return "DATA FLASH";
                 case prgType.OFFLINE_DATA:
                     if (memType == memoryType.ROM)

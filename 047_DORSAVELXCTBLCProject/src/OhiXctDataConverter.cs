@@ -120,6 +120,8 @@ namespace DORSAVEL.XCT.BLC.Project
                     return MemorySegmentType.CODE_BLOCK_EMULATION;
                 case prgType.CALIBRATION_VARIABLES:
                     return MemorySegmentType.CALIBRATION_RAM;
+                case prgType.VARIABLES:
+                    return MemorySegmentType.Var;
                 case prgType.OFFLINE_DATA:
                     // Only the INTERNAL memory type gives the internal calibration ROM. Every
                     // other memory type gives the external one.
@@ -214,6 +216,8 @@ namespace DORSAVEL.XCT.BLC.Project
                     return prgType.LIMITED_EMU_RAM;
                 case MemorySegmentType.CALIBRATION_RAM:
                     return prgType.CALIBRATION_VARIABLES;
+                case MemorySegmentType.Var:
+                    return prgType.VARIABLES;
                 case MemorySegmentType.CALIBRATION_ROM:
                 case MemorySegmentType.CALIBRATION_ROM_EXTERNAL:
                     return prgType.OFFLINE_DATA;
@@ -251,6 +255,7 @@ namespace DORSAVEL.XCT.BLC.Project
                 case MemorySegmentType.LOADER_BOOT_ROM:
                     return memoryType.FLASH;
                 case MemorySegmentType.MEMORY_SEGMENT_3:
+                case MemorySegmentType.Var:
                     return memoryType.RAM;
                 case MemorySegmentType.CODE_BLOCK_SHARED:
                     return memoryType.NOT_IN_ECU;

@@ -1,0 +1,62 @@
+using System.IO;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using DORSAVEL.XCT.BLC.Project;
+using DORSAVEL.XCT.BLW.Project;
+using Solrolin.Framework.Core.Commands;
+using XCT.Tests.P049_BLW;
+using Xunit;
+
+namespace XCT.Tests.P047_Project
+{
+    /// <summary>The A2L export of a project and the import of the exported file.</summary>
+    [Collection("FrameworkApplication")]
+    public class A2lRoundTripTests
+    {
+        static string Sample(string name, [CallerFilePath] string here = "") { return Path.Combine(Path.GetDirectoryName(here), "Samples", name); }
+
+        static IProject Import(string a2l)
+        {
+            BlwApp.Cmd<ICommand>("RefreshModelsCmd");
+            var import = BlwApp.Cmd<IImportA2LFileCmd>("ImportA2lFileCmd", c => c.FilePath = a2l);
+            return BlwApp.Cmd<IOpenProjectCmd>("OpenProjectCmd", c => c.FilePath = import.ProjectFilePath).Project;
+        }
+
+        /// <summary>Segments (name, type, range), rasters (name, id, priority, minimal time, timer) and handles (number, addresses, size).</summary>
+        static string Describe(IProject project)
+        {
+            IProjectData data = project.ProjectData;
+            return string.Join("; ", data.ProjectMemorySegments.MemorySegment.Select(s => s.Name + " " + s.Type + " " + s.VirtualAddress.ToString("X") + " " + s.Size.ToString("X")).OrderBy(s => s)
+                .Concat(project.Configurations[0].ConfigData.ConfigRasters.ConfigRaster.Where(r => r.Enabled)
+                    .Select(r => r.ProjectRaster.Name + " " + r.ProjectRaster.ID + " " + r.ProjectRaster.Priority + " " + r.ProjectRaster.RasterMinTime + " timer " + ((ITimerTrigger)r.Trigger).TimerId))
+                .Concat(data.CalibrationHandles.Select(h => "handle " + h.Handle + " " + h.OriginalAddress.ToString("X") + " " + h.Size.ToString("X") + " " + h.EmulatedAddress.ToString("X"))));
+        }
+
+        /// <summary>
+        /// A project from an A2L with code, data and variables segments, two timer rasters and a moveable handle (written as
+        /// the export writes it: number, original address, size) is exported with the ETK_XETK entries, as A2L > Export A2L
+        /// Entries does; the exported file imports again into a project with the same segments, rasters and handle.
+        /// </summary>
+        [Fact]
+        public void ExportedA2l_ImportsAgainWithTheSameSegmentsRastersAndHandles()
+        {
+            BlwApp.Run(ws =>
+            {
+                string dir = P016_FrameworkCore.TestApplication.NewDir(), a2l = Path.Combine(dir, "Bench.a2l"), exported = Path.Combine(dir, "Exported.a2l");
+                File.WriteAllText(a2l, File.ReadAllText(Sample("Bench.a2l")).Replace("    /end MOD_PAR",
+                    "      /begin CALIBRATION_METHOD \"FixedSizeMoveableEmuRAM\" 1\n        /begin CALIBRATION_HANDLE 0 0x00800000 0x1000\n        /end CALIBRATION_HANDLE\n      /end CALIBRATION_METHOD\n    /end MOD_PAR"));
+                IProject imported = Import(a2l);
+                var settings = Solrolin.Framework.Core.SAF.New<IA2LExportSettings>("XCT.BLC.A2LExportSettings");
+                settings.AdaptModelBasedRestrictions(imported.Configurations);
+                settings.EtkXetkExport = true;
+                settings.SelectedEtkXetkAmlVersion = FunctionLibrary.Converters.VersionStringToValue(imported.ProjectData.GeneralProjectData.EtkXetkAmlVersion);
+                File.WriteAllText(exported, imported.GetA2lExport(settings).A2LExport);
+
+                string again = Describe(Import(exported));
+                Assert.Equal("Calib MEMORY_SEGMENT_3 D0010000 10000; EcuVars Var D0040000 2000; Program CODE_BLOCK 80020000 40000; "
+                    + "fast5ms 1 1 5000 timer 1; slow50ms 2 2 50000 timer 2; handle 0 800000 1000 FFFFFFFF", again);
+                Assert.Equal(Describe(imported), again);
+            });
+        }
+    }
+}
