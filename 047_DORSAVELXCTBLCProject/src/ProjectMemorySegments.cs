@@ -223,9 +223,9 @@ namespace DORSAVEL.XCT.BLC.Project
             switch (m)
             {
                 case DORSAVEL.XCT.BLC.Model.MemoryDescriptorType.CalibrationData:
-                    return MemorySegmentType.ReferenceData;
+                    return MemorySegmentType.MEMORY_SEGMENT_2;
                 case DORSAVEL.XCT.BLC.Model.MemoryDescriptorType.OfflineData:
-                    return MemorySegmentType.CalibrationData;
+                    return MemorySegmentType.MEMORY_SEGMENT_3;
                 case DORSAVEL.XCT.BLC.Model.MemoryDescriptorType.Checksum:
                 case DORSAVEL.XCT.BLC.Model.MemoryDescriptorType.FlashCode:
                 case DORSAVEL.XCT.BLC.Model.MemoryDescriptorType.Calibration:
@@ -315,8 +315,8 @@ namespace DORSAVEL.XCT.BLC.Project
         {
             foreach (IProjectMemorySegment p in MemorySegment)
             {
-                if (p.Type == MemorySegmentType.CalibrationData
-                    || p.Type == MemorySegmentType.ReferenceData)
+                if (p.Type == MemorySegmentType.MEMORY_SEGMENT_3
+                    || p.Type == MemorySegmentType.MEMORY_SEGMENT_2)
                 {
                     // This takes the intersection of the segment and handle ranges, both
                     // inclusive. For example, a segment from 0x100 to 0x1FF and a handle at 0x180

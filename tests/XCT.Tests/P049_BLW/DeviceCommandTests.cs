@@ -11,6 +11,8 @@ namespace XCT.Tests.P049_BLW
     [Collection("FrameworkApplication")]
     public class DeviceCommandTests
     {
+        static string BenchA2l([System.Runtime.CompilerServices.CallerFilePath] string here = "") { return Path.Combine(Path.GetDirectoryName(here), "..", "P047_Project", "Samples", "Bench.a2l"); }
+
         static string Log { get { lock (TestLog.Entries) return string.Join("\n", TestLog.Entries.Where(e => !e.StartsWith("Debug"))); } }
 
         /// <summary>
@@ -133,6 +135,33 @@ namespace XCT.Tests.P049_BLW
                 IProject fromDevice = ws.Projects.Cast<IProject>().Single(p => p.Name == "Uploaded");
                 Assert.Equal("MPC5777M", fromDevice.Configurations.Single().ConfigData.ConfigFeatures.GetConfigFeature("CpuType").Value);
                 Assert.True(File.Exists(uploaded));
+            });
+        }
+
+        /// <summary>
+        /// A moveable calibration handle of an A2L that lies in the MPC5777M's default overlay layout and is emulated in
+        /// the A2L's DATA RAM segment is valid, and a download and Upload As New Project keep it valid.
+        /// </summary>
+        [Fact]
+        public void CalibrationHandle_SurvivesDownloadAndUploadAsNewProject()
+        {
+            Run(ws =>
+            {
+                string a2l = Path.Combine(P016_FrameworkCore.TestApplication.NewDir(), "Bench.a2l");
+                File.WriteAllText(a2l, File.ReadAllText(BenchA2l()).Replace("    /end MOD_PAR",
+                    "      /begin CALIBRATION_METHOD \"FixedSizeMoveableEmuRAM\" 1\n        /begin CALIBRATION_HANDLE 0 0x00800000 0x1000 0xD0011000\n        /end CALIBRATION_HANDLE\n      /end CALIBRATION_METHOD\n    /end MOD_PAR"));
+                BlwApp.Cmd<ICommand>("RefreshModelsCmd");
+                var import = BlwApp.Cmd<DORSAVEL.XCT.BLW.Project.IImportA2LFileCmd>("ImportA2lFileCmd", c => c.FilePath = a2l);
+                IProject project = BlwApp.Cmd<DORSAVEL.XCT.BLW.Project.IOpenProjectCmd>("OpenProjectCmd", c => c.FilePath = import.ProjectFilePath).Project;
+                Assert.Equal(CalibrationHandleStatus.Ok, Assert.Single(project.ProjectData.CalibrationHandles).Status);
+                IDevice device = SearchConfiguredDevice(ws, project.FilePath);
+
+                BlwApp.Cmd<DORSAVEL.XCT.BLW.Project.IDownloadConfigurationCmd>("DownloadConfigurationToCmd", c => { c.Configuration = project.Configurations[0]; c.Device = device; });
+                string uploaded = Path.Combine(P016_FrameworkCore.TestApplication.NewDir(), "Uploaded.xct");
+                BlwApp.Cmd<ICommand>("UploadAsNewProjectCmd", c => { ((IFilePathAssignment)c).FilePath = uploaded; ((IDeviceAssignment)c).Device = device; });
+                ICalibrationHandle handle = Assert.Single(ws.Projects.Cast<IProject>().Single(p => p.Name == "Uploaded").ProjectData.CalibrationHandles);
+                Assert.Equal("0 800000 1000 D0011000", handle.Handle + " " + handle.OriginalAddress.ToString("X") + " " + handle.Size.ToString("X") + " " + handle.EmulatedAddress.ToString("X"));
+                Assert.Equal(CalibrationHandleStatus.Ok, handle.Status);
             });
         }
     }
