@@ -150,13 +150,16 @@ namespace XCT.Tests.P049_BLW
                 string a2l = Path.Combine(P016_FrameworkCore.TestApplication.NewDir(), "Bench.a2l");
                 File.WriteAllText(a2l, File.ReadAllText(BenchA2l()).Replace("    /end MOD_PAR",
                     "      /begin CALIBRATION_METHOD \"FixedSizeMoveableEmuRAM\" 1\n        /begin CALIBRATION_HANDLE 0 0x00800000 0x1000 0xD0011000\n        /end CALIBRATION_HANDLE\n      /end CALIBRATION_METHOD\n    /end MOD_PAR"));
-                BlwApp.Cmd<ICommand>("RefreshModelsCmd");
+                // The device holds a new project's configuration (its default handle is not emulated) before the download.
+                string seed = Path.Combine(P016_FrameworkCore.TestApplication.NewDir(), "Seed.xct");
+                BlwApp.NewProject(ws, seed);
+                IDevice device = SearchConfiguredDevice(ws, seed);
                 var import = BlwApp.Cmd<DORSAVEL.XCT.BLW.Project.IImportA2LFileCmd>("ImportA2lFileCmd", c => c.FilePath = a2l);
                 IProject project = BlwApp.Cmd<DORSAVEL.XCT.BLW.Project.IOpenProjectCmd>("OpenProjectCmd", c => c.FilePath = import.ProjectFilePath).Project;
                 Assert.Equal(CalibrationHandleStatus.Ok, Assert.Single(project.ProjectData.CalibrationHandles).Status);
-                IDevice device = SearchConfiguredDevice(ws, project.FilePath);
 
                 BlwApp.Cmd<DORSAVEL.XCT.BLW.Project.IDownloadConfigurationCmd>("DownloadConfigurationToCmd", c => { c.Configuration = project.Configurations[0]; c.Device = device; });
+                Assert.True(device == project.Configurations[0].Device, Log);
                 string uploaded = Path.Combine(P016_FrameworkCore.TestApplication.NewDir(), "Uploaded.xct");
                 BlwApp.Cmd<ICommand>("UploadAsNewProjectCmd", c => { ((IFilePathAssignment)c).FilePath = uploaded; ((IDeviceAssignment)c).Device = device; });
                 ICalibrationHandle handle = Assert.Single(ws.Projects.Cast<IProject>().Single(p => p.Name == "Uploaded").ProjectData.CalibrationHandles);
