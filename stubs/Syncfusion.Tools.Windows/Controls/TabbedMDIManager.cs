@@ -1,7 +1,7 @@
 // Stand-in for the Syncfusion component Syncfusion.Windows.Forms.Tools.TabbedMDIManager (Syncfusion.Tools.Windows):
 // shows the MDI children of a form as tabs above the MDI area. Each child gets a tab with its caption; clicking a tab
 // activates the child, activating a child selects its tab, closing one activates the tab that takes its place; the
-// children fill the MDI area (maximized).
+// children fill the MDI area (maximized). The child a tab replaces gets its Deactivate, the new one its Activated.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -12,6 +12,7 @@ namespace Syncfusion.Windows.Forms.Tools {
     private readonly ToolStrip m_tabs = new ToolStrip();
     private readonly List<Form> m_children = new List<Form>();
     private Form m_container;
+    private MdiClient m_client;
     private Type m_tabStyle = typeof(TabRenderer2D);
 
     public TabbedMDIManager() {
@@ -41,6 +42,12 @@ namespace Syncfusion.Windows.Forms.Tools {
       m_container.MdiChildActivate += OnMdiChildActivate;
       m_container.ControlAdded += OnContainerControlAdded;
       m_container.Controls.Add(m_tabs);
+      foreach (Control control in m_container.Controls) {
+        if (control is MdiClient) {
+          m_client = (MdiClient)control;
+        }
+      }
+      m_client.ControlAdded += OnChildAdded;
       PlaceTabs();
       Synchronize();
     }
@@ -52,6 +59,7 @@ namespace Syncfusion.Windows.Forms.Tools {
       m_container.MdiChildActivate -= OnMdiChildActivate;
       m_container.ControlAdded -= OnContainerControlAdded;
       m_container.Controls.Remove(m_tabs);
+      m_client.ControlAdded -= OnChildAdded;
       foreach (Form child in m_children) {
         child.TextChanged -= OnChildTextChanged;
         child.FormClosed -= OnChildClosed;
@@ -59,6 +67,22 @@ namespace Syncfusion.Windows.Forms.Tools {
       m_children.Clear();
       m_tabs.Items.Clear();
       m_container = null;
+    }
+
+    /// <summary>
+    /// Mono raises the Deactivate of the active child only while it is the container's active control, and the Activated
+    /// of the child it activates only while that one is not (and once until its next Deactivate): before
+    /// <paramref name="next"/> is opened or activated, the child it replaces becomes the active control (else the MDI area).
+    /// </summary>
+    private void MarkActiveChild(Form next) {
+      Form active = m_container.ActiveMdiChild;
+      if (active != null) {
+        m_container.ActiveControl = active != next ? active : (Control)m_client;
+      }
+    }
+
+    private void OnChildAdded(object sender, ControlEventArgs e) {
+      MarkActiveChild((Form)e.Control);
     }
 
     /// <summary>Keeps the tabs docked right above the MDI area (just before the MdiClient in docking order).</summary>
@@ -121,8 +145,9 @@ namespace Syncfusion.Windows.Forms.Tools {
       m_tabs.Visible = m_children.Count > 0;
     }
 
-    private static void OnTabClick(object sender, EventArgs e) {
+    private void OnTabClick(object sender, EventArgs e) {
       Form child = (Form)((ToolStripItem)sender).Tag;
+      MarkActiveChild(child);
       child.Activate();
     }
 
@@ -136,15 +161,11 @@ namespace Syncfusion.Windows.Forms.Tools {
       child.FormClosed -= OnChildClosed;
       int index = m_children.IndexOf(child);
       m_children.Remove(child);
-      // The tab that takes the closed one's place (or the last tab) becomes the active child, with its Activated event:
-      // Mono raises it only for a child that is not the container's active control yet, which the next child already is.
+      // The tab that takes the closed one's place (or the last tab) becomes the active child.
       if (index >= 0 && m_children.Count > 0) {
-        foreach (Control control in m_container.Controls) {
-          if (control is MdiClient) {
-            m_container.ActiveControl = control;
-          }
-        }
-        m_children[Math.Min(index, m_children.Count - 1)].Activate();
+        Form next = m_children[Math.Min(index, m_children.Count - 1)];
+        MarkActiveChild(next);
+        next.Activate();
       }
       UpdateTabs();
     }

@@ -373,10 +373,7 @@ namespace XCT.Tests.P053_UIPProject
         [Fact]
         public void Exit_AsksOnceForEachModifiedProject()
         {
-            // The close command as the configuration view finds it, with its texts (the project menu's plug-in needs the main window's).
-            string closeNode = System.IO.Path.Combine(App.NewDir(), "CloseProjectCmdObject.plugin.xml");
-            System.IO.File.WriteAllText(closeNode, App.Plugin("CloseProjectCmdObject", "<Resources><Resource location=\"" + typeof(CloseProjectCmd).Assembly.Location + "\"/></Resources>" + App.Extension("Application.GUI.MainWindow.MenuSystem.Items", App.Reflect("CloseProjectCmdObject", typeof(CloseProjectCmd)))));
-            P049_BLW.BlwApp.Run(ws =>
+            InTabs((ws, main) =>
             {
                 string dir = App.NewDir();
                 IProject[] projects = new IProject[4];
@@ -391,10 +388,6 @@ namespace XCT.Tests.P053_UIPProject
                     projects[i].Configurations[0].CreateMemorySegment();
                     Assert.True(projects[i].ModificationController.Modified);
                 }
-                Form main = new Form { IsMdiContainer = true };
-                Syncfusion.Windows.Forms.Tools.TabbedMDIManager tabs = new Syncfusion.Windows.Forms.Tools.TabbedMDIManager();
-                tabs.AttachToMdiContainer(main);
-                main.Show();
                 Form first = null;
                 foreach (IProject project in projects)
                 {
@@ -404,21 +397,71 @@ namespace XCT.Tests.P053_UIPProject
                 }
                 first.Activate();
                 Assert.Same(projects[0], ws.ActiveProject);
-                try
+                // New projects are temporary: Yes takes the name and path the prompt asks for.
+                var shown = Xct.Answering(main.Close, form =>
                 {
-                    // New projects are temporary: Yes takes the name and path the prompt asks for.
-                    var shown = Xct.Answering(main.Close, form =>
-                    {
-                        ((ITempProjectMessageForm)form).ProjectName = "P0";
-                        ((ITempProjectMessageForm)form).FilePath = files[0];
-                        form.DialogResult = DialogResult.Yes;
-                    }, Xct.Close(DialogResult.No), Xct.Close(DialogResult.Cancel));
-                    Assert.Equal(3, shown.Count);
-                    Assert.NotEqual(before, System.IO.File.GetLastWriteTimeUtc(files[0]));
-                    Assert.Equal(before, System.IO.File.GetLastWriteTimeUtc(files[1]));
-                    Assert.Equal(new[] { projects[2], projects[3] }, System.Linq.Enumerable.ToArray(ws.Projects));
-                    Assert.False(main.IsDisposed);
+                    ((ITempProjectMessageForm)form).ProjectName = "P0";
+                    ((ITempProjectMessageForm)form).FilePath = files[0];
+                    form.DialogResult = DialogResult.Yes;
+                }, Xct.Close(DialogResult.No), Xct.Close(DialogResult.Cancel));
+                Assert.Equal(3, shown.Count);
+                Assert.NotEqual(before, System.IO.File.GetLastWriteTimeUtc(files[0]));
+                Assert.Equal(before, System.IO.File.GetLastWriteTimeUtc(files[1]));
+                Assert.Equal(new[] { projects[2], projects[3] }, System.Linq.Enumerable.ToArray(ws.Projects));
+                Assert.False(main.IsDisposed);
+            });
+        }
+
+        /// <summary>
+        /// The workspace's active project, which File > Save Project and Close Project act on, is the one whose tab is shown:
+        /// after a view opens, a tab is clicked (while a pad holds the focus, as the hardware list does) and the shown view
+        /// closes with its project (the tab in its place is shown).
+        /// </summary>
+        [Fact]
+        public void ActiveProject_IsTheOneOfTheTabShown_AfterOpenSwitchAndClose()
+        {
+            InTabs((ws, main) =>
+            {
+                string dir = App.NewDir();
+                TextBox pad = new TextBox { Dock = DockStyle.Left };
+                main.Controls.Add(pad);
+                IProject[] projects = new IProject[3];
+                for (int i = 0; i < 3; i++)
+                {
+                    projects[i] = P049_BLW.BlwApp.NewProject(ws, System.IO.Path.Combine(dir, "P" + i + ".xct"));
+                    main.ActiveControl = pad;
+                    new DORSAVEL.XCT.GUI.Tabbing.TabbingForm { Configuration = projects[i].Configurations[0], MdiParent = main }.Show();
+                    Assert.Same(projects[i], ws.ActiveProject);
                 }
+                ToolStrip strip = System.Linq.Enumerable.Single(System.Linq.Enumerable.OfType<ToolStrip>(main.Controls));
+                foreach (int i in new[] { 2, 0, 1 })
+                {
+                    main.ActiveControl = pad;
+                    strip.Items[i].PerformClick();
+                    Assert.Same(projects[i], ws.ActiveProject);
+                }
+                Xct.Answering(main.ActiveMdiChild.Close, Xct.Close(DialogResult.No));
+                Assert.Equal(new[] { projects[0], projects[2] }, System.Linq.Enumerable.ToArray(ws.Projects));
+                Assert.Same(projects[2], ((DORSAVEL.XCT.GUI.Tabbing.TabbingForm)main.ActiveMdiChild).Configuration.Project);
+                Assert.Same(projects[2], ws.ActiveProject);
+            });
+        }
+
+        /// <summary>
+        /// Runs the body with a main window that shows the configuration views as tabs in its MDI area; the views find the
+        /// close command with its texts (the project menu's plug-in needs the main window's). The projects left open are closed.
+        /// </summary>
+        static void InTabs(System.Action<IWorkspace, Form> body)
+        {
+            string closeNode = System.IO.Path.Combine(App.NewDir(), "CloseProjectCmdObject.plugin.xml");
+            System.IO.File.WriteAllText(closeNode, App.Plugin("CloseProjectCmdObject", "<Resources><Resource location=\"" + typeof(CloseProjectCmd).Assembly.Location + "\"/></Resources>" + App.Extension("Application.GUI.MainWindow.MenuSystem.Items", App.Reflect("CloseProjectCmdObject", typeof(CloseProjectCmd)))));
+            P049_BLW.BlwApp.Run(ws =>
+            {
+                Form main = new Form { IsMdiContainer = true };
+                Syncfusion.Windows.Forms.Tools.TabbedMDIManager tabs = new Syncfusion.Windows.Forms.Tools.TabbedMDIManager();
+                tabs.AttachToMdiContainer(main);
+                main.Show();
+                try { body(ws, main); }
                 finally
                 {
                     foreach (IProject project in System.Linq.Enumerable.ToArray(ws.Projects))
