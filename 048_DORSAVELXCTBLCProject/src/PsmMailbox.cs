@@ -14,7 +14,7 @@ namespace DORSAVEL.XCT.BLC.Project
         EcuSensPlus = 6,
         Psm1 = 7,
         Psm2 = 8,
-        NOT_DEFINED = VersionNotUsed,
+        NOT_DEFINED = 0,
         NotAvailable = VersionNotUsed,
         _2_0 = OMD,
         _3_0 = EBC,

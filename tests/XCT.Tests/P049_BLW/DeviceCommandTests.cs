@@ -19,7 +19,7 @@ namespace XCT.Tests.P049_BLW
         /// Stand-in devices with their own state folder; the XETK-S30.1 already holds the configuration of the given
         /// project file (as a configured device does). The search then runs over the selected loopback adapter.
         /// </summary>
-        static IDevice SearchConfiguredDevice(IWorkspace ws, string projectFile)
+        internal static IDevice SearchConfiguredDevice(IWorkspace ws, string projectFile)
         {
             string dir = P016_FrameworkCore.TestApplication.NewDir();
             string settings = Path.Combine(dir, "Asap1bAccess.StandIn.xml");
@@ -163,6 +163,7 @@ namespace XCT.Tests.P049_BLW
                 var import = BlwApp.Cmd<DORSAVEL.XCT.BLW.Project.IImportA2LFileCmd>("ImportA2lFileCmd", c => c.FilePath = a2l);
                 IProject project = BlwApp.Cmd<DORSAVEL.XCT.BLW.Project.IOpenProjectCmd>("OpenProjectCmd", c => c.FilePath = import.ProjectFilePath).Project;
                 Assert.Equal(CalibrationHandleStatus.Ok, Assert.Single(project.ProjectData.CalibrationHandles).Status);
+                Assert.Equal(EInvalidtyType.None, project.Configurations[0].CheckConfigValidity(true));
 
                 BlwApp.Cmd<DORSAVEL.XCT.BLW.Project.IDownloadConfigurationCmd>("DownloadConfigurationToCmd", c => { c.Configuration = project.Configurations[0]; c.Device = device; });
                 Assert.True(device == project.Configurations[0].Device, Log);
