@@ -1,7 +1,8 @@
 <?xml version="1.0" encoding="utf-8"?>
 <!-- One MOD_PAR/CALIBRATION_METHOD of the generic A2L XML into its calibration handles: each CALIBRATION_HANDLE
      lists <handle> <original address> <size>, a non-moveable one then its <emulated address> (a moveable one without
-     it is left unplaced, 0xFFFFFFFF). Non-moveable methods give CALIBRATION_HANDLES_NON_MOVEABLE. -->
+     it is left unplaced, 0xFFFFFFFF, for the tool to place: dynamic usage, else fixed). Non-moveable methods give
+     CALIBRATION_HANDLES_NON_MOVEABLE. -->
 <xsl:stylesheet version="1.0" xmlns:xsl="http://www.w3.org/1999/XSL/Transform">
   <xsl:output method="xml" indent="yes"/>
 
@@ -24,7 +25,12 @@
               <xsl:otherwise>4294967295</xsl:otherwise>
             </xsl:choose>
           </EMULATED_ADDRESS>
-          <USAGE>FIXED</USAGE>
+          <USAGE>
+            <xsl:choose>
+              <xsl:when test="Handle/SubElement[4]">FIXED</xsl:when>
+              <xsl:otherwise>DYNAMIC</xsl:otherwise>
+            </xsl:choose>
+          </USAGE>
         </CALIBRATION_HANDLE>
       </xsl:for-each>
     </xsl:element>

@@ -172,6 +172,7 @@ namespace XCT.Tests.P049_BLW
                 ICalibrationHandle handle = Assert.Single(ws.Projects.Cast<IProject>().Single(p => p.Name == "Uploaded").ProjectData.CalibrationHandles);
                 Assert.Equal("0 800000 1000 D0011000", handle.Handle + " " + handle.OriginalAddress.ToString("X") + " " + handle.Size.ToString("X") + " " + handle.EmulatedAddress.ToString("X"));
                 Assert.Equal(CalibrationHandleStatus.Ok, handle.Status);
+                Assert.Equal(CalibrationHandleUsage.Fixed, handle.Usage);
             });
         }
     }
