@@ -761,9 +761,11 @@ namespace DORSAVEL.XCT.GUI.MemoryEditors
             // before a version is shown.
             this.UpdateLertVersionSelection();
 
-            // After an upload the editor always switches to measurement only. The None enabler
-            // also activates None in the model.
-            this._lertVersionsEnablers[LertVersions.None]();
+            // As after a load, measurement only is forced only if the uploaded data has it active.
+            if (sender.Project.ProjectData.CalibrationHandles.IsLertVersionActive(LertVersions.None))
+            {
+                this._lertVersionsEnablers[LertVersions.None]();
+            }
 
             this.RefreshUi();
             this.PopulateFlashRangeSpecificHandles();

@@ -95,5 +95,26 @@ namespace XCT.Tests.P041_MemoryEditors
                 EditorApp.Unhook(page);
             });
         }
+
+        /// <summary>An upload into the configuration the editor shows keeps the device's fixed size handle (measurement only before).</summary>
+        [Fact]
+        public void Upload_KeepsTheDevicesFixedSizeHandle()
+        {
+            string shipped = Environment.GetEnvironmentVariable("ASAP1B_STANDIN_SETTINGS");
+            try
+            {
+                EditorApp.Run("XETK-S30.1", (ws, config) =>
+                {
+                    var page = new MemoryLayoutEditor();
+                    page.Configuration = config;
+                    IDevice device = P049_BLW.DeviceCommandTests.SearchConfiguredDevice(ws, config.Project.FilePath);
+                    P049_BLW.BlwApp.Cmd<Solrolin.Framework.Core.Commands.ICommand>("UploadConfigurationCmd", c => { ((IDeviceAssignment)c).Device = device; ((IConfigAssignment)c).Configuration = config; });
+                    Assert.True(config.Project.ProjectData.CalibrationHandles.IsLertVersionActive(LertVersions.V01_Old));
+                    Assert.Single(config.Project.ProjectData.CalibrationHandles);
+                    EditorApp.Unhook(page);
+                });
+            }
+            finally { Environment.SetEnvironmentVariable("ASAP1B_STANDIN_SETTINGS", shipped); }
+        }
     }
 }
