@@ -39,14 +39,7 @@ namespace XCT.Tests.P037_HardwareList
                     doc.Load(file);
                     File.WriteAllText(Path.Combine(state, "configuration.xml"), doc.SelectSingleNode("XCT/ETK_XETK_DATA").OuterXml);
 
-                    File.WriteAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, Path.GetFileName(Environment.GetCommandLineArgs()[0])).Replace(".exe", ".bin"), "");
-                    var adapters = SAF.New<DORSAVEL.XCT.HAC.Project.INetworkAdapterManager>("XCT.HAC.NetworkAdapterManager");
-                    adapters.UpdateNwAdapters();
-                    foreach (var adapter in adapters.NetworkAdapters)
-                        for (int i = 0; i < adapter.ipAddList.Count; i++)
-                            if (adapter.ipAddList[i].StartsWith("127."))
-                                adapter.selectedByUserList.Add((uint)i);
-                    BlwApp.Cmd<ICommand>("RefreshHardwareCmd");
+                    BlwApp.SearchStandIns();
                     for (int i = 0; i < 50 && ws.Devices.Count == 0; i++)
                     {
                         ws.Update();

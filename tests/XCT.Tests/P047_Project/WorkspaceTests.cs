@@ -26,7 +26,7 @@ namespace XCT.Tests.P047_Project
                 Environment.SetEnvironmentVariable("ASAP1B_STANDIN_SETTINGS", settings);
                 int start;
                 lock (TestLog.Entries) start = TestLog.Entries.Count;
-                DeviceCommandTests.SearchStandIns();
+                BlwApp.SearchStandIns();
                 // The search restarts the hardware poll; the update waits for the hardware lock the poll's tick holds.
                 lock (SAF.New<DORSAVEL.XCT.HAC.Project.IHardware>("XCT.HAC.Hardware").Synchronization.SyncRoot)
                     ws.Update();

@@ -109,6 +109,20 @@ namespace XCT.Tests.P049_BLW
             return ws.Projects.Cast<IProject>().Last();
         }
 
+        /// <summary>Runs the search command over the loopback adapter, selected as the user selects it.</summary>
+        public static void SearchStandIns()
+        {
+            string bin = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, Path.GetFileName(Environment.GetCommandLineArgs()[0])).Replace(".exe", ".bin");
+            File.WriteAllText(bin, "");
+            var adapters = SAF.New<DORSAVEL.XCT.HAC.Project.INetworkAdapterManager>("XCT.HAC.NetworkAdapterManager");
+            adapters.UpdateNwAdapters();
+            foreach (var adapter in adapters.NetworkAdapters)
+                for (int i = 0; i < adapter.ipAddList.Count; i++)
+                    if (adapter.ipAddList[i].StartsWith("127."))
+                        adapter.selectedByUserList.Add((uint)i);
+            Cmd<ICommand>("RefreshHardwareCmd");
+        }
+
         /// <summary>Creates the command by its SAF name, lets the caller assign its inputs and runs it.</summary>
         public static T Cmd<T>(string name, Action<T> assign = null) where T : class
         {

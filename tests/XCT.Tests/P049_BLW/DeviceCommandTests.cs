@@ -36,7 +36,7 @@ namespace XCT.Tests.P049_BLW
         /// <summary>Searches the stand-in devices over the selected loopback adapter; the XETK-S30.1 must be found with its model.</summary>
         static IDevice Search(IWorkspace ws)
         {
-            SearchStandIns();
+            BlwApp.SearchStandIns();
             // As the console and the main window's timer do: the workspace takes the found devices on Update.
             for (int i = 0; i < 50 && ws.Devices.Count == 0; i++)
             {
@@ -46,20 +46,6 @@ namespace XCT.Tests.P049_BLW
             IDevice device = ws.Devices.Cast<IDevice>().FirstOrDefault(d => d.ModelIdentifier == "XETK-S30.1");
             Assert.True(device != null, ws.Devices.Count + " " + string.Join(",", ws.Devices.Cast<IDevice>().Select(d => d.ModelIdentifier)) + Log);
             return device;
-        }
-
-        /// <summary>Runs the search command over the loopback adapter, selected as the user selects it.</summary>
-        internal static void SearchStandIns()
-        {
-            string bin = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, Path.GetFileName(Environment.GetCommandLineArgs()[0])).Replace(".exe", ".bin");
-            File.WriteAllText(bin, "");
-            var adapters = SAF.New<DORSAVEL.XCT.HAC.Project.INetworkAdapterManager>("XCT.HAC.NetworkAdapterManager");
-            adapters.UpdateNwAdapters();
-            foreach (var adapter in adapters.NetworkAdapters)
-                for (int i = 0; i < adapter.ipAddList.Count; i++)
-                    if (adapter.ipAddList[i].StartsWith("127."))
-                        adapter.selectedByUserList.Add((uint)i);
-            BlwApp.Cmd<ICommand>("RefreshHardwareCmd");
         }
 
         /// <summary>Runs each body in an application of its own (one start of the program each) and gives the stand-in
