@@ -87,13 +87,7 @@ namespace Syncfusion.Windows.Forms.Tools {
 
     /// <summary>Keeps the tabs docked right above the MDI area (just before the MdiClient in docking order).</summary>
     private void PlaceTabs() {
-      int clientIndex = -1;
-      for (int i = 0; i < m_container.Controls.Count; ++i) {
-        if (m_container.Controls[i] is MdiClient) {
-          clientIndex = i;
-        }
-      }
-      int wanted = clientIndex + 1;
+      int wanted = m_container.Controls.GetChildIndex(m_client) + 1;
       if (m_container.Controls.GetChildIndex(m_tabs) != wanted && wanted < m_container.Controls.Count) {
         m_container.Controls.SetChildIndex(m_tabs, wanted);
       }
