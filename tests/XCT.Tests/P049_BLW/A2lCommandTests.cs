@@ -132,9 +132,14 @@ namespace XCT.Tests.P049_BLW
             BlwApp.Run(ws =>
             {
                 IProject project = Import(Sample("XetkS30.a2l"));
-                A2lExportResult result = project.GetA2LMerge(EtkExportSettings(project), Sample("XetkS30.a2l"));
+                IA2LExportSettings settings = EtkExportSettings(project);
+                // As A2L > Merge A2L Entries into Existing File sets it: the merge writes the SYNCHRONIZED_DMA_STIM AML.
+                settings.SyncDmaStimExport = true;
+                A2lExportResult result = project.GetA2LMerge(settings, Sample("XetkS30.a2l"));
                 Assert.Contains("/begin PROJECT Demo", result.A2LExport);
                 Assert.Contains("ETK_XETK_AML_VERSION_2_11_0", result.A2LExport);
+                Assert.Contains("\"SYNCHRONIZED_DMA_STIM\" struct", result.A2LExport);
+                Assert.DoesNotContain("AML file not found", result.A2LExport);
             });
         }
 

@@ -132,7 +132,8 @@ namespace XCT.Tests.P049_BLW
 
         /// <summary>
         /// A moveable calibration handle of an A2L that lies in the MPC5777M's default overlay layout and is emulated in
-        /// the A2L's DATA RAM segment is valid, and a download and Upload As New Project keep it valid.
+        /// the A2L's DATA RAM segment is valid, and a download and Upload As New Project keep it valid. The A2L's reference
+        /// data lies in the CPU's data flash, where the handle lies, and passes the check the download runs.
         /// </summary>
         [Fact]
         public void CalibrationHandle_SurvivesDownloadAndUploadAsNewProject()
@@ -141,6 +142,7 @@ namespace XCT.Tests.P049_BLW
             {
                 string a2l = Path.Combine(P016_FrameworkCore.TestApplication.NewDir(), "Bench.a2l");
                 File.WriteAllText(a2l, File.ReadAllText(BenchA2l()).Replace("    /end MOD_PAR",
+                    "      /begin MEMORY_SEGMENT RefData \"\" DATA FLASH INTERN 0x00800000 0x40000 -1 -1 -1 -1 -1\n      /end MEMORY_SEGMENT\n" +
                     "      /begin CALIBRATION_METHOD \"FixedSizeMoveableEmuRAM\" 1\n        /begin CALIBRATION_HANDLE 0 0x00800000 0x1000 0xD0011000\n        /end CALIBRATION_HANDLE\n      /end CALIBRATION_METHOD\n    /end MOD_PAR"));
                 // The device holds a new project's configuration (its default handle is not emulated) before the download.
                 string seed = Path.Combine(P016_FrameworkCore.TestApplication.NewDir(), "Seed.xct");
