@@ -61,8 +61,8 @@ namespace XCT.Tests.P037_HardwareList
                         // the rows the device model names, with the values the device reports (converted as the model says)
                         var rows = P053_UIPProject.Xct.All(pad).OfType<ListView>().Where(l => l != devices)
                             .SelectMany(l => l.Items.Cast<ListViewItem>()).ToDictionary(i => i.Text, i => i.SubItems[1].Text);
-                        Assert.Equal("127.0.0.2", rows["Device info default ip address"]);
-                        Assert.Equal("255.0.0.0", rows["Device info default sub net"]);
+                        Assert.Equal("127.0.0.2", rows["Default IP address"]);
+                        Assert.Equal("255.0.0.0", rows["Default subnet"]);
                     }
                 });
             }
