@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using DORSAVEL.XCT.BLC.Project;
 using DORSAVEL.XCT.BLW.Project;
@@ -99,7 +100,7 @@ namespace XCT.Tests.P049_BLW
                 IProject project = Import(Sample("XetkS30.a2l"));
                 A2lExportResult result = project.GetA2lExport(EtkExportSettings(project));
                 Assert.Contains("ETK_XETK_AML_VERSION_2_11_0", result.A2LExport);
-                Assert.Contains("\"ETK_XETK\" taggedstruct", result.A2LExport);
+                Assert.Contains("\"ETK_XETK\" struct", result.A2LExport);
                 Assert.DoesNotContain("AML file not found", result.A2LExport);
                 Assert.Contains("Code \"Program code\" CODE FLASH", result.A2LExport);
             });
@@ -140,6 +141,14 @@ namespace XCT.Tests.P049_BLW
                 Assert.Contains("ETK_XETK_AML_VERSION_2_11_0", result.A2LExport);
                 Assert.Contains("\"SYNCHRONIZED_DMA_STIM\" struct", result.A2LExport);
                 Assert.DoesNotContain("AML file not found", result.A2LExport);
+
+                // A merge into the merged file replaces the AML definitions it holds: each stands once, in the one IF_DATA union.
+                string merged = Path.Combine(P016_FrameworkCore.TestApplication.NewDir(), "Merged.a2l");
+                File.WriteAllText(merged, result.A2LExport);
+                string again = project.GetA2LMerge(settings, merged).A2LExport;
+                Assert.Single(Regex.Matches(again, "\"ETK_XETK\" struct"));
+                Assert.Single(Regex.Matches(again, "\"SYNCHRONIZED_DMA_STIM\" struct"));
+                Assert.Single(Regex.Matches(again, "taggedunion if_data"));
             });
         }
 
