@@ -132,6 +132,11 @@ namespace DORSAVEL.XCT.UIP.HardwareList
                     // the error summary below still runs.
                     ServiceProxy.ErrorBuffer.Add("");
                 }
+                finally
+                {
+                    // Also where no download ran, so that no busy form's clock is left ticking.
+                    busyForm.HideWindow();
+                }
 
                 //Handle error case if any
                 if (ServiceProxy.ErrorMessaging.CountErrors() > 0)

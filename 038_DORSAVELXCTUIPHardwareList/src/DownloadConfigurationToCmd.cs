@@ -115,9 +115,13 @@ namespace DORSAVEL.XCT.UIP.HardwareList
 				}
 				catch (Exception ex)
 				{
-					msgForm.HideWindow();
 					ServiceProxy.Logging.AddEntry(ex);
 					ServiceProxy.ErrorBuffer.Add(ex.Message);
+				}
+				finally
+				{
+					// Also where no download ran, so that no busy form's clock is left ticking.
+					msgForm.HideWindow();
 				}
 
 				if (ServiceProxy.ErrorMessaging.CountErrors() > 0)

@@ -30,9 +30,6 @@ namespace DORSAVEL.XCT.UIP.Project.Helpers
             catch (ApplicationException ex)
             {
                 ServiceProxy.ErrorBuffer.Add(ex.Message);
-                // The busy form is hidden before the error dialog appears; the action is expected
-                // to hide it on success.
-                dlgBusy?.HideWindow();
             }
             catch (Exception ex)
             {
@@ -40,8 +37,11 @@ namespace DORSAVEL.XCT.UIP.Project.Helpers
                 // An empty entry still counts as an error, so the dialog is shown while details go
                 // only to the log.
                 ServiceProxy.ErrorBuffer.Add("");
-                dlgBusy?.HideWindow();
             }
+
+            // The busy form is hidden (its clock stopped) however the action ended, also where it
+            // never showed it, and before the error dialog appears.
+            dlgBusy?.HideWindow();
 
             // Errors the action added itself to the buffer are reported here too, even if it threw
             // nothing.

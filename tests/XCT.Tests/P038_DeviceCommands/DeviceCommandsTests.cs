@@ -175,7 +175,8 @@ namespace XCT.Tests.P038_DeviceCommands
         public void Download_AsksFirst_AndRefusesAnInvalidConfiguration()
         {
             Fake download = new Fake(typeof(Solrolin.Framework.Core.Commands.ICommand), typeof(IConfigAssignment));
-            string nodes = App.Extension("XCT.GUI", App.Reflect("DownloadMessageForm", typeof(DownloadMessageForm)), Xct.Object("BusyMessageForm", Fake.Of<IBusyMessageForm>()))
+            Fake busy = new Fake(typeof(IBusyMessageForm));
+            string nodes = App.Extension("XCT.GUI", App.Reflect("DownloadMessageForm", typeof(DownloadMessageForm)), Xct.Object("BusyMessageForm", busy.Proxy))
                 + Forms + App.Extension("XCT.BLW", Xct.Object("DownloadConfigurationCmd", download.Proxy));
             Xct.Run(nodes, a =>
             {
@@ -187,6 +188,8 @@ namespace XCT.Tests.P038_DeviceCommands
 
                 Assert.Single(Xct.Answering(new DownloadConfigurationCmd().Run, Xct.Close(DialogResult.Cancel)));
                 Assert.Empty(download.Log);
+                // The busy message made for the run is hidden (its clock stopped) though it never showed.
+                Assert.Equal(new[] { "HideWindow" }, busy.Log);
 
                 Xct.Answering(new DownloadConfigurationCmd().Run, Xct.Close(DialogResult.OK));
                 Assert.Same(config, download.Values["Configuration"]);
@@ -226,7 +229,8 @@ namespace XCT.Tests.P038_DeviceCommands
         {
             Fake download = new Fake(typeof(DORSAVEL.XCT.BLW.Project.IDownloadConfigurationCmd));
             Fake settings = new Fake(typeof(IApplicationSettings));
-            string nodes = App.Extension("XCT.GUI", App.Reflect("DownloadMessageForm", typeof(DownloadMessageForm)), Xct.Object("BusyMessageForm", Fake.Of<IBusyMessageForm>()))
+            Fake busy = new Fake(typeof(IBusyMessageForm));
+            string nodes = App.Extension("XCT.GUI", App.Reflect("DownloadMessageForm", typeof(DownloadMessageForm)), Xct.Object("BusyMessageForm", busy.Proxy))
                 + Forms + App.Extension("XCT.BLW", Xct.Object("DownloadConfigurationToCmd", download.Proxy)) + App.Extension("XCT.BLC", Xct.Object("ApplicationSettings", settings.Proxy));
             Xct.Run(nodes, a =>
             {
@@ -242,6 +246,7 @@ namespace XCT.Tests.P038_DeviceCommands
 
                 Assert.Single(Xct.Answering(cmd.Run, Xct.Close(DialogResult.Cancel)));
                 Assert.Empty(download.Log);
+                Assert.Equal(new[] { "HideWindow" }, busy.Log);
 
                 var shown = Xct.Answering(cmd.Run, form => { ((IMessageFormExtended)form).UserOption = true; form.DialogResult = DialogResult.OK; }, Xct.Close(DialogResult.OK));
                 Assert.Equal(2, shown.Count);

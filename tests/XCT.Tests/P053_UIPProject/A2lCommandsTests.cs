@@ -40,7 +40,9 @@ namespace XCT.Tests.P053_UIPProject
             return project;
         }
 
-        static readonly string Forms = App.Extension("XCT.GUI", App.Reflect("MessageForm", typeof(MessageForm)), Xct.Object("BusyMessageForm", Fake.Of<IBusyMessageForm>()),
+        static readonly Fake Busy = new Fake(typeof(IBusyMessageForm));
+
+        static readonly string Forms = App.Extension("XCT.GUI", App.Reflect("MessageForm", typeof(MessageForm)), Xct.Object("BusyMessageForm", Busy.Proxy),
             App.Reflect("A2LExportForm", typeof(A2LExportForm)), App.Reflect("TransportLayerSelectionForm", typeof(TransportLayerSelectionForm)));
 
         /// <summary>
@@ -84,12 +86,15 @@ namespace XCT.Tests.P053_UIPProject
                 Fake.Get(project).Calls["CheckProjectValidity"] = args => { args[1] = "Engine XETK"; return EInvalidtyType.MemorySegments; };
                 Xct.Workspace.Values["ActiveProject"] = project;
                 string message = null;
+                Busy.Log.Clear();
 
                 var shown = Xct.Answering(new ExportA2lEntriesCmd().Run, form => { message = ((IMessageForm)form).Message; form.DialogResult = DialogResult.OK; });
 
                 Assert.Equal(new[] { "Project 'Engine' is invalid" }, shown);
                 Assert.Equal("The configuration 'Engine XETK' is invalid: Invalid Project Memory Segments. Correct it before exporting the A2L entries.", message);
                 Assert.DoesNotContain("GetA2lExport", Fake.Get(project).Log);
+                // The busy message made for the run is hidden (its clock stopped) though it never showed.
+                Assert.Equal(new[] { "HideWindow" }, Busy.Log);
             }, typeof(ExportA2lEntriesCmd), typeof(MessageForm));
         }
             /// <summary>
