@@ -17,19 +17,21 @@ namespace Solrolin.Framework.Core.GAL.SyncFusionUI
     {
         private static Thread s_thread;
         private static Form s_splashScreen;
+        private static readonly ManualResetEvent s_shown = new ManualResetEvent(false);
 
         public SfProgressSplashScreen()
         {
         }
 
         /// <summary>
-        /// Application.Run with no form keeps a message loop alive on this thread so the form shown
-        /// just before stays responsive.
+        /// Application.Run with the form shown just before keeps a message loop alive on this thread
+        /// so the form stays responsive; the loop ends when the form is disposed.
         /// </summary>
         private static void ThreadProc()
         {
             s_splashScreen.Show();
-            Application.Run();
+            s_shown.Set();
+            Application.Run(s_splashScreen);
         }
 
         public void ShowWindow()
@@ -63,12 +65,14 @@ namespace Solrolin.Framework.Core.GAL.SyncFusionUI
             if (s_splashScreen != null)
             {
                 Form splashScreen = s_splashScreen;
-                MethodInvoker close = delegate { splashScreen.Hide(); splashScreen.Dispose(); };
-                // The form is hidden and disposed on the splash thread that shows it, then the
-                // message loop thread is aborted; both statics are cleared so ShowWindow can start
-                // a new splash.
-                if (splashScreen.InvokeRequired) splashScreen.Invoke(close); else close();
-                s_thread.Abort();
+                // Once the splash thread has shown the form (its window belongs to that thread), the
+                // form is hidden and disposed there, which ends the thread's message loop; the thread
+                // is waited for, so nothing of the splash runs on. Both statics are cleared so
+                // ShowWindow can start a new splash.
+                s_shown.WaitOne();
+                splashScreen.Invoke((MethodInvoker)delegate { splashScreen.Hide(); splashScreen.Dispose(); });
+                s_thread.Join();
+                s_shown.Reset();
                 s_splashScreen = null;
                 s_thread = null;
             }

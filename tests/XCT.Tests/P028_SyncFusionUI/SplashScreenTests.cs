@@ -3,6 +3,7 @@ using System.IO;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using Solrolin.Framework.Core.GAL;
 using Solrolin.Framework.Core.GAL.SyncFusionUI;
 using Syncfusion.Windows.Forms.Tools;
 using Xunit;
@@ -32,13 +33,15 @@ namespace XCT.Tests.P028_SyncFusionUI
             string main = GuiApp.Services + "<Resources><Resource location=\"" + syncFusionUI + "\"/></Resources>"
                 + App.Extension("Application", "<Reflect extension=\"SplashScreen\" type=\"" + Splash028.FullName + "\" assembly=\"" + syncFusionUI + "\"/>");
             Form shown = null;
+            Thread thread = null;
             int progress = -1;
             App.Run(main, a =>
             {
                 // OnStartup: the splash thread shows the form; the start-up states set its progress.
                 Form form = (Form)Field(Splash028, null, "s_splashScreen");
-                for (int i = 0; i < 100 && !form.Visible; i++)
-                    Thread.Sleep(20);
+                thread = (Thread)Field(Splash028, null, "s_thread");
+                // The splash thread signals when it has shown the form.
+                ((WaitHandle)Field(Splash028, null, "s_shown")).WaitOne(TimeSpan.FromMinutes(1));
                 shown = form.Visible ? form : null;
                 progress = ((ProgressBarAdv)Field(typeof(SfProgressSplashScreenForm), form, "m_barSplashProgress")).Value;
             }, dir);
@@ -46,7 +49,34 @@ namespace XCT.Tests.P028_SyncFusionUI
             Assert.NotNull(shown);
             Assert.Equal(50, progress);
             Assert.True(shown.IsDisposed);
+            // The splash thread has ended when the splash is closed: nothing of it runs on.
+            Assert.False(thread.IsAlive);
             Assert.Null(Field(Splash028, null, "s_splashScreen"));
+        }
+
+        [Fact]
+        public void ProgressSplashScreen_ClosedRightAfterShowingClosesAndEndsItsThread()
+        {
+            GuiApp.InDomain(GetType(), nameof(CloseAtOnce), App.NewDir());
+        }
+
+        public static void CloseAtOnce(string dir)
+        {
+            string main = GuiApp.Services + "<Resources><Resource location=\"" + Path.Combine(GuiApp.BinDir, "SyncFusionUI.dll") + "\"/></Resources>";
+            App.Run(main, a =>
+            {
+                // Closed before or after its thread has shown the form, as a fast start-up or a busy machine has it.
+                for (int i = 0; i < 20; i++)
+                {
+                    ISplashScreen splash = (ISplashScreen)Activator.CreateInstance(Splash028);
+                    splash.ShowWindow();
+                    Form form = (Form)Field(Splash028, null, "s_splashScreen");
+                    Thread thread = (Thread)Field(Splash028, null, "s_thread");
+                    splash.CloseWindow();
+                    Assert.True(form.IsDisposed);
+                    Assert.False(thread.IsAlive);
+                }
+            }, dir);
         }
     }
 }
