@@ -26,6 +26,13 @@ namespace Cfw.Logging
         private static ulong s_entryCount;
         private static readonly List<string> s_memory = new List<string>();
 
+        static CLoggerClass()
+        {
+            // What is still buffered reaches the file when the program ends, as no program uninitializes the logger.
+            AppDomain.CurrentDomain.ProcessExit += (sender, e) => new CLoggerClass().Uninitialize();
+            AppDomain.CurrentDomain.DomainUnload += (sender, e) => new CLoggerClass().Uninitialize();
+        }
+
         private RegistryKey OpenConfig(bool write)
         {
             RegistryKey root = RegistryKey.OpenBaseKey(RegistryHive.CurrentUser, RegistryView.Registry64);
@@ -169,7 +176,7 @@ namespace Cfw.Logging
                 }
                 s_writer.WriteLine(line);
                 // Categories up to the flush level reach the file at once; the rest when the
-                // buffer fills or the logger is uninitialized.
+                // buffer fills, the logger is uninitialized or the program ends.
                 if (msgType <= GetFlushLevel())
                 {
                     s_writer.Flush();
