@@ -67,7 +67,7 @@ namespace XCT.Tests.P011_ETKA2LHandler
         [InlineData("MEMORY_SEGMENT CalRam \"Calibration data\"", "MEMORY_SEGMENT Code \"Calibration data\"",
             "Check Memory Segments: Name Already Exists (Code).")]
         [InlineData("DISTAB_CFG 13", "DISTAB_CFG 14", "Check Distab: Invalid Version (14).")]
-        [InlineData("TIMER 1 1000", "TIMER 1 5", "Check Timer Trigger: Invalid Period (1, 5, 10, 1000000).")]
+        [InlineData("TIMER 1 1000", "TIMER 1 5", "Timer 1 has the period 5, outside the allowed range of 10 to 1000000.")]
         public void ModelChecks_RejectAFaultWithItsMessage(string from, string to, string message)
         {
             ETK_XETK_DATA model = Load(SampleText.Replace(from, to)).CreateAndUpdateObjectModel(127u);
@@ -79,7 +79,7 @@ namespace XCT.Tests.P011_ETKA2LHandler
         [Theory]
         [InlineData("DATA RAM INTERN 0xD0000000", "DATA DISK INTERN 0xD0000000", "'MEMORY_TYPE' element is invalid")]
         [InlineData("ETK_XETK_AML_VERSION_2_11_0", "ETK_XETK_AML_VERSION_9_9_9",
-            "Data Model AML: Unsupported Version (ETK_XETK_AML_VERSION_9_9_9, ETK Tools).")]
+            "AML version ETK_XETK_AML_VERSION_9_9_9 is not supported by ETK Tools.")]
         [InlineData("CHARACTERISTIC BypSource", "CHARACTERISTIC Other", "Data Model: Bypass Offset Definition Missing (BypOffset).")]
         public void Import_RefusesAnInvalidOrUnknownModel(string from, string to, string message)
         {
