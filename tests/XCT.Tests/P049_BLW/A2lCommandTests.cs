@@ -103,6 +103,18 @@ namespace XCT.Tests.P049_BLW
                 Assert.Contains("\"ETK_XETK\" struct", result.A2LExport);
                 Assert.DoesNotContain("AML file not found", result.A2LExport);
                 Assert.Contains("Code \"Program code\" CODE FLASH", result.A2LExport);
+
+                // With XCP ticked (TCP, the Project Data tab's default XCP AML 1.4) the export holds the XCP structural
+                // definitions its XCPplus AML uses, and no template "not found" comment.
+                IA2LExportSettings settings = EtkExportSettings(project);
+                settings.XcpExport = true;
+                settings.SelectedXcpVersion = FunctionLibrary.Converters.VersionStringToValue("1.4");
+                settings.IpAddress = "127.0.0.1";
+                settings.Tcp = true;
+                string xcp = project.GetA2lExport(settings).A2LExport;
+                Assert.Contains("/begin IF_DATA XCPplus 0x104", xcp);
+                Assert.DoesNotContain("not found", xcp);
+                Assert.Contains("struct Protocol_Layer {", xcp);
             });
         }
 
