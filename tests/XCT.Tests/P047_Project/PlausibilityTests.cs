@@ -74,7 +74,7 @@ namespace XCT.Tests.P047_Project
                 // The model allows priorities up to 16.
                 raster.PriorityNoPlausiCheck = 17;
                 config.Project.PlausibilityCheck();
-                Assert.Contains("max priority exceeded '10ms' '16'", raster.ErrorMessage);
+                Assert.Contains("The priority of raster '10ms' exceeds the maximum priority '16'.", raster.ErrorMessage);
             });
         }
     }
