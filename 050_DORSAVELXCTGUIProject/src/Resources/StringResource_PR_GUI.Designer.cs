@@ -538,7 +538,7 @@ namespace DORSAVEL.XCT.GUI.Project.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Configuration.
+        ///   Looks up a localized string similar to Project.
         /// </summary>
         internal static string Text_Dialog_Project {
             get {
