@@ -503,7 +503,7 @@ namespace DORSAVEL.XCT.UIP.HardwareList.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to "Do you want to save your changes before writing the configuration?.".
+        ///   Looks up a localized string similar to "The configuration has unsaved changes, which the upload overwrites. To keep them, cancel and save the project first.".
         /// </summary>
         internal static string Text_Dialog_SaveBeforeUpload_Message {
             get {
@@ -557,7 +557,7 @@ namespace DORSAVEL.XCT.UIP.HardwareList.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to "Do you want to upload the ECU configuration from the currently connected ECU?.".
+        ///   Looks up a localized string similar to "Do you want to upload the ECU configuration from the currently connected ECU?".
         /// </summary>
         internal static string Text_Dialog_Upload_Message {
             get {
@@ -584,7 +584,7 @@ namespace DORSAVEL.XCT.UIP.HardwareList.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to "Enter the name of the new configuration in which the ECU configuration will be uploaded.".
+        ///   Looks up a localized string similar to "Do you want to upload the ECU configuration from the currently connected ECU into a new configuration of the project?".
         /// </summary>
         internal static string Text_Dialog_UploadAsNewConfig_Message {
             get {

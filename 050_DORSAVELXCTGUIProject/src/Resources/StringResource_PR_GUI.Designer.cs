@@ -294,7 +294,7 @@ namespace DORSAVEL.XCT.GUI.Project.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to The current configuration is:.
+        ///   Looks up a localized string similar to Configuration.
         /// </summary>
         internal static string Text_Dialog_Configuration {
             get {
