@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using System.Text.RegularExpressions;
 using DORSAVEL.XCT.BLC.Project;
 using DORSAVEL.XCT.BLW.Project;
 using Solrolin.Framework.Core.Commands;
@@ -56,6 +57,66 @@ namespace XCT.Tests.P047_Project
                 Assert.Equal("Calib MEMORY_SEGMENT_3 D0010000 10000; EcuVars Var D0040000 2000; Program CODE_BLOCK 80020000 40000; "
                     + "fast5ms 1 1 5000 timer 1; slow50ms 2 2 50000 timer 2; handle 0 800000 1000 FFFFFFFF", again);
                 Assert.Equal(Describe(imported), again);
+            });
+        }
+
+        /// <summary>The A2L export as A2L > Export A2L Entries writes it with the ETK_XETK, XCP and Synchronize DMA Start
+        /// with Stimulation entries checked.</summary>
+        static string Export(IProject project)
+        {
+            IGeneralProjectData general = project.ProjectData.GeneralProjectData;
+            var settings = Solrolin.Framework.Core.SAF.New<IA2LExportSettings>("XCT.BLC.A2LExportSettings");
+            settings.AdaptModelBasedRestrictions(project.Configurations);
+            settings.EtkXetkExport = true;
+            settings.SelectedEtkXetkAmlVersion = FunctionLibrary.Converters.VersionStringToValue(general.EtkXetkAmlVersion);
+            settings.XcpExport = true;
+            settings.SelectedXcpVersion = FunctionLibrary.Converters.VersionStringToValue(general.XcpAmlVersion);
+            settings.IpAddress = general.IPAddress;
+            settings.Port = general.XcpPort;
+            settings.Tcp = true;
+            settings.TransportLayerIntanceTcp = general.TcpTransportLayerInstance;
+            settings.SyncDmaStimExport = true;
+            return project.GetA2lExport(settings).A2LExport;
+        }
+
+        /// <summary>
+        /// A new XETK-S21.0 project with the Bypass-Editor's defaults (DMA mailbox 0xD007FF00), DISTAB 13 and a timer raster
+        /// is exported, the file imported and the new project exported again: each block the patterns below find in the
+        /// first export (the module's IF_DATA ETK_XETK with devices, TP_BLOB and rasters; SYNCHRONIZED_DMA_STIM) stands the
+        /// same in the second.
+        /// </summary>
+        [Fact]
+        public void ExportedXetkS21Project_ExportsAgainWithTheSameIfData()
+        {
+            string[] blocks =
+            {
+                @"/begin IF_DATA ETK_XETK\s+/begin ETK_XETK_LIST.*?/end IF_DATA",
+                @"/begin IF_DATA SYNCHRONIZED_DMA_STIM.*?/end IF_DATA",
+            };
+            BlwApp.Run(ws =>
+            {
+                string dir = P016_FrameworkCore.TestApplication.NewDir(), exported = Path.Combine(dir, "Exported.a2l");
+                IProject project = BlwApp.NewProject(ws, Path.Combine(dir, "S21.xct"), "XETK-S21.0");
+                // The Project Data tab's defaults (the highest AML versions), the Bypass-Editor's "Set to default", a DISTAB
+                // version (an A2L without DISTAB_CFG imports as DISTAB 13) and a raster with a new timer.
+                project.ProjectData.GeneralProjectData.InitializeEtkXetkAmlVersion("2.11.0");
+                project.ProjectData.GeneralProjectData.InitializeXcpAmlVersion("1.4");
+                project.ProjectData.BypassMethods.SynchronizedDmaStim.SetToDefault();
+                project.ProjectData.DistabConfiguration.Version = 13;
+                IConfigData config = project.Configurations[0].ConfigData;
+                config.ConfigRasters.CreateConfigRaster();
+                config.Triggers.CreateTimerTrigger(config.ConfigRasters.ConfigRaster[0], 10);
+                string first = Export(project);
+                File.WriteAllText(exported, first);
+                string second = Export(Import(exported));
+
+                Assert.Contains("0xD007FF00", first);
+                foreach (string block in blocks)
+                {
+                    var expected = Regex.Matches(first, block, RegexOptions.Singleline).Cast<Match>().Select(m => m.Value).ToList();
+                    Assert.NotEmpty(expected);
+                    Assert.Equal(expected, Regex.Matches(second, block, RegexOptions.Singleline).Cast<Match>().Select(m => m.Value));
+                }
             });
         }
     }
