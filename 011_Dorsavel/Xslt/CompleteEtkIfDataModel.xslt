@@ -23,9 +23,11 @@
         <xsl:apply-templates select="RASTER | SOURCE"/>
       </RASTERS>
       <xsl:apply-templates select="../SYNCHRONIZED_DMA_STIM"/>
-      <xsl:if test="IP_ADDRESS">
+      <!-- the IP address of the ETK_XETK block, else the one XCPplus XCP_ON_TCP_IP/XCP_ON_UDP_IP gives its ADDRESS -->
+      <xsl:variable name="ip" select="IP_ADDRESS/Element1/SubElement | ../XCPplus/*/ADDRESS/Element1/SubElement"/>
+      <xsl:if test="$ip">
         <XCP_SETTINGS>
-          <IP_ADDRESS><xsl:value-of select="IP_ADDRESS/Element1/SubElement"/></IP_ADDRESS>
+          <IP_ADDRESS><xsl:value-of select="$ip"/></IP_ADDRESS>
         </XCP_SETTINGS>
       </xsl:if>
     </ETK_XETK_DATA>

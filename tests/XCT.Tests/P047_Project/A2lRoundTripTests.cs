@@ -82,8 +82,9 @@ namespace XCT.Tests.P047_Project
         /// <summary>
         /// A new XETK-S21.0 project with the Bypass-Editor's defaults (DMA mailbox 0xD007FF00), DISTAB 13 and a timer raster
         /// is exported, the file imported and the new project exported again: each block the patterns below find in the
-        /// first export (the module's IF_DATA ETK_XETK with devices, TP_BLOB and rasters; SYNCHRONIZED_DMA_STIM) stands the
-        /// same in the second.
+        /// first export (the module's IF_DATA ETK_XETK with devices, TP_BLOB and rasters; SYNCHRONIZED_DMA_STIM; each memory
+        /// segment's IF_DATA ETK_XETK, in any order; XCP on TCP with the Project Data tab's address, port and transport layer
+        /// instance) stands the same in the second.
         /// </summary>
         [Fact]
         public void ExportedXetkS21Project_ExportsAgainWithTheSameIfData()
@@ -92,17 +93,22 @@ namespace XCT.Tests.P047_Project
             {
                 @"/begin IF_DATA ETK_XETK\s+/begin ETK_XETK_LIST.*?/end IF_DATA",
                 @"/begin IF_DATA SYNCHRONIZED_DMA_STIM.*?/end IF_DATA",
+                @"/begin MEMORY_SEGMENT\s+[^\r\n]*\s+/begin IF_DATA ETK_XETK.*?/end IF_DATA",
+                @"/begin XCP_ON_TCP_IP.*?/end XCP_ON_TCP_IP",
             };
             BlwApp.Run(ws =>
             {
                 string dir = P016_FrameworkCore.TestApplication.NewDir(), exported = Path.Combine(dir, "Exported.a2l");
                 IProject project = BlwApp.NewProject(ws, Path.Combine(dir, "S21.xct"), "XETK-S21.0");
-                // The Project Data tab's defaults (the highest AML versions), the Bypass-Editor's "Set to default", a DISTAB
-                // version (an A2L without DISTAB_CFG imports as DISTAB 13) and a raster with a new timer.
+                // The Project Data tab's defaults (the highest AML versions) and network settings, the Bypass-Editor's "Set to
+                // default", a DISTAB version (an A2L without DISTAB_CFG imports as DISTAB 13) and a raster with a new timer.
                 project.ProjectData.GeneralProjectData.InitializeEtkXetkAmlVersion("2.11.0");
                 project.ProjectData.GeneralProjectData.InitializeXcpAmlVersion("1.4");
                 project.ProjectData.BypassMethods.SynchronizedDmaStim.SetToDefault();
                 project.ProjectData.DistabConfiguration.Version = 13;
+                project.ProjectData.GeneralProjectData.IPAddress = "10.1.2.33";
+                project.ProjectData.GeneralProjectData.XcpPort = 1803;
+                project.ProjectData.GeneralProjectData.TcpTransportLayerInstance = "ETH1";
                 IConfigData config = project.Configurations[0].ConfigData;
                 config.ConfigRasters.CreateConfigRaster();
                 config.Triggers.CreateTimerTrigger(config.ConfigRasters.ConfigRaster[0], 10);
@@ -113,9 +119,9 @@ namespace XCT.Tests.P047_Project
                 Assert.Contains("0xD007FF00", first);
                 foreach (string block in blocks)
                 {
-                    var expected = Regex.Matches(first, block, RegexOptions.Singleline).Cast<Match>().Select(m => m.Value).ToList();
+                    var expected = Regex.Matches(first, block, RegexOptions.Singleline).Cast<Match>().Select(m => m.Value).OrderBy(v => v).ToList();
                     Assert.NotEmpty(expected);
-                    Assert.Equal(expected, Regex.Matches(second, block, RegexOptions.Singleline).Cast<Match>().Select(m => m.Value));
+                    Assert.Equal(expected, Regex.Matches(second, block, RegexOptions.Singleline).Cast<Match>().Select(m => m.Value).OrderBy(v => v));
                 }
             });
         }
