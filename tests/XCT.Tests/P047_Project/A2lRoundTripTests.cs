@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
@@ -47,11 +48,7 @@ namespace XCT.Tests.P047_Project
                 File.WriteAllText(a2l, File.ReadAllText(Sample("Bench.a2l")).Replace("    /end MOD_PAR",
                     "      /begin CALIBRATION_METHOD \"FixedSizeMoveableEmuRAM\" 1\n        /begin CALIBRATION_HANDLE 0 0x00800000 0x1000\n        /end CALIBRATION_HANDLE\n      /end CALIBRATION_METHOD\n    /end MOD_PAR"));
                 IProject imported = Import(a2l);
-                var settings = Solrolin.Framework.Core.SAF.New<IA2LExportSettings>("XCT.BLC.A2LExportSettings");
-                settings.AdaptModelBasedRestrictions(imported.Configurations);
-                settings.EtkXetkExport = true;
-                settings.SelectedEtkXetkAmlVersion = FunctionLibrary.Converters.VersionStringToValue(imported.ProjectData.GeneralProjectData.EtkXetkAmlVersion);
-                File.WriteAllText(exported, imported.GetA2lExport(settings).A2LExport);
+                File.WriteAllText(exported, imported.GetA2lExport(A2lCommandTests.EtkExportSettings(imported)).A2LExport);
 
                 string again = Describe(Import(exported));
                 Assert.Equal("Calib MEMORY_SEGMENT_3 D0010000 10000; EcuVars Var D0040000 2000; Program CODE_BLOCK 80020000 40000; "
@@ -65,10 +62,7 @@ namespace XCT.Tests.P047_Project
         static string Export(IProject project)
         {
             IGeneralProjectData general = project.ProjectData.GeneralProjectData;
-            var settings = Solrolin.Framework.Core.SAF.New<IA2LExportSettings>("XCT.BLC.A2LExportSettings");
-            settings.AdaptModelBasedRestrictions(project.Configurations);
-            settings.EtkXetkExport = true;
-            settings.SelectedEtkXetkAmlVersion = FunctionLibrary.Converters.VersionStringToValue(general.EtkXetkAmlVersion);
+            IA2LExportSettings settings = A2lCommandTests.EtkExportSettings(project);
             settings.XcpExport = true;
             settings.SelectedXcpVersion = FunctionLibrary.Converters.VersionStringToValue(general.XcpAmlVersion);
             settings.IpAddress = general.IPAddress;
@@ -119,9 +113,9 @@ namespace XCT.Tests.P047_Project
                 Assert.Contains("0xD007FF00", first);
                 foreach (string block in blocks)
                 {
-                    var expected = Regex.Matches(first, block, RegexOptions.Singleline).Cast<Match>().Select(m => m.Value).OrderBy(v => v).ToList();
-                    Assert.NotEmpty(expected);
-                    Assert.Equal(expected, Regex.Matches(second, block, RegexOptions.Singleline).Cast<Match>().Select(m => m.Value).OrderBy(v => v));
+                    Func<string, string[]> found = text => Regex.Matches(text, block, RegexOptions.Singleline).Cast<Match>().Select(m => m.Value).OrderBy(v => v).ToArray();
+                    Assert.NotEmpty(found(first));
+                    Assert.Equal(found(first), found(second));
                 }
             });
         }

@@ -83,7 +83,7 @@ namespace XCT.Tests.P049_BLW
         }
 
         /// <summary>Export settings as the export commands fill them for an ETK/XETK export.</summary>
-        static IA2LExportSettings EtkExportSettings(IProject project)
+        internal static IA2LExportSettings EtkExportSettings(IProject project)
         {
             var settings = Solrolin.Framework.Core.SAF.New<IA2LExportSettings>("XCT.BLC.A2LExportSettings");
             settings.AdaptModelBasedRestrictions(project.Configurations);
