@@ -139,6 +139,17 @@ namespace XCT.Tests.P012_ETKDevice
         }
 
         [Fact]
+        public void Xetk_EmulatedCodeSegmentGetsAChecksumRequest()
+        {
+            ECUDeviceBase item = Load(Xetk, null, "ADDRESS_MAPPING 2147483648 2684354560 65536",
+                "ADDRESS_MAPPING 2147483648 2684354560 65536\n /begin ETK_XETK_ACCESS READ_WRITE DEVICES 1 /end ETK_XETK_ACCESS");
+
+            XmlNode checksum = Xml(item.GetECUInfo()).SelectSingleNode("//ResourceDataRequest/ChecksumRequest/Checksum[StartAddress='2147483648']");
+            Assert.NotNull(checksum);
+            Assert.Equal("65536", checksum["Length"].InnerText);
+        }
+
+        [Fact]
         public void Xetk_SignalInfoFileHoldsEveryAddressedSignalWithItsKpBlobExtension()
         {
             ECUDeviceBase item = Load(Xetk);

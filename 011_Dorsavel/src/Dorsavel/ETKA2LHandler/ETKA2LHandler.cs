@@ -37,12 +37,12 @@ public enum xetkAccessType
 	/// </summary>
 	MONITORING_VARIABLE,
 
+	/// <summary>Segment not mapped to the emulation memory (used by the ETK device plug-in).</summary>
+	NOT_MAPPED,
+
 	/// <summary>Name the callers use for NOT_RELEVANT_FOR_ETK_XETK (not written to XML).</summary>
 	[System.Xml.Serialization.XmlIgnore]
 	NONE = NOT_RELEVANT_FOR_ETK_XETK,
-
-	/// <summary>Segment not mapped to the emulation memory (used by the ETK device plug-in).</summary>
-	NOT_MAPPED,
 }
 
 [System.Serializable()]
