@@ -589,9 +589,8 @@ namespace Solrolin.GUI.Logging.AdvancedLoggingCtrl
 				}
 				else
 				{
-					// Removes the observer from the application's default log service, not from
-					// LogServiceID.
-					FrameworkApplication.Instance.GetLoggingManager().RemoveObserver(FrameworkApplication.Instance.GetLogServiceId(),
+					// Removes the observer from the log service given by LogServiceID.
+					FrameworkApplication.Instance.GetLoggingManager().RemoveObserver(LogServiceID,
 																					 this);
 				}
 				m_bInitialized = value;
@@ -935,10 +934,13 @@ namespace Solrolin.GUI.Logging.AdvancedLoggingCtrl
                 {
                     SuperToolTip.MaxWidth = m_listView.Width - 20;
 
-                    // Uses ImageIndex to index both the image list and m_iconNames, so it relies
-                    // on AutoCreateImageList having run and on a known message type.
-                    ToolTipInfo.Header.Image = m_listView.SmallImageList.Images[item.ImageIndex];
-                    ToolTipInfo.Header.Text = m_iconNames[item.ImageIndex];
+                    // Uses ImageIndex to index both the image list and m_iconNames when both
+                    // exist, so it relies on a known message type.
+                    if (m_listView.SmallImageList != null && m_iconNames != null)
+                    {
+                        ToolTipInfo.Header.Image = m_listView.SmallImageList.Images[item.ImageIndex];
+                        ToolTipInfo.Header.Text = m_iconNames[item.ImageIndex];
+                    }
                     ToolTipInfo.Body.Text = ItemText(item);
 
                     SuperToolTip.SetToolTip(m_listView, ToolTipInfo);
