@@ -549,8 +549,8 @@ namespace DORSAVEL.GENESIS.Bootstrapper
             ECheckResult checkResult = ECheckResult.NotExecutable;
             // The initial NotExecutable is passed along so that the catch path inside can map it.
             checkResult = this.ExexuteParallelInstallationCheck(check, checkResult);
-            // Any state other than SearchExecuted or CheckExecuted leaves the entry as it was,
-            // which is Block from CheckBuilder unless an earlier run changed it.
+            // Any state other than SearchExecuted or CheckExecuted takes its verdict from the
+            // mapped result alone, without a user message.
             switch (check.StateMachine)
             {
                 case ParallelInstallationCheck.EStateMachine.SearchExecuted:
@@ -590,6 +590,10 @@ namespace DORSAVEL.GENESIS.Bootstrapper
                         this.BlockerChecks[check] = EBlockerCheckResult.Continue;
                         Logger.LogWriter.WriteLogInfo("Installation can continue. Only allowed parallel installations found");
                     }
+                    break;
+
+                default:
+                    this.BlockerChecks[check] = (checkResult == ECheckResult.Error) ? EBlockerCheckResult.Block : EBlockerCheckResult.Continue;
                     break;
             }
             return this.BlockerChecks[check];
