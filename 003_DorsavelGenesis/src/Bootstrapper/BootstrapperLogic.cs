@@ -511,6 +511,11 @@ namespace DORSAVEL.GENESIS.Bootstrapper
                                 LogWriter.WriteLogInfo(@"Retriggering the command line argument parsing to consider resume settings. Previously passed command line argument will be ignored.");
                                 commandLineArguments = resumeInformation.Arguments.ToList();
                                 ParseCommandLineArguments(commandLineArguments, newGlobalVariables);
+                                if (newGlobalVariables.VerySilentMode)
+                                {
+                                    newGlobalVariables.SilentMode = true;
+                                }
+
                                 newGlobalVariables.HasSetupResumed = true;
                                 this.GlobalVariables = newGlobalVariables;
                             }
@@ -1382,7 +1387,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
 
         private void ReadReadmeData(GlobalVariables globalVariables, Dorsavel.Genesis.BootstrapperConfiguration.Configuration config)
         {
-            if (config.Global.UIElements.Readme == null)
+            if (config.Global.UIElements?.Readme == null)
             {
                 LogWriter.WriteLogInfo("No Readme section defined");
                 return;
@@ -1398,7 +1403,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
 
         private void ReadEULAData(GlobalVariables globalVariables, Dorsavel.Genesis.BootstrapperConfiguration.Configuration config)
         {
-            if (config.Global.UIElements.EULA == null)
+            if (config.Global.UIElements?.EULA == null)
             {
                 LogWriter.WriteLogInfo("No EULA section defined");
                 return;
@@ -1414,7 +1419,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
 
         private void ReadSafetyHintsData(GlobalVariables globalVariables, Dorsavel.Genesis.BootstrapperConfiguration.Configuration config)
         {
-            if (config.Global.UIElements.SafetyHints == null)
+            if (config.Global.UIElements?.SafetyHints == null)
             {
                 LogWriter.WriteLogInfo("No Safety Hints section defined");
                 return;
