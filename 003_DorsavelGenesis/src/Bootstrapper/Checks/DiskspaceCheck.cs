@@ -103,9 +103,20 @@ namespace DORSAVEL.GENESIS.Bootstrapper.Checks
 
             // Targets on the same drive draw from one entry. Example: c:\ has 10000 free, common
             // files need 3000, program files 4000 and the MSI cache 2000, leaving 1000.
-            freeSpaces[commonFilesDrive] -= commonFilesSize;
-            freeSpaces[programFilesDrive] -= programFilesSize;
-            freeSpaces[msiCacheDrive] -= msiCacheSize;
+            if (freeSpaces.ContainsKey(commonFilesDrive))
+            {
+                freeSpaces[commonFilesDrive] -= commonFilesSize;
+            }
+
+            if (freeSpaces.ContainsKey(programFilesDrive))
+            {
+                freeSpaces[programFilesDrive] -= programFilesSize;
+            }
+
+            if (freeSpaces.ContainsKey(msiCacheDrive))
+            {
+                freeSpaces[msiCacheDrive] -= msiCacheSize;
+            }
 
             foreach (KeyValuePair<string, long> freeSpace in freeSpaces)
             {
