@@ -51,12 +51,13 @@ namespace DORSAVEL.GENESIS.Bootstrapper.Checks
                 {
                     stream?.Close();
                 }
+
+                this.Result = ECheckResult.Success;
             }
             catch (IOException)
             {
-                // Success is set only when opening fails; otherwise the result stays as
-                // InitializeCheckResult left it.
-                this.Result = ECheckResult.Success;
+                // Error is set when opening fails because the file is in use.
+                this.Result = ECheckResult.Error;
             }
         }
     }
