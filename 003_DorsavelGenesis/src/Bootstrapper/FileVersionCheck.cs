@@ -86,9 +86,20 @@ namespace DORSAVEL.GENESIS.Bootstrapper
             this.ActualFileVersionInfo = FileVersionInfo.GetVersionInfo(this.Path);
 
             bool result;
-            // new Version throws when the file has no version resource or its version string is
-            // not in dotted numeric form; that exception is not caught here.
-            var actual = new Version(this.ActualFileVersionInfo.FileVersion);
+            // Version.TryParse fails when the file has no version resource or its version string is
+            // not in dotted numeric form; only "=" and "<>" can then be evaluated, as string comparisons.
+            if (!Version.TryParse(this.ActualFileVersionInfo.FileVersion, out var actual) && this.Operator != "=" && this.Operator != "<>")
+            {
+                this.Result = ECheckResult.NotExecutable;
+                this.ResultMessage = "The file '" + this.Path + "' has no valid file version";
+                if (!string.IsNullOrEmpty(this.ErrorMessage))
+                {
+                    this.ResultMessage = this.ResultMessage + "\n " + this.ErrorMessage;
+                }
+
+                return;
+            }
+
             // An empty expected version compares as 0.0, so for example ">" passes for any file
             // with a valid version.
             var expected = new Version();
