@@ -674,12 +674,18 @@ namespace DORSAVEL.GENESIS.Bootstrapper
         }
 
         /// <summary>
-        /// Runs once the background work has ended. During rollback the bar is reset to its
-        /// minimum; otherwise it is filled.
+        /// Runs once the background work has ended. During rollback or when the work threw, the
+        /// bar is reset to its minimum; otherwise it is filled.
         /// </summary>
         private void ThreadWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            this.UpdateProgess(this.GlobalVariables.RollBack ? this.barProgress.Minimum : this.barProgress.Maximum);
+            if (e.Error != null)
+            {
+                BootstrapperLogic.Instance.GlobalVariables.GlobalErrorCode = ErrorCode.UnknownError;
+                this.BootstrapperConfiguration.FailureMessages.Add(e.Error.Message);
+            }
+
+            this.UpdateProgess(this.GlobalVariables.RollBack || e.Error != null ? this.barProgress.Minimum : this.barProgress.Maximum);
 
             // Pumps messages for about 2 seconds (20 × 99 ms) so that queued BeginInvoke updates
             // and the final bar state are drawn before the page is left.
