@@ -80,6 +80,10 @@ namespace DORSAVEL.GENESIS.Bootstrapper
         public string SwitchLanguage(ELocale locale)
         {
             var localeString = this.SetCultureIfAllowed(locale);
+            if (!this.AllowedLanguages.Contains(locale))
+            {
+                locale = ELocale.en_us;
+            }
 
             // Comparing only the two-letter language prefix means switching between regional
             // variants of the same language, or to a locale already active, changes neither the UI
