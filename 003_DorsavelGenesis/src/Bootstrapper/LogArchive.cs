@@ -7,8 +7,8 @@ using System.Threading;
 namespace DORSAVEL.GENESIS.Bootstrapper
 {
     /// <summary>
-    /// Zips log folders into a BACKUP folder beside them. All state is static, so every call works
-    /// on the path last set through LogFilePath.
+    /// Zips log folders into a BACKUP folder beside them. All state is static, so RenameLogFolder
+    /// and GetAllLogFoldersAndArchive work on the path last set through LogFilePath.
     /// </summary>
     public class LogArchive
     {
@@ -108,9 +108,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
             {
                 return string.Empty;
             }
-            // Must be set before AddFileToZip, which takes the backup directory from
-            // logFilePathInfo.
-            LogFilePath = logPath;
+            // AddFileToZip takes the backup directory from the full log path passed to it.
             string[] fileNames = Directory.GetFiles(logPath, "*.*", SearchOption.AllDirectories);
             string zipBackupPath = string.Empty;
 
@@ -118,7 +116,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
             {
                 if (fileNames.Length > 0)
                 {
-                    zipBackupPath = AddFileToZip(fileNames, Path.GetFileName(logPath));
+                    zipBackupPath = AddFileToZip(fileNames, logPath);
                     try
                     {
                         // Delete content of Log Folder
@@ -134,7 +132,8 @@ namespace DORSAVEL.GENESIS.Bootstrapper
             }
             catch
             {
-                // Removes the partially written archive named by AddFileToZip, then rethrows.
+                // Removes a newly created, partially written archive named by AddFileToZip, then
+                // rethrows.
                 if (File.Exists(zipFileName))
                 {
                     File.Delete(zipFileName);
@@ -151,9 +150,11 @@ namespace DORSAVEL.GENESIS.Bootstrapper
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes", Justification = "It is not designed to throw an exception.")]
         private static string AddFileToZip(string[] filesToAdd, string newSetupFolderName)
         {
+            zipFileName = string.Empty;
+            bool isNewArchive = false;
             try
             {
-                string baseDir = logFilePathInfo.Parent.FullName;
+                string baseDir = new DirectoryInfo(newSetupFolderName).Parent.FullName;
                 if (!string.IsNullOrEmpty(baseDir))
                 {
                     baseDir = Path.Combine(baseDir, BACKUP);
@@ -161,7 +162,8 @@ namespace DORSAVEL.GENESIS.Bootstrapper
                     {
                         _ = Directory.CreateDirectory(baseDir);
                     }
-                    zipFileName = Path.Combine(baseDir, "BACKUP_" + newSetupFolderName + ".zip");
+                    zipFileName = Path.Combine(baseDir, "BACKUP_" + Path.GetFileName(newSetupFolderName) + ".zip");
+                    isNewArchive = !File.Exists(zipFileName);
                 }
                 else
                 {
@@ -172,10 +174,11 @@ namespace DORSAVEL.GENESIS.Bootstrapper
                 {
                     foreach (string strFilename in filesToAdd)
                     {
-                        // Parts are keyed by file name only, with spaces made underscores: "setup
-                        // log.txt" becomes /setup_log.txt. Same-named files from different
-                        // subfolders replace each other, and the last one is kept.
-                        Uri uri = PackUriHelper.CreatePartUri(new Uri(string.Format("/{0}", Path.GetFileName(strFilename).Replace(" ", "_")), UriKind.Relative));
+                        // Parts are keyed by the path relative to the log folder, with spaces made
+                        // underscores: "setup log.txt" becomes /setup_log.txt and "sub\a.txt"
+                        // becomes /sub/a.txt.
+                        string relativeName = Path.GetFullPath(strFilename).Substring(Path.GetFullPath(newSetupFolderName).Length).TrimStart(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
+                        Uri uri = PackUriHelper.CreatePartUri(new Uri(string.Format("/{0}", relativeName.Replace('\\', '/').Replace(" ", "_")), UriKind.Relative));
                         if (zip.PartExists(uri))
                         {
                             zip.DeletePart(uri);
@@ -195,6 +198,10 @@ namespace DORSAVEL.GENESIS.Bootstrapper
             }
             catch (Exception ex)
             {
+                if (!isNewArchive)
+                {
+                    zipFileName = string.Empty;
+                }
                 // Every failure, including a missing parent directory, surfaces as
                 // ArgumentException carrying the original exception text.
                 throw new ArgumentException(string.Format("Can't add files into archive {0}", ex));
