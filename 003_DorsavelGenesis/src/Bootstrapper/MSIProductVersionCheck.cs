@@ -131,7 +131,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
                 ulong convertedMSIVersion = 0;
                 convertedMSIVersion = (convertedMSIVersion * 1000) + (ulong)this.ActualInstalledVersion.Major;
                 convertedMSIVersion = (convertedMSIVersion * 1000) + (ulong)this.ActualInstalledVersion.Minor;
-                convertedMSIVersion = (convertedMSIVersion * 100000) + (ulong)this.ActualInstalledVersion.Build;
+                convertedMSIVersion = (convertedMSIVersion * 100000) + (ulong)Math.Max(this.ActualInstalledVersion.Build, 0);
 
                 // When the version has no revision, MinorRevision is -1, so that slot is filled
                 // with zero instead of subtracting.
