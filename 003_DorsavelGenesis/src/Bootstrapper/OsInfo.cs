@@ -120,10 +120,11 @@ namespace DORSAVEL.GENESIS.Bootstrapper
             get
             {
                 string servicePack = Environment.OSVersion.ServicePack;
-                // On Windows 10 the build number stands in for the service pack, so a build can be
+                // On Windows 10 and 11 the build number stands in for the service pack, so a build can be
                 // compared with the build looked up for a release id, for example 19041 for
                 // "2004".
-                if (WindowsVersion == EWindowsVersion.Win10)
+                EWindowsVersion windowsVersion = WindowsVersion;
+                if (windowsVersion == EWindowsVersion.Win10 || windowsVersion == EWindowsVersion.Win11)
                 {
                     return Environment.OSVersion.Version.Build;
                 }
@@ -134,8 +135,8 @@ namespace DORSAVEL.GENESIS.Bootstrapper
                     return int.Parse(servicePack.Replace("Service Pack ", string.Empty), CultureInfo.CurrentCulture);
                 }
 
-                // Returned when there is no service pack text and the system is not Win10,
-                // including Win11.
+                // Returned when there is no service pack text and the system is not Win10 or
+                // Win11.
                 return 0;
             }
         }
@@ -193,9 +194,10 @@ namespace DORSAVEL.GENESIS.Bootstrapper
         /// <returns>Returns the build number for the given service pack</returns>
         internal static int GetCurrentBuildForSp(string minimumServicePack)
         {
-            // Outside Windows 10, or for an id missing from the table, the value must be a plain
+            // Outside Windows 10 and 11, or for an id missing from the table, the value must be a plain
             // integer; "21H2", for example, makes int.Parse throw FormatException.
-            if (WindowsVersion == EWindowsVersion.Win10 && Win10SpToBuildNumber.ContainsKey(minimumServicePack))
+            EWindowsVersion windowsVersion = WindowsVersion;
+            if ((windowsVersion == EWindowsVersion.Win10 || windowsVersion == EWindowsVersion.Win11) && Win10SpToBuildNumber.ContainsKey(minimumServicePack))
             {
                 return Win10SpToBuildNumber[minimumServicePack];
             }
