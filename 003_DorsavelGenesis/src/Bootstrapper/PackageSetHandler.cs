@@ -60,7 +60,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
                 if (skipOSRegKey != null && skipOSRegKey.GetValue("SkipOSCheckEnabled").ToString() == "True")
                 {
                     string replacedOSAsString = skipOSRegKey.GetValue("ReplacedOS").ToString();
-                    EWindowsVersion replacedOs = (EWindowsVersion)Enum.Parse(typeof(EWindowsVersion), replacedOSAsString, ignoreCase: true);
+                    EWindowsVersion replacedOs = GetWindowsVersion((SupportedOSOSType)Enum.Parse(typeof(SupportedOSOSType), replacedOSAsString, ignoreCase: true));
 
                     string replacedArchAsString = skipOSRegKey.GetValue("ReplacedOS_Architecture").ToString();
                     EProcessorArchitecture replacedArch = (EProcessorArchitecture)Enum.Parse(typeof(EProcessorArchitecture), replacedArchAsString, ignoreCase: true);
