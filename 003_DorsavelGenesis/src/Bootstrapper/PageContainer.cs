@@ -50,8 +50,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
         }
 
         /// <summary>
-        /// Despite the name, every page of the type is visited, and a match directly after a
-        /// removed one is skipped because the index moves on.
+        /// Removes only the first page of the type, if there is one.
         /// </summary>
         internal void RemoveFirstOccurance(Type type)
         {
@@ -60,6 +59,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
                 if (this.Pages[index].WizardPageType == type)
                 {
                     this.Pages.RemoveAt(index);
+                    break;
                 }
             }
         }
