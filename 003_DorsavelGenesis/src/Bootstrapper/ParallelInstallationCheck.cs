@@ -118,8 +118,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
                     continue;
                 }
 
-                // Each installation overwrites Result, so the final Result reflects only the last
-                // installation compared.
+                // An Error from any installation compared is kept for the final Result.
                 bool result = false;
                 switch (this.Operator)
                 {
@@ -153,9 +152,8 @@ namespace DORSAVEL.GENESIS.Bootstrapper
                         break;
                 }
 
-                // An installation is listed as incompatible when the comparison is true, even
-                // though EvaluateResult records that same case as Success.
-                if (result)
+                // An installation is listed as incompatible when the comparison is false.
+                if (!result && this.Result == ECheckResult.Error)
                 {
                     this.IncompatibleProductInstalledVersions.Add(p);
                 }
@@ -226,7 +224,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
         {
             if (result)
             {
-                this.Result = ECheckResult.Success;
+                this.Result = this.Result == ECheckResult.Error ? ECheckResult.Error : ECheckResult.Success;
                 return;
             }
 
