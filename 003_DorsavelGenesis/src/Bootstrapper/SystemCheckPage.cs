@@ -257,6 +257,11 @@ namespace DORSAVEL.GENESIS.Bootstrapper
         private void ThreadWorker_RunWorkerCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
         {
             Cursor = System.Windows.Forms.Cursors.Default;
+            if (e.Error != null)
+            {
+                InternalGlobalVariables.SystemCheckStatus = ESystemCheckStatus.Error;
+            }
+
             // Checking at this point means no check failed.
             if (InternalGlobalVariables.SystemCheckStatus == ESystemCheckStatus.Checking)
             {
