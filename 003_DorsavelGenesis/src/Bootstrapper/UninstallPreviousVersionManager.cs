@@ -363,7 +363,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
                     uninstallablePackage.UninstallSuccessful = false;
                 }
 
-                if (!uninstalledPackages.ContainsKey(uninstallablePackage.BootstrapperPath.ToUpperInvariant()))
+                else if (!uninstalledPackages.ContainsKey(uninstallablePackage.BootstrapperPath.ToUpperInvariant()))
                 {
                     // PauseSetup msi was introduced in Setup 1.6.4.0 
                     if (!dryRun && File.Exists(uninstallablePackage.BootstrapperPath))
@@ -392,7 +392,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
                 // Stays 0 for packages skipped as duplicates.
                 uninstallablePackage.UninstallationExitCode = uninstallationExitCode;
                 uninstallablePackage.UninstallFinished = true;
-                if (!uninstalledPackages.ContainsKey(uninstallablePackage.BootstrapperPath.ToUpperInvariant()))
+                if (!string.IsNullOrEmpty(uninstallablePackage.BootstrapperPath) && !uninstalledPackages.ContainsKey(uninstallablePackage.BootstrapperPath.ToUpperInvariant()))
                 {
                     uninstalledPackages.Add(uninstallablePackage.BootstrapperPath.ToUpperInvariant(), true);
                     LogWriter.WriteLogDebug("added '" + uninstallablePackage.BootstrapperPath + "' to processed Bootstrapper list");
