@@ -243,6 +243,11 @@ namespace DORSAVEL.GENESIS.Bootstrapper.Utilities.IPC
                 int bytesToRead = BitConverter.ToInt32(readBytesLength, 0);
                 byte[] readBuffer = new byte[bytesToRead];
                 readFileResult = NativeMethods.ReadFile(this.PipeHandle, readBuffer, (uint)bytesToRead, numBytesRead, null);
+                if (!readFileResult)
+                {
+                    throw new NamedPipeException();
+                }
+
                 if (readBuffer.Length != 0)
                 {
                     returnMessage = Encoding.UTF8.GetString(readBuffer);
