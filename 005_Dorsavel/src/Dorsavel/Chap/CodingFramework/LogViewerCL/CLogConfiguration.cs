@@ -123,7 +123,7 @@ namespace Dorsavel.Chap.CodingFramework.LogViewerCL
                 }
                 set
                 {
-                    m_filter = TFilter.None;
+                    m_filter = value ? TFilter.None : TFilter.Category;
                 }
             }
 
@@ -138,7 +138,7 @@ namespace Dorsavel.Chap.CodingFramework.LogViewerCL
                 }
                 set
                 {
-                    m_filter = TFilter.Category;
+                    m_filter = value ? TFilter.Category : TFilter.None;
                 }
             }
 
