@@ -371,7 +371,7 @@ namespace Dorsavel.Chap.CodingFramework.LogViewerCL
             {
                 // The whole set is reset to defaults, so values already read are not kept next to
                 // defaults.
-                if (e is AccessViolationException || e is SecurityException || e is InvalidCastException) // Catch error when local user have no HKCU registry e.g. happens in Windows Sandbox
+                if (e is AccessViolationException || e is SecurityException || e is InvalidCastException || e is UnauthorizedAccessException) // Catch error when local user have no HKCU registry e.g. happens in Windows Sandbox
                 {
                     Console.WriteLine(e.ToString());
                     SetRegSettingsToDefaults(ref aSetting);  // Set the registry values same as default
