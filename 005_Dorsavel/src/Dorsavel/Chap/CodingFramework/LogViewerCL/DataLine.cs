@@ -63,6 +63,7 @@ namespace Dorsavel.Chap.CodingFramework.LogViewerCL
         {
             for (int i = 0; i < Columns; i++)
                 m_Table[i].Clear();
+            m_lstTooltipMessage.Clear();
             Lines = 0;
             return true;
         }
