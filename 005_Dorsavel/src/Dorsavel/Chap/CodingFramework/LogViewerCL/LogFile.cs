@@ -199,7 +199,7 @@ namespace Dorsavel.Chap.CodingFramework.LogViewerCL
                     {
                         // Only the first batch after a restart holds the file's first entry. Later
                         // batches would overwrite its hash with an unrelated value.
-                        if (isNewLogFile && (newLines.Count > 0))
+                        if (isNewLogFile && (FirstLogLineHash == null) && (newLines.Count > 0))
                         {
                             // Used in the future to detect log file changes
                             FirstLogLineHash = ComputeHashCode(newLines[0]);
@@ -358,6 +358,7 @@ namespace Dorsavel.Chap.CodingFramework.LogViewerCL
             }
 
             // If inotify drops any file system event!
+            m_fileInfo.Refresh();
             if ((m_fileInfo.CreationTime > m_lastReadTime) || (m_currentStreamPosition > m_fileInfo.Length))
             {
                 return true;
