@@ -38,13 +38,11 @@ namespace Dorsavel.Chap.CodingFramework.LogViewerCL
       }
 
       /// <summary>
-      /// Finalizer writes filters back; it would throw if the handler lists were never created.
+      /// Finalizer writes filters back; handler lists that were never created are skipped.
       /// </summary>
       ~LogHandler()
       {
-         m_Config.SetFilter(m_lbAttribute);
-         m_Config.SetFilter(m_lbCategory);
-         m_Config.SetFilter(m_lbModule);
+         WriteBackSettings();
       }
 
       public string InputFile
@@ -287,6 +285,7 @@ namespace Dorsavel.Chap.CodingFramework.LogViewerCL
       /// </summary>
       private bool IsNewLogFile()
       {
+         m_fileInfo.Refresh();
          // if file creation is later, it is a new file
          if (m_fileInfo.CreationTime > m_lastReadTime ||
             // if file has shrunk, it is a new file
@@ -467,10 +466,10 @@ namespace Dorsavel.Chap.CodingFramework.LogViewerCL
             if (true == sLine.EndsWith("</entry>"))
             {
                // <entry t="23B3AF81B69E9B00" c="1" m="User" l="102" loc="COM_OBJECT_DERIVED::$initializer""><![CDATA[Pro-Test COM catch handler 8001010E: Unspecified error (-2147417842)]]></entry>
-               if (false == isNodeStart)
+               if (false == isNodeStart && true == sLine.Equals("]]></entry>"))
                {
-                  // A closing line that is not also the start line has not been appended above, so
-                  // it is added here to complete the entry text.
+                  // A bare closing line that is not also the start line has not been appended
+                  // above, so it is added here to complete the entry text.
                   sNode.Append(sLine);
                }
 
