@@ -111,6 +111,10 @@ namespace Dorsavel.Chap.CodingFramework.LogViewerCL
                         m_lstAttrib.Insert(1, "t");
                         m_lstValues.Insert(1, val);
                     }
+                    else if (att == "n" || att == "fil")
+                    {
+                        m_lstValues[m_lstAttrib.IndexOf(att)] = val;
+                    }
                     else
                     {
                         m_lstAttrib.Add(att);
