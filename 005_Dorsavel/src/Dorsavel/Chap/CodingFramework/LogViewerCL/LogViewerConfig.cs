@@ -38,7 +38,7 @@ namespace Dorsavel.Chap.CodingFramework.LogViewerCL
             // The text "<tab>" stands for a tab character, so the INI file never has to hold a raw
             // tab.
             get { return LogViewSet.delimiter == "<tab>" ? "\t" : LogViewSet.delimiter; }
-            set { LogViewSet.delimiter = value; }
+            set { LogViewSet.delimiter = value == "\t" ? "<tab>" : value; }
         }
 
         public class MigrateInfo
@@ -374,6 +374,9 @@ namespace Dorsavel.Chap.CodingFramework.LogViewerCL
 
             if (migrateVersion >= new Version(1, 1, 0, 0))
             {
+                // Remove all columns (simple way to know number previously stored)
+                m_iniFile.SetValue(null, Section.Columns, null);
+
                 // Write columns
                 for (int i = 0; i < LogViewSet.columns.Count; ++i)
                 {
