@@ -20,6 +20,7 @@ namespace Dorsavel.Chap.CodingFramework.LogViewerCL
         private ListBoxHandler m_lbAttribute;
         private ListBoxHandler m_lbCategory;
         private ListBoxHandler m_lbModule;
+        private ulong m_nextLineId = 0;
 
         public MultiLogHandler()
         {
@@ -257,6 +258,7 @@ namespace Dorsavel.Chap.CodingFramework.LogViewerCL
                     {
                         logFile.ReadInputFile(labels, this.m_LData, ref id, 0L);
                     }
+                    this.m_nextLineId = id;
                 }
                 catch (Exception e)
                 {
@@ -324,7 +326,7 @@ namespace Dorsavel.Chap.CodingFramework.LogViewerCL
                 }
             }
 
-            ulong id = 0;
+            ulong id = this.m_nextLineId;
             foreach (LogFile logFile in m_logFiles)
             {
                 // The file reads from where it left off and reports whether it added lines; module
@@ -334,6 +336,7 @@ namespace Dorsavel.Chap.CodingFramework.LogViewerCL
                     updateType |= UpdateType.Addition;
                 }
             }
+            this.m_nextLineId = id;
 
             // Applied after reading so newly seen modules appear, while existing ones keep their
             // on/off state.
