@@ -158,7 +158,7 @@ namespace Dorsavel.Chap.CodingFramework.LogViewerGui
             {
                 if (m_LineBuffer != null && value < m_LineBuffer.Count)
                 {
-                    if (-1 != m_refTimeIndex)
+                    if (-1 != m_refTimeIndex && m_refTimeIndex < m_LineBuffer.Count)
                     {
                         m_LineBuffer[m_refTimeIndex].CurrentHighlight = m_LineBuffer[m_refTimeIndex].PreviousHighlight;
                         RedrawItems(m_refTimeIndex, m_refTimeIndex, true);
@@ -446,7 +446,7 @@ namespace Dorsavel.Chap.CodingFramework.LogViewerGui
             for (int i = 0; i < m_LineBuffer.Count; i++)
             {
                 LoggerListViewItem item = m_LineBuffer[i];
-                if (item.Text == selectLine.Text)
+                if (selectLine != null && item.Text == selectLine.Text)
                 {
                     FocusedItem = item;
                     SelectedIndices.Add(i);
@@ -493,7 +493,7 @@ namespace Dorsavel.Chap.CodingFramework.LogViewerGui
             m_LineBuffer.Sort(delegate (LoggerListViewItem a, LoggerListViewItem b)
             {
                 int i = (columnIndex < a.SubItems.Count).CompareTo(columnIndex < b.SubItems.Count);
-                if (0 == i)
+                if (0 == i && columnIndex < a.SubItems.Count)
                 {
                     i = String.Compare(a.SubItems[columnIndex].Text, b.SubItems[columnIndex].Text, StringComparison.Ordinal);
                     if (0 == i)
