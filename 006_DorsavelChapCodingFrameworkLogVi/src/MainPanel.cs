@@ -219,7 +219,7 @@ namespace Dorsavel.Chap.CodingFramework.LogViewerGui
             this.rBNone.Checked = m_LoggingSettings.FilterType.TypeNone;
 
             this.tBModuleList.Text = m_LoggingSettings.ModuleList;
-            this.nCategoryMask.Value = m_LoggingSettings.CategoryMask;
+            this.nCategoryMask.Value = (uint)m_LoggingSettings.CategoryMask;
 
             // FilterIndex is 1-based and picks one of the four separators in the filter string,
             // e.g. 1 is ','. It is stored in CSVDelimiter so the next export starts with the same
@@ -1614,7 +1614,7 @@ namespace Dorsavel.Chap.CodingFramework.LogViewerGui
 
         private void nCategoryMask_ValueChanged(object sender, EventArgs e)
         {
-            m_LoggingSettings.CategoryMask = (int)this.nCategoryMask.Value;
+            m_LoggingSettings.CategoryMask = unchecked((int)(uint)this.nCategoryMask.Value);
         }
 
         private void nUDMaxBufferSize_ValueChanged(object sender, EventArgs e)
@@ -1729,7 +1729,7 @@ namespace Dorsavel.Chap.CodingFramework.LogViewerGui
             {
                 // The flag is set only when at least one item changed, so "Select All" on a fully
                 // checked box does not trigger a rebuild.
-                this.m_bChangedOptions = SetCheckedStateValue(clb, selected);
+                this.m_bChangedOptions |= SetCheckedStateValue(clb, selected);
             }
         }
 
