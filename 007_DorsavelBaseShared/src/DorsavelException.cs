@@ -212,8 +212,7 @@ public string LocalizedMessage
 		if (null == this.ResourceFile)
 			return null;
 			
-		// Passing null selects the invariant culture, not the current UI culture, so the neutral
-		// resources are used.
+		// Passing null selects the current UI culture.
 		return NlsMessageString(null);
 	}
 }
@@ -237,7 +236,7 @@ string NlsMessageString(string culture)
 	{
 		CultureInfo culture_info;
 		if (culture == null)
-			culture_info = CultureInfo.InvariantCulture;
+			culture_info = CultureInfo.CurrentUICulture;
 		else
 			culture_info = new CultureInfo(culture);
 
@@ -320,7 +319,7 @@ protected DorsavelException(System.Runtime.Serialization.SerializationInfo info,
 	// Fields are read back in the same names written by GetObjectData. CallStack is neither
 	// written nor read, so it is null after deserialization.
 	AssemblyName = info.GetString("AssemblyName");
-	ErrorArgList = info.GetValue("ErrorArgList", typeof(ArrayList)) as ArrayList;
+	ErrorArgList = info.GetValue("ErrorArgList", typeof(ICollection)) as ICollection;
 	// Assigning ErrorId and then ResourceFile through their setters makes the deserialized
 	// instance log itself again once both are non-null.
 	ErrorId = info.GetString("ErrorId");
