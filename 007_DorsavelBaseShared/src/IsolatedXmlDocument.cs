@@ -311,6 +311,10 @@ namespace Dorsavel.Base.Shared
       /// <remarks>Do not call this member before <see cref="Save(string)"/>. You will loose your data otherwise.</remarks>
       public void Dispose()
       {
+         if (_isoFile != null)
+         {
+            _isoFile.Close();
+         }
          _isoFile = null;
          if (_isoDir != null)
          {
