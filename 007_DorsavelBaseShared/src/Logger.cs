@@ -566,12 +566,11 @@ namespace Dorsavel.Base.Shared
             catch (FormatException exc)
             {
                 var sb = new StringBuilder();
-                // A null argument in args throws NullReferenceException here, from inside the
-                // catch.
+                // A null argument in args is written as empty quotes.
                 foreach (var a in args)
                 {
                     // Each argument is put in quotes, e.g. args 5 and "x" give "'5' 'x' ".
-                    sb.AppendFormat("'{0}' ", a.ToString());
+                    sb.AppendFormat("'{0}' ", a);
                 }
 
                 return string.Format(
