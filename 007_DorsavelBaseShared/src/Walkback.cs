@@ -362,11 +362,16 @@ namespace Dorsavel.Base.Shared
 		{
 			if (!IsWriteSmalltalkStyleWkbs) {return null;}
 
-			// The number is the count of existing walkback files, so the first file is
-			// net000000.netwkb. If files are deleted, or two processes write at once, a name can
-			// repeat and the older file is overwritten.
+			// The number starts at the count of existing walkback files and is raised until the
+			// name is free, so the first file is net000000.netwkb. If two processes write at
+			// once, a name can repeat and the older file is overwritten.
 			int count = Directory.GetFiles(WkbLogPath, "*." + NetWkbFileExtension).Length;
 			string filename = NetWkbFilePrefix + count.ToString("D6") + "." + NetWkbFileExtension;
+			while (File.Exists(Path.Combine(WkbLogPath, filename)))
+			{
+				count++;
+				filename = NetWkbFilePrefix + count.ToString("D6") + "." + NetWkbFileExtension;
+			}
 			return Path.Combine(WkbLogPath, filename);
 		}
 	}
