@@ -372,11 +372,14 @@ namespace DORSAVEL.StandardDialogs
     {
       get
       {
-        return ParentForm;
+        return Owner;
       }
       set
       {
-        Parent = value;
+        InvokeIfRequired(delegate
+        {
+          Owner = value;
+        });
       }
     }
 
