@@ -477,7 +477,7 @@ namespace DORSAVEL.StandardDialogs
       {
         // The link text is handed to the shell, which opens it with its default handler. Failures
         // are swallowed the same way as for e-mail links.
-        Process.Start(e.LinkText);
+        Process.Start(new ProcessStartInfo(e.LinkText) { UseShellExecute = true });
       }
       catch (Win32Exception)
       { /* no log implemented */ }
