@@ -548,9 +548,8 @@ namespace Dorsavel.ETKA2LHandler
 
             if (dataModel.TP_BLOB.MAILBOXES.Length > 1)
             {
-                // The flags are indexed by device ID - 1, so this assumes the IDs are 1..N over
-                // ETKS, XETKS, FETKS and METKS. An ID of 0, or one above N, throws from the array
-                // access. XETKMS and FETKMS are not counted.
+                // The flags are sized over ETKS, XETKS, FETKS and METKS. Referenced IDs are
+                // tracked in a set, so they need not be 1..N. XETKMS and FETKMS are not counted.
                 int deviceNr = dataModel.ETK_XETK_DEVICES.ETKS.Length
                                + dataModel.ETK_XETK_DEVICES.XETKS.Length
                                + dataModel.ETK_XETK_DEVICES.FETKS.Length
@@ -561,6 +560,8 @@ namespace Dorsavel.ETKA2LHandler
                 {
                     deviceCfg[j] = false;
                 }
+
+                HashSet<ulong> assignedIds = new HashSet<ulong>();
 
                 // This condition repeats the enclosing one and is always true here.
                 if (dataModel.TP_BLOB.MAILBOXES.Length > 1)
@@ -575,12 +576,10 @@ namespace Dorsavel.ETKA2LHandler
                         {
                             foreach (ulong id in mailbox.ETK_XETK_REF)
                             {
-                                if (deviceCfg[id - 1])
+                                if (!assignedIds.Add(id))
                                 {
                                     throw ErrorManager.CreateA2LError("Text.Check.Mailbox.DeviceRefsNotDisjointed");
                                 }
-
-                                deviceCfg[id - 1] = true;
                             }
                         }
                     }
@@ -814,10 +813,9 @@ namespace Dorsavel.ETKA2LHandler
                     {
                         if (xetkSpecifics.TRACE_TRIGGER != -1)
                         {
-                            // The result is replaced rather than merged, so only the last
-                            // trace-triggered specifics block across all rasters determines the
-                            // set.
-                            sDistabEtks = AddSDistabTraceEtks(xetkSpecifics, allEtks);
+                            // The result is merged, so every trace-triggered specifics block
+                            // across all rasters contributes to the set.
+                            sDistabEtks.UnionWith(AddSDistabTraceEtks(xetkSpecifics, allEtks));
                         }
                     }
                 }
