@@ -158,12 +158,16 @@ namespace Dorsavel.ETKA2LHandler
             // an ArgumentException. Every measurement also needs a numeric ECU_ADDRESS.
             SortedDictionary<UInt64, XmlNode> sortedBypassMeasurementList = new SortedDictionary<UInt64, XmlNode>();
 
-            foreach (XmlNode bypassMeasurement in bypassMeasurements)
+            List<XmlNode> bypassMeasurementNodes = new List<XmlNode>();
+            foreach (XmlNode node in bypassMeasurements)
+                bypassMeasurementNodes.Add(node);
+
+            foreach (XmlNode bypassMeasurement in bypassMeasurementNodes)
             {
                 UInt64 key = UInt64.Parse(bypassMeasurement.SelectSingleNode("ECU_ADDRESS").InnerText);
                 sortedBypassMeasurementList.Add(key, bypassMeasurement);
-                // The node is detached while the XmlNodeList is still being enumerated. The list
-                // is live, so this relies on the order in which the nodes are visited.
+                // The nodes were collected into a separate list first, so detaching them here
+                // does not disturb the enumeration.
                 bypassMeasurement.ParentNode.RemoveChild(bypassMeasurement);
             }
 
@@ -308,9 +312,10 @@ namespace Dorsavel.ETKA2LHandler
                 timings.Stop("Sorting the bypass data model");
                 DetermineAMLVersion();
 
-                // logFilePath may still be null here when no path was set; Path.Combine then
-                // throws.
-                timings.SaveTimings(Path.Combine(this.logFilePath, "Timings.log"));
+                // logFilePath may still be null here when no path was set; the timings are then
+                // not saved.
+                if (!string.IsNullOrEmpty(this.logFilePath))
+                    timings.SaveTimings(Path.Combine(this.logFilePath, "Timings.log"));
             }
             return true;
         }
