@@ -668,6 +668,11 @@ namespace Dorsavel.ETKA2LHandler
             // The stylesheet runs on the whole generic XML; the measurements are added afterwards
             // by hand.
             this.transformedBypass = this.Transform(this._genericXml, xslTransform);
+            if (this.transformedBypass == null)
+            {
+                throw ErrorManager.CreateA2LError("Text.DataModel.ValidationFailed", this.lastValidationError);
+            }
+
             SortedCharacteristicList charList = this.a2lParser.GetSortedCharacteristicsForBypass();
 
             SortedDictionary<string, string> recordLayoutSizes = new SortedDictionary<string, string>();
@@ -775,6 +780,11 @@ namespace Dorsavel.ETKA2LHandler
                 // The parent CALIBRATION_METHOD node is transformed, one document per kept method.
                 // Both log files are overwritten on each pass, so only the last method remains.
                 XmlDocument transformedDoc = this.Transform(calHandleNode.ParentNode, xslTransform);
+                if (transformedDoc == null)
+                {
+                    throw ErrorManager.CreateA2LError("Text.DataModel.ValidationFailed", this.lastValidationError);
+                }
+
                 this.PrintLogFile(transformedDoc.OuterXml, CALIBRATION_HANDLES_LOG_FILE);
 
                 if (!this.IsXmlValid(transformedDoc.OuterXml, validationSchema))
@@ -804,7 +814,7 @@ namespace Dorsavel.ETKA2LHandler
             // 259 leave one node with 259. uint.Parse throws on non-numeric text.
             uint currentHighest = 0;
             XmlNode xcpNodeWithHighestVersion = null;
-            foreach (XmlNode node in this._transformedXctProjectData.SelectNodes("XCT_PROJECT_DATA/AML_VERSIONS/XCP"))
+            foreach (XmlNode node in this._transformedXctProjectData.SelectNodes("XCT_PROJECT_DATA/AML_VERSIONS/XCP").Cast<XmlNode>().ToList())
             {
                 var xcpVersionNumber = uint.Parse(node.InnerText);
                 if ((xcpVersionNumber) > currentHighest)
@@ -1210,8 +1220,8 @@ namespace Dorsavel.ETKA2LHandler
             catch (Exception ex)
             {
                 // Any failure while transforming or reloading the result is swallowed and the
-                // method returns null. The message is not kept.
-                var stacktrace = ex.Message;
+                // method returns null. The message is kept as the last validation error.
+                this.lastValidationError = ex.Message;
             }
 
             return outputDocument;
