@@ -184,6 +184,11 @@ namespace Dorsavel.ETKDevice
         /// <param name="visMediator">The visualization mediator.</param>
         public void UpdateDataModel( string dataModelXml, ref IVisualizationMediator visMediator )
         {
+            if( appInfo == null || appInfo.PlausibilityTables == null )
+            {
+                return;
+            }
+
             // set to true. This will be checked in id there was an invalid combination found
             appInfo.PlausibilityTables.Valid = true;
 
