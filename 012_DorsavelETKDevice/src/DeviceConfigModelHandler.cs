@@ -248,7 +248,7 @@ namespace Dorsavel.ETKDevice
     {
       foreach (var feat in _hwcFeatures)
       {
-        if (string.Compare(key, feat.Name, true) == 0)
+        if (string.Compare(key, feat.Name, true) == 0 && feat.States != null)
         {
           foreach (var state in feat.States)
           {
