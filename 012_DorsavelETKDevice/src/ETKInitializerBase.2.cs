@@ -924,12 +924,13 @@ namespace Dorsavel.ETKDevice
                 RASTERSRASTER curRaster = dataModel.RASTERS[i];
 
                 //ZU VAPC-574: check if this raster is accessable through the ETK device resource
-                if (this.IsRasterValidForDeviceType(dataModel.ETK_XETK_DEVICES, curRaster))
+                if (this.IsRasterValidForDeviceType(dataModel.ETK_XETK_DEVICES, curRaster) && curRaster.QP_BLOB != null)
                 {
                     bool allowed = false;
+                    RASTERSRASTERQP_BLOBETK_XETK_SPECIFIC[] etkSpecifics = curRaster.QP_BLOB.ETK_XETK_SPECIFICS ?? new RASTERSRASTERQP_BLOBETK_XETK_SPECIFIC[0];
                     // Rasters with bypass, stimulation or reserved distab specifics are left out,
                     // so their array slots stay null.
-                    foreach (RASTERSRASTERQP_BLOBETK_XETK_SPECIFIC etkSpecific in curRaster.QP_BLOB.ETK_XETK_SPECIFICS)
+                    foreach (RASTERSRASTERQP_BLOBETK_XETK_SPECIFIC etkSpecific in etkSpecifics)
                     {
                         if (etkSpecific.BYPASS != null || etkSpecific.STIM_EVENT != -1)
                         {
@@ -939,7 +940,7 @@ namespace Dorsavel.ETKDevice
                     }
                     if (!allowed)
                     {
-                        foreach (RASTERSRASTERQP_BLOBETK_XETK_SPECIFIC etkSpecific in curRaster.QP_BLOB.ETK_XETK_SPECIFICS)
+                        foreach (RASTERSRASTERQP_BLOBETK_XETK_SPECIFIC etkSpecific in etkSpecifics)
                         {
                             if (etkSpecific.RESERVED_RASTER_DISTAB_IGNORE_XETK != null || etkSpecific.RESERVED_RASTER_DISTAB_SETUP_XETK != null)
                             {
@@ -1781,9 +1782,8 @@ namespace Dorsavel.ETKDevice
         private uint[] GetAllRasterIds()
         {
             List<uint> rasterIds = new List<uint>();
-            // Reads the cached object model directly, so it needs GetDataModelAccess to have
-            // filled the cache; a reset cache gives a null reference.
-            foreach(RASTERSRASTER raster in _etkDataObjectModel.RASTERS)
+            // Reads the object model through GetDataModelAccess, which rebuilds a reset cache.
+            foreach(RASTERSRASTER raster in GetDataModelAccess().RASTERS)
             {
                 rasterIds.Add(raster.QP_BLOB.RASTER_ID);
             }
