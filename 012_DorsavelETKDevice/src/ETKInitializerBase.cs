@@ -2044,9 +2044,9 @@ namespace Dorsavel.ETKDevice
       private UInt32[] GetAllRasterIds()
       {
          List<UInt32> result = new List<uint>();
-         // This reads the cached object model directly, without GetDataModelAccess, so it relies
-         // on _etkDataObjectModel having been built before WriteSignalInfoFile is called.
-         foreach (var raster in _etkDataObjectModel.RASTERS)
+         // The object model is read through GetDataModelAccess, which rebuilds it when the cache
+         // has been cleared.
+         foreach (var raster in GetDataModelAccess().RASTERS)
          {
             result.Add(raster.QP_BLOB.RASTER_ID);
          }
