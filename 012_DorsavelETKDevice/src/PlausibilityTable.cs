@@ -191,7 +191,9 @@ namespace Dorsavel.ETKDevice
         private bool HWCFeatureHasState(HWCOptions options, string key, string state)
         {
             HWCOptionsFeature feature = GetHWCFeature(options, key);
-            // Throws NullReferenceException when hwcOptions has no feature with this key.
+            // A feature missing from hwcOptions has no states.
+            if (feature == null)
+                return false;
             return HWCFeatureHasState(feature, state);
         }
 
