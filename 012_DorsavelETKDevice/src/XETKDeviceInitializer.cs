@@ -54,11 +54,11 @@ namespace Dorsavel.ETKDevice
             var eTK_XETK_DATA = GetDataModelAccess();
             var applicationInformation = appInfo.Contents;
             // The first XETKS entry alone decides the name; later entries are ignored.
-            if (eTK_XETK_DATA.ETK_XETK_DEVICES.XETKS != null && eTK_XETK_DATA.ETK_XETK_DEVICES.XETKS.Length > 0)
+            if (applicationInformation != null && eTK_XETK_DATA.ETK_XETK_DEVICES.XETKS != null && eTK_XETK_DATA.ETK_XETK_DEVICES.XETKS.Length > 0)
             {
                 // A name equal to the device type adds nothing, so null is returned and the
-                // caller's default applies. Unlike the multilink variant, appInfo.Contents is not
-                // null-checked here.
+                // caller's default applies. As in the multilink variant, null appInfo.Contents
+                // also yields null.
                 if (!string.IsNullOrEmpty(eTK_XETK_DATA.ETK_XETK_DEVICES.XETKS[0].DISPLAY_NAME)
                     && !applicationInformation.DeviceType.Equals(eTK_XETK_DATA.ETK_XETK_DEVICES.XETKS[0].DISPLAY_NAME))
                 {
