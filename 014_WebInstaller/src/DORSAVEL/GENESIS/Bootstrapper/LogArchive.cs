@@ -146,9 +146,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
             if (!Directory.Exists(logPath))
                 return string.Empty;
 
-            // Updates the shared path, so the zip lands in BACKUP beside the folder being
-            // archived.
-            LogFilePath = logPath;   
+            // AddFileToZip takes the backup directory from the full log path passed to it.
             
             // get files in the directory                      
             string[] filesToAdd = System.IO.Directory.GetFiles(logPath, "*.*", System.IO.SearchOption.AllDirectories);
@@ -160,7 +158,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
                 // zip the files
                 if (filesToAdd.Length > 0)
                 {
-                    zipFilePath = AddFileToZip(filesToAdd, Path.GetFileName(logPath));
+                    zipFilePath = AddFileToZip(filesToAdd, logPath);
                     
                     // Deleting Log directory after zipping it.
                     try
@@ -203,7 +201,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
             {                
                 // Throws for a root directory, since Parent is null there; the catch below turns
                 // that into an ArgumentException.
-                String archievedLogPath = logFilePathInfo.Parent.FullName;
+                String archievedLogPath = new DirectoryInfo(newSetupFolderName).Parent.FullName;
                 if (!string.IsNullOrEmpty(archievedLogPath))
                 {
                     archievedLogPath = Path.Combine(archievedLogPath, BACKUP);
@@ -213,7 +211,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
                     }
                     // For example "Logs.20240101_101010" becomes
                     // BACKUP\BACKUP_Logs.20240101_101010.zip.
-                    zipFileName = Path.Combine(archievedLogPath, "BACKUP_" + newSetupFolderName + ".zip");
+                    zipFileName = Path.Combine(archievedLogPath, "BACKUP_" + Path.GetFileName(newSetupFolderName) + ".zip");
                 }
                 else
                 {
@@ -226,8 +224,10 @@ namespace DORSAVEL.GENESIS.Bootstrapper
                 {
                     foreach (string file in filesToAdd)
                     {
-                        // Spaces become underscores because part URIs may not contain raw spaces.
-                        Uri partUri = PackUriHelper.CreatePartUri(new Uri("/" + Path.GetFileName(file).Replace(" ", "_"), UriKind.Relative));
+                        // Parts are keyed by the path relative to the log folder; spaces become
+                        // underscores because part URIs may not contain raw spaces.
+                        string relativePath = Path.GetFullPath(file).Substring(Path.GetFullPath(newSetupFolderName).Length).TrimStart(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
+                        Uri partUri = PackUriHelper.CreatePartUri(new Uri("/" + relativePath.Replace('\\', '/').Replace(" ", "_"), UriKind.Relative));
                         if (zip.PartExists(partUri))
                         {
                             // A part with the same name is replaced, so the newer file wins.
