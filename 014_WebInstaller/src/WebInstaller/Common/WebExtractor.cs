@@ -67,6 +67,7 @@ namespace WebInstaller.Common
             if (singleInstance != null)
                 singleInstance.IsWebInstaller = false;
             singleInstance = null;
+            installerResources = null;
         }
         private static string CreateExtractionLocation()
         {
