@@ -9,10 +9,12 @@ namespace QuaneRix.FeatureToggle
     public static class FeatureTogglePool
     {
         /// <summary>
-        /// Plain Dictionary without locking; names are compared case-sensitively, and a null name
+        /// Plain Dictionary guarded by _featureToggleValuesLock; names are compared case-sensitively, and a null name
         /// throws ArgumentNullException.
         /// </summary>
         private static Dictionary<string, FeatureToggleValue> _featureToggleValues = new Dictionary<string, FeatureToggleValue>();
+
+        private static readonly object _featureToggleValuesLock = new object();
 
         /// <summary>
         /// This method returns a reference for a featureToggle
@@ -20,17 +22,20 @@ namespace QuaneRix.FeatureToggle
         /// <param name="featureToggleName">featureToggle Name</param>
         public static FeatureToggleValue GetFeatureToggle(string featureToggleName)
         {
-            if (_featureToggleValues.ContainsKey(featureToggleName))
+            lock (_featureToggleValuesLock)
             {
-                return _featureToggleValues[featureToggleName];
-            }
+                if (_featureToggleValues.ContainsKey(featureToggleName))
+                {
+                    return _featureToggleValues[featureToggleName];
+                }
 
-            // The provider is asked only on the first request for a name; its answer is kept for
-            // the life of the process.
-            var toggle = new FeatureToggleValue(FeatureTogglesProvider.CheckFeatureToggle(featureToggleName));
-            // Add throws on a duplicate key if two threads miss the same name at once.
-            _featureToggleValues.Add(featureToggleName, toggle);
-            return toggle;
+                // The provider is asked only on the first request for a name; its answer is kept for
+                // the life of the process.
+                var toggle = new FeatureToggleValue(FeatureTogglesProvider.CheckFeatureToggle(featureToggleName));
+                // Only one thread at a time can miss and add a name, under the lock.
+                _featureToggleValues.Add(featureToggleName, toggle);
+                return toggle;
+            }
         }
     }
 }
