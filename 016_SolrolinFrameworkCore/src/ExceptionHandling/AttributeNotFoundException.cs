@@ -28,7 +28,7 @@ namespace Solrolin.Framework.Core.ExceptionHandling
 
         /// <summary>
         /// A null element or attribute shows up as "???" in the messages. The element is still
-        /// stored, and the properties below dereference it.
+        /// stored, and the properties below return null when it is missing.
         /// </summary>
         public AttributeNotFoundException(XmlElement xmlElement, string attribute)
             : base(
@@ -67,13 +67,13 @@ namespace Solrolin.Framework.Core.ExceptionHandling
 
         public string Element
         {
-            // Throws NullReferenceException when the exception was built without an element.
-            get { return m_xmlElement.OuterXml; }
+            // Returns null when the exception was built without an element.
+            get { return m_xmlElement != null ? m_xmlElement.OuterXml : null; }
         }
 
         public string BaseURI
         {
-            get { return m_xmlElement.OwnerDocument.BaseURI; }
+            get { return m_xmlElement != null ? m_xmlElement.OwnerDocument.BaseURI : null; }
         }
 
         public string Attribute
