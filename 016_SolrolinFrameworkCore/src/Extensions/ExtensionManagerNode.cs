@@ -348,9 +348,8 @@ namespace Solrolin.Framework.Core.Extensions
 				}
 				if (creationPolicy == CreationPolicy.Recursive)
 				{
-					// The recursive call uses the three-argument overload, so deeper levels always
-					// run with ErrorPolicy.OnErrorThrow regardless of errorPolicy.
-					enumerator.Current.Value.CreateInstances(instance, CreationPolicy.Recursive, createdCallback);
+					// The recursive call passes errorPolicy on, so deeper levels use the same policy.
+					enumerator.Current.Value.CreateInstances(instance, CreationPolicy.Recursive, createdCallback, errorPolicy);
 				}
 			}
 		}
