@@ -478,7 +478,7 @@ namespace Solrolin.Framework.Core.Extensions
             {
                 // A Base element without a name attribute throws, and the resource is not added.
                 string baseName = GetRequiredAttribute(element, "name");
-                foreach (XmlElement hintElement in resourceElement.GetElementsByTagName("Hint"))
+                foreach (XmlElement hintElement in element.GetElementsByTagName("Hint"))
                 {
                     // InnerText joins all the text inside the Hint element, so any markup nested
                     // in it is flattened to plain text.
