@@ -442,7 +442,7 @@ namespace Solrolin.Framework.Core.Extensions
 				// is called 6 times.
 				foreach (XmlElement hintElement in resourceElement.GetElementsByTagName("Hint"))
 				{
-					resource.AddHint(resourceBaseType, hintElement.Value);
+					resource.AddHint(resourceBaseType, hintElement.InnerText);
 				}
 			}
 
@@ -496,7 +496,7 @@ namespace Solrolin.Framework.Core.Extensions
 				if (m_pathMacros.ContainsKey(macroName))
 				{
 					resolvedPath = m_pathMacros[macroName];
-					path = path.Substring(endChar + 1);
+					path = path.Substring(endChar + 1).TrimStart(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
 				}
 			}
 
