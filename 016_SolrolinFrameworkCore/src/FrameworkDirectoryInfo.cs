@@ -113,7 +113,7 @@ namespace Solrolin.Framework.Core {
 
 			string driveRoot = Environment.GetEnvironmentVariable("HOMEDRIVE").Trim();
 			string homepath =Environment.GetEnvironmentVariable("HOMEPATH").Trim();
-			string path = Path.Combine(driveRoot, homepath);
+			string path = Path.Combine(driveRoot + Path.DirectorySeparatorChar, homepath.TrimStart(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar));
 
 			if (path.Length == 0 || !Directory.Exists(path)) {
 				path = GetApplicationRootDirectory();
