@@ -334,7 +334,7 @@ namespace Solrolin.Framework.Core.Logging
         /// %Directory%     = C:\Temp
         /// %Name%          = Sample
         /// %Extension%     = .log
-        /// %Timestamp%     = short date and long time, '.' and ':' replaced by '_'
+        /// %Timestamp%     = short date and long time, '.', '/' and ':' replaced by '_'
         /// %Counter%       = three digit counter (into LogFilePolicy.Split or LogFilePolicy.SplitAndMove)
         ///
         /// sample usages:
@@ -492,9 +492,9 @@ namespace Solrolin.Framework.Core.Logging
                 // concat timestamp information
                 string date = DateTime.Now.ToShortDateString();
                 string time = DateTime.Now.ToLongTimeString();
-				// Dots and colons become underscores so that culture date and time text is usable
-				// in a file name. Other separators such as '/' are left as they are.
-				string timestamp = string.Format("{0}-{1}", date.Replace('.', '_'), time.Replace(':', '_'));
+				// Dots, slashes and colons become underscores so that culture date and time text is
+				// usable in a file name.
+				string timestamp = string.Format("{0}-{1}", date.Replace('.', '_').Replace('/', '_'), time.Replace(':', '_'));
 
                 // split file policy increments number each call
 				if (m_logFileNumber != -1)
@@ -529,8 +529,10 @@ namespace Solrolin.Framework.Core.Logging
                                                                Path.GetExtension(m_logFileName),
                                                                timestamp,
                                                                m_logFileNumber.ToString().PadLeft(3, '0'));
-                            // File.Move throws if the target already exists, for example from an
-                            // earlier run. AddLogEntry's catch then drops the entry.
+                            // File.Move throws if the target already exists, so a leftover target
+                            // from an earlier run is deleted first.
+                            if (File.Exists(newFilePath) && !string.Equals(newFilePath, m_logFilePath, StringComparison.OrdinalIgnoreCase))
+                                File.Delete(newFilePath);
                             File.Move(m_logFilePath, newFilePath);
                         }
 
@@ -547,7 +549,8 @@ namespace Solrolin.Framework.Core.Logging
                                         Path.GetDirectoryName(m_logFileName),
                                         Path.GetFileNameWithoutExtension(m_logFileName),
                                         Path.GetExtension(m_logFileName),
-                                        timestamp);
+                                        timestamp,
+                                        string.Empty);
 				}
                 // Create/open the file for writing. Other applications may read the file (while it is locked).
 				m_logStream = File.Open(m_logFilePath, FileMode.Create, FileAccess.ReadWrite, FileShare.Read);
@@ -797,12 +800,11 @@ namespace Solrolin.Framework.Core.Logging
 			if (m_logStream.CanRead)
 			{
 				m_logStream.Position = 0;
-				// BeginRead returns before the data is guaranteed to be read and no result is
-				// awaited. The Position change and the next read follow right away.
-				m_logStream.BeginRead(header, 0, (int)m_headerSize, null, null);
+				// Each read completes before the Position change and the next read.
+				m_logStream.Read(header, 0, (int)m_headerSize);
 
 				m_logStream.Position = m_logStream.Length - (long)m_minHistorySize;
-				m_logStream.BeginRead(history, 0, (int)m_minHistorySize, null, null);
+				m_logStream.Read(history, 0, (int)m_minHistorySize);
 			}
 
 			// close and reopen the log file
@@ -812,14 +814,14 @@ namespace Solrolin.Framework.Core.Logging
 			m_logStream.Position = 0;
 			// Raw bytes bypass the StreamWriter. Text written afterwards through the writer is
 			// appended at the stream's current position.
-			m_logStream.BeginWrite(header, 0, (int)m_headerSize, null, null);
+			m_logStream.Write(header, 0, (int)m_headerSize);
 
 			// indicate the file shortening
 			m_streamWriter.Write("...");
 			m_streamWriter.WriteLine();
 			m_streamWriter.Write("...");
 
-			m_logStream.BeginWrite(history, 0, (int)m_minHistorySize, null, null);
+			m_logStream.Write(history, 0, (int)m_minHistorySize);
 			m_streamWriter.WriteLine();
 			m_streamWriter.WriteLine();
 
