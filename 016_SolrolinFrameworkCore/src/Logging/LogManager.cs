@@ -6,10 +6,9 @@ namespace Solrolin.Framework.Core.Logging
     internal class LogObserverInfo : ILogObserverInfo
     {
         /// <summary>
-        /// The default ID is the creation time in ticks, so two infos created within the same tick
-        /// share an ID. LogManager's Dictionary.Add then throws.
+        /// The default ID is a new GUID, so every info gets its own ID.
         /// </summary>
-        private string m_ID = DateTime.Now.Ticks.ToString();
+        private string m_ID = Guid.NewGuid().ToString();
         public string ID
         {
             get
@@ -177,8 +176,7 @@ namespace Solrolin.Framework.Core.Logging
 
 			// Add observer to the given service
             m_ServiceCollection[serviceId].AddObserver(observer, observer.LogLevel);
-            // Throws ArgumentException when an observer with the same info ID is already
-            // registered. By then the observer is already attached to the service.
+            // An observer with the same info ID replaces the existing info entry.
             AddObserverInfo(observer);
 
             // The handler is subscribed once for every AddObserver call, so the same observer
@@ -233,7 +231,7 @@ namespace Solrolin.Framework.Core.Logging
             if (observer is ILogObserverInfoProvider)
             {
                 ILogObserverInfo logObserverinfo = ((ILogObserverInfoProvider)observer).LogObserverInfo;
-                m_ObserverInfos.Add(logObserverinfo.ID, logObserverinfo);
+                m_ObserverInfos[logObserverinfo.ID] = logObserverinfo;
             }
             
         }
