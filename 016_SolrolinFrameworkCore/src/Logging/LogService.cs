@@ -251,9 +251,8 @@ namespace Solrolin.Framework.Core.Logging
 		/// <param name="observer">The observer</param>
 		public void RemoveObserver(ILogObserver observer)
 		{
-			// Uses the observer's current LogLevel. If it changed since AddObserver, handlers in
-			// higher slots stay registered.
-			for (int i = 0; i <= (int)observer.LogLevel; i++)
+			// Checks every slot, so handlers are removed whatever depth was used in AddObserver.
+			for (int i = 0; i < m_addEntryHandlerMap.Length; i++)
 			{
                 RemoveHandler(ref m_addEntryHandlerMap[i], observer);
                 RemoveHandler(ref m_addStringHandlerMap[i], observer);
