@@ -36,10 +36,15 @@ namespace Solrolin.Framework.Core {
 			FillDependencies();
 
 			List<CoreExtensions.IExtensionManagerNode> sortedCollection = new List<CoreExtensions.IExtensionManagerNode>(m_nodes.Count);
-			// Starts only from items with no Before dependency. Items that form a cycle where
-			// every one has such a dependency are never reached and are left out of the result.
+			// Starts from items with no Before dependency. Items that form a cycle where every
+			// one has such a dependency are then visited too, so the cycle is logged and broken.
 			foreach (string key in m_nodes.Keys) {
 				if (!m_nodes[key].HasBeforeDependencies()) {
+					Solve(m_nodes[key], sortedCollection);
+				}
+			}
+			foreach (string key in m_nodes.Keys) {
+				if (m_nodes[key].Color != OrderedItemOrderSolverItemColor.Black) {
 					Solve(m_nodes[key], sortedCollection);
 				}
 			}
