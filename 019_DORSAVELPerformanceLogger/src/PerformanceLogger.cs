@@ -142,15 +142,15 @@ namespace Dorsavel.PerformanceLogger {
                 // A later Initialize replaces the active flag with the newest file's LogActive
                 // value for all ids.
                 _isLoggerActive = _PerformanceLogItems.LogActive;
+                PerformanceLogItemsItem[] configItems = _PerformanceLogItems.Item ?? new PerformanceLogItemsItem[0];
 
                 if (!firstInit) {
                     // Only for a first initialization; on later calls the dictionary keeps earlier
-                    // entries. This throws if the file has no Item elements, because Item is then
-                    // null.
-                    _IdToComment = new Dictionary<string, string>(_PerformanceLogItems.Item.Length);
+                    // entries. A file with no Item elements gives an empty item list.
+                    _IdToComment = new Dictionary<string, string>(configItems.Length);
                 }
                 // Read all Items stored in the config file
-                foreach (PerformanceLogItemsItem item in _PerformanceLogItems.Item) {
+                foreach (PerformanceLogItemsItem item in configItems) {
                     // Duplicate ids in one or several files are logged and the first comment wins,
                     // so Add never throws here.
                     if (!_IdToComment.ContainsKey(item.Id)) {
