@@ -434,8 +434,8 @@ namespace Dorsavel.HWConfiguration.Framework
                 throw new ArgumentException(NlsSupporter.FormatString(OHIConfigFramework.StringNullOrEmpty, "dataModelXml"));
             }
 
-            // Kept so a vetoed load can restore the previous working document reference.
-            XmlDocument oldWorkingConfiguration = _workingConfiguration;
+            // A copy is kept so a vetoed load can restore the previous working document.
+            XmlDocument oldWorkingConfiguration = _workingConfiguration == null ? null : (XmlDocument)_workingConfiguration.Clone();
             if (this.EnsureWorkingConfigurationCreated())
             {
                 XmlElement configurationNode = _workingConfiguration.SelectSingleNode(ROOT_XPATH) as XmlElement;
@@ -530,8 +530,7 @@ namespace Dorsavel.HWConfiguration.Framework
             }
             else
             {
-                // Puts back the reference held before the call. When a working document already
-                // existed, the incoming models were merged into that same document above.
+                // Puts back the copy taken before the call, discarding the models merged above.
                 _workingConfiguration = oldWorkingConfiguration;
             }
 
@@ -1366,6 +1365,7 @@ namespace Dorsavel.HWConfiguration.Framework
                                 }
                                 else
                                 {
+                                    retVal = false;
                                     _lastErrorMessage = oDependencyController.LastErrorMessage;
                                 }
                             }
