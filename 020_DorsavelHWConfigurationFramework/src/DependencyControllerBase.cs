@@ -98,7 +98,7 @@ namespace Dorsavel.HWConfiguration.Framework
              XmlNode textNode;
              if (XmlSupport.GetTextNode(dataNode, out textNode))
              {
-                 value = textNode.InnerText;
+                 value = textNode != null ? textNode.InnerText : null;
                  retVal = true;
              }
              else
