@@ -32,7 +32,7 @@ using System.Xml.Serialization;
         [XmlIgnore]
         public InputDataType DataType {
             get {
-                if ((this.Item is string))
+                if ((this.Item == null) || (this.Item is string))
                 {
                     return InputDataType.StringType;
                 }
