@@ -62,6 +62,7 @@ namespace Dorsavel.HWConfiguration.Framework
          /// why it is volatile.
          /// </summary>
          private volatile bool m_dialogCanceled;
+         private readonly ManualResetEvent m_handleCreated = new ManualResetEvent(false);
 
          public bool Canceled
          {
@@ -75,6 +76,7 @@ namespace Dorsavel.HWConfiguration.Framework
          {
             m_longOperationDialog = new E.LongOperationDialogForm();
             m_longOperationDialog.ChangeText(Title, Message);
+            m_longOperationDialog.HandleCreated += (sender, e) => m_handleCreated.Set();
 
             if (DialogCanBeCanceled)
             {
@@ -109,7 +111,11 @@ namespace Dorsavel.HWConfiguration.Framework
 
             // The close request is marshalled to the form's own thread with BeginInvoke, and the
             // join then waits for that thread to finish. BeginInvoke needs the form's handle, so
-            // Close should only be called after ShowDialog has run.
+            // Close should only be called after ShowDialog has run; it waits until the handle exists.
+            if (m_dialogThread != null)
+            {
+               m_handleCreated.WaitOne();
+            }
             m_longOperationDialog.BeginInvoke(new CloseDelegate(m_longOperationDialog.Close));
             if (m_dialogThread != null)
             {
