@@ -38,7 +38,7 @@ namespace Dorsavel.HWConfiguration.Framework
         /// </summary>
         public static bool IsXmlFileValid(string xmlFile, string xsdResourceName)
         {
-            var sr = new StreamReader(xmlFile);
+            using (var sr = new StreamReader(xmlFile))
             if (sr != null)
             {
                 _validationSucceeded = IsXmlStringValid(sr.ReadToEnd(), xsdResourceName);
