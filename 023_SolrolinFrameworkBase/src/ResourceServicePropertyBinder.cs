@@ -57,7 +57,7 @@ namespace Solrolin.Framework.Base
 			// Changes to other keys of the same property set are ignored.
 			if ( key.Equals(m_propertyName) )
 			{
-				m_resourceService.SetCultureInfo(oldValue as string);
+				m_resourceService.SetCultureInfo(newValue as string);
 			}
 		}
 
