@@ -5,7 +5,7 @@ namespace FunctionLibrary
 {
   /// <summary>
   /// Runs the DLL's DllRegisterServer export. Any load failure maps to FileNotFound. Only an
-  /// exception thrown by the call maps to RegistrationFailed.
+  /// exception thrown by the call or a failure code returned by it maps to RegistrationFailed.
   /// </summary>
   public static class COMSupport
   {
@@ -38,7 +38,11 @@ namespace FunctionLibrary
       {
         object miRegFunction = Marshal.GetDelegateForFunctionPointer(
                                  functionAddress, typeof(DllRegisterServer));
-        ((DllRegisterServer)(miRegFunction))();
+        int hr = ((DllRegisterServer)(miRegFunction))();
+        if (hr < 0)
+        {
+          result = RegistrationResult.RegistrationFailed;
+        }
       }
       catch (Exception)
       {
@@ -49,6 +53,6 @@ namespace FunctionLibrary
       FreeLibrary(handle);
       return result;
     }
-    private delegate void DllRegisterServer();
+    private delegate int DllRegisterServer();
   }
 }
