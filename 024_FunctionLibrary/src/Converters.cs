@@ -169,9 +169,9 @@ namespace FunctionLibrary
     private static void TransformNodeToHex(XmlNode node)
     {
       ulong dummy;
-      // InnerText covers all descendant text, so an element whose only content is a number is
-      // rewritten too. Values up to 0xff stay decimal, while 4096 becomes "0x1000".
-      if (TryGetULongValue(node.InnerText, out dummy))
+      // Only leaf nodes are checked, so the text of an element whose only content is a number is
+      // rewritten. Values up to 0xff stay decimal, while 4096 becomes "0x1000".
+      if (!node.HasChildNodes && TryGetULongValue(node.InnerText, out dummy))
       {
         // try to transform it to Hex only when it is big enough
         if (dummy > 0xff)
