@@ -17,6 +17,7 @@ namespace FunctionLibrary.NetAdapterSettings
             psi.FileName = "powershell";
             psi.Arguments = command;
             Process p = Process.Start(psi);
+            p.BeginErrorReadLine();
             string output = p.StandardOutput.ReadToEnd();
             p.WaitForExit();
             // Trim removes trailing newlines so no empty last line is added; splitting on \n
@@ -31,8 +32,8 @@ namespace FunctionLibrary.NetAdapterSettings
             psi.UseShellExecute = false;
             psi.CreateNoWindow = true;
             psi.WindowStyle = ProcessWindowStyle.Hidden;
-            // Standard error is redirected but never read, so heavy error output can block the
-            // process.
+            // Standard error is redirected and drained asynchronously, so heavy error output cannot
+            // block the process.
             psi.RedirectStandardError = true;
             psi.RedirectStandardOutput = true;
             // Output is decoded as code page 852.
