@@ -1132,7 +1132,7 @@ namespace FunctionLibrary
             bool desiredDefined = desired.RASTERS != null && desired.RASTERS.Length != 0;
             bool currentDefined = current.RASTERS != null && current.RASTERS.Length != 0;
 
-            if (!(desiredDefined || currentDefined))
+            if (!desiredDefined)
             {
                 return;
             }
@@ -1864,13 +1864,13 @@ namespace FunctionLibrary
                     etk.INTERFACE_SPEED = interfaceSpeed.SPEED_100;
                     etk.RESET_CFGSpecified = false;
 
-                    // create additional CONFIG pair
-                    etk.XETK_CONFIG_PAIRS = new ETK_XETK_DEVICESETKCONFIG[fetk.XETK_CONFIG_PAIRS.Length + 1];
+                    // The transformed pairs come first, followed by the copied ones; a pair missing
+                    // from the FETK leaves no empty slot.
+                    List<ETK_XETK_DEVICESETKCONFIG> configPairs = new List<ETK_XETK_DEVICESETKCONFIG>();
+                    List<ETK_XETK_DEVICESETKCONFIG> copiedCfgs = new List<ETK_XETK_DEVICESETKCONFIG>();
 
                     ETK_XETK_DEVICESFETKCONFIG baseIdCfg = null;
                     ETK_XETK_DEVICESFETKCONFIG extensionCfg = null;
-                    // Starts at 3 so that copied pairs never overwrite the three reserved slots.
-                    int counter = 3;
                     foreach (var cfg in fetk.XETK_CONFIG_PAIRS)
                     {
                         // save config for BaseId
@@ -1889,7 +1889,7 @@ namespace FunctionLibrary
                             ETK_XETK_DEVICESETKCONFIG copiedCfg = new ETK_XETK_DEVICESETKCONFIG();
                             copiedCfg.PARAMETER = cfg.PARAMETER;
                             copiedCfg.VALUE = cfg.VALUE;
-                            etk.XETK_CONFIG_PAIRS[counter++] = copiedCfg;
+                            copiedCfgs.Add(copiedCfg);
                         }
                     }
 
@@ -1903,12 +1903,12 @@ namespace FunctionLibrary
                         // For example, "12345" becomes EtkId "1234" and EtkSubId "5". An empty
                         // BaseId makes Substring throw.
                         newCfg.VALUE = baseIdCfg.VALUE.Substring(0, baseIdCfg.VALUE.Length - 1);
-                        etk.XETK_CONFIG_PAIRS[0] = newCfg;
+                        configPairs.Add(newCfg);
 
                         newCfg = new ETK_XETK_DEVICESETKCONFIG();
                         newCfg.PARAMETER = "EtkSubId";
                         newCfg.VALUE = baseIdCfg.VALUE.Substring(baseIdCfg.VALUE.Length - 1);
-                        etk.XETK_CONFIG_PAIRS[1] = newCfg;
+                        configPairs.Add(newCfg);
                     }
 
                     // transform "Extension"
@@ -1917,8 +1917,11 @@ namespace FunctionLibrary
                         newCfg = new ETK_XETK_DEVICESETKCONFIG();
                         newCfg.PARAMETER = "HardwAdvId";
                         newCfg.VALUE = extensionCfg.VALUE;
-                        etk.XETK_CONFIG_PAIRS[2] = newCfg;
+                        configPairs.Add(newCfg);
                     }
+
+                    configPairs.AddRange(copiedCfgs);
+                    etk.XETK_CONFIG_PAIRS = configPairs.ToArray();
 
                     outputDataModel.ETK_XETK_DEVICES.ETKS[i] = etk;
                 }
