@@ -100,16 +100,16 @@ namespace FunctionLibrary
     {
       var rtf = new RichTextBox { Text = inputText }.Rtf;
 
-      // Adding 5 skips the "\fs17" control word itself. The text is cut at the following paragraph
-      // mark, preferring "\f1\par" when a second font was emitted.
+      // Adding 5 skips the "\fs17" control word itself. The text is cut at the last paragraph
+      // mark, and before a "\f1" that a second font put right in front of it.
       var start = rtf.IndexOf(@"\fs17") + 5;
 
-      //Find the start index if lan is Chinese or Korean
-      var end = rtf.IndexOf(@"\f1\par", start);
+      var end = rtf.LastIndexOf(@"\par");
 
-      if (end == -1)
+      //Find the end index if lan is Chinese or Korean
+      if (end >= start + 3 && rtf.Substring(end - 3, 3) == @"\f1")
       {
-        end = rtf.IndexOf(@"\par", start);
+        end -= 3;
       }
 
       int length = end - start;
