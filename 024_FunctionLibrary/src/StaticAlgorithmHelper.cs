@@ -23,7 +23,7 @@ namespace FunctionLibrary
         shiftAmount++;
       }
 
-      return (uint)(1 << shiftAmount);
+      return 1UL << shiftAmount;
     }
 
     public static bool Is2powN(ulong number)
