@@ -56,7 +56,16 @@ namespace Interop.IPMServer
 
         public void Dispose()
         {
-            this.Finalize();
+            lock (this)
+            {
+                if (m_ConnectionPoint != null)
+                {
+                    foreach (_ICIPManagerComEvents_SinkHelper sinkHelper in m_aEventSinkHelpers)
+                        m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
+                    Marshal.ReleaseComObject(m_ConnectionPoint);
+                    m_ConnectionPoint = null;
+                }
+            }
             System.GC.SuppressFinalize(this);
         }
     }
