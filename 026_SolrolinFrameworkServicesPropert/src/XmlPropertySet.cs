@@ -132,7 +132,7 @@ namespace Solrolin.Framework.Services.PropertyService
 
                 // FileMode.Open fails if the file is removed after the Exists check; that lands in
                 // the general catch below.
-                using( FileStream stream = new FileStream( m_source, FileMode.Open ) )
+                using( FileStream stream = new FileStream( m_source, FileMode.Open, FileAccess.Read ) )
                 {
                     XmlDocument xmlDocument = new XmlDocument();
                     xmlDocument.Load( stream );
@@ -170,18 +170,18 @@ namespace Solrolin.Framework.Services.PropertyService
         /// </summary>
         public void Save()
         {
-            // FileMode.Create truncates an existing file before the XML is built, so an exception
-            // in ToXml leaves it empty.
+            // The XML is built before the file is opened, so an exception in ToXml leaves an
+            // existing file untouched.
+            XmlDocument xmlDocument = new XmlDocument();
+
+            // append header
+            xmlDocument.AppendChild( xmlDocument.CreateXmlDeclaration( "1.0", "", "" ) );
+
+            // append property set xml
+            XmlElement propertySetElement = ToXml( xmlDocument );
+            xmlDocument.AppendChild( propertySetElement );
             using( FileStream stream = new FileStream( m_source, FileMode.Create ) )
             {
-                XmlDocument xmlDocument = new XmlDocument();
-
-                // append header
-                xmlDocument.AppendChild( xmlDocument.CreateXmlDeclaration( "1.0", "", "" ) );
-
-                // append property set xml
-                XmlElement propertySetElement = ToXml( xmlDocument );
-                xmlDocument.AppendChild( propertySetElement );
                 xmlDocument.Save( stream );
             }
         }
