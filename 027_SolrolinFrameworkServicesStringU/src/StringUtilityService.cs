@@ -10,9 +10,10 @@ namespace Solrolin.Framework.Services.StringUtilityService
 		#region private regex variables
 		/// <summary>
 		/// Matches "{res:KEY}" or "(res:KEY)"; the brackets are not paired, so "(res:KEY}" also
-		/// matches. The key is everything up to the first '}', so it may contain ')'.
+		/// matches. The key is the longest run without '{' or '}' that ends before a closing
+		/// bracket, so it may contain ')'.
 		/// </summary>
-		private static readonly Regex s_rxRes = new Regex(@"[{(]res\:([^}]*)[)}]");
+		private static readonly Regex s_rxRes = new Regex(@"[{(]res\:([^{}]*)[)}]");
 		#endregion
 
 		private ApplicationDownEventHandler m_applicationDownEventHandler;
