@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Windows.Forms;
 
 using Syncfusion.Windows.Forms;
@@ -16,6 +17,10 @@ namespace Solrolin.Framework.Core.GAL.SyncFusionUI
         /// A single popup menu serves every control registered through SetXPContextMenu.
         /// </summary>
         private PopupMenu m_popupMenu = new PopupMenu();
+        /// <summary>
+        /// The context given to the commands for each registered control.
+        /// </summary>
+        private Dictionary<Control, object> m_contexts = new Dictionary<Control, object>();
 
         public SfContextMenuManager()
         {
@@ -70,6 +75,12 @@ namespace Solrolin.Framework.Core.GAL.SyncFusionUI
         /// </summary>
         private void OnBeforePopup(object sender, CancelMouseEventArgs e)
         {
+            object context;
+            Control source = m_popupMenu.SourceControl;
+            if (source != null && m_contexts.TryGetValue(source, out context))
+            {
+                SetMenuItemContext(context, m_popupMenu.ParentBarItem);
+            }
             CallUpdateUI(m_popupMenu.ParentBarItem);
         }
         
@@ -105,10 +116,19 @@ namespace Solrolin.Framework.Core.GAL.SyncFusionUI
             }
 
             // Without an explicit context, the control itself is given to the commands as their
-            // context.
-            SetMenuItemContext(context != null ? context : control, m_popupMenu.ParentBarItem);
+            // context. The entry is dropped when the control is disposed.
+            if (!m_contexts.ContainsKey(control))
+            {
+                control.Disposed += new System.EventHandler(OnControlDisposed);
+            }
+            m_contexts[control] = context != null ? context : control;
+            SetMenuItemContext(m_contexts[control], m_popupMenu.ParentBarItem);
             // There is no masking for the SetXPContextMenu method of the base class
             base.SetXPContextMenu(control, m_popupMenu);
+        }
+        private void OnControlDisposed(object sender, System.EventArgs e)
+        {
+            m_contexts.Remove((Control)sender);
         }
         public DisablePolicy DisablePolicy
         {

@@ -22,11 +22,15 @@ namespace Syncfusion.Windows.Forms.Tools.XPMenus {
       set { m_parentBarItem = value; }
     }
 
+    /// <summary>The control on which the menu opens, set before BeforePopup is raised.</summary>
+    public Control SourceControl { get; private set; }
+
     /// <summary>
     /// Raises BeforePopup for a menu about to open at <paramref name="location"/> on <paramref name="control"/> and,
     /// unless a handler cancelled it, fills <paramref name="target"/> with the items; false when it must not open.
     /// </summary>
     internal bool Prepare(ToolStripItemCollection target, Control control, Point location) {
+      SourceControl = control;
       CancelMouseEventArgs args = new CancelMouseEventArgs(new MouseEventArgs(MouseButtons.Right, 1, location.X, location.Y, 0));
       CancelMouseEventHandler handler = BeforePopup;
       if (handler != null) {
