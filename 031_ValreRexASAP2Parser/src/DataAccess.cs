@@ -450,8 +450,7 @@ namespace ValreRex.ASAP2.Parser
 
 		private void WriteElementTypeName(Asap2ElementType elemType, bool bNamed)
 		{
-			// Integer widths without a listed name write nothing; signed 8-byte integers have no
-			// name here.
+			// Integer widths without a listed name write nothing.
 			if (elemType.IsInteger) {
 				bool flag = elemType.IsSigned;
 				int num = (int)elemType.ByteSize;
@@ -466,6 +465,9 @@ namespace ValreRex.ASAP2.Parser
 						break;
 					case 4:
 						text = "long";
+						break;
+					case 8:
+						text = "int64";
 						break;
 					}
 				} else {
