@@ -82,7 +82,7 @@ namespace DORSAVEL.XCT
       {
         DisclaimerDialog disDial = new DisclaimerDialog();
         string language = DorsavelGeneralDll.GetApplicationLanguage();
-        CultureInfo ci = DorsavelGeneralDll.TranslateLanguage(language);
+        CultureInfo ci = DorsavelGeneralDll.TranslateLanguage(language) ?? new CultureInfo("en-US");
         // German (Germany and Switzerland), French, Japanese and Chinese (PRC) get their own
         // dialog language; any other culture gets English.
         if (ci.Name == "de-DE" || ci.Name == "de-CH")
