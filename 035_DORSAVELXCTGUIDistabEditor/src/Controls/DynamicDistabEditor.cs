@@ -508,8 +508,9 @@ namespace DORSAVEL.XCT.GUI.DistabEditor.Controls
           // it would remove them from the new object and leave them attached to the old one.
           this.UnregisterConfiguration(this.configuration);
           this.configuration = value;
-          // When value is null, project and distabConfig keep the previous objects; only
-          // configuration becomes null.
+          // When value is null, project and distabConfig are cleared as well.
+          this.project = null;
+          this.distabConfig = null;
           if (value != null)
           {
             this.project = value.Project;
@@ -519,7 +520,10 @@ namespace DORSAVEL.XCT.GUI.DistabEditor.Controls
           // RegisterConfiguration also attaches the distab handlers to the distabConfig field, so
           // it has to follow the assignment above.
           this.RegisterConfiguration(this.configuration);
-          this.UpdateUI();
+          if (value != null)
+          {
+            this.UpdateUI();
+          }
         }
       }
     }
@@ -2142,6 +2146,7 @@ namespace DORSAVEL.XCT.GUI.DistabEditor.Controls
     {
       if (disposing)
       {
+        Application.Idle -= new EventHandler(this.OnIdle);
         if (this.components != null)
         {
           this.components.Dispose();
