@@ -311,7 +311,7 @@ namespace DORSAVEL.XCT.GUI.FlashProgramming.Controls
 
                 // Without a flash configuration, changes to flash data are not tracked for this
                 // configuration.
-                if (configuration.ConfigData.FlashConfiguration != null)
+                if (configuration.ConfigData != null && configuration.ConfigData.FlashConfiguration != null)
                 {
                     configuration.ConfigData.FlashConfiguration.AfterFlashConfigChanged += AfterFlashConfigChanged;
                 }
@@ -571,7 +571,7 @@ namespace DORSAVEL.XCT.GUI.FlashProgramming.Controls
             gridControl[rowIndex, ERROR_COL_INDEX].BackgroundImage = null;
             gridControl[rowIndex, ERROR_COL_INDEX].CellTipText = null;
 
-            if (!string.IsNullOrEmpty(flashData.ErrorMessage))
+            if (flashData != null && !string.IsNullOrEmpty(flashData.ErrorMessage))
             {
                 gridControl[rowIndex, ERROR_COL_INDEX].BackgroundImage = invalidFeatureImage;
                 gridControl[rowIndex, ERROR_COL_INDEX].CellTipText = flashData.ErrorMessage;
