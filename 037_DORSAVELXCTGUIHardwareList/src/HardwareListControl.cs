@@ -857,9 +857,9 @@ namespace DORSAVEL.XCT.GUI.HardwareList
             // is selected.
             if (pDevice != null && pDevice.ActiveHardwareEvents != null)
             {
-                while (pDevice.ActiveHardwareEvents.Count > 0)
+                // Other events are not handled here and stay pending, so the loop runs over a copy.
+                foreach (XetkEventKeys eKey in new List<XetkEventKeys>(pDevice.ActiveHardwareEvents))
                 {
-                    XetkEventKeys eKey = pDevice.ActiveHardwareEvents[0];
                     if (XetkEventKeys.XETK_EVENT_RESET_DEVICE == eKey)
                     {
                         // Asks only when no controller reset is already set for the device.
