@@ -131,7 +131,9 @@ namespace DORSAVEL.XCT.GUI.MainWindow {
         private void OnResize(object sender, System.EventArgs e) {
             // Device support is turned off while the window is minimized and turned back on for
             // normal or maximized.
-            WorkspaceProxy.Workspace.ActiveDeviceSupport = (this.WindowState != FormWindowState.Minimized);
+            if (WorkspaceProxy.Workspace != null) {
+                WorkspaceProxy.Workspace.ActiveDeviceSupport = (this.WindowState != FormWindowState.Minimized);
+            }
         }
 
         private void OnDragEnter(object sender, DragEventArgs e) {
