@@ -158,9 +158,12 @@ namespace DORSAVEL.XCT.GUI.MemoryEditors
             {
                 this.configuration.OnUploadConfigEventHandler += this.OnConfigUploaded;
                 this.configuration.AfterLoadConfigEventHandler += this.AfterConfigLoaded;
-                this.configuration.Project.AfterOpenProjectEventHandler += this.AfterOpenProject;
                 this.configuration.AfterModelIdentifierChanged += this.OnAfterModelIdentifierChanged;
-                this.configuration.Project.Configurations.NotificationController.OnNotifyEventHandler += OnNotifyEventHandler;
+                if (this.configuration.Project != null)
+                {
+                    this.configuration.Project.AfterOpenProjectEventHandler += this.AfterOpenProject;
+                    this.configuration.Project.Configurations.NotificationController.OnNotifyEventHandler += OnNotifyEventHandler;
+                }
             }
 
             if (this.calibrationHandles != null)
@@ -181,7 +184,7 @@ namespace DORSAVEL.XCT.GUI.MemoryEditors
                 this.modelData = sender.ModelData;
                 // Fixed assignment is offered only when an overlay layout exists and supports
                 // fixed layouts.
-                if(this.modelData.VisualParameters.OverlayLayout.IsAvailable)
+                if(this.modelData != null && this.modelData.VisualParameters.OverlayLayout.IsAvailable)
                 {
                     this._fixedAssignmentAvailable = this.modelData.VisualParameters.OverlayLayout.IsFixedLayoutSupported;
                 }
@@ -194,8 +197,12 @@ namespace DORSAVEL.XCT.GUI.MemoryEditors
             {
                 this.configuration.OnUploadConfigEventHandler -= this.OnConfigUploaded;
                 this.configuration.AfterLoadConfigEventHandler -= this.AfterConfigLoaded;
-                this.configuration.Project.AfterOpenProjectEventHandler -= this.AfterOpenProject;
-                this.configuration.Project.Configurations.NotificationController.OnNotifyEventHandler -= this.OnNotifyEventHandler;
+                this.configuration.AfterModelIdentifierChanged -= this.OnAfterModelIdentifierChanged;
+                if (this.configuration.Project != null)
+                {
+                    this.configuration.Project.AfterOpenProjectEventHandler -= this.AfterOpenProject;
+                    this.configuration.Project.Configurations.NotificationController.OnNotifyEventHandler -= this.OnNotifyEventHandler;
+                }
             }
             if (this.calibrationHandles != null)
             {
