@@ -285,16 +285,17 @@ namespace DORSAVEL.XCT.GUI.MemoryEditors.Controls
                 {
                     // Emulation ranges are removed before flash ranges, inside one modification
                     // bracket.
-                    flashCalibHandle.ModificationController.BeginModification();
+                    calibHandle.ModificationController.BeginModification();
                     foreach (IMemoryRange emuRange in selectedEmuRanges)
                     {
-                        flashCalibHandle.RemoveEmuRange(emuRange);
+                        calibHandle.RemoveEmuRange(emuRange);
                     }
                     foreach (IMemoryRange flashRange in selectedFlashRanges)
                     {
-                        flashCalibHandle.RemoveFlashRange(flashRange);
+                        if (flashCalibHandle != null)
+                            flashCalibHandle.RemoveFlashRange(flashRange);
                     }
-                    flashCalibHandle.ModificationController.EndModification();
+                    calibHandle.ModificationController.EndModification();
                     UpdateUI();
                 }
             }
@@ -320,6 +321,7 @@ namespace DORSAVEL.XCT.GUI.MemoryEditors.Controls
                     }
                 }
                 ((calibHandle as ILertV3ConfigData)).CreateDefaultEmuRanges();
+                UpdateUI();
             }
         }
 
@@ -338,6 +340,7 @@ namespace DORSAVEL.XCT.GUI.MemoryEditors.Controls
                     }
                 }
                 ((calibHandle as ILertV3ConfigData)).ConvertEmuRangesToFixedSize();
+                UpdateUI();
                 
             }
         }
