@@ -1054,6 +1054,9 @@ namespace DORSAVEL.XCT.GUI.MemoryEditors
                 // This control is detached from HandleDataChanged before disposal so later
                 // refreshes do not reach a disposed control.
                 this.HandleDataChanged -= controlToDelete.UpdateUI;
+                this.CalibrationVersionChanged -= controlToDelete.CalibrationMethodChanged;
+                this.DisconnectFlashRangeSpecificMenuToActiveControl();
+                this._activeClusterControl = null;
 
                 // Only handles of type IFlashSpecificCalibrationHandle are removed from the model;
                 // the control is removed and disposed in every case.
@@ -1094,8 +1097,15 @@ namespace DORSAVEL.XCT.GUI.MemoryEditors
             // Walking backwards keeps the remaining indices valid while removing. Disposing a
             // WinForms control also detaches it from its parent's Controls, so each control also
             // leaves flowLayoutPanel1.
+            if (this.flashSpecificHandles.Contains(this._activeClusterControl))
+            {
+                this.DisconnectFlashRangeSpecificMenuToActiveControl();
+                this._activeClusterControl = null;
+            }
             for (int i = this.flashSpecificHandles.Count; i > 0; i--)
             {
+                this.HandleDataChanged -= this.flashSpecificHandles[i - 1].UpdateUI;
+                this.CalibrationVersionChanged -= this.flashSpecificHandles[i - 1].CalibrationMethodChanged;
                 this.flashSpecificHandles[i - 1].Dispose();
 
                 this.flashSpecificHandles.RemoveAt(i - 1);
@@ -1495,6 +1505,10 @@ namespace DORSAVEL.XCT.GUI.MemoryEditors
         /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                System.Windows.Forms.Application.Idle -= OnIdle;
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();
