@@ -234,12 +234,12 @@ namespace DORSAVEL.XCT.GUI.MemoryEditors
        if (arrayIndex > 0) {
         displayStringBuilder.Append(", ");
        }
-       displayStringBuilder.Append(key2Name[singleValue]);
+       displayStringBuilder.Append(key2Name[singleValue.ToLower()]);
       }
       displayString = displayStringBuilder.ToString();
      }
      else {
-      displayString = key2Name[configValue];
+      displayString = key2Name[configValue.ToLower()];
      }
      gridControl[index, tempIndex].Text = displayString;
     }
@@ -339,7 +339,7 @@ namespace DORSAVEL.XCT.GUI.MemoryEditors
    if (String.IsNullOrEmpty(text)) {
     return 0;
    }
-   if (text.StartsWith("0x")) {
+   if (text.StartsWith("0x", StringComparison.OrdinalIgnoreCase)) {
     text = text.Substring(2);
    }
    return ulong.Parse(text, System.Globalization.NumberStyles.HexNumber);
@@ -590,6 +590,7 @@ namespace DORSAVEL.XCT.GUI.MemoryEditors
 
    string controlText = this.gridControl.CurrentCell.Renderer.ControlText;
    Project.ITraceWindow window = this.gridControl[row, COL_STATUS].Tag as Project.ITraceWindow;
+   try {
    switch (this.gridControl.CurrentCell.ColIndex) {
     case COL_START:
      window.StartAddress = GetUlong(controlText);
@@ -603,6 +604,10 @@ namespace DORSAVEL.XCT.GUI.MemoryEditors
     case COL_SIZE:
      window.Size = GetUlong(controlText);
      break;
+   }
+   }
+   catch (FormatException) {
+    // ungültige Eingabe wird verworfen, der bisherige Wert wird wieder dargestellt
    }
 
    if (this.gridControl.CurrentCell.ColIndex > COL_SIZE) {
