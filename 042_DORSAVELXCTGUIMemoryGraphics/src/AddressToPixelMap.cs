@@ -15,7 +15,7 @@ namespace DORSAVEL.XCT.GUI.MemoryGraphics
         /// Pixel rows given to any range whose size has no entry in the height map.
         /// </summary>
         private const int c_iHeightUnsedMemory = 20;
-        private List<AddressToPixelSection> m_pSections;
+        private List<AddressToPixelSection> m_pSections = new List<AddressToPixelSection>();
 
         /// <summary>
         /// Constructor that compute the map from the list of Memory Display Ranges and their Redering Height.
@@ -24,7 +24,7 @@ namespace DORSAVEL.XCT.GUI.MemoryGraphics
         /// <param name="pHeightMap">Rendering height associated with the memory ranges.</param>
         public AddressToPixelMap(List<IAddressRange> pMemoryDisplayRanges, SortedList<ulong, IDrawingHeight> pHeightMap)
         {
-            // With a null or empty range list no sections are created and m_pSections stays null.
+            // With a null or empty range list no sections are created and m_pSections stays empty.
             if (pMemoryDisplayRanges != null && pMemoryDisplayRanges.Count > 0)
             {
                 // Sections are stacked in list order with no gap, so each one starts on the row
