@@ -195,10 +195,12 @@ namespace DORSAVEL.XCT.BLC.Model
     private IFeatureConditionTable[] LoadFeatureConditionTables(XmlElement xmlElement)
     {
       var featureTables = new List<IFeatureConditionTable>();
-      // Every child node is cast to XmlElement with no name or type check, so a comment or
-      // whitespace node would throw.
+      // Every element child is cast to XmlElement with no name check; comment or whitespace
+      // nodes are skipped.
       foreach (XmlNode node in xmlElement.ChildNodes)
       {
+        if (node.NodeType != XmlNodeType.Element)
+          continue;
         FeatureConditionTable featureConditionTable = new FeatureConditionTable();
         featureConditionTable.Load((XmlElement)node);
         featureTables.Add(featureConditionTable);
