@@ -77,13 +77,14 @@ namespace DORSAVEL.XCT.BLC.Model
 		#region private methods
 		private void LoadValues(XmlElement root)
 		{
-			// The array is sized from all child nodes, so a comment or whitespace node in Values
-			// becomes an entry loaded from a null element.
-			this.values = new IDataFreezeFeatureValueModel[root.ChildNodes.Count];
+			// The array is sized from the element children only, so comment or whitespace nodes
+			// in Values are skipped.
+			var elements = root.SelectNodes("*");
+			this.values = new IDataFreezeFeatureValueModel[elements.Count];
 
-			for (int i = 0; i < root.ChildNodes.Count; i++)
+			for (int i = 0; i < elements.Count; i++)
 			{
-				var child = root.ChildNodes[i];
+				var child = elements[i];
 
 				var value = new DataFreezeFeatureValueModel();
 				value.Load(child as XmlElement);
