@@ -32,20 +32,34 @@ namespace DORSAVEL.XCT.BLC.Model
 		#region private methods
 
 		/// <summary>
-		/// Same sizing rule as the values list: every child node, not only elements, takes a slot.
+		/// Only element children take a slot; comments, whitespace and other non-element nodes are skipped.
 		/// </summary>
 		private void LoadFeatures(XmlElement root)
 		{
-			this.features = new IDataFreezeFeatureModel[root.ChildNodes.Count];
+			int count = 0;
+			foreach (XmlNode node in root.ChildNodes)
+			{
+				if (node is XmlElement)
+				{
+					count++;
+				}
+			}
 
+			this.features = new IDataFreezeFeatureModel[count];
+
+			int index = 0;
 			for (int i = 0; i < root.ChildNodes.Count; i++)
 			{
-				var child = root.ChildNodes[i];
+				var child = root.ChildNodes[i] as XmlElement;
+				if (child == null)
+				{
+					continue;
+				}
 
 				var feature = new DataFreezeFeatureModel();
-				feature.Load(child as XmlElement);
+				feature.Load(child);
 
-				this.features[i] = feature;
+				this.features[index++] = feature;
 			}
 		}
 		#endregion
