@@ -274,14 +274,14 @@ namespace DORSAVEL.XCT.BLC.Model
 		}
 
 		/// <summary>
-		/// Unlike the other helpers, only the unprefixed name is matched, so "tns:Location" falls
-		/// back to INTERNAL.
+		/// Like the other helpers, both the unprefixed and the "tns:" prefixed name are matched;
+		/// a missing or unknown value falls back to INTERNAL.
 		/// </summary>
 		private locationType GetLocationValueFromNode(XmlNode node, string nodeName)
 		{
 			foreach (XmlNode child in node)
 			{
-				if (child.Name == nodeName)
+				if (child.Name == nodeName || child.Name == "tns:" + nodeName)
 				{
 					string value = child.InnerText;
 					if (value == "INTERNAL")
