@@ -911,7 +911,10 @@ namespace DORSAVEL.XCT.BLC.Model
             // any. The blocks set by the split below do not get emulation descriptors here.
             CreateMemoryDescriptorsForEmuRanges();
 
-            InsertHandlesAutomaticallyInOverlaySegment(ref loadedSegments, _mcuOverlaySettings.MaxNumberOfEmuHandles);
+            if (_mcuOverlaySettings.MaxNumberOfEmuHandles > 0)
+            {
+                InsertHandlesAutomaticallyInOverlaySegment(ref loadedSegments, _mcuOverlaySettings.MaxNumberOfEmuHandles);
+            }
             _overlaySegmentsField = loadedSegments.ToArray();
         }
 
@@ -945,9 +948,9 @@ namespace DORSAVEL.XCT.BLC.Model
             var loadedSegments = new List<IFlashRangeSpecificModelHandle>();
             foreach (XmlNode childNode in flashRangeSpecificNode.ChildNodes)
             {
-                // Every child is cast to XmlElement. A comment or text node under this element
-                // would make the cast fail.
-                var name = ((XmlElement)childNode).Name;
+                // Only children named ClusterOverlay or GlobalOverlay are loaded; comment or text
+                // nodes under this element are skipped.
+                var name = childNode.Name;
                 switch (name)
                 {
                     case "ClusterOverlay":
