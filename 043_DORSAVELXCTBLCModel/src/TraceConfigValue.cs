@@ -58,11 +58,16 @@ namespace DORSAVEL.XCT.BLC.Model
 
                     foreach (XmlNode restriction in node.ChildNodes)
                     {
+                        if (restriction.NodeType != XmlNodeType.Element)
+                        {
+                            continue;
+                        }
+
                         List<string> possibleValues = new List<string>();
                         // Dictionary.Add throws ArgumentException on a duplicate key. A
                         // restriction with no Key or no PossibleValues child throws
-                        // NullReferenceException. Every child is taken as a restriction, including
-                        // comment nodes.
+                        // NullReferenceException. Only element children are taken as restrictions;
+                        // comment and whitespace nodes are skipped.
                         this.configFeatureRestrictions.Add(restriction.SelectSingleNode("Key").InnerText, possibleValues);
                         foreach (XmlNode possibleValue in restriction.SelectSingleNode("PossibleValues").ChildNodes)
                         {
