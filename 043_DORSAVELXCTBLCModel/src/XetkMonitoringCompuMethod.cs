@@ -196,11 +196,14 @@ namespace DORSAVEL.XCT.BLC.Model
             {
                 retVal = value.ToString(formatString, CultureInfo.CreateSpecificCulture("en-US"));
                 // The integer width is the overall digits minus the decimals. With the default
-                // 12/12 this is 0, so any value with an integer part becomes an empty integer
-                // part.
+                // 12/12 this is 0, and a width of 0 or less keeps the whole integer part.
                 int integerDescriptionLength = _formatOverallDigits - _formatDecimalDigits;
                 string[] textValueStringParts = retVal.Split(new char[] { '.' });
-                if (textValueStringParts.Length == 1 && textValueStringParts[0].Length > integerDescriptionLength)
+                if (integerDescriptionLength <= 0)
+                {
+                    // no integer width limit
+                }
+                else if (textValueStringParts.Length == 1 && textValueStringParts[0].Length > integerDescriptionLength)
                 {
                     // Integer digits are cut from the left. For example with width 3, "12345.60"
                     // becomes "345.60".
