@@ -334,11 +334,11 @@ namespace DORSAVEL.XCT.BLC.Model
             }
 
             // If there are no standard variables, _standardStartAddress is still 0 and Math.Min
-            // would always pick it, so only the extended start is used. The extended start is not
-            // guarded the same way: if every variable is standard, it stays 0 and Math.Min returns
-            // 0.
+            // would always pick it, so only the extended start is used. Likewise, if the extended
+            // start is still 0, only the standard start is used.
             _uploadConfigStartAddress = atLeastOneStandardMonVar ?
-                                        Math.Min(_extendedStartAddress, _standardStartAddress) :
+                                        (_extendedStartAddress == 0 ? _standardStartAddress :
+                                        Math.Min(_extendedStartAddress, _standardStartAddress)) :
                                         _extendedStartAddress;
             uint uploadConfigEndAddress = Math.Max(_extendedEndAddress, _standardEndAddress);
             // Both end addresses start at 0 and only grow, so the larger one covers every relevant
