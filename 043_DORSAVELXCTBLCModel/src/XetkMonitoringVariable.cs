@@ -205,13 +205,13 @@ namespace DORSAVEL.XCT.BLC.Model
 
         /// <summary>
         /// Returns true whenever transformation is on. It looks up a translation only when
-        /// displayName is already set, and falls back to the raw name.
+        /// displayName is not yet set, and falls back to the raw name.
         /// </summary>
         private bool TransformDisplayName()
         {
             if (applyDisplayTransformation)
             {
-                if (!string.IsNullOrEmpty(displayName))
+                if (string.IsNullOrEmpty(displayName))
                 {
                     // The key is built from the raw name, e.g. "MonitoringVariables.Key.Speed".
                     var translationKey = string.Format(NAME_DISPLAY_TEMPLATE, name);
@@ -320,7 +320,7 @@ namespace DORSAVEL.XCT.BLC.Model
         {
             // Subtracts the active name and value flags from the offered set, leaving the options
             // that are not selected.
-            get { return visConfigType - (uint)visNameType - (uint)visValueType; }
+            get { return visConfigType & ~((uint)visNameType | (uint)visValueType); }
             set
             {
                 // A value that is neither a name nor a value config is ignored.
