@@ -34,7 +34,7 @@ namespace DORSAVEL.XCT.BLC.Project.A2LFileMerge
             {
                 // A name counts as used only when an IF_DATA block opens with it, so a definition
                 // that is declared but never referenced is not listed.
-                if (Regex.Match(_a2lContent, @"/begin \s*?IF_DATA \s*?" + amlKey, RegexOptions.Singleline).Success)
+                if (Regex.Match(_a2lContent, @"/begin \s*?IF_DATA \s*?" + amlKey + @"(?!\w)", RegexOptions.Singleline).Success)
                 {
                     _usedAmls.Add(amlKey);
                 }
