@@ -31,7 +31,10 @@ namespace DORSAVEL.XCT.BLC.Project.A2LFileMerge
             {
                 // Consumes _amlContent, so GetAmlNames gives results only on its first call per
                 // instance.
-                var index = _amlContent.IndexOf(StartTag) + StartTag.Length;
+                var startIndex = _amlContent.IndexOf(StartTag);
+                if (startIndex < 0)
+                    return amlNames.ToArray();
+                var index = startIndex + StartTag.Length;
 
                 var cancel = false;
                 while (!cancel)
