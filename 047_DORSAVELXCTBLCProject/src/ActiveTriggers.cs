@@ -193,8 +193,8 @@ namespace DORSAVEL.XCT.BLC.Project
             // triggers must have them too. With no EcuIds on trace triggers but a
             // trigger-controlled raster present, hardware triggers must not have them. Both cases
             // share one message key.
-            if (!string.IsNullOrEmpty(_configuration.ConfigData.Triggers.EcuIdOffset) || 
-                _configuration.ConfigData.Triggers.TraceTrigger.Any(trigger => trigger.EcuId != null))
+            if (_configuration != null && (!string.IsNullOrEmpty(_configuration.ConfigData.Triggers.EcuIdOffset) || 
+                _configuration.ConfigData.Triggers.TraceTrigger.Any(trigger => trigger.EcuId != null)))
             {
                 // This holds when at least one trigger was counted and none of them had an EcuId.
                 // An empty list sets neither flag and passes.
@@ -203,7 +203,7 @@ namespace DORSAVEL.XCT.BLC.Project
                     SetError("Text.ActiveTriggers.TraceAndHardwareTriggersMustHaveEcuIds");
                 }
             }
-            else if (_configuration.ConfigData.ConfigRasters.ConfigRaster.Any(raster => raster.AcquisitionControlType == EAcquisitionControl.Trigger))
+            else if (_configuration != null && _configuration.ConfigData.ConfigRasters.ConfigRaster.Any(raster => raster.AcquisitionControlType == EAcquisitionControl.Trigger))
             {
                 if (someEcuIdsDefined && !noEcuIdsDefined)
                 {
