@@ -85,9 +85,13 @@ namespace DORSAVEL.XCT.BLC.Project
         {
             // The check is enabled for this device only if CODE_CHK lists its id among its
             // references.
-            _enabled = ((ohiData.TP_BLOB != null) && (ohiData.TP_BLOB.CODE_CHK != null) && ArrayFunctions.ContainsElement(ohiData.TP_BLOB.CODE_CHK.ETK_XETK_REF, deviceId, true));
+            bool enabled = ((ohiData.TP_BLOB != null) && (ohiData.TP_BLOB.CODE_CHK != null) && ArrayFunctions.ContainsElement(ohiData.TP_BLOB.CODE_CHK.ETK_XETK_REF, deviceId, true));
             // Populate does not raise Modified, so the data counter is updated here directly.
-            _data.HandleConfigurationEnabling(_enabled);
+            if (_enabled != enabled)
+            {
+                _enabled = enabled;
+                _data.HandleConfigurationEnabling(_enabled);
+            }
         }
 
         public void ExtractData(ETK_XETK_DATA data, UInt64 deviceId)
