@@ -291,9 +291,9 @@ namespace DORSAVEL.XCT.BLC.Project
 
         public void Populate(ETK_XETK_DATA ohiData)
         {
-            // Clear empties only the list that is active at this moment. The list of the other
-            // handle kind keeps whatever it held before.
-            Clear();
+            // Both handle lists are emptied, so no handles from earlier data remain.
+            fixedSizeMoveableHandles.Clear();
+            fixedSizeNonMoveableHandles.Clear();
             _activeLertVersions.Clear();
 
             if (ohiData.CALIBRATION_HANDLES != null && ohiData.CALIBRATION_HANDLES.Length > 0)
@@ -823,15 +823,15 @@ namespace DORSAVEL.XCT.BLC.Project
                     case LertVersions.FIXED_SIZE:
                     case LertVersions.FIXED_SIZE_NON_MOVEABLE:
                     case LertVersions.FIXED_SIZE_FLASH_RANGE_SPECIFIC:
-                        // Each version found overwrites the flag, so with several active versions
-                        // the result comes from the one enumerated last.
-                        atLeastOneHandleOrEmuRange = activeCalibrationHandles.Any(handle => handle.Usage != CalibrationHandleUsage.MODEL_CALIBRATION);
+                        // Each version found adds to the flag, so one active version with handles
+                        // or ranges is enough.
+                        atLeastOneHandleOrEmuRange |= activeCalibrationHandles.Any(handle => handle.Usage != CalibrationHandleUsage.MODEL_CALIBRATION);
                         break;
                     case LertVersions.RECONFIGURABLE_SIZE:
-                        atLeastOneHandleOrEmuRange = activeLertV3ConfigData.EmuRanges.Count > 0;
+                        atLeastOneHandleOrEmuRange |= activeLertV3ConfigData.EmuRanges.Count > 0;
                         break;
                     case LertVersions.FLASH_RANGE_SPECIFIC:
-                        atLeastOneHandleOrEmuRange = activeFlashRangeEmuData.CalibrationHandles.Any(handle => handle.EmuRanges.Count > 0);
+                        atLeastOneHandleOrEmuRange |= activeFlashRangeEmuData.CalibrationHandles.Any(handle => handle.EmuRanges.Count > 0);
                         break;
                 }
             }
