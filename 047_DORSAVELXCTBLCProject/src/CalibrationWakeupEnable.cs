@@ -91,6 +91,7 @@ namespace DORSAVEL.XCT.BLC.Project
         /// <param name="deviceId">id of corresponding TP-BLOB</param>
         public void Populate(ETK_XETK_DATA ohiData, ulong deviceId)
         {
+            bool wasEnabled = this._enabled;
             if (ohiData.TP_BLOB != null && ohiData.TP_BLOB.CAL_WAKEUP != null)
             {
                 // Enabled only when this device id is listed in the reference array of the wake-up
@@ -102,7 +103,10 @@ namespace DORSAVEL.XCT.BLC.Project
                 this._enabled = false;
             }
             //set CW active status
-            _calibrationWakeup.HandleConfigurationEnabling(this._enabled);
+            if (wasEnabled != this._enabled)
+            {
+                _calibrationWakeup.HandleConfigurationEnabling(this._enabled);
+            }
         }
 
         /// <summary>
