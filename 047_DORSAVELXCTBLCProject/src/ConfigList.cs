@@ -254,9 +254,12 @@ namespace DORSAVEL.XCT.BLC.Project
         if (removed)
         {
           // The plausibility check runs right after the configuration leaves the list, before its
-          // parent links are cut and before listeners are told. It reads the project data, so
-          // m_pProject must be set at this point.
-          m_pProject.ProjectData.PlausibilityCheck();
+          // parent links are cut and before listeners are told. It reads the project data, so it
+          // is skipped while m_pProject is not set.
+          if (null != m_pProject)
+          {
+            m_pProject.ProjectData.PlausibilityCheck();
+          }
           // Links are cut only when the configuration still points to this project, so a
           // configuration that has since moved to another project keeps that project's links.
           if (c.Project == this.Project)
