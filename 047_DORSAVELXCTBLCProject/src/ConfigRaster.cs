@@ -610,7 +610,7 @@ namespace DORSAVEL.XCT.BLC.Project {
                         LoggingLevel.High);
                     return;
                 }
-                if(!ContainsDevice(ohiTimerCfgs[0], deviceID)) {
+                if(ohiTimerCfgs != null && ohiTimerCfgs.Length > 0 && !ContainsDevice(ohiTimerCfgs[0], deviceID)) {
                     ServiceProxy.Logging.AddEntry(String.Format(ServiceProxy.ResourceService.LoadString("Text.Trigger.TimerTrigger.NotValid"),
                                                                 ProjectRaster.Name,
                                                                 deviceID.ToString(),
