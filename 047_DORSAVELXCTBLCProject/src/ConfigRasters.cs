@@ -181,6 +181,8 @@ namespace DORSAVEL.XCT.BLC.Project
         /// </summary>
         private void AfterConfigurationRemoved(IConfiguration sender, EventArgs e)
         {
+            if (sender != ConfigData.Configuration)
+            { return; }
             _distabConfig.AfterDistabVersionChanged -= AfterDistabVersionChanged;
             ConfigData.AfterActiveTriggersChanged-= AfterActiveTriggersModified;
         }
@@ -1674,8 +1676,11 @@ namespace DORSAVEL.XCT.BLC.Project
                     break;
             }
             // Only the three handled sources set trigger. Any other source leaves it null.
-            trigger.AddOwner(raster);
-            raster.Trigger = trigger;
+            if (trigger != null)
+            {
+                trigger.AddOwner(raster);
+                raster.Trigger = trigger;
+            }
         }
 
         private void CreateAcquisitionDataForDefaultRaster(IConfigRaster raster, IDefaultRaster defaultRaster)
