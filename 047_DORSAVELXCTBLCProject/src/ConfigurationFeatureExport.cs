@@ -41,16 +41,19 @@ namespace DORSAVEL.XCT.BLC.Project
 
             if (this.exportCondition.IncludeConditions != null)
             {
+                bool hasInclude = false;
                 foreach (string cond in this.exportCondition.IncludeConditions)
                 {
-                    // Every include condition must equal the value. With two different include
-                    // entries, no value can pass. An empty or null include list allows everything
-                    // not excluded.
-                    if (string.Compare(cond, this.actualValue, true) != 0)
+                    // Any include condition equal to the value allows export. An empty or null
+                    // include list allows everything not excluded.
+                    hasInclude = true;
+                    if (string.Compare(cond, this.actualValue, true) == 0)
                     {
-                        return false;
+                        return true;
                     }
                 }
+
+                return !hasInclude;
             }
 
             return true;
