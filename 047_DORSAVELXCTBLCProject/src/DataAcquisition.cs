@@ -294,7 +294,7 @@ namespace DORSAVEL.XCT.BLC.Project
           dataAcqContainer.Add(dataAcq);
           ohiData.TP_BLOB.DATA_ACQUISITION = (TP_BLOBDATA_ACQUISITION[])dataAcqContainer.ToArray(typeof(TP_BLOBDATA_ACQUISITION));
       }
-      else
+      else if (existingDataAcq.ETK_XETK_REF != null)
       {
         ArrayList newRefIds = new ArrayList();
         // The device id is appended even if it is already listed, so repeated calls add it again.
