@@ -14,6 +14,7 @@ namespace DORSAVEL.XCT.BLC.Project
     private List<string> values;
     private bool isMultiple;
     private DataFreezeFeatureInfo featureInfo;
+    private bool holdsDefault;
 
     public DataFreezeFeature(IModifiable parent)
     {
@@ -38,6 +39,7 @@ namespace DORSAVEL.XCT.BLC.Project
       // A String feature defaults to "", so it starts disabled; Address, Time and Version start
       // enabled with their defaults.
       values[0] = featureInfo.DefaultValue;
+      holdsDefault = true;
     }
 
     public string Key
@@ -103,6 +105,7 @@ namespace DORSAVEL.XCT.BLC.Project
         RemoveEmptyValues();
         modificationController.Modified = true;
       }
+      holdsDefault = false;
     }
 
     private void CheckMultipleUsageAllowed(int index)
@@ -115,9 +118,9 @@ namespace DORSAVEL.XCT.BLC.Project
 
     public void AppendValue(string value)
     {
-      // The first appended value replaces the empty placeholder rather than going after it, so
-      // loading starts at index 0.
-      if (1 == values.Count && String.IsNullOrEmpty(values[0]))
+      // The first appended value replaces the empty placeholder or the model default rather than
+      // going after it, so loading starts at index 0.
+      if (holdsDefault || (1 == values.Count && String.IsNullOrEmpty(values[0])))
       {
         SetValue(value);
         return;
