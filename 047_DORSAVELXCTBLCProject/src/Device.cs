@@ -1375,7 +1375,7 @@ namespace DORSAVEL.XCT.BLC.Project
         public Boolean IsReadyForIPSettings()
         {
             // Get XETK device status
-            if (false == HardwareDevice.IPSettingsSupported)
+            if ((null == HardwareDevice) || (false == HardwareDevice.IPSettingsSupported))
                 return false;
 
             // Get device status
@@ -1415,7 +1415,7 @@ namespace DORSAVEL.XCT.BLC.Project
         public Boolean IsReadyToSetAlias()
         {
             // Get  status
-            if ((HardwareDevice.EtkDeviceType == EDeviceType.SerialETK))
+            if ((null == HardwareDevice) || (HardwareDevice.EtkDeviceType == EDeviceType.SerialETK))
             {
                     return (false);
             }
