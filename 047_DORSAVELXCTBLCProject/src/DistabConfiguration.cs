@@ -1102,9 +1102,9 @@ namespace DORSAVEL.XCT.BLC.Project
         {
           if (configData.ConfigRasters.ConfigRaster.Count == 0)
           {
-            // An empty raster list returns from the whole method, so the remaining configurations
-            // are not processed.
-            return;
+            // An empty raster list skips this configuration, and the remaining configurations
+            // are still processed.
+            continue;
           }
 
           LinkedList<ulong> hw_pool_list = new LinkedList<ulong>(configData.DataAcquisition.PriorityList);
@@ -1556,7 +1556,7 @@ namespace DORSAVEL.XCT.BLC.Project
         {
           // A configuration without DISTAB17 support sets its maximum priority to 0.
           // Configurations without model data are left unchanged.
-          if (modelData.VisualParameters != null && modelData.VisualParameters.Distab.Distab17Support == true)
+          if (modelData.VisualParameters != null && modelData.VisualParameters.Distab != null && modelData.VisualParameters.Distab.Distab17Support == true)
             maxChannelNumber = modelData.VisualParameters.Distab.DISTAB17.MaxChannelNumber;
           else
             maxChannelNumber = 0;
