@@ -504,10 +504,12 @@ namespace DORSAVEL.XCT.BLC.Project
             {
                 // Only the last 512 bytes are read, decoded as ASCII; the key/value pairs are
                 // expected in that trailer, separated by ";".
-                FileStream fs = File.OpenRead(driverBinPath);
                 byte[] data = new byte[512];
-                fs.Seek(-512, SeekOrigin.End);
-                fs.Read(data, 0, data.Length);
+                using (FileStream fs = File.OpenRead(driverBinPath))
+                {
+                    fs.Seek(-512, SeekOrigin.End);
+                    fs.Read(data, 0, data.Length);
+                }
                 String fileContent = Encoding.ASCII.GetString(data);
 
                 #region Check ControllerType
@@ -909,13 +911,12 @@ namespace DORSAVEL.XCT.BLC.Project
         }
 
         /// <summary>
-        /// Detaches the save handlers whenever any configuration of the project is removed, not
-        /// only this one. The flag is not reset, so a later Initialize does not register them
-        /// again.
+        /// Detaches the save handlers when this configuration is removed from the project. The
+        /// flag is not reset, so a later Initialize does not register them again.
         /// </summary>
         private void AfterConfigurationRemoved(IConfiguration sender, EventArgs e)
         {
-            if (projectEventsRegistered)
+            if (projectEventsRegistered && sender == configuration)
             {
                 project.BeforeSaveProjectEventHandler -= BeforeSaveProjectEventHandler;
                 project.AfterSaveProjectEventHandler -= AfterSaveProjectEventHandler;
