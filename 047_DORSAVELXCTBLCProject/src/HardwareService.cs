@@ -137,12 +137,16 @@ namespace DORSAVEL.XCT.BLC.Project
           {
             // stop periodical update to avoid multiple access to cpd_proxy via different threads (asynchronous)
             StopPeriodicalHardwareUpdate();
-
-            // update list of devices
-            HardwareProxy.Hardware.UpdateDeviceList();
-
-            // start periodical update again
-            StartPeriodicalHardwareUpdate();
+            try
+            {
+              // update list of devices
+              HardwareProxy.Hardware.UpdateDeviceList();
+            }
+            finally
+            {
+              // start periodical update again
+              StartPeriodicalHardwareUpdate();
+            }
           }, true);
       }
     }
@@ -492,16 +496,21 @@ namespace DORSAVEL.XCT.BLC.Project
       // stop periodical update to protect hardware during timeout
       StopPeriodicalHardwareUpdate();
 
-      // The active device is cleared first, so a null device leaves no active device.
-      _hardwareStatusThread.ActiveDevice = null;
-      if (device != null)
+      try
       {
-        // Setting the device contacts the hardware. The poll timer is paused around this step.
-        _hardwareStatusThread.ActiveDevice = device.HardwareDevice;
+        // The active device is cleared first, so a null device leaves no active device.
+        _hardwareStatusThread.ActiveDevice = null;
+        if (device != null)
+        {
+          // Setting the device contacts the hardware. The poll timer is paused around this step.
+          _hardwareStatusThread.ActiveDevice = device.HardwareDevice;
+        }
       }
-
-      // start periodical update again
-      StartPeriodicalHardwareUpdate();
+      finally
+      {
+        // start periodical update again
+        StartPeriodicalHardwareUpdate();
+      }
     }
 
     /// <summary>
