@@ -321,11 +321,11 @@ namespace DORSAVEL.XCT.BLC.Project
             // Performing LERT plausibility check only (LERT v3)
             if (maximumHandleSize < minimumHandleSize)
             {
-                // Until a violation is found, every early return leaves Status at None even though
-                // an error message was added; only the range checks below set Error or Warning.
+                // Every early return below that adds an error message sets Status to Error first.
                 string errorMessage = LoadErrorMessage("MaximumHandleSizeSmallerMinimum");
                 errorMessages.Add(errorMessage);
                 ServiceProxy.Logging.AddEntry(errorMessage, LoggingLevel.WARNING);
+                _status = LertV3StatusType.Error;
                 return;
             }
             else if (maximumHandleRange < minimumHandleRange)
@@ -333,6 +333,7 @@ namespace DORSAVEL.XCT.BLC.Project
                 string errorMessage = LoadErrorMessage("MaximumHandleRangeSmallerMinimum");
                 errorMessages.Add(errorMessage);
                 ServiceProxy.Logging.AddEntry(errorMessage, LoggingLevel.WARNING);
+                _status = LertV3StatusType.Error;
                 return;
             }
 
@@ -347,6 +348,7 @@ namespace DORSAVEL.XCT.BLC.Project
                 string errorMessage = LoadErrorMessage("MinimumHandleRange", minimumHandleRange, mcu.McuMemoryConfig.HandleGroup.LowerHandleRange);
                 errorMessages.Add(errorMessage);
                 ServiceProxy.Logging.AddEntry(errorMessage, LoggingLevel.WARNING);
+                _status = LertV3StatusType.Error;
                 return;
             }
             else if (maximumHandleRange > mcu.McuMemoryConfig.HandleGroup.UpperHandleRange)
@@ -354,6 +356,7 @@ namespace DORSAVEL.XCT.BLC.Project
                 string errorMessage = LoadErrorMessage("MaximumHandleRange", maximumHandleRange, mcu.McuMemoryConfig.HandleGroup.UpperHandleRange);
                 errorMessages.Add(errorMessage);
                 ServiceProxy.Logging.AddEntry(errorMessage, LoggingLevel.WARNING);
+                _status = LertV3StatusType.Error;
                 return;
             }
 
@@ -363,6 +366,7 @@ namespace DORSAVEL.XCT.BLC.Project
                 string errorMessage = LoadErrorMessageHex("MinimumHandleSize", minimumHandleSize, mcu.McuMemoryConfig.HandleGroup.LowerHandleSize);
                 errorMessages.Add(errorMessage);
                 ServiceProxy.Logging.AddEntry(errorMessage, LoggingLevel.WARNING);
+                _status = LertV3StatusType.Error;
                 return;
             }
             else if (maximumHandleSize > mcu.McuMemoryConfig.HandleGroup.UpperHandleSize)
@@ -370,6 +374,7 @@ namespace DORSAVEL.XCT.BLC.Project
                 string errorMessage = LoadErrorMessageHex("MaximumHandleSize", maximumHandleSize, mcu.McuMemoryConfig.HandleGroup.UpperHandleSize);
                 errorMessages.Add(errorMessage);
                 ServiceProxy.Logging.AddEntry(errorMessage, LoggingLevel.WARNING);
+                _status = LertV3StatusType.Error;
                 return;
             }
 
@@ -527,7 +532,7 @@ namespace DORSAVEL.XCT.BLC.Project
         public void CreateDefaultEmuRanges()
         {
             // Existing ranges are removed even when the MCU has no overlay blocks; in that case
-            // the list stays empty and no modification is raised. A null mcu throws here.
+            // the list stays empty and a modification is raised. A null mcu throws here.
             m_emuRanges.Clear(); // clear the existing ranges
 
             // Define the amount of emulation ranges that needs to be defined, defined by the MCU family.
@@ -535,6 +540,7 @@ namespace DORSAVEL.XCT.BLC.Project
 
             if (blocks == null || blocks.Length == 0)
             {
+                ModificationController.Modified = true;
                 return;
             }
 
