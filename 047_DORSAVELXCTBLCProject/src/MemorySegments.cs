@@ -1222,12 +1222,12 @@ namespace DORSAVEL.XCT.BLC.Project
                 if ((segment.Type == MemorySegmentType.Undefined) || (segment.Type == MemorySegmentType.Calibration))
                 {
                     // This is the intersection of the segment range and the handle range. Because
-                    // the test is strict (min < max), an overlap of a single byte is not a match.
+                    // the test is inclusive (min <= max), an overlap of a single byte is a match.
                     // For example, a handle at 0x10FF with size 1 against a segment ending at
-                    // 0x10FF does not match.
+                    // 0x10FF matches.
                     ulong minAddress = (segment.Virtual > handle.EmulatedAddress) ? segment.Virtual : handle.EmulatedAddress;
                     ulong maxAddress = (segment.End < (handle.EmulatedAddress + handle.Size - 1)) ? segment.End : (handle.EmulatedAddress + handle.Size - 1);
-                    if (minAddress < maxAddress)
+                    if (minAddress <= maxAddress)
                     {
                         //found a matching segment
                         return segment;
