@@ -157,6 +157,8 @@ namespace DORSAVEL.XCT.BLC.Project {
 				ohiData.TP_BLOB.PAGE_SWITCH_METHOD.MAILBOX.VERSION = _mailbox.Version;
 				ohiData.TP_BLOB.PAGE_SWITCH_METHOD.MAILBOX.SETUP_TIME = _mailbox.SetupTime;
 				ohiData.TP_BLOB.PAGE_SWITCH_METHOD.MAILBOX.ADDRESS = _mailbox.Address;
+			} else {
+				ohiData.TP_BLOB.PAGE_SWITCH_METHOD.MAILBOX = null;
 			}
 
 			// Without a first configuration's model the OCT, OMD and EBC elements keep whatever
