@@ -531,6 +531,12 @@ namespace DORSAVEL.XCT.BLC.Project
             bool first = true;
             UInt64 currentDeviceId = 0;
             UInt64 lastDevId = 0;
+            HashSet<UInt64> takenIds = new HashSet<UInt64>();
+            HashSet<UInt64> seenIds = new HashSet<UInt64>();
+            foreach (IConfiguration pConfig in Configurations)
+            {
+                takenIds.Add(pConfig.ConfigData.DeviceId);
+            }
             foreach (IConfiguration pConfig in Configurations)
             {
                 UInt64 devId = pConfig.ConfigData.DeviceId;
@@ -539,15 +545,21 @@ namespace DORSAVEL.XCT.BLC.Project
                     lastDevId = devId;
                     currentDeviceId = devId;
                     first = false;
+                    seenIds.Add(devId);
                     continue;
                 } else
                 {
-                    if (devId == currentDeviceId)
+                    if (seenIds.Contains(devId))
                     {
-                        lastDevId++;
+                        do
+                        {
+                            lastDevId++;
+                        } while (takenIds.Contains(lastDevId));
                         devId = lastDevId;
                         pConfig.ConfigData.DeviceId = lastDevId;
+                        takenIds.Add(lastDevId);
                     }
+                    seenIds.Add(devId);
                 }
             }
         }
@@ -1150,6 +1162,8 @@ namespace DORSAVEL.XCT.BLC.Project
             catch (Exception e)
             {
                 ServiceProxy.Logging.AddEntry(e);
+                ModificationController.EndModification();
+                throw new DisplayableException(e.Message);
             }
         }
 
