@@ -208,6 +208,8 @@ namespace DORSAVEL.XCT.BLC.Project
 		/// <param name="rasters"></param>
 		private void LoadRasters(XmlNode rasters)
 		{
+			if (rasters == null)
+				return;
 			// Get required project elements
 			var configurations = _project.Configurations;
 
