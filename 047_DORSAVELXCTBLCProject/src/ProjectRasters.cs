@@ -134,7 +134,8 @@ namespace DORSAVEL.XCT.BLC.Project
       {
          if (m_projectRaster.Count == 0)
          {
-            // Nothing to extract
+            // Nothing to extract: an empty list replaces the old one
+            ohiData.RASTERS = new RASTERSRASTER[0];
             return;
          }
 
