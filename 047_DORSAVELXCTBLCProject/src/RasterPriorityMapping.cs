@@ -70,6 +70,7 @@ namespace DORSAVEL.XCT.BLC.Project
          _traceRasters = new List<IConfigRaster>();
          _startMeasurementRasters = new List<IConfigRaster>();
          _nonTraceRasters = new List<IConfigRaster>();
+         _firstNonTracePriority = 1;
 
          foreach (var configRaster in _configRasters)
          {
