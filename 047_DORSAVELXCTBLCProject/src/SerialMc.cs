@@ -290,11 +290,19 @@ namespace DORSAVEL.XCT.BLC.Project
             // no check, no features definded in the model, like DORSAVEL ASAP2BXCP Demo A ( 1.1 )
             if ( activeMcu.McuMemoryConfig.MemoryDescriptors == null ||
                  activeMcu.McuMemoryConfig.MemoryDescriptors.Length == 0 )
+            {
+                if ( segment.Status == MemorySegmentStatus.Invalid || segment.Status == MemorySegmentStatus.Warning )
+                    segment.Status = MemorySegmentStatus.Valid;
                 return true;
+            }
 
             // read-only memory segments
             if ( segment.Access == MemorySegmentAccess.R )
+            {
+                if ( segment.Status == MemorySegmentStatus.Invalid || segment.Status == MemorySegmentStatus.Warning )
+                    segment.Status = MemorySegmentStatus.Valid;
                 return true;
+            }
             
             IProjectMemorySegment projectMemorySegment = segment.ProjectMemorySegment;
             List< IAddressRange > assignedMemoryDescriptors = new List< IAddressRange >( );
