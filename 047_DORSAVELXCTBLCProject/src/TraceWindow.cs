@@ -71,8 +71,8 @@ namespace DORSAVEL.XCT.BLC.Project
                 if (this.endAddress != value)
                 {
                     this.endAddress = value;
-                    // With start 0x1000 and end 0x10FF the size becomes 0x100. An end equal to or
-                    // below the start gives size 0.
+                    // With start 0x1000 and end 0x10FF the size becomes 0x100. An end below the
+                    // start gives size 0.
                     AdjustSizeValue();
                     this.StartPlausiCheck();
                 }
@@ -379,7 +379,7 @@ namespace DORSAVEL.XCT.BLC.Project
 
         private void AdjustSizeValue()
         {
-            if (endAddress > startAddress)
+            if (endAddress >= startAddress)
             {
                 size = endAddress - startAddress + 1;
             }
