@@ -222,10 +222,10 @@ namespace DORSAVEL.XCT.BLC.Project
                         if (traceWindow1.GetRelativeOrder(traceWindow2) == 0)
                         {
                             // if features are equal, create collision
-                            bool equal = true;
+                            bool equal = traceWindow1.TraceFeatures.Count == traceWindow2.TraceFeatures.Count;
 
-                            // Feature lists of different length never compare as different here,
-                            // so equal stays true and such pairs are marked as collisions.
+                            // Feature lists of different length always compare as different,
+                            // so equal is false and such pairs are not marked as collisions.
                             if (traceWindow1.TraceFeatures.Count == traceWindow2.TraceFeatures.Count)
                             {
                                 foreach (KeyValuePair<string, string> pair in traceWindow1.TraceFeatures)
