@@ -440,7 +440,14 @@ namespace DORSAVEL.XCT.BLC.Project
                 // Hardware access is set up before the lists are created. The lists do not exist
                 // yet when Initialize runs, so it must not rely on them.
                 m_pHardwareAccess                             = HardwareService.Instance;
-                m_pHardwareAccess.Initialize(this);
+                try
+                {
+                    m_pHardwareAccess.Initialize(this);
+                }
+                catch (Exception ex)
+                {
+                    ServiceProxy.Logging.AddEntry(ex);
+                }
 
                 #endregion Hardware access
 
@@ -480,8 +487,8 @@ namespace DORSAVEL.XCT.BLC.Project
                 #region Modification
 
                 // Any exception in the constructor is only logged, so a failure partway leaves
-                // later fields null. For example, if hardware initialization throws, the lists and
-                // controllers are never created.
+                // later fields null. A failure in hardware initialization is logged on its own and
+                // does not stop the lists and controllers from being created.
                 m_pModificationController                     = new ModificationController();
                 m_pModificationController.Owner               = this;
                 ModificationController.OnModifiedEventHandler += OnModified;
@@ -1286,9 +1293,9 @@ namespace DORSAVEL.XCT.BLC.Project
             list = new List<IModel>();
             foreach (IModel m in m_pModels)
             {
-                // Models are grouped only by XETK base id. A model without XETK data, in the list
-                // or as the argument, throws a NullReferenceException.
-                if (m.ModelData.XETK.BaseId == model.XETK.BaseId)
+                // Models are grouped only by XETK base id. A listed model without XETK data is
+                // skipped; an argument without XETK data throws a NullReferenceException.
+                if (m.ModelData.XETK != null && m.ModelData.XETK.BaseId == model.XETK.BaseId)
                     list.Add(m);
             }
 
