@@ -744,8 +744,8 @@ namespace DORSAVEL.XCT.BLC.Project
             }
 
             // Packed mode commands need AML 0x104 (260) or later and at least one packed mode
-            // configuration. This requires XcpA2lExportData to be set.
-            if (_xcpA2lExportData.XcpDaqPackedModeConfigs.Count > 0 && _amlVersion >= 260u)
+            // configuration. Without XcpA2lExportData they are omitted.
+            if (_xcpA2lExportData != null && _xcpA2lExportData.XcpDaqPackedModeConfigs.Count > 0 && _amlVersion >= 260u)
             {
                 builder.Append("\r\nOPTIONAL_LEVEL1_CMD SET_DAQ_PACKED_MODE\r\n");
                 builder.Append("OPTIONAL_LEVEL1_CMD GET_DAQ_PACKED_MODE\r\n");
@@ -823,7 +823,8 @@ namespace DORSAVEL.XCT.BLC.Project
                 }
                 else
                 {
-                    string maxDaqList = FunctionLibrary.Converters.ValueToHexString(_xcpA2lExportData.MaxDaqList);
+                    // Without XcpA2lExportData the export data's default of one DAQ list is written.
+                    string maxDaqList = FunctionLibrary.Converters.ValueToHexString(_xcpA2lExportData?.MaxDaqList ?? 1u);
                     ev = ev.Replace("%MaxDaqList%", maxDaqList);
                 }
 
@@ -853,7 +854,7 @@ namespace DORSAVEL.XCT.BLC.Project
             // Null when the raster has no packed mode config, which removes the placeholder from
             // the event.
             string daqPackedMode = null;
-            var data = _xcpA2lExportData.Find(rasterName);
+            var data = _xcpA2lExportData?.Find(rasterName);
             if (data != null)
             {
                 daqPackedMode = A2L_DAQ_PACKED_MODE.Replace("%Grouping%", data.Grouping == XcpDaqPackedModeGrouping.Element
