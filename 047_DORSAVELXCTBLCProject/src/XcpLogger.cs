@@ -34,6 +34,7 @@ namespace DORSAVEL.XCT.BLC.Project
         if (_enabled != value)
         {
           _enabled = value;
+          _modificationController.Modified = true;
          }
       }
     }
@@ -155,7 +156,7 @@ namespace DORSAVEL.XCT.BLC.Project
     public XcpLogger(IModifiable parent)
     {
       // The controller propagates modification state to the parent, which is why every setter
-      // except Enabled sets Modified.
+      // sets Modified.
       _modificationController = new ModificationController { Owner = this, Parent = parent };
     }
 
@@ -195,7 +196,7 @@ namespace DORSAVEL.XCT.BLC.Project
     {
       // Whether the logger is enabled is derived only from whether the section is present. There
       // is no separate flag in the data model.
-      Enabled = dataModel.XCP_LOGGER != null;
+      _enabled = dataModel.XCP_LOGGER != null;
 
       if (Enabled)
         {
