@@ -77,11 +77,13 @@ namespace DORSAVEL.XCT.BLW.Project
                             if (fixedDistab17 != null)
                             {
                                 // DISTAB 17 Fixed usage in prject workspace must be enabled
-                                if (_project.ProjectData.DistabConfiguration.Version != 17) return;
-                                // FixedUsage is switched on before the rasters are loaded, so the
-                                // raster settings written below belong to fixed mode.
-                                _project.ProjectData.DistabConfiguration.FixedUsage = true;
-                                LoadRasters(fixedDistab17.SelectSingleNode("Rasters"));
+                                if (_project.ProjectData.DistabConfiguration.Version == 17)
+                                {
+                                    // FixedUsage is switched on before the rasters are loaded, so the
+                                    // raster settings written below belong to fixed mode.
+                                    _project.ProjectData.DistabConfiguration.FixedUsage = true;
+                                    LoadRasters(fixedDistab17.SelectSingleNode("Rasters"));
+                                }
                             }
                         }
 
