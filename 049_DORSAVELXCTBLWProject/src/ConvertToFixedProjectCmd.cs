@@ -27,27 +27,31 @@ namespace DORSAVEL.XCT.BLW.Project
             }
 
             ((IModifiable)Project).ModificationController.BeginModification();
-
-            var applicator =
-            SAFWrapperProvider.New<IProjectConfigurationApplicator>("XCT.BLC.ProjectConfigurationApplicator");
-            var calibrationhandles = Project.ProjectData.CalibrationHandles;
-            // The handles are converted to fixed first, and the automatic calibration
-            // configuration is then rebuilt from them.
-            applicator.ConvertToFixedCalibrationConfiguration(calibrationhandles);
-            applicator.CreateAutomaticCalibrationConfiguration(calibrationhandles, true);
-
-            // Table settings of other versions are left untouched.
-            if (Project.ProjectData.DistabConfiguration.Version == 17)
+            try
             {
-                Project.ProjectData.DistabConfiguration.FixedUsage = true;
-                // FixedUsage is always set here, while the forced flag follows the command's own
-                // property.
-                Project.ProjectData.DistabConfiguration.ForceFixedUsage = ForceFixedDistab17;
-                var configList = Project.Configurations;
-                applicator.CreateAutomaticDistabConfiguration(configList, true);
-            }
+                var applicator =
+                SAFWrapperProvider.New<IProjectConfigurationApplicator>("XCT.BLC.ProjectConfigurationApplicator");
+                var calibrationhandles = Project.ProjectData.CalibrationHandles;
+                // The handles are converted to fixed first, and the automatic calibration
+                // configuration is then rebuilt from them.
+                applicator.ConvertToFixedCalibrationConfiguration(calibrationhandles);
+                applicator.CreateAutomaticCalibrationConfiguration(calibrationhandles, true);
 
-            ((IModifiable)Project).ModificationController.EndModification();
+                // Table settings of other versions are left untouched.
+                if (Project.ProjectData.DistabConfiguration.Version == 17)
+                {
+                    Project.ProjectData.DistabConfiguration.FixedUsage = true;
+                    // FixedUsage is always set here, while the forced flag follows the command's own
+                    // property.
+                    Project.ProjectData.DistabConfiguration.ForceFixedUsage = ForceFixedDistab17;
+                    var configList = Project.Configurations;
+                    applicator.CreateAutomaticDistabConfiguration(configList, true);
+                }
+            }
+            finally
+            {
+                ((IModifiable)Project).ModificationController.EndModification();
+            }
         }
     }
 }
