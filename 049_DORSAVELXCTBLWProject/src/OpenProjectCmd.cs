@@ -67,6 +67,7 @@ namespace DORSAVEL.XCT.BLW.Project
             }
             catch (Exception pException)
             {
+                this.createdProject = null;
                 ServiceProxy.Logging.AddEntry(pException);
             }
         }
