@@ -50,7 +50,7 @@ namespace DORSAVEL.XCT.GUI.Project
         {
             // A Windows Forms timer raises Tick on the UI thread through the message loop, so
             // TimerTick can update controls directly.
-            clock = new Timer();
+            clock = new Timer(components);
             clock.Interval = 1000;
             clock.Start();
             clock.Tick += new EventHandler(TimerTick);
@@ -89,9 +89,9 @@ namespace DORSAVEL.XCT.GUI.Project
         public void HideWindow()
         {
             // The clock is stopped first so no further tick updates the message after the form
-            // closes.
+            // is hidden.
             clock.Stop();
-            this.Close();
+            this.Hide();
         }
 
         /// <summary>
@@ -99,6 +99,7 @@ namespace DORSAVEL.XCT.GUI.Project
         /// </summary>
         public void ShowNonModal()
         {
+            clock.Start();
             this.Show();
             // Paints now, because Show returns before the window has drawn itself and the caller
             // may carry on without pumping messages.
