@@ -233,6 +233,11 @@ namespace DORSAVEL.XCT.GUI.Project
         {
             int index = 0;
             this.CreateCheckBoxes(this.checkBoxItems, ref index, 0);
+            int neededHeight = this.GetYCoordinate(index) + m_pButtonsControl.Height;
+            if (this.ClientSize.Height < neededHeight)
+            {
+                this.ClientSize = new System.Drawing.Size(this.ClientSize.Width, neededHeight);
+            }
         }
 
         /// <summary>
