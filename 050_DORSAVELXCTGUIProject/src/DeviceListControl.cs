@@ -71,6 +71,21 @@ namespace DORSAVEL.XCT.GUI.Project
             // Filling recreates all items unchecked and enabled, so visibility has to be applied
             // afterwards.
             FillDeviceListView();
+            checkedItems.Clear();
+            if (m_pSelectedModels != null)
+            {
+                blockEvents = true;
+                foreach (ListViewItem item in m_pListView.Items)
+                {
+                    if (m_pSelectedModels.Contains(item.Tag as IModel))
+                    {
+                        item.Checked = true;
+                        checkedItems.Add(item);
+                    }
+                }
+                blockEvents = false;
+                _mlEcuSelectionInfo.ApplySelectedDevices(m_pSelectedModels);
+            }
             UpdateItemVisibility();
         }
 
