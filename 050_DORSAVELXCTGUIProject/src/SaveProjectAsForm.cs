@@ -40,6 +40,7 @@ namespace DORSAVEL.XCT.GUI.Project
          // Required designer initialization.
          //
          InitializeComponent();
+         InitializeCustom();
       }
 
       private void InitializeCustom()
