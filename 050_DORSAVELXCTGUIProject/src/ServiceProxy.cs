@@ -53,7 +53,11 @@ namespace DORSAVEL.XCT.GUI.Project
                     {
                         // Failures are reported through the Logging property, which performs its
                         // own lazy lookup.
-                        Logging.AddEntry(exc.ToString(), LoggingLevel.Error);
+                        ILogging logging = Logging;
+                        if (logging != null)
+                        {
+                            logging.AddEntry(exc.ToString(), LoggingLevel.Error);
+                        }
                     }
                 }
                 return m_sResourceService;
