@@ -1612,9 +1612,9 @@ namespace DORSAVEL.XCT.HAC.Project
         {
             byte[] patternBytes = BitConverter.GetBytes(pattern);
 
-            // The buffer is ulSize bytes, not ulSize words. CopyBuffer advances i by the pattern
+            // The buffer is ulSize words, 2 bytes each. CopyBuffer advances i by the pattern
             // length on each pass.
-            byte[] data = new byte[ulSize];
+            byte[] data = new byte[ulSize * 2];
             for (int i = 0; i < data.Length;)
             {
                 ArrayConverter.CopyBuffer(patternBytes, data, ref i);
@@ -1637,9 +1637,9 @@ namespace DORSAVEL.XCT.HAC.Project
         {
             byte[] patternBytes = BitConverter.GetBytes(pattern);
 
-            // As with the word fill, the buffer length is ulSize bytes, and the pattern is written
-            // in 4-byte steps.
-            byte[] data = new byte[ulSize];
+            // As with the word fill, the buffer length is ulSize longs of 4 bytes each, and the
+            // pattern is written in 4-byte steps.
+            byte[] data = new byte[ulSize * 4];
             for (int i = 0; i < data.Length;)
             {
                 ArrayConverter.CopyBuffer(patternBytes, data, ref i);
