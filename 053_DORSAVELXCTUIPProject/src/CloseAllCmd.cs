@@ -168,6 +168,13 @@ namespace DORSAVEL.XCT.UIP.Project
                                         ServiceProxy.ErrorMessaging.ShowErrors(caption, prefix);
                                         ServiceProxy.ErrorMessaging.ClearErrors();
                                     }
+
+                                    // A project that could not be closed stays first, so the
+                                    // operation ends here.
+                                    if (WorkspaceProxy.Workspace.Projects.Contains(project))
+                                    {
+                                        break;
+                                    }
                                 }
                             }
                         }
