@@ -23,8 +23,7 @@ namespace DORSAVEL.XCT.UIP.Project
 
         /// <summary>
         /// Set only when the save prompt is cancelled, or when a modified project ends up not
-        /// closed; the flag is never reset, so a reused instance keeps reporting a cancel from an
-        /// earlier run.
+        /// closed; the flag is reset at the start of each run.
         /// </summary>
         private bool m_bUserCanceled;
         public bool UserCanceled
@@ -71,6 +70,7 @@ namespace DORSAVEL.XCT.UIP.Project
                 // True means "go ahead and close". The No answer clears it, and that state also
                 // allows the close without saving.
                 close = true;
+                m_bUserCanceled = false;
 
 
                 ServiceProxy.ErrorMessaging.ClearErrors();
