@@ -92,6 +92,7 @@ namespace DORSAVEL.XCT.GUI.ProjectData.Controls
             _udpTlLabel.Text = LoadString("Text.ProjectDataEditor.UdpTransport");
             _bTakeNetworkSettings.Text = LoadString("Text.ProjectDataEditor.TakeFromSelectedDevice");
             InitializeEventHandlers();
+            OnWorkspaceSelectionchanged(null, null);
             OnlineHelpLaunch.RegisterControl(this, OnlineHelpId);
         }
 
@@ -371,10 +372,7 @@ namespace DORSAVEL.XCT.GUI.ProjectData.Controls
         /// <param name="exportSettings">The export settings.</param>
         private void PrepareUI(IA2LExportSettings exportSettings)
         {
-            if (!_configuration.ModelData.VisualParameters.ProjectIdentification.Supported)
-            {
-                _projectId.Enabled = false;
-            }
+            _projectId.Enabled = _configuration.ModelData.VisualParameters.ProjectIdentification.Supported;
 
             var allowedEtkXetkAmlVersion = exportSettings.MinimumEtkXetkAmlVersion;
 
@@ -422,15 +420,13 @@ namespace DORSAVEL.XCT.GUI.ProjectData.Controls
 
             // Without XCP export, every XCP and network field is disabled. The project ID and the
             // ETK/XETK version stay as they are.
-            if (!exportSettings.XcpExportSupported)
-            {
-                _xcpAml.Enabled = false;
-                _xcpPort.Enabled = false;
-                _ipAddress.Enabled = false;
-                _subnetMask.Enabled = false;
-                _tcpTl.Enabled = false;
-                _udpTl.Enabled = false;
-            }
+            var xcpSupported = exportSettings.XcpExportSupported;
+            _xcpAml.Enabled = xcpSupported;
+            _xcpPort.Enabled = xcpSupported;
+            _ipAddress.Enabled = xcpSupported;
+            _subnetMask.Enabled = xcpSupported;
+            _tcpTl.Enabled = xcpSupported;
+            _udpTl.Enabled = xcpSupported;
         }
 
         /// <summary>
