@@ -116,6 +116,8 @@ namespace DORSAVEL.XCT.GUI.RasterEditor
             TriggerTraceValueProperty = null;
             TriggerTraceEcuIdProperty = null;
             TriggerTypeProperty = null;
+            TriggerStimEventProperty = null;
+            TriggerStartMeasurementProperty = null;
 
             // Setting this to null makes the DeRegisterEvents loop skip the old feature rows.
             ConfigFeatureProperties = null;
@@ -306,12 +308,10 @@ namespace DORSAVEL.XCT.GUI.RasterEditor
 
             FillConfigFeatures();
 
-            // Subscription happens before FillDaqPackedMode runs. On the first Fill the
-            // packed-mode rows are therefore still unsubscribed, and they only get handlers on a
-            // later Fill.
-            RegisterEvents();
-
             FillDaqPackedMode();
+
+            // Subscription happens after every row, including the packed-mode rows, is built.
+            RegisterEvents();
         }
 
         /// <summary>
@@ -350,9 +350,8 @@ namespace DORSAVEL.XCT.GUI.RasterEditor
         private void FillDistab13_15_16()
         {
             string category = ServiceProxy.ResourceService.LoadString(Constants.s_textDISTAB);
-            // This is a direct cast, so acquisition data of another type throws instead of giving
-            // null. A null value adds no DISTAB rows.
-            IDISTAB distab = (IDISTAB)m_rasterGridObject.ConfigRaster.AcquisitionControlData;
+            // Acquisition data of another type gives null. A null value adds no DISTAB rows.
+            IDISTAB distab = m_rasterGridObject.ConfigRaster.AcquisitionControlData as IDISTAB;
             if (distab == null)
             {
                 return;
@@ -393,8 +392,7 @@ namespace DORSAVEL.XCT.GUI.RasterEditor
 
         private void CreateDistab17FixedConfigProperties()
         {
-            // This uses "as", unlike the 13/15/16 path, so data of another type skips the category
-            // instead of throwing.
+            // This uses "as", so data of another type skips the category instead of throwing.
             var distab = m_rasterGridObject.ConfigRaster.AcquisitionControlData as IDISTAB;
 
             if (distab == null)
@@ -533,7 +531,7 @@ namespace DORSAVEL.XCT.GUI.RasterEditor
             }
 
             string category = ServiceProxy.ResourceService.LoadString(Constants.s_textTDM);
-            // This is a direct cast like the DISTAB 13/15/16 path. A null value adds no TDM row.
+            // This is a direct cast. A null value adds no TDM row.
             ITDM tdm = (ITDM)m_rasterGridObject.ConfigRaster.AcquisitionControlData;
             if (tdm == null)
             {
@@ -585,8 +583,8 @@ namespace DORSAVEL.XCT.GUI.RasterEditor
                     "Dynamic", category, typeof(string), !m_rasterGridObject.Enabled,
                     timerTrigger);
 
-                // CurrentModelData can return null, and this line does not check for it.
-                if (CurrentModelData.XETK.IsMlEcuDevice)
+                // CurrentModelData can return null, in which case no timer id row is added.
+                if (CurrentModelData != null && CurrentModelData.XETK.IsMlEcuDevice)
                 {
                     TimerIdProperty = new TimerIdProperty(
                         ServiceProxy.ResourceService.LoadString(Constants.s_textTriggerTimerId),
@@ -800,7 +798,7 @@ namespace DORSAVEL.XCT.GUI.RasterEditor
                 // With ML-ECU devices the timer id is put before the time text. The combined
                 // string is then formatted a second time, so the id text must not contain format
                 // braces.
-                if (CurrentModelData.XETK.IsMlEcuDevice)
+                if (CurrentModelData != null && CurrentModelData.XETK.IsMlEcuDevice)
                 {
                     strTrigger += string.Format(ServiceProxy.ResourceService.LoadString(Constants.s_textTimerId),
                                     trigger.ID);
@@ -895,8 +893,8 @@ namespace DORSAVEL.XCT.GUI.RasterEditor
         }
 
         /// <summary>
-        /// Gives null when any link in the chain throws, for example a missing configuration. Some
-        /// callers here dereference the result without checking.
+        /// Gives null when any link in the chain throws, for example a missing configuration.
+        /// Callers here check the result before use.
         /// </summary>
         private IModelData CurrentModelData
         {
@@ -945,8 +943,8 @@ namespace DORSAVEL.XCT.GUI.RasterEditor
 
         private void FillDaqPackedMode()
         {
-            // This dereferences CurrentModelData without a null check, unlike FillConfigFeatures.
-            if (CurrentModelData.A2LExport.DaqPackedModeSupported == false)
+            // Without model data, packed mode is treated as unsupported.
+            if (CurrentModelData == null || CurrentModelData.A2LExport.DaqPackedModeSupported == false)
             {
                 return;
             }
