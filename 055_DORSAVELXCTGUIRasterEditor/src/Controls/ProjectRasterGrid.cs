@@ -546,12 +546,13 @@ namespace DORSAVEL.XCT.GUI.RasterEditor.Controls
                         case (int)RasterGridColumnIndex.DistabScope:
                             {
                                 // A memory scope can be chosen only when acquisition control is
-                                // ecu. The lookup throws KeyNotFoundException if the raster's
-                                // DistabMemId is not in the current map, for example a core id
-                                // when DISTAB 17 multi-support is off.
+                                // ecu. If the raster's DistabMemId is not in the current map, for
+                                // example a core id when DISTAB 17 multi-support is off, the enum
+                                // name is shown instead.
                                 if (rasterGridObject.AcquisitionControl == EAcquisitionControl.ecu)
                                 {
-                                    e.Style.CellValue = m_distabMemIdMap[rasterGridObject.DistabMemId];
+                                    string memIdText;
+                                    e.Style.CellValue = m_distabMemIdMap.TryGetValue(rasterGridObject.DistabMemId, out memIdText) ? memIdText : rasterGridObject.DistabMemId.ToString();
                                     e.Style.ChoiceList = m_distabMemIdValues;
                                 }
                                 else
