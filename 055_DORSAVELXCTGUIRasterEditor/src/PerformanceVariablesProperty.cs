@@ -18,6 +18,8 @@ namespace DORSAVEL.XCT.GUI.RasterEditor
     {
         private readonly IRasterEcuProperty m_data;
 
+        private static ImageUITypeEditor s_warningEditor;
+
         public PerformanceVariablesProperty(string name, string description, string category, Type type, bool readOnly, IRasterEcuProperty data, IConfiguration config)
             : base(name, description, category, type, readOnly, data, config)
         {
@@ -52,11 +54,17 @@ namespace DORSAVEL.XCT.GUI.RasterEditor
                 return null;
             }
 
-            // Each call builds a 16x16 icon; the GetHicon handle is not freed.
-            Bitmap bitmap = (Bitmap)ServiceProxy.ResourceService.LoadBitmap( "Image.RasterEditor.Raster.SettingsWarning" ).GetThumbnailImage( 16, 16, null, IntPtr.Zero );
-            bitmap.MakeTransparent();
+            // The 16x16 warning icon editor is built once and shared.
+            if ( s_warningEditor == null )
+            {
+                using ( Bitmap bitmap = (Bitmap)ServiceProxy.ResourceService.LoadBitmap( "Image.RasterEditor.Raster.SettingsWarning" ).GetThumbnailImage( 16, 16, null, IntPtr.Zero ) )
+                {
+                    bitmap.MakeTransparent();
+                    s_warningEditor = new ImageUITypeEditor( Icon.FromHandle( bitmap.GetHicon() ) );
+                }
+            }
 
-            return new ImageUITypeEditor( Icon.FromHandle( bitmap.GetHicon() ) );
+            return s_warningEditor;
         }
     }
 }
