@@ -95,6 +95,9 @@ namespace DORSAVEL.XCT.GUI.TimerTrigger.Controls
 					{
 						handler.Configuration = value;
 					}
+
+					UpdateGrid();
+					UpdateProjectSettings();
 				}
 			}
 		}
