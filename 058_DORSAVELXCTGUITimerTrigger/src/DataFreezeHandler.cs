@@ -229,7 +229,12 @@ namespace DORSAVEL.XCT.GUI.TimerTrigger
             {
                 ServiceProxy.Logging.AddEntry(ex);
                 // Returns the stored value so the caller can put it back in the cell. For a
-                // multi-value key this looks up the composite key as a single feature.
+                // multi-value key the value at its index is returned, or empty for the new-item row.
+                if (IsMultiFeatureKey(key))
+                {
+                    int index = GetMultiFeatureIndex(ref key);
+                    return index < dataFreeze.GetFeatureValueCount(key) ? dataFreeze.GetFeatureValue(key, index) : string.Empty;
+                }
                 return dataFreeze.GetFeatureValue(key);
             }
         }
