@@ -475,7 +475,11 @@ namespace DORSAVEL.XCT.GUI.TimerTrigger
                 }
                 if (pageSwitchMethod.PageSwitching != compToConfigPageSwitchMethod.PageSwitching)
                 {
-                    differencesMap.Add(FEATURE_PAGE_SWITCH_USING, stringMap[compToConfigPageSwitchMethod.PageSwitching.ToString()]);
+                    // Shown like the row itself: the localized text where stringMap has one, else
+                    // the enum name.
+                    string pageSwitching = compToConfigPageSwitchMethod.PageSwitching.ToString();
+                    string pageSwitchingText;
+                    differencesMap.Add(FEATURE_PAGE_SWITCH_USING, stringMap.TryGetValue(pageSwitching, out pageSwitchingText) ? pageSwitchingText : pageSwitching);
                 }
 
                 if (pageSwitchMethod.Mailbox != null && compToConfigPageSwitchMethod.Mailbox != null)
