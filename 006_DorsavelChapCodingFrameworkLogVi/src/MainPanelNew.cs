@@ -1711,7 +1711,7 @@ namespace Dorsavel.Chap.CodingFramework.LogViewerGui
             CheckedListBox itemBox = contextMenuStripCat.SourceControl as CheckedListBox;
             if (itemBox != null)
             {
-                m_bChangedOptions = SetCheckedStateValue(itemBox, selected);
+                m_bChangedOptions |= SetCheckedStateValue(itemBox, selected);
             }
         }
 
