@@ -176,17 +176,17 @@ namespace Dorsavel.Chap.CodingFramework.LogViewerCL
             public bool TypeNone
             {
                 get { return (m_filter == TFilter.None); }
-                set { m_filter = TFilter.None; m_caller.WriteRegSettings(); }
+                set { if (value) { m_filter = TFilter.None; m_caller.WriteRegSettings(); } }
             }
             public bool TypeCategory
             {
                 get { return (m_filter == TFilter.Category); }
-                set { m_filter = TFilter.Category; m_caller.WriteRegSettings(); }
+                set { if (value) { m_filter = TFilter.Category; m_caller.WriteRegSettings(); } }
             }
             public bool TypeModule
             {
                 get { return (m_filter == TFilter.Module); }
-                set { m_filter = TFilter.Module; m_caller.WriteRegSettings(); }
+                set { if (value) { m_filter = TFilter.Module; m_caller.WriteRegSettings(); } }
             }
             public TFilter Filter { get { return m_filter; } }
 
