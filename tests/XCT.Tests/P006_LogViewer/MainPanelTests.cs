@@ -155,6 +155,26 @@ namespace XCT.Tests.P006_LogViewer
         }
 
         [Fact]
+        public void GoToLineAndReferenceTimeWorkAfterFilteringHidesLines()
+        {
+            UiThread.Run(() =>
+            {
+                Drop(LogFiles.Write(_dir, "a.log", "ModA", 6, new[] { 3, 1 }));
+                List.EnsureLineIdVisible(5);
+                Call("setStartRefTime", _panel, EventArgs.Empty);
+                Assert.Equal(5, List.RefTimeIndex);
+
+                _panel.m_Logger.Categories.SetStatus("(1) Error", false);   // hides lines 0, 2 and 4
+                Apply();
+                Assert.Equal(3, List.VirtualListSize);
+                List.EnsureLineIdVisible(0);
+                Assert.Empty(List.SelectedIndices);
+                List.RefTimeIndex = 0;
+                Assert.Equal(0, List.RefTimeIndex);
+            });
+        }
+
+        [Fact]
         public void ReloadAndAutoReloadAddWhatWasAppended()
         {
             UiThread.Run(() =>
@@ -223,6 +243,25 @@ namespace XCT.Tests.P006_LogViewer
                 {
                     flush.Value = before;
                     Get<RadioButton>("rBCategory").Checked = true;
+                }
+            });
+        }
+
+        [Fact]
+        public void RegistryTabWritesACategoryMaskWithTheTopBitSet()
+        {
+            UiThread.Run(() =>
+            {
+                var mask = Get<NumericUpDown>("nCategoryMask");
+                decimal before = mask.Value;
+                try
+                {
+                    mask.Value = 0xFFFFFFFF;
+                    Assert.Equal(-1, new CLogRegistryHandler().CategoryMask);
+                }
+                finally
+                {
+                    mask.Value = before;
                 }
             });
         }
