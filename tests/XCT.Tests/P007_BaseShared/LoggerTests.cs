@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization.Formatters.Binary;
 using System.Text;
 using System.Xml;
 using Cfw.Logging;
@@ -33,6 +34,28 @@ namespace XCT.Tests.P007_BaseShared
             string text = CfwLogText();
             Assert.Contains("cat=\"1\"><![CDATA[error " + marker + "]]>", text);
             Assert.DoesNotContain("data " + marker, text);
+        }
+
+        [Fact]
+        public void AMessageThatFailsToFormatIsLoggedAlsoWithANullArgument()
+        {
+            string marker = Guid.NewGuid().ToString("N");
+            Logger.LogError("bad {1} " + marker, (object)null);
+
+            Assert.Contains("Original message: 'bad {1} " + marker, CfwLogText());
+        }
+
+        [Fact]
+        public void ExceptionWithAnArrayOfErrorArgumentsIsDeserialized()
+        {
+            var formatter = new BinaryFormatter();
+            using (var stream = new MemoryStream())
+            {
+                formatter.Serialize(stream, new DorsavelException("x") { ErrorArgList = new[] { "A", "high" } });
+                stream.Position = 0;
+                var back = (DorsavelException)formatter.Deserialize(stream);
+                Assert.Equal(new object[] { "A", "high" }, back.ErrorArgList.Cast<object>());
+            }
         }
 
         [Fact]
@@ -70,6 +93,28 @@ namespace XCT.Tests.P007_BaseShared
             Assert.Contains("System.InvalidOperationException: walkback test", text);
             Assert.Contains("NetWBID", text);
             Assert.Contains(nameof(WalkbackFileIsWrittenWithTheStackOfTheException), text);
+        }
+
+        [Fact]
+        public void WalkbackFileDoesNotOverwriteTheNewestWhenAnOlderOneWasDeleted()
+        {
+            Walkback.ConfigureForUnitTests();
+            string dir = Path.Combine(Path.GetTempPath(), @"INCA\walkback");
+            Directory.CreateDirectory(dir);
+            int before = Directory.GetFiles(dir, "*.netwkb").Length;
+            string newest = Path.Combine(dir, "net" + (before + 1).ToString("D6") + ".netwkb");
+            string next = Path.Combine(dir, "net" + (before + 2).ToString("D6") + ".netwkb");
+            File.WriteAllText(newest, "keep");   // the file numbered 'before' was deleted
+            try
+            {
+                Assert.Throws<ApplicationException>(() => Walkback.InterceptComCall(() => { throw new InvalidOperationException("gap"); }));
+                Assert.Equal("keep", File.ReadAllText(newest));
+            }
+            finally
+            {
+                File.Delete(newest);
+                File.Delete(next);
+            }
         }
     }
 }
