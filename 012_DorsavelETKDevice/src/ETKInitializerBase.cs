@@ -1124,14 +1124,16 @@ namespace Dorsavel.ETKDevice
          {
             RASTERSRASTER raster = etkModel.RASTERS[i];
 
-            if (!IsRasterValidForDeviceType(etkModel.ETK_XETK_DEVICES, raster))
+            // A raster without QP_BLOB has no raster id, so it gets no signal group.
+            if (!IsRasterValidForDeviceType(etkModel.ETK_XETK_DEVICES, raster) || raster.QP_BLOB == null)
             {
                continue;
             }
 
+            var specificBlobs = raster.QP_BLOB.ETK_XETK_SPECIFICS ?? new RASTERSRASTERQP_BLOBETK_XETK_SPECIFIC[0];
             bool isDem = false;
             // DEM Measurements have a RASTERS/RASTER/QP_BLOB/ETK_XETK_SPECIFIC/BYPASS element. RASTERS/RASTER/QP_BLOB/ETK_XETK_SPECIFIC/STIM_EVENT is also only available with BYPASS. So we only need to check these elements.
-            foreach (var specificBlob in raster.QP_BLOB.ETK_XETK_SPECIFICS)
+            foreach (var specificBlob in specificBlobs)
             {
                // A STIM_EVENT value of -1 means no stimulation event is set.
                if (specificBlob.BYPASS != null || specificBlob.STIM_EVENT != -1)
@@ -1146,7 +1148,7 @@ namespace Dorsavel.ETKDevice
                continue;
             }
 
-            foreach (var specificBlob in raster.QP_BLOB.ETK_XETK_SPECIFICS)
+            foreach (var specificBlob in specificBlobs)
             {
                if (specificBlob.RESERVED_RASTER_DISTAB_IGNORE_XETK != null || specificBlob.RESERVED_RASTER_DISTAB_SETUP_XETK != null)
                {
