@@ -92,7 +92,7 @@ namespace Dorsavel.ETKDevice
             // that differs from the device type. Otherwise null is returned.
             ETK_XETK_DATA dataModel = GetDataModelAccess();
             XETKApplicationInformation applicationInformation = appInfo.Contents;
-            if (dataModel.ETK_XETK_DEVICES.ETKS != null && dataModel.ETK_XETK_DEVICES.ETKS.Length > 0 && !String.IsNullOrEmpty(dataModel.ETK_XETK_DEVICES.ETKS[0].DISPLAY_NAME)
+            if (applicationInformation != null && dataModel.ETK_XETK_DEVICES.ETKS != null && dataModel.ETK_XETK_DEVICES.ETKS.Length > 0 && !String.IsNullOrEmpty(dataModel.ETK_XETK_DEVICES.ETKS[0].DISPLAY_NAME)
                 && !applicationInformation.DeviceType.Equals(dataModel.ETK_XETK_DEVICES.ETKS[0].DISPLAY_NAME))
             {
                 return dataModel.ETK_XETK_DEVICES.ETKS[0].DISPLAY_NAME;
