@@ -110,7 +110,8 @@ namespace Dorsavel.ETKDevice
 
             XETKApplicationInformation xetkAppInfoContents = appInfo.Contents;
 
-            if (dataModel.ETK_XETK_DEVICES.FETKS != null &&
+            if (xetkAppInfoContents != null &&
+                dataModel.ETK_XETK_DEVICES.FETKS != null &&
                 dataModel.ETK_XETK_DEVICES.FETKS.Length > 0 &&
                 !String.IsNullOrEmpty(dataModel.ETK_XETK_DEVICES.FETKS[0].DISPLAY_NAME) &&
                 !xetkAppInfoContents.DeviceType.Equals(dataModel.ETK_XETK_DEVICES.FETKS[0].DISPLAY_NAME))
