@@ -51,7 +51,7 @@ namespace Dorsavel.ETKDevice
         {
             ETK_XETK_DATA dataModel = GetDataModelAccess();
             XETKApplicationInformation appInfoContents = appInfo.Contents;
-            if (dataModel.ETK_XETK_DEVICES.METKS != null && dataModel.ETK_XETK_DEVICES.METKS.Length > 0)
+            if (appInfoContents != null && dataModel.ETK_XETK_DEVICES.METKS != null && dataModel.ETK_XETK_DEVICES.METKS.Length > 0)
             {
                 if (!String.IsNullOrEmpty(dataModel.ETK_XETK_DEVICES.METKS[0].DISPLAY_NAME))
                 {
