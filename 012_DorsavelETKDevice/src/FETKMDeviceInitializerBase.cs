@@ -59,7 +59,8 @@ namespace Dorsavel.ETKDevice
 
             XETKApplicationInformation xetkAppInfoContents = appInfo.Contents;
 
-            if (dataModel.ETK_XETK_DEVICES.FETKMS != null &&
+            if (xetkAppInfoContents != null &&
+                dataModel.ETK_XETK_DEVICES.FETKMS != null &&
                 dataModel.ETK_XETK_DEVICES.FETKMS.Length > 0 &&
                 !String.IsNullOrEmpty(dataModel.ETK_XETK_DEVICES.FETKMS[0].DISPLAY_NAME) &&
                 !xetkAppInfoContents.DeviceType.Equals(dataModel.ETK_XETK_DEVICES.FETKMS[0].DISPLAY_NAME))
