@@ -164,6 +164,15 @@ namespace XCT.Tests.P012_ETKDevice
         }
 
         [Fact]
+        public void Xetk_SignalInfoFileIsWrittenAfterAValueChange()
+        {
+            ECUDeviceBase item = Load(Xetk);
+
+            Assert.True(item.EditConfig.SetValue(TimerPeriod, "20000"));
+            Assert.True(item.WriteSignalInfoFile(Path.Combine(item.TemporaryFilePath, "signals.bin")));
+        }
+
+        [Fact]
         public void TimerPeriod_MovesItsRastersAndIsRangeChecked()
         {
             ECUDeviceBase item = Load(Xetk);
