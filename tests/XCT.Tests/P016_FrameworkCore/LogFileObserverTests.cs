@@ -44,5 +44,25 @@ namespace XCT.Tests.P016_FrameworkCore
             Assert.Matches(new Regex(@"^\[\d\d:\d\d:\d\d\] Debug: script done\r?$", RegexOptions.Multiline), log);
             Assert.Matches(new Regex(@"^\[\d\d:\d\d:\d\d\] Application down\.\r?$", RegexOptions.Multiline), log);
         }
+
+        [Fact]
+        public void SplitAndMove_RotatesOverAnEarlierRunsFileAndTakesACountedName()
+        {
+            string dir = App.NewDir();
+            string path = Path.Combine(dir, "Sample.log");
+            string moved = Path.Combine(dir, "(001).Sample.log");
+            File.WriteAllText(moved, "earlier run");
+            var observer = new LogFileObserver(path, LogFilePolicy.SplitAndMove, ObserverDepth.Debug, 1, 0, LogTimePolicy.None);
+            for (int i = 0; i < 30; i++)
+                observer.AddLogEntry(System.DateTime.Now, "entry " + i + new string('x', 60), MessageType.Debug);
+            observer.Dispose();
+
+            Assert.DoesNotContain("earlier run", File.ReadAllText(moved));
+            Assert.Contains("entry 29", File.ReadAllText(path));
+
+            new LogFileObserver(Path.Combine(dir, "Counted.log"), LogFilePolicy.SplitAndMove, ObserverDepth.Debug, 1024, 16,
+                LogTimePolicy.None, LogHeaderPolicy.WriteHeader, "%Directory%/%Name%_%Counter%%Extension%").Dispose();
+            Assert.True(File.Exists(Path.Combine(dir, "Counted_.log")));
+        }
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Solrolin.Framework.Core;
 using Solrolin.Framework.Core.Extensions;
 using Xunit;
@@ -26,6 +27,20 @@ namespace XCT.Tests.P016_FrameworkCore
 
                 Assert.Equal(new[] { "D", "A", "B", "C" }, names);
                 Assert.IsType<Recorder>(SAF.New<Recorder>("Test.Menu.D"));
+            });
+        }
+
+        [Fact]
+        public void Solve_KeepsItemsWhoseBeforeDependenciesFormACycle()
+        {
+            string xml = App.Extension("Test.Menu", Ordered("A", ""), Ordered("X", "before=\"Y\""), Ordered("Y", "before=\"X\""));
+            App.Run(xml, a =>
+            {
+                List<string> names = new List<string>();
+                foreach (IExtensionManagerNode node in new OrderedItemOrderSolver().Solve(SAF.GetNode("Test.Menu")))
+                    names.Add(node.ExtensionName);
+
+                Assert.Equal(new[] { "A", "X", "Y" }, names.OrderBy(n => n));
             });
         }
     }
