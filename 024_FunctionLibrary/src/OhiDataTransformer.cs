@@ -1957,15 +1957,14 @@ namespace FunctionLibrary
                     fetk.DEVICE_ID = etk.DEVICE_ID;
                     fetk.DISPLAY_NAME = etk.DISPLAY_NAME;
 
-                    // one CONFIG pair less
-                    fetk.XETK_CONFIG_PAIRS = new ETK_XETK_DEVICESFETKCONFIG[etk.XETK_CONFIG_PAIRS.Length - 1];
+                    // The transformed pairs come first, followed by the copied ones; a pair missing
+                    // from the ETK leaves no empty slot.
+                    List<ETK_XETK_DEVICESFETKCONFIG> configPairs = new List<ETK_XETK_DEVICESFETKCONFIG>();
+                    List<ETK_XETK_DEVICESFETKCONFIG> copiedCfgs = new List<ETK_XETK_DEVICESFETKCONFIG>();
 
                     ETK_XETK_DEVICESETKCONFIG etkIdCfg = null;
                     ETK_XETK_DEVICESETKCONFIG etkSubIdCfg = null;
                     ETK_XETK_DEVICESETKCONFIG hardwAdvIdCfg = null;
-                    // Starts at 2 so that copied pairs never overwrite the BaseId and Extension
-                    // slots.
-                    int counter = 2;
                     foreach (var cfg in etk.XETK_CONFIG_PAIRS)
                     {
                         // save config for EtkId
@@ -1989,7 +1988,7 @@ namespace FunctionLibrary
                             ETK_XETK_DEVICESFETKCONFIG copiedCfg = new ETK_XETK_DEVICESFETKCONFIG();
                             copiedCfg.PARAMETER = cfg.PARAMETER;
                             copiedCfg.VALUE = cfg.VALUE;
-                            fetk.XETK_CONFIG_PAIRS[counter++] = copiedCfg;
+                            copiedCfgs.Add(copiedCfg);
                         }
                     }
 
@@ -2003,7 +2002,7 @@ namespace FunctionLibrary
                         // example, "1234" + "5" gives "12345". BaseId is written only when both
                         // parts exist.
                         newCfg.VALUE = String.Format("{0}{1}", etkIdCfg.VALUE, etkSubIdCfg.VALUE);
-                        fetk.XETK_CONFIG_PAIRS[0] = newCfg;
+                        configPairs.Add(newCfg);
                     }
 
                     // transform "HardwAdvId"
@@ -2012,8 +2011,11 @@ namespace FunctionLibrary
                         newCfg = new ETK_XETK_DEVICESFETKCONFIG();
                         newCfg.PARAMETER = "Extension";
                         newCfg.VALUE = hardwAdvIdCfg.VALUE;
-                        fetk.XETK_CONFIG_PAIRS[1] = newCfg;
+                        configPairs.Add(newCfg);
                     }
+
+                    configPairs.AddRange(copiedCfgs);
+                    fetk.XETK_CONFIG_PAIRS = configPairs.ToArray();
 
                     outputDataModel.ETK_XETK_DEVICES.FETKS[i] = fetk;
                 }
