@@ -60,6 +60,7 @@ namespace Solrolin.Framework.Core.GAL.SyncFusionUI
 		{
 			m_category = (string)info.GetValue("m_category", typeof(System.String));
 			m_command = (IMenuCommand)info.GetValue("m_command", typeof(IMenuCommand));
+			Click += new EventHandler(OnClick);
 		}
 		
 		
