@@ -53,6 +53,7 @@ namespace Solrolin.Framework.Core.GAL.SyncFusionUI
         {
             m_category = (string)info.GetValue("m_category", typeof(string));            
             m_command = (IMenuCommand)info.GetValue("m_command", typeof(IMenuCommand));
+            Click += new EventHandler(OnClick);
         }
 #endregion
 
