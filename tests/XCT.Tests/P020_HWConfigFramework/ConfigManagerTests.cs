@@ -42,6 +42,23 @@ namespace XCT.Tests.P020_HWConfigFramework
             }
         }
 
+        /// <summary>Rejects every model it checks.</summary>
+        private class RejectingController : DependencyControllerBase
+        {
+            public RejectingController() : base(null) { }
+
+            public override bool CheckValue(string dataModelXml, string xPath, string oldValue, ref ISuggestChanges suggestedChanges, ref IVisualizationMediator visMediator)
+            {
+                return true;
+            }
+
+            public override bool CheckDataModel(string dataModelXml, ref ISuggestChanges suggestedChanges, ref IVisualizationMediator visMediator)
+            {
+                LastErrorMessage = "rejected";
+                return false;
+            }
+        }
+
         private static ConfigManager NewManager(IDependencyController controller = null)
         {
             ConfigManager manager = new ConfigManager();
@@ -122,6 +139,32 @@ namespace XCT.Tests.P020_HWConfigFramework
             Assert.Equal("id-1", result.SelectSingleNode(XPathHwItemBase_1_1.ItemIdentifier).InnerText);
             Assert.Equal("old9", result.SelectSingleNode(XPathHwItemBase_1_1.FormerItemIdentifier + "9").InnerText);
             Assert.True(Guid.TryParse(result.SelectSingleNode(XPathHwItemBase_1_1.InstanceId).InnerText, out _));
+        }
+
+        [Fact]
+        public void ApplyConfiguration_FailsWhenALaterModelIsRejected()
+        {
+            ConfigManager manager = NewManager();
+            IConsistentConfig consistent = manager;
+            IEditConfig edit = manager;
+            consistent.SetDataModel("<Dev2><Timer>1</Timer><Period>2</Period></Dev2>", Schema.Replace("'Dev'", "'Dev2'"), new RejectingController());
+
+            Assert.True(edit.SetValue(Period, "30"));
+            Assert.False(edit.ApplyConfiguration());
+            string applied;
+            Assert.True(consistent.GetValue(Period, out applied));
+            Assert.Equal("10", applied);
+        }
+
+        [Fact]
+        public void SetInitialDataModel_VetoKeepsTheWorkingModel()
+        {
+            ConfigManager manager = NewManager();
+            IConsistentConfig consistent = manager;
+            consistent.CheckLoadedModel += (s, e) => e.ChangesAccepted = false;
+
+            Assert.False(consistent.SetInitialDataModel("<Model><Dev><Timer>5</Timer><Period>50</Period></Dev></Model>"));
+            Assert.Equal("10", Get(manager, Period));
         }
     }
 }
