@@ -214,5 +214,58 @@ namespace XCT.Tests.P024_FunctionLibrary
             string library = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "libNativeA2LKernel32.so");
             Assert.Equal(RegistrationResult.FileNoCOMServer, COMSupport.RegisterInprocServer(library));
         }
+
+        [Fact]
+        public void AlignWith2powN_RoundsUpValuesAbove32Bits()
+        {
+            Assert.Equal(0x100000000UL, StaticAlgorithmHelper.AlignWith2powN(0x80000001UL));
+            Assert.Equal(16UL, StaticAlgorithmHelper.AlignWith2powN(9));
+        }
+
+        [Fact]
+        public void TransformToHex_KeepsChildElementsOfAnElement()
+        {
+            string file = TempFile(".xml");
+            File.WriteAllText(file, "<A><B>12</B><C>34</C><D>4096</D></A>");
+            Converters.TransformToHex(file);
+            var doc = new System.Xml.XmlDocument();
+            doc.Load(file);
+            Assert.Equal("12", doc.SelectSingleNode("/A/B").InnerText);
+            Assert.Equal("34", doc.SelectSingleNode("/A/C").InnerText);
+            Assert.Equal("0x1000", doc.SelectSingleNode("/A/D").InnerText);
+        }
+
+        static ETK_XETK_DEVICESFETKCONFIG Pair(string parameter, string value)
+        {
+            return new ETK_XETK_DEVICESFETKCONFIG { PARAMETER = parameter, VALUE = value };
+        }
+
+        [Fact]
+        public void FetkToEtkAndBack_WithoutBaseIdOrExtension()
+        {
+            ETK_XETK_DATA fetkModel = new ETK_XETK_DATA();
+            fetkModel.ETK_XETK_DEVICES = new ETK_XETK_DEVICES();
+            fetkModel.ETK_XETK_DEVICES.FETKS = new[] { new ETK_XETK_DEVICESFETK {
+                DEVICE_ID = 1, DISPLAY_NAME = "FETK",
+                XETK_CONFIG_PAIRS = new[] { Pair("Extension", "7"), Pair("A", "1"), Pair("B", "2") } } };
+
+            ETK_XETK_DATA etkModel = OhiDataTransformer.TransformFetkToEtk(fetkModel);
+            ETK_XETK_DEVICESETKCONFIG[] etkPairs = etkModel.ETK_XETK_DEVICES.ETKS[0].XETK_CONFIG_PAIRS;
+            Assert.Equal(new[] { "HardwAdvId", "A", "B" }, Array.ConvertAll(etkPairs, c => c.PARAMETER));
+
+            ETK_XETK_DATA back = OhiDataTransformer.TransformEtkToFetk(etkModel);
+            ETK_XETK_DEVICESFETKCONFIG[] fetkPairs = back.ETK_XETK_DEVICES.FETKS[0].XETK_CONFIG_PAIRS;
+            Assert.Equal(new[] { "Extension", "A", "B" }, Array.ConvertAll(fetkPairs, c => c.PARAMETER));
+        }
+
+        [Fact]
+        public void CompareRasters_DesiredWithoutRastersPasses()
+        {
+            XcpA2lExportData xcp;
+            ETK_XETK_DATA current = LoadSample(out xcp);
+            ETK_XETK_DATA desired = OhiDataTransformer.CreateDeepCopy(current);
+            desired.RASTERS = null;
+            OhiDataTransformer.CompareRasters(desired, current, false);
+        }
     }
 }
