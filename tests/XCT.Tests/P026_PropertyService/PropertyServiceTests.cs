@@ -55,5 +55,20 @@ namespace XCT.Tests.P026_PropertyService
                 Assert.Null(service.LoadPropertySet("Other", "NoSuchSetType", "x.xml"));
             });
         }
+
+        [Fact]
+        public void Save_WithAnUnconvertiblePropertyKeepsTheSavedFile()
+        {
+            string file = Path.Combine(App.NewDir(), "Saved.properties.xml");
+            string saved = "<?xml version=\"1.0\"?><PropertySet><System.Int32 PropertySetKey=\"Width\" value=\"800\"/></PropertySet>";
+            File.WriteAllText(file, saved);
+
+            XmlPropertySet set = new XmlPropertySet();
+            set.Source = file;
+            set.SetProperty("Width", 1024);
+            set.SetProperty("Broken", new object());
+            Assert.ThrowsAny<System.Exception>(() => set.Save());
+            Assert.Equal(saved, File.ReadAllText(file));
+        }
     }
 }
