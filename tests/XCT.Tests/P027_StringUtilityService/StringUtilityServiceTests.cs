@@ -18,5 +18,16 @@ namespace XCT.Tests.P027_StringUtilityService
                 Assert.Equal("5: Text.Unknown", service.Parse("{0}: (res:Text.Unknown)", 5));
             });
         }
+
+        [Fact]
+        public void Parse_ReplacesAParenthesisedIdFollowedByABracedOne()
+        {
+            P061_ResourceService.ResourceServiceTests.RunWithResources(a =>
+            {
+                IStringUtilityService service = SAF.New<IStringUtilityService>("Framework.Services.StringUtilityService");
+
+                Assert.Equal("Hello World and Hello World", service.Parse("(res:Text.Greeting) and {res:Text.Greeting}"));
+            });
+        }
     }
 }
