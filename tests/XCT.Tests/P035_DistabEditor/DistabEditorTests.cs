@@ -157,5 +157,19 @@ namespace XCT.Tests.P035_DistabEditor
                 Assert.False(distab.OverallEcuPerformance.Enabled);
             });
         }
+
+        [Fact]
+        public void ConfigurationTakenAway_LeavesTheDetailsWithoutTheOldDistab()
+        {
+            Run(ws =>
+            {
+                Editor editor = NewEditor(ws);
+                Choose(editor, "17 and later");
+                DynamicDistabEditor details = Details(editor);
+                editor.Configuration = null;
+                Call(details, "OnIdle", null, EventArgs.Empty);
+                Assert.False(Field<ToolStripMenuItem>(details, "_menuAddEcuArea").Enabled);
+            });
+        }
     }
 }
