@@ -50,5 +50,31 @@ namespace XCT.Tests.P041_MemoryEditors
                 EditorApp.Unhook(page);
             });
         }
+
+        [Fact]
+        public void TraceWindowAddress_NonHexTextIsRefused_AnUpperCasePrefixTaken()
+        {
+            EditorApp.Run("XETK-S21.0", (ws, config) =>
+            {
+                var page = new MemoryLayoutEditor();
+                page.Configuration = config;
+                var editor = (TraceWindowEditor)Services.Get(page, "traceWindowEditor");
+                var grid = (GridControl)Services.Get(editor, "gridControl");
+                void Edit(string text)
+                {
+                    grid.CurrentCell.MoveTo(1, 3);
+                    grid.CurrentCell.Renderer.ControlValue = text;
+                    Services.Call(editor, "OnCurrentCellEditingComplete", grid, EventArgs.Empty);
+                }
+
+                Services.Call(editor, "OnAddTraceWindow", null, EventArgs.Empty);
+                Edit("0X40001000");
+                Assert.Equal("0x40001000", grid[1, 3].Text);
+                Edit("0x4000G000");
+                Assert.Equal("0x40001000", grid[1, 3].Text);
+                Assert.Equal(0x40001000ul, config.ConfigData.TraceWindows[0].StartAddress);
+                EditorApp.Unhook(page);
+            });
+        }
     }
 }
