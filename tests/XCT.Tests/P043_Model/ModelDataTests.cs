@@ -98,6 +98,23 @@ namespace XCT.Tests.P043_Model
             Assert.Equal(4u, another.GroupId);
         }
 
+        [Fact]
+        public void DataFreeze_CommentsAmongFeaturesAndValues_AreSkipped()
+        {
+            var dataFreeze = new DataFreezeModel();
+            dataFreeze.Load(Xml("<DataFreeze><Features><!-- features --><Feature><Key>Version</Key><Type>Version</Type>"
+                + "<Values><!-- values --><Value><Value>1</Value></Value></Values></Feature></Features></DataFreeze>"));
+            IDataFreezeFeatureModel feature = Assert.Single(dataFreeze.Features);
+            Assert.Equal("Version", feature.Key);
+            Assert.Single(feature.Values);
+        }
+
+        [Fact]
+        public void MonitoringValue_WithTheDefaultFormat_KeepsItsIntegerPart()
+        {
+            Assert.Equal("12.500000000000", new XetkMonitoringCompuMethod().GetPhysString(12.5));
+        }
+
         static System.Xml.XmlElement Xml(string text)
         {
             var doc = new System.Xml.XmlDocument();
