@@ -1,0 +1,61 @@
+using System.IO;
+using System.Linq;
+using DORSAVEL.XCT.BLC.Project;
+using FunctionLibrary;
+using XCT.Tests.P049_BLW;
+using Xunit;
+
+namespace XCT.Tests.P047_Project
+{
+    /// <summary>A project's file and its configurations' trace windows.</summary>
+    [Collection("FrameworkApplication")]
+    public class ProjectTests
+    {
+        /// <summary>A save that cannot write the file (its folder is a file) tells the caller, who keeps the changes.</summary>
+        [Fact]
+        public void Save_ToAFolderThatIsAFile_Throws()
+        {
+            BlwApp.Run(ws =>
+            {
+                string dir = P016_FrameworkCore.TestApplication.NewDir();
+                IProject project = BlwApp.NewProject(ws, Path.Combine(dir, "P.xct"));
+                File.WriteAllText(Path.Combine(dir, "file"), "");
+                Assert.Throws<DisplayableException>(() => project.Save(Path.Combine(dir, "file", "P.xct")));
+            });
+        }
+
+        /// <summary>Appending models renumbers every repeated device id to one no configuration holds.</summary>
+        [Fact]
+        public void Append_WithRepeatedDeviceIds_LeavesUniqueIds()
+        {
+            BlwApp.Run(ws =>
+            {
+                IProject project = BlwApp.NewProject(ws, Path.Combine(P016_FrameworkCore.TestApplication.NewDir(), "D.xct"));
+                IModel model = ws.Models.Find("XETK-S30.1");
+                project.Append(new[] { model, model }, false);
+                ulong[] ids = { 1, 1, 2 };
+                for (int i = 0; i < 3; i++)
+                    project.Configurations[i].ConfigData.DeviceId = ids[i];
+
+                project.Append(new IModel[] { model }, false);
+                Assert.Equal(4, project.Configurations.Select(c => c.ConfigData.DeviceId).Distinct().Count());
+            });
+        }
+
+        /// <summary>Start, end and size of a trace window agree with an inclusive end: an end equal to the start is one address.</summary>
+        [Fact]
+        public void TraceWindow_EndEqualToStart_HasSizeOne()
+        {
+            BlwApp.Run(ws =>
+            {
+                IConfiguration config = BlwApp.NewProject(ws, Path.Combine(P016_FrameworkCore.TestApplication.NewDir(), "T.xct"), "XETK-S21.0").Configurations[0];
+                ITraceWindow window = config.ConfigData.TraceWindows.CreateNewTraceWindow();
+                window.StartAddress = 0x1000;
+                window.Size = 0x100;
+                Assert.Equal(0x10FFUL, window.EndAddress);
+                window.EndAddress = 0x1000;
+                Assert.Equal(1UL, window.Size);
+            });
+        }
+    }
+}
