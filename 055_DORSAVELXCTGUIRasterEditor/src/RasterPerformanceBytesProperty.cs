@@ -17,6 +17,8 @@ namespace DORSAVEL.XCT.GUI.RasterEditor
     {
         private readonly IDISTAB m_data;
 
+        private static ImageUITypeEditor s_warningEditor;
+
         public RasterPerformanceBytesProperty(string name, string description, string category, Type type, bool readOnly, IDISTAB data, IConfiguration config)
             : base(name, description, category, type, readOnly, data, config)
         {
@@ -50,12 +52,18 @@ namespace DORSAVEL.XCT.GUI.RasterEditor
                 return null;
             }
 
-            // A new 16x16 icon is created per call; the handle from GetHicon is not released.
-            Bitmap bitmap = (Bitmap)ServiceProxy.ResourceService.LoadBitmap( "Image.RasterEditor.Raster.SettingsWarning" ).GetThumbnailImage( 16, 16, null, IntPtr.Zero );
-            // Treats the bottom-left pixel colour as transparent.
-            bitmap.MakeTransparent();
+            // The 16x16 warning icon editor is built once and shared.
+            if ( s_warningEditor == null )
+            {
+                using ( Bitmap bitmap = (Bitmap)ServiceProxy.ResourceService.LoadBitmap( "Image.RasterEditor.Raster.SettingsWarning" ).GetThumbnailImage( 16, 16, null, IntPtr.Zero ) )
+                {
+                    // Treats the bottom-left pixel colour as transparent.
+                    bitmap.MakeTransparent();
+                    s_warningEditor = new ImageUITypeEditor( Icon.FromHandle( bitmap.GetHicon() ) );
+                }
+            }
 
-            return new ImageUITypeEditor( Icon.FromHandle( bitmap.GetHicon() ) );
+            return s_warningEditor;
         }
     }
 }
