@@ -16,6 +16,8 @@ namespace DORSAVEL.XCT.GUI.RasterEditor
     {
         private readonly IDISTAB m_data;
 
+        private static ImageUITypeEditor s_warningEditor;
+
         public RasterPerformanceVariablesProperty(string name, string description, string category, Type type, bool readOnly, IDISTAB data, IConfiguration config)
             : base(name, description, category, type, readOnly, data, config)
         {
@@ -50,13 +52,18 @@ namespace DORSAVEL.XCT.GUI.RasterEditor
                 return null;
             }
 
-            // Builds a 16x16 icon from the warning bitmap on every call; the HICON from GetHicon
-            // is never destroyed.
-            Bitmap bitmap = (Bitmap)ServiceProxy.ResourceService.LoadBitmap( "Image.RasterEditor.Raster.SettingsWarning" ).GetThumbnailImage( 16, 16, null, IntPtr.Zero );
-            // Without an argument the bottom-left pixel colour becomes transparent.
-            bitmap.MakeTransparent();
+            // The 16x16 warning icon editor is built once and shared.
+            if ( s_warningEditor == null )
+            {
+                using ( Bitmap bitmap = (Bitmap)ServiceProxy.ResourceService.LoadBitmap( "Image.RasterEditor.Raster.SettingsWarning" ).GetThumbnailImage( 16, 16, null, IntPtr.Zero ) )
+                {
+                    // Without an argument the bottom-left pixel colour becomes transparent.
+                    bitmap.MakeTransparent();
+                    s_warningEditor = new ImageUITypeEditor( Icon.FromHandle( bitmap.GetHicon() ) );
+                }
+            }
 
-            return new ImageUITypeEditor( Icon.FromHandle( bitmap.GetHicon() ) );
+            return s_warningEditor;
         }
     }
 }
