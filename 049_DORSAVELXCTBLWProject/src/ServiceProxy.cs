@@ -55,9 +55,10 @@ namespace DORSAVEL.XCT.BLW.Project
 					}
 					catch( Exception pException )
 					{
-						// These failures go through Logging, which may itself be null if it could
-						// not be created.
-						Logging.AddEntry( pException.ToString(), LoggingLevel.Error );
+						// These failures go through Logging, and are dropped if it could not be
+						// created either.
+						if( Logging != null )
+							Logging.AddEntry( pException.ToString(), LoggingLevel.Error );
 					}
 				}
 				return m_sResourceService;
