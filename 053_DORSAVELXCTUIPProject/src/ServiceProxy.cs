@@ -57,7 +57,8 @@ namespace DORSAVEL.XCT.UIP.Project
                     {
                         // If creation fails the property returns null, and callers that load
                         // strings from it would then fail.
-                        Logging.AddEntry(ex);
+                        if (Logging != null)
+                            Logging.AddEntry(ex);
                     }
                 }
                 return m_sResourceService;
