@@ -62,9 +62,10 @@ namespace DORSAVEL.XCT.GUI.ProjectData
                     }
                     catch (Exception exc)
                     {
-                        // Failures are written through Logging, which may itself be null if it
-                        // could not be created.
-                        Logging.AddEntry(exc.ToString(), LoggingLevel.Error);
+                        // Failures are written through Logging, and are dropped if it could not
+                        // be created either.
+                        if (Logging != null)
+                            Logging.AddEntry(exc.ToString(), LoggingLevel.Error);
                     }
                 }
                 return m_sResourceService;
