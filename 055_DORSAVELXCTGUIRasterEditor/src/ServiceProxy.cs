@@ -42,8 +42,7 @@ namespace DORSAVEL.XCT.GUI.RasterEditor
         private static IResourceService m_sResourceService;
 
         /// <summary>
-        /// Failures are written to Logging, so this depends on the logging service; a null Logging
-        /// makes the catch block throw.
+        /// Failures are written to Logging, and are dropped when Logging is null as well.
         /// </summary>
         internal static IResourceService ResourceService
         {
@@ -57,7 +56,8 @@ namespace DORSAVEL.XCT.GUI.RasterEditor
                     }
                     catch (Exception e)
                     {
-                        Logging.AddEntry(e.ToString(), LoggingLevel.Info);
+                        if (Logging != null)
+                            Logging.AddEntry(e.ToString(), LoggingLevel.Info);
                     }
                 }
                 return m_sResourceService;
