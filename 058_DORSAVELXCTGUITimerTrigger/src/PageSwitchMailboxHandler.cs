@@ -770,9 +770,9 @@ namespace DORSAVEL.XCT.GUI.TimerTrigger
                     }
                     catch (Exception ex)
                     {
-                        // If Logging could not be created, it is null and this call throws
-                        // instead.
-                        Logging.AddEntry(ex.ToString(), ASC.Logging.LoggingLevel.ERROR);
+                        // If Logging could not be created either, the failure is dropped.
+                        if (Logging != null)
+                            Logging.AddEntry(ex.ToString(), ASC.Logging.LoggingLevel.ERROR);
                     }
                 }
                 return m_sResourceService;
