@@ -43,6 +43,24 @@ namespace XCT.Tests.P050_ProjectForms
             }, typeof(A2LExportForm));
         }
 
+        /// <summary>A busy form hidden with HideWindow can be shown again, its clock running.</summary>
+        [Fact]
+        public void BusyForm_ShowsAgainAfterHideWindow()
+        {
+            Xct.Run("", a =>
+            {
+                IBusyMessageForm busy = new BusyMessageForm();
+                busy.ShowNonModal();
+                busy.HideWindow();
+                busy.ShowNonModal();
+                Assert.True(((Form)busy).Visible);
+                Timer clock = (Timer)typeof(BusyMessageForm).GetField("clock", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(busy);
+                Assert.True(clock.Enabled);
+                busy.HideWindow();
+                ((Form)busy).Dispose();
+            }, typeof(A2LExportForm));
+        }
+
         /// <summary>Only the transport layers left checked are taken for the merge.</summary>
         [Fact]
         public void TransportLayerSelection_ReturnsTheCheckedLayers()
