@@ -183,6 +183,19 @@ namespace XCT.Tests.P052_HAC
             });
         }
 
+        /// <summary>The fill size counts words or longs, not bytes: every item of the count gets the pattern.</summary>
+        [Fact]
+        public void FillMemoryWordsAndLongs_FillTheGivenCountOfItems()
+        {
+            WithDevice(device =>
+            {
+                device.FillMemoryWords(EMemoryPage.Working, EEndianess.BigEndian, 0x200, 3, 0xA55A);
+                Assert.Equal(new ushort[] { 0xA55A, 0xA55A, 0xA55A }, device.GetRawWords(EMemoryPage.Working, EEndianess.BigEndian, 0x200, 3, 0xFF));
+                device.FillMemoryLongs(EMemoryPage.Working, EEndianess.BigEndian, 0x300, 2, 0x11223344);
+                Assert.Equal(new uint[] { 0x11223344, 0x11223344 }, device.GetRawLongs(EMemoryPage.Working, EEndianess.BigEndian, 0x300, 2, 0xFF));
+            });
+        }
+
         [Fact]
         public void IPSettings_WrittenAreReadBackAndTheDefaultStays()
         {
