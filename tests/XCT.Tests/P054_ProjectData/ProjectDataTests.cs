@@ -29,8 +29,10 @@ namespace XCT.Tests.P054_ProjectData
                 ip.Values["SubnetMask"] = 0x00FFFFFFu;
 
                 ProjectDataEditor editor = new ProjectDataEditor();
-                editor.Configuration = config;
                 Button take = (Button)typeof(ProjectDataEditor).GetField("_bTakeNetworkSettings", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(editor);
+                // Before any selection change there is no device to take the settings from.
+                Assert.False(take.Enabled);
+                editor.Configuration = config;
                 Xct.Workspace.Values["ActiveDevice"] = device;
                 Xct.Workspace.Raise("OnChangeSelectionEventHandler", null, null);
                 Assert.False(take.Enabled);
