@@ -66,6 +66,20 @@ namespace XCT.Tests.P058_TimerTrigger
             });
         }
 
+        /// <summary>Assigning the configuration loads the grid and the ID box, so leaving the box keeps the device ID.</summary>
+        [Fact]
+        public void AssignedConfiguration_IsShown_AndLeavingTheIdBoxKeepsTheDeviceId()
+        {
+            EditorApp.Run(config =>
+            {
+                config.ConfigData.DeviceId = 5;
+                var settings = new HwSettingsGrid { Configuration = config };
+                Assert.Equal("100", Grid(settings)[Row(Grid(settings), "Setup Time"), 3].Text);
+                typeof(HwSettingsGrid).GetMethod("SetDeviceId", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(settings, null);
+                Assert.Equal(5u, config.ConfigData.DeviceId);
+            });
+        }
+
         [Fact]
         public void CalWakeUpRows_WriteTheConfigurationsWakeUpData()
         {
