@@ -673,13 +673,13 @@ namespace DORSAVEL.GENESIS.Bootstrapper
             Justification = "Just ignore an exception.")]
         private void ExtractFurtherSupportedLanguages(Configuration config)
         {
-            // UIElements is not checked for null, so a configuration without it throws here.
+            // A configuration without UIElements has no further languages.
             if (config == null)
             {
                 return;
             }
 
-            var languageList = config.Global.UIElements.FurtherSupportedLanguages;
+            var languageList = config.Global.UIElements?.FurtherSupportedLanguages;
             if (languageList == null)
             {
                 return;
