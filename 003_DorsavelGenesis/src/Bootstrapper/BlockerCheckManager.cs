@@ -818,8 +818,8 @@ namespace DORSAVEL.GENESIS.Bootstrapper
                 Logger.LogWriter.WriteLogError(string.Format(System.Globalization.CultureInfo.CurrentCulture, "Check {0} for {1} can not be executed", check.GetType().Name, Package.DisplayNameInEnglishWithVersionLabel));
             }
 
-            // Any state other than SearchExecuted or CheckExecuted leaves the entry unchanged from
-            // its earlier value.
+            // Any state other than SearchExecuted or CheckExecuted takes its verdict from the
+            // mapped result alone, without a user message.
             if (check.StateMachine == MSIProductVersionCheck.EStateMachine.SearchExecuted)
             {
                 // product was not found
@@ -857,6 +857,10 @@ namespace DORSAVEL.GENESIS.Bootstrapper
                     this.BlockerChecks[check] = EBlockerCheckResult.Continue;
                     Logger.LogWriter.WriteLogInfo("Installation can continue.");
                 }
+            }
+            else
+            {
+                this.BlockerChecks[check] = (checkResult == ECheckResult.Error) ? EBlockerCheckResult.Block : EBlockerCheckResult.Continue;
             }
             return this.BlockerChecks[check];
         }
