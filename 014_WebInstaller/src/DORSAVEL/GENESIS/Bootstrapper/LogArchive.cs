@@ -178,7 +178,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
             }
             catch
             {
-                // zip file is corrupted                
+                // zip file is corrupted; only a newly created archive is removed
                 if (File.Exists(zipFileName))
                     File.Delete(zipFileName);
                 
@@ -197,6 +197,8 @@ namespace DORSAVEL.GENESIS.Bootstrapper
         /// <returns>Zip file path</returns>
         private static string AddFileToZip(string[] filesToAdd, String newSetupFolderName )
         {
+            zipFileName = string.Empty;
+            bool isNewArchive = false;
             try
             {                
                 // Throws for a root directory, since Parent is null there; the catch below turns
@@ -212,6 +214,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
                     // For example "Logs.20240101_101010" becomes
                     // BACKUP\BACKUP_Logs.20240101_101010.zip.
                     zipFileName = Path.Combine(archievedLogPath, "BACKUP_" + Path.GetFileName(newSetupFolderName) + ".zip");
+                    isNewArchive = !File.Exists(zipFileName);
                 }
                 else
                 {
@@ -252,6 +255,11 @@ namespace DORSAVEL.GENESIS.Bootstrapper
             }
             catch (Exception ex)
             {
+                if (!isNewArchive)
+                {
+                    zipFileName = string.Empty;
+                }
+
                 System.Diagnostics.Debug.WriteLine(ex.Message);
                 throw new ArgumentException(string.Format("Can't add files into archive {0}", ex.ToString()));
             }
