@@ -30,10 +30,18 @@ namespace XCT.Tests.P003_Bootstrapper
                 configuration.Packages.MSIPackage.First(p => p.ID == "GENESISBootstrapperSetup").InstallationBlockerChecks = new[] { check });
         }
 
-        private static int RunWithBlockerCheck(CheckBase check)
+        /// <param name="installed">Products recorded as installed before the run: product code, upgrade code, version.</param>
+        private static int RunWithBlockerCheck(CheckBase check, params string[][] installed)
         {
             using (var setup = new SetupRunner())
             {
+                Directory.CreateDirectory(setup.Database);
+                foreach (var product in installed)
+                {
+                    File.WriteAllText(Path.Combine(setup.Database, product[0] + ".product"),
+                        "ProductCode=" + product[0] + "\nUpgradeCode=" + product[1] + "\nProductVersion=" + product[2] + "\nProductName=Other\n");
+                }
+
                 AddBlockerCheck(setup, check);
                 int exitCode = setup.Run(SilentChanged);
                 Assert.Equal(exitCode == 0, setup.IsInstalled(SetupRunner.ProductCode));
@@ -70,6 +78,49 @@ namespace XCT.Tests.P003_Bootstrapper
             };
             Assert.Equal(Blocked, RunWithBlockerCheck(check(ECheckResult.Error)));
             Assert.Equal(0, RunWithBlockerCheck(check(ECheckResult.Success)));
+        }
+
+        [Fact]
+        public void InstalledVersionsAreComparedInFull()
+        {
+            const string product = "{12345678-0000-0000-0000-000000000001}";
+            const string other = "{12345678-0000-0000-0000-000000000002}";
+            const string upgrade = "{12345678-0000-0000-0000-0000000000AA}";
+
+            // An installed version without a build part is x.y.0.0.
+            Func<string, CheckMsiProductVersion> msiVersion = version => new CheckMsiProductVersion
+            {
+                MSIProductCode = product,
+                MSIProductVersion = version,
+                compareOperator = CompareType.GreaterThanOrEqual,
+                resultIfCheckNotExecutable = ECheckResult.Error
+            };
+            Assert.Equal(0, RunWithBlockerCheck(msiVersion("2.1.0"), new[] { product, upgrade, "2.1" }));
+            Assert.Equal(Blocked, RunWithBlockerCheck(msiVersion("2.2.0"), new[] { product, upgrade, "2.1" }));
+
+            // One installation under the upgrade code that fails the comparison blocks, whichever is compared last.
+            var parallel = new CheckParallelInstallation
+            {
+                MSIProductCode = "{" + Guid.Empty + "}",
+                MSIUpgradeCode = upgrade,
+                MSIProductVersion = "2.0",
+                relevantVersionNumber = CheckParallelInstallationRelevantVersionNumber.MajorVersion,
+                compareOperator = CompareType.GreaterThanOrEqual
+            };
+            Assert.Equal(Blocked, RunWithBlockerCheck(parallel, new[] { product, upgrade, "1.5.0" }, new[] { other, upgrade, "2.5.0" }));
+            Assert.Equal(Blocked, RunWithBlockerCheck(parallel, new[] { product, upgrade, "2.5.0" }, new[] { other, upgrade, "1.5.0" }));
+            Assert.Equal(0, RunWithBlockerCheck(parallel, new[] { product, upgrade, "2.5.0" }, new[] { other, upgrade, "3.0.0" }));
+        }
+
+        [Fact]
+        public void ConfigurationWithoutUIElementsInstalls()
+        {
+            using (var setup = new SetupRunner())
+            {
+                setup.ChangeConfiguration(configuration => configuration.Global.UIElements = null);
+                Assert.Equal(0, setup.Run(SilentChanged));
+                Assert.True(setup.IsInstalled(SetupRunner.ProductCode), setup.Output);
+            }
         }
 
         [Fact]
