@@ -475,7 +475,11 @@ namespace DORSAVEL.XCT.GUI.TimerTrigger
                 }
                 if (pageSwitchMethod.PageSwitching != compToConfigPageSwitchMethod.PageSwitching)
                 {
-                    differencesMap.Add(FEATURE_PAGE_SWITCH_USING, stringMap[compToConfigPageSwitchMethod.PageSwitching.ToString()]);
+                    // Shown like the row itself: the localized text where stringMap has one, else
+                    // the enum name.
+                    string pageSwitching = compToConfigPageSwitchMethod.PageSwitching.ToString();
+                    string pageSwitchingText;
+                    differencesMap.Add(FEATURE_PAGE_SWITCH_USING, stringMap.TryGetValue(pageSwitching, out pageSwitchingText) ? pageSwitchingText : pageSwitching);
                 }
 
                 if (pageSwitchMethod.Mailbox != null && compToConfigPageSwitchMethod.Mailbox != null)
@@ -766,9 +770,9 @@ namespace DORSAVEL.XCT.GUI.TimerTrigger
                     }
                     catch (Exception ex)
                     {
-                        // If Logging could not be created, it is null and this call throws
-                        // instead.
-                        Logging.AddEntry(ex.ToString(), ASC.Logging.LoggingLevel.ERROR);
+                        // If Logging could not be created either, the failure is dropped.
+                        if (Logging != null)
+                            Logging.AddEntry(ex.ToString(), ASC.Logging.LoggingLevel.ERROR);
                     }
                 }
                 return m_sResourceService;
