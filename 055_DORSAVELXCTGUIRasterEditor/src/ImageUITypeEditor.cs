@@ -1,3 +1,4 @@
+using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Design;
@@ -12,6 +13,27 @@ namespace DORSAVEL.XCT.GUI.RasterEditor
         public ImageUITypeEditor(Icon icon)
         {
             m_icon = icon;
+        }
+
+        /// <summary>
+        /// The settings warning editor, built once and shared by every property that shows it.
+        /// </summary>
+        public static ImageUITypeEditor SettingsWarning
+        {
+            get
+            {
+                if (s_settingsWarning == null)
+                {
+                    // The bitmap is scaled to 16 by 16 so it fits the grid's value cell.
+                    using (Bitmap bitmap = (Bitmap)ServiceProxy.ResourceService.LoadBitmap("Image.RasterEditor.Raster.SettingsWarning").GetThumbnailImage(16, 16, null, IntPtr.Zero))
+                    {
+                        // Without an argument the bottom-left pixel colour becomes transparent.
+                        bitmap.MakeTransparent();
+                        s_settingsWarning = new ImageUITypeEditor(Icon.FromHandle(bitmap.GetHicon()));
+                    }
+                }
+                return s_settingsWarning;
+            }
         }
 
         public override bool GetPaintValueSupported(ITypeDescriptorContext context)
@@ -36,5 +58,7 @@ namespace DORSAVEL.XCT.GUI.RasterEditor
         }
 
         private Icon m_icon;
+
+        private static ImageUITypeEditor s_settingsWarning;
     }
 }

@@ -12,8 +12,6 @@ namespace DORSAVEL.XCT.GUI.RasterEditor
         //Read Write Property
         readonly IRasterEcuProperty m_data;
 
-        static ImageUITypeEditor s_warningEditor;
-
         public PerformanceBytesProperty(string name, string description, string category, Type type, bool readOnly, IRasterEcuProperty data, IConfiguration config)
             : base(name, description, category, type, readOnly, data, config) {
             m_data = data;
@@ -39,15 +37,7 @@ namespace DORSAVEL.XCT.GUI.RasterEditor
             if (m_data.Performance.DistabBytesPerSecondValid) {
                 return null;
             }
-            // The 16x16 warning icon editor is built once and shared; the bitmap is scaled to 16
-            // by 16 so it fits the grid's value cell.
-            if (s_warningEditor == null) {
-                using (Bitmap e = (Bitmap)ServiceProxy.ResourceService.LoadBitmap("Image.RasterEditor.Raster.SettingsWarning").GetThumbnailImage(16, 16, null, IntPtr.Zero)) {
-                    e.MakeTransparent();
-                    s_warningEditor = new ImageUITypeEditor(Icon.FromHandle(e.GetHicon()));
-                }
-            }
-            return s_warningEditor;
+            return ImageUITypeEditor.SettingsWarning;
         }
     }
 }

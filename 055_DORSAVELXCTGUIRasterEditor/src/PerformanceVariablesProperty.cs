@@ -18,8 +18,6 @@ namespace DORSAVEL.XCT.GUI.RasterEditor
     {
         private readonly IRasterEcuProperty m_data;
 
-        private static ImageUITypeEditor s_warningEditor;
-
         public PerformanceVariablesProperty(string name, string description, string category, Type type, bool readOnly, IRasterEcuProperty data, IConfiguration config)
             : base(name, description, category, type, readOnly, data, config)
         {
@@ -54,17 +52,7 @@ namespace DORSAVEL.XCT.GUI.RasterEditor
                 return null;
             }
 
-            // The 16x16 warning icon editor is built once and shared.
-            if ( s_warningEditor == null )
-            {
-                using ( Bitmap bitmap = (Bitmap)ServiceProxy.ResourceService.LoadBitmap( "Image.RasterEditor.Raster.SettingsWarning" ).GetThumbnailImage( 16, 16, null, IntPtr.Zero ) )
-                {
-                    bitmap.MakeTransparent();
-                    s_warningEditor = new ImageUITypeEditor( Icon.FromHandle( bitmap.GetHicon() ) );
-                }
-            }
-
-            return s_warningEditor;
+            return ImageUITypeEditor.SettingsWarning;
         }
     }
 }

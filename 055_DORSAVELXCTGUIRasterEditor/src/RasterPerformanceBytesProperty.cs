@@ -17,8 +17,6 @@ namespace DORSAVEL.XCT.GUI.RasterEditor
     {
         private readonly IDISTAB m_data;
 
-        private static ImageUITypeEditor s_warningEditor;
-
         public RasterPerformanceBytesProperty(string name, string description, string category, Type type, bool readOnly, IDISTAB data, IConfiguration config)
             : base(name, description, category, type, readOnly, data, config)
         {
@@ -52,18 +50,7 @@ namespace DORSAVEL.XCT.GUI.RasterEditor
                 return null;
             }
 
-            // The 16x16 warning icon editor is built once and shared.
-            if ( s_warningEditor == null )
-            {
-                using ( Bitmap bitmap = (Bitmap)ServiceProxy.ResourceService.LoadBitmap( "Image.RasterEditor.Raster.SettingsWarning" ).GetThumbnailImage( 16, 16, null, IntPtr.Zero ) )
-                {
-                    // Treats the bottom-left pixel colour as transparent.
-                    bitmap.MakeTransparent();
-                    s_warningEditor = new ImageUITypeEditor( Icon.FromHandle( bitmap.GetHicon() ) );
-                }
-            }
-
-            return s_warningEditor;
+            return ImageUITypeEditor.SettingsWarning;
         }
     }
 }

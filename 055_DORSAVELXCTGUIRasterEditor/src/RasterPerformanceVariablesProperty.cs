@@ -16,8 +16,6 @@ namespace DORSAVEL.XCT.GUI.RasterEditor
     {
         private readonly IDISTAB m_data;
 
-        private static ImageUITypeEditor s_warningEditor;
-
         public RasterPerformanceVariablesProperty(string name, string description, string category, Type type, bool readOnly, IDISTAB data, IConfiguration config)
             : base(name, description, category, type, readOnly, data, config)
         {
@@ -52,18 +50,7 @@ namespace DORSAVEL.XCT.GUI.RasterEditor
                 return null;
             }
 
-            // The 16x16 warning icon editor is built once and shared.
-            if ( s_warningEditor == null )
-            {
-                using ( Bitmap bitmap = (Bitmap)ServiceProxy.ResourceService.LoadBitmap( "Image.RasterEditor.Raster.SettingsWarning" ).GetThumbnailImage( 16, 16, null, IntPtr.Zero ) )
-                {
-                    // Without an argument the bottom-left pixel colour becomes transparent.
-                    bitmap.MakeTransparent();
-                    s_warningEditor = new ImageUITypeEditor( Icon.FromHandle( bitmap.GetHicon() ) );
-                }
-            }
-
-            return s_warningEditor;
+            return ImageUITypeEditor.SettingsWarning;
         }
     }
 }
