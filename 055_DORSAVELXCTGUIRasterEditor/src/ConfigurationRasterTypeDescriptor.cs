@@ -584,7 +584,7 @@ namespace DORSAVEL.XCT.GUI.RasterEditor
                     timerTrigger);
 
                 // CurrentModelData can return null, in which case no timer id row is added.
-                if (CurrentModelData != null && CurrentModelData.XETK.IsMlEcuDevice)
+                if (CurrentModelData?.XETK.IsMlEcuDevice == true)
                 {
                     TimerIdProperty = new TimerIdProperty(
                         ServiceProxy.ResourceService.LoadString(Constants.s_textTriggerTimerId),
@@ -798,7 +798,7 @@ namespace DORSAVEL.XCT.GUI.RasterEditor
                 // With ML-ECU devices the timer id is put before the time text. The combined
                 // string is then formatted a second time, so the id text must not contain format
                 // braces.
-                if (CurrentModelData != null && CurrentModelData.XETK.IsMlEcuDevice)
+                if (CurrentModelData?.XETK.IsMlEcuDevice == true)
                 {
                     strTrigger += string.Format(ServiceProxy.ResourceService.LoadString(Constants.s_textTimerId),
                                     trigger.ID);
@@ -944,7 +944,7 @@ namespace DORSAVEL.XCT.GUI.RasterEditor
         private void FillDaqPackedMode()
         {
             // Without model data, packed mode is treated as unsupported.
-            if (CurrentModelData == null || CurrentModelData.A2LExport.DaqPackedModeSupported == false)
+            if (CurrentModelData?.A2LExport.DaqPackedModeSupported != true)
             {
                 return;
             }

@@ -210,7 +210,7 @@ namespace DORSAVEL.XCT.GUI.TimerTrigger
             return displayText;
         }
 
-        private string GetDisplayText(string value)
+        protected string GetDisplayText(string value)
         {
             string text;
             return value != null && stringMap.TryGetValue(value, out text) ? text : value;

@@ -477,9 +477,7 @@ namespace DORSAVEL.XCT.GUI.TimerTrigger
                 {
                     // Shown like the row itself: the localized text where stringMap has one, else
                     // the enum name.
-                    string pageSwitching = compToConfigPageSwitchMethod.PageSwitching.ToString();
-                    string pageSwitchingText;
-                    differencesMap.Add(FEATURE_PAGE_SWITCH_USING, stringMap.TryGetValue(pageSwitching, out pageSwitchingText) ? pageSwitchingText : pageSwitching);
+                    differencesMap.Add(FEATURE_PAGE_SWITCH_USING, GetDisplayText(compToConfigPageSwitchMethod.PageSwitching.ToString()));
                 }
 
                 if (pageSwitchMethod.Mailbox != null && compToConfigPageSwitchMethod.Mailbox != null)
