@@ -36,30 +36,17 @@ namespace DORSAVEL.XCT.BLC.Model
 		/// </summary>
 		private void LoadFeatures(XmlElement root)
 		{
-			int count = 0;
-			foreach (XmlNode node in root.ChildNodes)
-			{
-				if (node is XmlElement)
-				{
-					count++;
-				}
-			}
+			var elements = root.SelectNodes("*");
+			this.features = new IDataFreezeFeatureModel[elements.Count];
 
-			this.features = new IDataFreezeFeatureModel[count];
-
-			int index = 0;
-			for (int i = 0; i < root.ChildNodes.Count; i++)
+			for (int i = 0; i < elements.Count; i++)
 			{
-				var child = root.ChildNodes[i] as XmlElement;
-				if (child == null)
-				{
-					continue;
-				}
+				var child = elements[i];
 
 				var feature = new DataFreezeFeatureModel();
-				feature.Load(child);
+				feature.Load(child as XmlElement);
 
-				this.features[index++] = feature;
+				this.features[i] = feature;
 			}
 		}
 		#endregion

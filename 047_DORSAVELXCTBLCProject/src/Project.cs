@@ -529,7 +529,6 @@ namespace DORSAVEL.XCT.BLC.Project
         private void SortDeviceIds()
         {
             bool first = true;
-            UInt64 currentDeviceId = 0;
             UInt64 lastDevId = 0;
             HashSet<UInt64> takenIds = new HashSet<UInt64>();
             HashSet<UInt64> seenIds = new HashSet<UInt64>();
@@ -543,7 +542,6 @@ namespace DORSAVEL.XCT.BLC.Project
                 if (first)
                 {
                     lastDevId = devId;
-                    currentDeviceId = devId;
                     first = false;
                     seenIds.Add(devId);
                     continue;
