@@ -65,8 +65,7 @@ namespace Dorsavel.ETKDevice
 
             if (eTK_XETK_DATA.ETK_XETK_DEVICES.XETKMS != null && eTK_XETK_DATA.ETK_XETK_DEVICES.XETKMS.Length > 0)
             {
-                // Same rule as the single-device initializer, but a null appInfo.Contents yields
-                // null instead of throwing.
+                // Same rule as the single-device initializer: a null appInfo.Contents yields null.
                 if (!string.IsNullOrEmpty(eTK_XETK_DATA.ETK_XETK_DEVICES.XETKMS[0].DISPLAY_NAME)
                     && applicationInformation != null
                     && !applicationInformation.DeviceType.Equals(eTK_XETK_DATA.ETK_XETK_DEVICES.XETKMS[0].DISPLAY_NAME))

@@ -148,13 +148,13 @@ namespace DORSAVEL.GENESIS.Bootstrapper
         /// adds to an existing archive of the same name.
         /// </summary>
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes", Justification = "It is not designed to throw an exception.")]
-        private static string AddFileToZip(string[] filesToAdd, string newSetupFolderName)
+        private static string AddFileToZip(string[] filesToAdd, string setupFolderPath)
         {
             zipFileName = string.Empty;
             bool isNewArchive = false;
             try
             {
-                string baseDir = new DirectoryInfo(newSetupFolderName).Parent.FullName;
+                string baseDir = new DirectoryInfo(setupFolderPath).Parent.FullName;
                 if (!string.IsNullOrEmpty(baseDir))
                 {
                     baseDir = Path.Combine(baseDir, BACKUP);
@@ -162,7 +162,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
                     {
                         _ = Directory.CreateDirectory(baseDir);
                     }
-                    zipFileName = Path.Combine(baseDir, "BACKUP_" + Path.GetFileName(newSetupFolderName) + ".zip");
+                    zipFileName = Path.Combine(baseDir, "BACKUP_" + Path.GetFileName(setupFolderPath) + ".zip");
                     isNewArchive = !File.Exists(zipFileName);
                 }
                 else
@@ -177,7 +177,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
                         // Parts are keyed by the path relative to the log folder, with spaces made
                         // underscores: "setup log.txt" becomes /setup_log.txt and "sub\a.txt"
                         // becomes /sub/a.txt.
-                        string relativeName = Path.GetFullPath(strFilename).Substring(Path.GetFullPath(newSetupFolderName).Length).TrimStart(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
+                        string relativeName = Path.GetFullPath(strFilename).Substring(Path.GetFullPath(setupFolderPath).Length).TrimStart(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
                         Uri uri = PackUriHelper.CreatePartUri(new Uri(string.Format("/{0}", relativeName.Replace('\\', '/').Replace(" ", "_")), UriKind.Relative));
                         if (zip.PartExists(uri))
                         {

@@ -193,9 +193,9 @@ namespace DORSAVEL.GENESIS.Bootstrapper
         /// Creates the zip by adding the files into it.
         /// </summary>
         /// <param name="filesToAdd">The files to add.</param>
-        /// <param name="newSetupFolderName">New name of the setup folder.</param>   
+        /// <param name="setupFolderPath">Full path of the setup log folder.</param>   
         /// <returns>Zip file path</returns>
-        private static string AddFileToZip(string[] filesToAdd, String newSetupFolderName )
+        private static string AddFileToZip(string[] filesToAdd, String setupFolderPath )
         {
             zipFileName = string.Empty;
             bool isNewArchive = false;
@@ -203,7 +203,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
             {                
                 // Throws for a root directory, since Parent is null there; the catch below turns
                 // that into an ArgumentException.
-                String archievedLogPath = new DirectoryInfo(newSetupFolderName).Parent.FullName;
+                String archievedLogPath = new DirectoryInfo(setupFolderPath).Parent.FullName;
                 if (!string.IsNullOrEmpty(archievedLogPath))
                 {
                     archievedLogPath = Path.Combine(archievedLogPath, BACKUP);
@@ -213,7 +213,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
                     }
                     // For example "Logs.20240101_101010" becomes
                     // BACKUP\BACKUP_Logs.20240101_101010.zip.
-                    zipFileName = Path.Combine(archievedLogPath, "BACKUP_" + Path.GetFileName(newSetupFolderName) + ".zip");
+                    zipFileName = Path.Combine(archievedLogPath, "BACKUP_" + Path.GetFileName(setupFolderPath) + ".zip");
                     isNewArchive = !File.Exists(zipFileName);
                 }
                 else
@@ -229,7 +229,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
                     {
                         // Parts are keyed by the path relative to the log folder; spaces become
                         // underscores because part URIs may not contain raw spaces.
-                        string relativePath = Path.GetFullPath(file).Substring(Path.GetFullPath(newSetupFolderName).Length).TrimStart(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
+                        string relativePath = Path.GetFullPath(file).Substring(Path.GetFullPath(setupFolderPath).Length).TrimStart(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
                         Uri partUri = PackUriHelper.CreatePartUri(new Uri("/" + relativePath.Replace('\\', '/').Replace(" ", "_"), UriKind.Relative));
                         if (zip.PartExists(partUri))
                         {
