@@ -30,8 +30,9 @@ namespace DORSAVEL.XCT.GUI.TimerTrigger
                 triggerSegment.AfterPlausibilityCheckFailed -= AfterPlausibilityCheckFailed;
             }
 
-            // When the new configuration has no project data, the previous segment is kept and
-            // re-subscribed below.
+            // When the new configuration has no project data, the handler is left without a
+            // segment.
+            triggerSegment = null;
             if (config != null && config.Project != null && config.Project.ProjectData != null)
             {
                 triggerSegment = config.Project.ProjectData.TriggerSegment;
