@@ -239,6 +239,7 @@ namespace DORSAVEL.XCT.GUI.XCPLoggerEditor
                     if (_enabledState != null)
                     {
                         _xcpLogger.Enabled = (bool)_enabledState;
+                        _enabledState = null;
                         UpdateGrid();
                     }
                 }
@@ -246,7 +247,10 @@ namespace DORSAVEL.XCT.GUI.XCPLoggerEditor
                 {
                     // Outside test mode, or when the model lacks logger support, the logger is
                     // switched off after its current state is saved.
-                    _enabledState = _xcpLogger.Enabled;
+                    if (_enabledState == null)
+                    {
+                        _enabledState = _xcpLogger.Enabled;
+                    }
                     _xcpLogger.Enabled = false;
                 }
 
@@ -367,10 +371,10 @@ namespace DORSAVEL.XCT.GUI.XCPLoggerEditor
             if (_comparedConfiguration != null)
             {
                 differences = InstanceComparer.GetDifferences(_xcpLogger, _comparedConfiguration.ConfigData.XcpLogger, true);
-                // When the two loggers differ in Enabled, only the Enabled difference row is
+                // When only the compared logger is enabled, only the Enabled difference row is
                 // added, because the other rows are blanked while this logger is disabled. When
                 // both are disabled, no difference row is added.
-                if (_xcpLogger.Enabled != _comparedConfiguration.ConfigData.XcpLogger.Enabled)
+                if (!_xcpLogger.Enabled && _xcpLogger.Enabled != _comparedConfiguration.ConfigData.XcpLogger.Enabled)
                 {
                     _gridControl.RowCount = _propertyIndexMap.Count + 1;
                 }
