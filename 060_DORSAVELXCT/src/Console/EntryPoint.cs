@@ -36,14 +36,16 @@ namespace DORSAVEL.XCT.Console
 			AppDomain.CurrentDomain.DomainUnload += OnExit;
 			XCTConsoleApp app = new XCTConsoleApp(Args);
 
-			// Exceptions from the app are swallowed here; errors were already printed to the
-			// console before they got this far.
+			// Exceptions from the app are written to the error stream and give a non-zero
+			// exit code.
 			try
 			{
 				app.Run();
 			}
-			catch (Exception)
+			catch (Exception ex)
 			{
+				System.Console.Error.WriteLine(ex.Message);
+				Environment.ExitCode = 1;
 			}
 		}
 
