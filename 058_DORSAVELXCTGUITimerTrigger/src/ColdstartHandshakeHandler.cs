@@ -28,8 +28,8 @@ namespace DORSAVEL.XCT.GUI.TimerTrigger
 
         protected override void SetConfiguration(IConfiguration config)
         {
-            // The handshake is only replaced when the whole chain is present; otherwise the
-            // previous reference is kept.
+            // Without the whole chain the handler is left without a handshake.
+            coldstartHandshake = null;
             if (config != null && config.Project != null && config.Project.ProjectData != null)
             {
                 coldstartHandshake = config.Project.ProjectData.ColdstartHandshake;

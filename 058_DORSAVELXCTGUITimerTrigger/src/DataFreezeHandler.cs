@@ -30,6 +30,7 @@ namespace DORSAVEL.XCT.GUI.TimerTrigger
         
         protected override void SetConfiguration(IConfiguration config)
         {
+            dataFreeze = null;
             if (config != null && config.ConfigData != null)
             {
                 multipleFeatureIds = new System.Collections.Generic.List<string>();

@@ -81,8 +81,8 @@ namespace DORSAVEL.XCT.GUI.TimerTrigger
             {
                 pageSwitchMethod.PlausibilityChecked -= OnPlausibilityChecked;
             }
-            // A configuration without project data leaves the previous reference in place, but no
-            // longer subscribed.
+            // A configuration without project data leaves the handler without a page switch method.
+            pageSwitchMethod = null;
             if (config != null && config.Project != null && config.Project.ProjectData != null)
             {
                 pageSwitchMethod = config.Project.ProjectData.PageSwitchMethod;
