@@ -168,6 +168,7 @@ namespace DORSAVEL.XCT
         protected override void OnException(Exception exception)
         {
             System.Console.WriteLine("Exception: " + exception);
+            Environment.ExitCode = 1;
         }
 
         // ----------------------------------------------------------------
