@@ -81,6 +81,13 @@ namespace XCT.Tests.P059_XcpLogger
                 Assert.Equal("239.1.2.3", logger.MulticastAddress);
                 Assert.Equal("6000", logger.MulticastPort);
                 Assert.Equal(3ul, logger.DebugLog);
+
+                // Two mode changes outside test mode keep the user's Enabled for the return to test mode.
+                ws.Mode = UserMode.Extended;
+                ws.Mode = UserMode.Standard;
+                Assert.False(editor.Configuration.ConfigData.XcpLogger.Enabled);
+                ws.Mode = UserMode.TestMode;
+                Assert.True(editor.Configuration.ConfigData.XcpLogger.Enabled);
                 ws.Mode = UserMode.Standard;
             }));
         }
@@ -110,6 +117,12 @@ namespace XCT.Tests.P059_XcpLogger
                 Assert.Equal("7000", Grid(editor)[6, 3].Text);
                 Assert.Equal(Color.Red, Grid(editor)[6, 3].TextColor);
                 Assert.Equal("Persistent", Grid(editor)[10, 3].Text);
+
+                // Against a disabled logger every differing property gets its row, Enabled's included.
+                other.ConfigData.XcpLogger.Enabled = false;
+                DistabEditorTests.Call(editor, "UpdateGrid");
+                Assert.Equal(11, Grid(editor).RowCount);
+                Assert.Equal("Persistent", Grid(editor)[11, 3].Text);
                 ws.Mode = UserMode.Standard;
             }));
         }

@@ -11,6 +11,7 @@ namespace XCT.Tests.P060_XCTConsole
             var run = new ConsoleRunner().Run("");
             Assert.Contains("Too few arguments. Correct usage: XCTConsole <script name> [arguments...]", run.Output);
             Assert.DoesNotContain("Processed script successfully", run.Output);
+            Assert.Equal(1, run.ExitCode);
         }
 
         [Fact]
@@ -30,6 +31,7 @@ namespace XCT.Tests.P060_XCTConsole
             string message = "An error occurred: No such accessible file " + System.IO.Path.Combine(run.Dir, "missing.xct");
             Assert.Contains("\u001b[31mXCT: " + message, run.Output);
             Assert.Contains("Error: System.ApplicationException: " + message, run.Log);
+            Assert.Equal(1, run.ExitCode);
         }
     }
 }
