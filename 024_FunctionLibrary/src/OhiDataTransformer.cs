@@ -1130,7 +1130,6 @@ namespace FunctionLibrary
         public static void CompareRasters(ETK_XETK_DATA desired, ETK_XETK_DATA current, bool fixedDistab17)
         {
             bool desiredDefined = desired.RASTERS != null && desired.RASTERS.Length != 0;
-            bool currentDefined = current.RASTERS != null && current.RASTERS.Length != 0;
 
             if (!desiredDefined)
             {

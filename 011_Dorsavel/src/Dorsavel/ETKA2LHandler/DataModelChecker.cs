@@ -548,19 +548,7 @@ namespace Dorsavel.ETKA2LHandler
 
             if (dataModel.TP_BLOB.MAILBOXES.Length > 1)
             {
-                // The flags are sized over ETKS, XETKS, FETKS and METKS. Referenced IDs are
-                // tracked in a set, so they need not be 1..N. XETKMS and FETKMS are not counted.
-                int deviceNr = dataModel.ETK_XETK_DEVICES.ETKS.Length
-                               + dataModel.ETK_XETK_DEVICES.XETKS.Length
-                               + dataModel.ETK_XETK_DEVICES.FETKS.Length
-                               + dataModel.ETK_XETK_DEVICES.METKS.Length;
-
-                bool[] deviceCfg = new bool[deviceNr];
-                for (int j = 0; j < deviceNr; j++)
-                {
-                    deviceCfg[j] = false;
-                }
-
+                // Referenced IDs are tracked in a set, so they need not be 1..N.
                 HashSet<ulong> assignedIds = new HashSet<ulong>();
 
                 // This condition repeats the enclosing one and is always true here.
