@@ -1051,12 +1051,7 @@ namespace DORSAVEL.XCT.GUI.MemoryEditors
 
                 this.flowLayoutPanel1.Controls.Remove(controlToDelete);
 
-                // This control is detached from HandleDataChanged before disposal so later
-                // refreshes do not reach a disposed control.
-                this.HandleDataChanged -= controlToDelete.UpdateUI;
-                this.CalibrationVersionChanged -= controlToDelete.CalibrationMethodChanged;
-                this.DisconnectFlashRangeSpecificMenuToActiveControl();
-                this._activeClusterControl = null;
+                this.ReleaseHandleControl(controlToDelete);
 
                 // Only handles of type IFlashSpecificCalibrationHandle are removed from the model;
                 // the control is removed and disposed in every case.
@@ -1083,6 +1078,21 @@ namespace DORSAVEL.XCT.GUI.MemoryEditors
         }
 
         /// <summary>
+        /// Detaches a handle control from the editor's events before it is disposed, so later
+        /// refreshes do not reach a disposed control, and from the menu when it is the active one.
+        /// </summary>
+        private void ReleaseHandleControl(LertCalibrationHandle control)
+        {
+            this.HandleDataChanged -= control.UpdateUI;
+            this.CalibrationVersionChanged -= control.CalibrationMethodChanged;
+            if (this._activeClusterControl == control)
+            {
+                this.DisconnectFlashRangeSpecificMenuToActiveControl();
+                this._activeClusterControl = null;
+            }
+        }
+
+        /// <summary>
         /// Populate the flash range specific handle controls
         /// </summary>
         private void PopulateFlashRangeSpecificHandles()
@@ -1097,15 +1107,9 @@ namespace DORSAVEL.XCT.GUI.MemoryEditors
             // Walking backwards keeps the remaining indices valid while removing. Disposing a
             // WinForms control also detaches it from its parent's Controls, so each control also
             // leaves flowLayoutPanel1.
-            if (this.flashSpecificHandles.Contains(this._activeClusterControl))
-            {
-                this.DisconnectFlashRangeSpecificMenuToActiveControl();
-                this._activeClusterControl = null;
-            }
             for (int i = this.flashSpecificHandles.Count; i > 0; i--)
             {
-                this.HandleDataChanged -= this.flashSpecificHandles[i - 1].UpdateUI;
-                this.CalibrationVersionChanged -= this.flashSpecificHandles[i - 1].CalibrationMethodChanged;
+                this.ReleaseHandleControl(this.flashSpecificHandles[i - 1]);
                 this.flashSpecificHandles[i - 1].Dispose();
 
                 this.flashSpecificHandles.RemoveAt(i - 1);
