@@ -261,12 +261,7 @@ namespace DORSAVEL.XCT.BLC.Project
                 )
             { // no check for reserved segments
 
-                // Resets a leftover Invalid or Warning, so a segment that became reserved or
-                // changed type no longer shows an old error.
-                if ( segment.Status == MemorySegmentStatus.Invalid || segment.Status == MemorySegmentStatus.Warning )
-                {
-                    segment.Status = MemorySegmentStatus.Valid;
-                }
+                ResetStaleStatus( segment );
                 return true;
             }
             
@@ -274,6 +269,19 @@ namespace DORSAVEL.XCT.BLC.Project
 
         }
         
+
+        /// <summary>
+        /// Resets a leftover Invalid or Warning of a segment that passes unchecked, so a segment
+        /// that became reserved, changed type or has nothing to be checked against no longer shows
+        /// an old error.
+        /// </summary>
+        private static void ResetStaleStatus( IConfigMemorySegment segment )
+        {
+            if ( segment.Status == MemorySegmentStatus.Invalid || segment.Status == MemorySegmentStatus.Warning )
+            {
+                segment.Status = MemorySegmentStatus.Valid;
+            }
+        }
 
         /// <summary>
         /// Checks whether the segment lies completely within the matching memory descriptors of the active microcontroller.
@@ -291,16 +299,14 @@ namespace DORSAVEL.XCT.BLC.Project
             if ( activeMcu.McuMemoryConfig.MemoryDescriptors == null ||
                  activeMcu.McuMemoryConfig.MemoryDescriptors.Length == 0 )
             {
-                if ( segment.Status == MemorySegmentStatus.Invalid || segment.Status == MemorySegmentStatus.Warning )
-                    segment.Status = MemorySegmentStatus.Valid;
+                ResetStaleStatus( segment );
                 return true;
             }
 
             // read-only memory segments
             if ( segment.Access == MemorySegmentAccess.R )
             {
-                if ( segment.Status == MemorySegmentStatus.Invalid || segment.Status == MemorySegmentStatus.Warning )
-                    segment.Status = MemorySegmentStatus.Valid;
+                ResetStaleStatus( segment );
                 return true;
             }
             
