@@ -388,9 +388,9 @@ namespace Dorsavel.Chap.CodingFramework.LogViewerCL
         /// </summary>
         private static string TimeReformat(string time)
         {
-            DateTime time_temp = DateTime.FromFileTimeUtc((long)(Convert.ToUInt64(time, 16) / 100) + 116444736000000000);
-            time_temp = time_temp.ToLocalTime();
-            return time_temp.ToString("yyyy-MM-dd HH:mm:ss.ffffff");
+            DateTime timestamp = DateTime.FromFileTimeUtc((long)(Convert.ToUInt64(time, 16) / 100) + 116444736000000000);
+            timestamp = timestamp.ToLocalTime();
+            return timestamp.ToString("yyyy-MM-dd HH:mm:ss.ffffff");
         }
 
         private static string UnEscape(string escapedString)

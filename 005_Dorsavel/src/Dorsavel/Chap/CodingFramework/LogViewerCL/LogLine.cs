@@ -81,17 +81,17 @@ namespace Dorsavel.Chap.CodingFramework.LogViewerCL
                 // tag has ended.
                 while ((startpos < sXMLString.Length) && ('>' != sXMLString[startpos - 1]))
                 {
-                    int gt = sXMLString.IndexOf('=', startpos);
-                    if (gt <= startpos)
+                    int equalsPos = sXMLString.IndexOf('=', startpos);
+                    if (equalsPos <= startpos)
                         break;
-                    string att = sXMLString.Substring(startpos, gt - startpos);
+                    string att = sXMLString.Substring(startpos, equalsPos - startpos);
                     // Skips the '=' and the opening quote, so values must be written as
                     // name="value" with no spaces around '='.
-                    startpos = gt + 2;
-                    int gt2 = sXMLString.IndexOf('\"', startpos);
-                    if (gt2 < startpos)
+                    startpos = equalsPos + 2;
+                    int valueEnd = sXMLString.IndexOf('\"', startpos);
+                    if (valueEnd < startpos)
                         break;
-                    string val = sXMLString.Substring(startpos, gt2 - startpos);
+                    string val = sXMLString.Substring(startpos, valueEnd - startpos);
                     if (att == "mod")
                     {
                         if (val.Contains("[") || val.Contains("]"))
@@ -122,7 +122,7 @@ namespace Dorsavel.Chap.CodingFramework.LogViewerCL
                     }
                     // Skips the closing quote and the following separator to land on the next
                     // attribute name.
-                    startpos = gt2 + 2;
+                    startpos = valueEnd + 2;
 
                 }
 
@@ -131,14 +131,14 @@ namespace Dorsavel.Chap.CodingFramework.LogViewerCL
             {
             }
             string startstr = "<![CDATA[";
-            // When no CDATA marker is present, LastIndexOf returns -1 and fst becomes 8, so the
-            // fst < snd test below decides whether a message exists.
-            int fst = sXMLString.LastIndexOf(startstr) + startstr.Length;
-            int snd = sXMLString.LastIndexOf("]]>");
+            // When no CDATA marker is present, LastIndexOf returns -1 and messageStart becomes 8, so
+            // the messageStart < messageEnd test below decides whether a message exists.
+            int messageStart = sXMLString.LastIndexOf(startstr) + startstr.Length;
+            int messageEnd = sXMLString.LastIndexOf("]]>");
             string sMsg = string.Empty;
-            if (fst < snd)
+            if (messageStart < messageEnd)
             {
-                sMsg = sXMLString.Substring(fst, snd - fst);
+                sMsg = sXMLString.Substring(messageStart, messageEnd - messageStart);
                 if (bPerformanceLoggerDataFound) 
                 {
                     Tuple<string, string> parsedXML = this.parseCDATAXml(sMsg);
