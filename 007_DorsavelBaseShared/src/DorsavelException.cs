@@ -223,11 +223,11 @@ public string LocalizedMessage
 string NlsMessageString(string culture)
 {
 	string args = null;
-	Assembly algotestAssembly = this.GetType().Assembly;
+	Assembly resourceAssembly = this.GetType().Assembly;
 
 	// The resource base name is resolved in the assembly of the runtime type, so a derived
 	// exception in another assembly reads its own resources.
-	ResourceManager resourceManager = new ResourceManager(this.ResourceFile, algotestAssembly);
+	ResourceManager resourceManager = new ResourceManager(this.ResourceFile, resourceAssembly);
 	
 	if (null == resourceManager)
 		return null;

@@ -218,9 +218,9 @@ namespace Dorsavel.Base.Shared
             }
 
             //call the overloaded WriteEntry() method, passing the string builder content
-            string methodName2 = SecurityElement.Escape(methodName);
+            string escapedMethodName = SecurityElement.Escape(methodName);
             // The category is narrowed to a byte, so enum values above 255 wrap.
-            WriteEntry((byte)category, sb.ToString(), module, methodName2);
+            WriteEntry((byte)category, sb.ToString(), module, escapedMethodName);
          }
 
       //implement the Publish() method without an exception
@@ -283,8 +283,8 @@ namespace Dorsavel.Base.Shared
          }
 
          //call the overloaded WriteEntry() method, passing the string builder content
-         string methodName2 = SecurityElement.Escape(methodName);
-         WriteEntry((byte)category, sb.ToString(), module, methodName2);
+         string escapedMethodName = SecurityElement.Escape(methodName);
+         WriteEntry((byte)category, sb.ToString(), module, escapedMethodName);
       }
 
       #endregion

@@ -242,23 +242,23 @@ namespace Dorsavel.Base.Shared
 
 		static IEnumerable<IEnumerable<T>> Split<T>(IEnumerable<T> items, IEnumerable<int> runs)
 		{
-			var l = new List<IEnumerable<T>>();
+			var groups = new List<IEnumerable<T>>();
 
 			var e = items.GetEnumerator();
 			int j = 0;
 			foreach (var ni in runs)
 			{
-				var l2 = new List<T>();
-				l.Add(l2);
+				var group = new List<T>();
+				groups.Add(group);
 				// j is not reset between runs, and the counts are cumulative per level, so each
 				// level takes only the arguments added beyond those of the enclosing level.
 				for (; j < ni; j++)
 				{
 					if (!e.MoveNext()) break;
-					l2.Add(e.Current);
+					group.Add(e.Current);
 				}
 			}
-			return l;
+			return groups;
 		}
 
 		static string GenericPars(IEnumerable<Type> args)
@@ -311,14 +311,14 @@ namespace Dorsavel.Base.Shared
 
 		public void FormatException(Exception exception)
 		{
-			Exception innerM = exception;
-			FormatSingleException(innerM);
+			Exception current = exception;
+			FormatSingleException(current);
 			while (true)
 			{
-				innerM = innerM.InnerException;
-				if (innerM == null) break;
+				current = current.InnerException;
+				if (current == null) break;
 				AppendInnerExceptionSeparator();
-				FormatSingleException(innerM);
+				FormatSingleException(current);
 			}
 		}
 
@@ -367,11 +367,11 @@ namespace Dorsavel.Base.Shared
 			{
 				SB.Append(" in ");
 				SB.Append(filename);
-				int linandCol = frame.GetFileLineNumber();
-				if (linandCol != 0)
+				int lineNumber = frame.GetFileLineNumber();
+				if (lineNumber != 0)
 				{
 					SB.Append(":line ");
-					SB.Append(linandCol);
+					SB.Append(lineNumber);
 					SB.Append(" (");
 					SB.Append(frame.GetFileColumnNumber());
 					SB.Append(")");
