@@ -174,26 +174,26 @@ namespace Dorsavel.Base.UI.Framework.Help.HelpCore
         
         private string ConstructFileName(string ns)
         {
-            string tmp = ns;
+            string baseName = ns;
             // The default namespace is stored under the application name, e.g. help dir "C:\h",
             // app "App" gives "C:\h\App" plus the map extension.
             if(ControlIdentifier.DEFAULT_NS.Equals(ns))
             {
-                tmp = appName;
+                baseName = appName;
             }
-            return helpDirPath + Path.DirectorySeparatorChar + tmp + HelpConstants.MAP_EXTENSION;
+            return helpDirPath + Path.DirectorySeparatorChar + baseName + HelpConstants.MAP_EXTENSION;
         }
         
         private string NameSpaceFromFileName(string path)
         {
-            string tmp = Path.GetFileName(path);
+            string ns = Path.GetFileName(path);
             // Replace removes every occurrence of the extension, not only a trailing one.
-            tmp = tmp.Replace(HelpConstants.MAP_EXTENSION, string.Empty);
-            if(tmp.Equals(appName)) 
+            ns = ns.Replace(HelpConstants.MAP_EXTENSION, string.Empty);
+            if(ns.Equals(appName)) 
             {
                 return ControlIdentifier.DEFAULT_NS;
             }
-            return tmp;
+            return ns;
         }
 
         private static string EscapeFilterValue(string value)
@@ -205,27 +205,27 @@ namespace Dorsavel.Base.UI.Framework.Help.HelpCore
 
         protected virtual void Load(TextReader reader)
         {
-            MappingDB tmp = new MappingDB();
-            tmp.EnforceConstraints = false;
+            MappingDB loaded = new MappingDB();
+            loaded.EnforceConstraints = false;
             // Reads into a separate set so existing rows in the shared db are not overwritten.
-            tmp.ReadXml(reader);
+            loaded.ReadXml(reader);
 
             // here we don't want to overwrite existing item, so the DataSet.Merge() method is an
             // option here but it has to copy the stuff twice too so I rather wrote an own method here.
-            db.Update(tmp);
+            db.Update(loaded);
             // well but actually there's one really good reason for merging (instead of MappingDB.Update() ).
             // the update method is absolutely unable to import binary data correctly...
-            db.Controls.Merge(tmp.Controls);
+            db.Controls.Merge(loaded.Controls);
             // Merge follows Update so binary column data is imported correctly.
-            db.ControlMetadata.Merge(tmp.ControlMetadata);
+            db.ControlMetadata.Merge(loaded.ControlMetadata);
 
             // update metadata (there's only one row and it might have changed) 
             // we're removing the = true constraint on the row since it only goes true if the DataSet.ReadXml() found this tag
-            if(tmp.Metadata.Count > 0 && db.Metadata.Count == 0)
+            if(loaded.Metadata.Count > 0 && db.Metadata.Count == 0)
             {
                 // Metadata holds a single row; the first loaded file that has one supplies it, and
                 // later files never replace it.
-                db.Metadata.ImportRow(tmp.Metadata[0]);
+                db.Metadata.ImportRow(loaded.Metadata[0]);
             }
         }
 
@@ -234,10 +234,10 @@ namespace Dorsavel.Base.UI.Framework.Help.HelpCore
             // save only the relevant rows / columns, by filterings..
             // This has the nice side effect of deleted references from a child to a parent, e.g. 
             // a TextBox's TypeRef to TextBox will be cleared if only the namespace is exported.
-            MappingDB tmp = new MappingDB();
+            MappingDB dbToSave = new MappingDB();
             // Constraints are off because referenced parent rows are imported after their
             // children.
-            tmp.EnforceConstraints = false;
+            dbToSave.EnforceConstraints = false;
 
             // we need to fill these lists since there's no recursive union...
             List<string> helpFiles = new List<string>();
@@ -246,26 +246,26 @@ namespace Dorsavel.Base.UI.Framework.Help.HelpCore
             List<string> types     = new List<string>();
 
             // controls
-            AddNeededControls(ns, tmp, helpFiles, types);
+            AddNeededControls(ns, dbToSave, helpFiles, types);
 
             // ControlMetaData
-            AddControlsMetaData(tmp);
+            AddControlsMetaData(dbToSave);
 
             // types
-            AddNeededTypes(ns, tmp, helpFiles, types);
+            AddNeededTypes(ns, dbToSave, helpFiles, types);
             // helpfiles
-            AddNeededHelpFiles(ns, tmp, helpFiles);
+            AddNeededHelpFiles(ns, dbToSave, helpFiles);
 
             // now save the default rows to the default namespace
             if(ControlIdentifier.DEFAULT_NS.Equals(ns))
             {
                 // Only the default namespace file carries the single Metadata row, which must
                 // already exist in db.
-                tmp.Metadata.ImportRow(db.Metadata[0]);
+                dbToSave.Metadata.ImportRow(db.Metadata[0]);
             }
 
             // now start serializing xml data to a file
-            tmp.WriteXml(writer);
+            dbToSave.WriteXml(writer);
 
         }
 
