@@ -128,10 +128,10 @@ namespace DORSAVEL.StandardDialogs.HelperClasses
 
         protected void SetBackgroundImage(Bitmap image)
         {
-            Bitmap image2 = image;
-            this.ScaleBitmap(ref image2);
+            Bitmap scaledImage = image;
+            this.ScaleBitmap(ref scaledImage);
 
-            this.BackgroundImage = image2;
+            this.BackgroundImage = scaledImage;
         }
 
 
