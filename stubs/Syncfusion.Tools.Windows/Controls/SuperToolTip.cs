@@ -128,8 +128,7 @@ namespace Syncfusion.Windows.Forms.Tools {
         return;
       }
       m_shownOn = e.AssociatedControl;
-      Size size = Measure(info);
-      e.ToolTipSize = size;
+      e.ToolTipSize = Measure(info);
     }
 
     private int TextWidth {

@@ -182,7 +182,7 @@ namespace Syncfusion.Windows.Forms.Tools.XPMenus {
         if (!view.Items.Contains(TextBoxValue) && TextBoxValue.Length > 0) {
           view.Items.Add(TextBoxValue);
         }
-        view.SelectedItem = TextBoxValue.Length > 0 ? (object)TextBoxValue : null;
+        view.SelectedItem = TextBoxValue.Length > 0 ? TextBoxValue : null;
       }
     }
   }
