@@ -206,19 +206,18 @@ namespace DORSAVEL.XCT.GUI.ConfigFeatureEditor
                         gridControl1.RowCount = GetMaxGridRowCount(pModelData);
 
                         // clear error images
-                        for (int iRow1 = 0; iRow1 < gridControl1.RowCount; iRow1++)
+                        for (int iClearRow = 0; iClearRow < gridControl1.RowCount; iClearRow++)
                         {
-                            gridControl1[iRow1, c_iErrorCol].BackgroundImage = null;
+                            gridControl1[iClearRow, c_iErrorCol].BackgroundImage = null;
                         }
 
                         int featureCounter = 0;
                         IConfigFeatures configFeatures = m_pConfigFeatures;
 
-                        // Despite its name, allLogical is true when any feature is logical. The
-                        // hint appears only when logical and physical features are mixed.
-                        bool allLogical = configFeatures.ConfigFeature.Any(c => c.Logical);
+                        // The hint appears only when logical and physical features are mixed.
+                        bool anyLogical = configFeatures.ConfigFeature.Any(c => c.Logical);
                         bool atLeastOnePhysical = configFeatures.ConfigFeature.Any(c => !c.Logical);
-                        bool showLogicalPhysicalDialog = allLogical && atLeastOnePhysical;
+                        bool showLogicalPhysicalDialog = anyLogical && atLeastOnePhysical;
                         _lConfigFeatureHint.Text = showLogicalPhysicalDialog ? LoadString("Text.ConfigFeatureEditor.ConfigFeatureHint") : string.Empty;
 
                         foreach (IConfigFeature pModelConfigFeature in pModelData.ConfigFeatureHandling.ConfigFeatures)
