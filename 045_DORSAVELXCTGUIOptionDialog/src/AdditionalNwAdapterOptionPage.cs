@@ -148,8 +148,8 @@ namespace DORSAVEL.XCT.GUI.OptionDialog
             }
 
             ListView.CheckedListViewItemCollection lstViewItem = this.m_pNwAdapterListView.CheckedItems;
-            int cnt1 = lstViewItem.Count;
-            for (int checkedItemIndex = 0; checkedItemIndex < cnt1; checkedItemIndex++)
+            int checkedCount = lstViewItem.Count;
+            for (int checkedItemIndex = 0; checkedItemIndex < checkedCount; checkedItemIndex++)
             {
                 // Rows are matched by name text. When two adapters share a name, the first one in
                 // the list is used.
