@@ -388,26 +388,26 @@ namespace XCT.Tests.P038_DeviceCommands
                 IDevice device = Device(new List<object>());
                 IProject project = Fake.Of<IProject>();
                 Xct.Workspace.Values["ActiveProject"] = project;
-                UploadAsNewConfigurationCmd config = new UploadAsNewConfigurationCmd();
-                config.SetContext(device);
-                UploadAsNewProjectCmd newProject = new UploadAsNewProjectCmd();
-                newProject.SetContext(device);
+                UploadAsNewConfigurationCmd uploadAsConfig = new UploadAsNewConfigurationCmd();
+                uploadAsConfig.SetContext(device);
+                UploadAsNewProjectCmd uploadAsProject = new UploadAsNewProjectCmd();
+                uploadAsProject.SetContext(device);
 
-                config.Run();
-                newProject.Run();
+                uploadAsConfig.Run();
+                uploadAsProject.Run();
                 Assert.Empty(asConfig.Log);
                 Assert.Empty(asProject.Log);
                 Assert.Equal(2, Xct.ErrorBuffer.Log.Count);
 
                 Fake.Get(device).Calls["IsReadyToUpload"] = args => true;
-                Assert.Single(Xct.Answering(config.Run, Xct.Close(DialogResult.Cancel)));
+                Assert.Single(Xct.Answering(uploadAsConfig.Run, Xct.Close(DialogResult.Cancel)));
                 Assert.Empty(asConfig.Log);
-                Xct.Answering(config.Run, Xct.Close(DialogResult.OK));
+                Xct.Answering(uploadAsConfig.Run, Xct.Close(DialogResult.OK));
                 Assert.Same(project, asConfig.Values["Project"]);
                 Assert.Same(device, asConfig.Values["Device"]);
                 Assert.Contains("Run", asConfig.Log);
 
-                newProject.Run();
+                uploadAsProject.Run();
                 Assert.Same(device, asProject.Values["Device"]);
                 Assert.Equal(System.IO.Path.GetFileNameWithoutExtension((string)asProject.Values["FilePath"]), asProject.Values["ProjectName"]);
                 Assert.Contains("Run", asProject.Log);
