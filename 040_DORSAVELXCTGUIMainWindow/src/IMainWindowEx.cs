@@ -17,7 +17,7 @@ namespace DORSAVEL.XCT.GUI.MainWindow
         Office2007Outlook,
         Office2010,
         Whidbey,
-        // Names the hardware list (037) also uses.
+        // Names the hardware list also uses.
         Office2000,
         VS2005,
         Office2007White,
