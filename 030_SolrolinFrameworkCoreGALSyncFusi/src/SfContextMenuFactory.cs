@@ -56,7 +56,7 @@ namespace Solrolin.Framework.Core.GAL.SyncFusionUI
 			// Returns the children of the node ordered by their before and after parameters.
 			IList<IExtensionManagerNode> nodes = solver.Solve( node );
 
-			bool addSeparators2 = false;
+			bool addSeparator = false;
 			for( int i = 0; i < nodes.Count; ++i )
 			{
 				IClassFactory cf = nodes[i].ClassFactory;
@@ -69,12 +69,12 @@ namespace Solrolin.Framework.Core.GAL.SyncFusionUI
 					if( item == null )
 					{
 						// Separator requested...
-						addSeparators2 = true;
+						addSeparator = true;
 					}
 					if( item != null )
 					{
 						// Add menu item with or without separator that was requested previously...
-						if( !addSeparators2 )
+						if( !addSeparator )
 						{
 							parent.AddBarItem( item );
 						}
@@ -82,7 +82,7 @@ namespace Solrolin.Framework.Core.GAL.SyncFusionUI
 						{
 							parent.AddBarItemWithSeparator( item );
 						}
-						addSeparators2 = false;
+						addSeparator = false;
 						
 						// Is the menu item a submenu? Then add menu items to submenu...
 						ISfSubMenuBarItem subMenu = item as ISfSubMenuBarItem;
