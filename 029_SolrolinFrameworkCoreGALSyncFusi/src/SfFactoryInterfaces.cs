@@ -2,9 +2,10 @@ using Solrolin.Framework.Core.Extensions;
 
 namespace Solrolin.Framework.Core.GAL.SyncFusionUI
 {
-    // Marker interfaces of the menu system's class factories (030). The main frame bar manager
-    // (028) tells the factories apart by these types when it builds bars, items and layout. The
-    // factories of items placed in order (before/after) are ordered item factories.
+    // Marker interfaces of the menu system's class factories (Solrolin.Framework.Core.GAL.SyncFusionUI.dll).
+    // The main frame bar manager (SfMainFrameBarManager in SyncFusionUI.dll) tells the factories
+    // apart by these types when it builds bars, items and layout. The factories of items placed
+    // in order (before/after) are ordered item factories.
 
     public interface ISfMenuBarFactory : IClassFactory
     {
