@@ -20,7 +20,7 @@ namespace XCT.Tests.P028_SyncFusionUI
             GuiApp.InDomain(GetType(), nameof(Splash), App.NewDir());
         }
 
-        private static readonly Type Splash028 = typeof(SfProgressSplashScreenForm).Assembly.GetType("Solrolin.Framework.Core.GAL.SyncFusionUI.SfProgressSplashScreen");
+        private static readonly Type ProgressSplashScreenType = typeof(SfProgressSplashScreenForm).Assembly.GetType("Solrolin.Framework.Core.GAL.SyncFusionUI.SfProgressSplashScreen");
 
         private static object Field(Type type, object target, string name)
         {
@@ -31,17 +31,17 @@ namespace XCT.Tests.P028_SyncFusionUI
         {
             string syncFusionUI = Path.Combine(GuiApp.BinDir, "SyncFusionUI.dll");
             string main = GuiApp.Services + "<Resources><Resource location=\"" + syncFusionUI + "\"/></Resources>"
-                + App.Extension("Application", "<Reflect extension=\"SplashScreen\" type=\"" + Splash028.FullName + "\" assembly=\"" + syncFusionUI + "\"/>");
+                + App.Extension("Application", "<Reflect extension=\"SplashScreen\" type=\"" + ProgressSplashScreenType.FullName + "\" assembly=\"" + syncFusionUI + "\"/>");
             Form shown = null;
             Thread thread = null;
             int progress = -1;
             App.Run(main, a =>
             {
                 // OnStartup: the splash thread shows the form; the start-up states set its progress.
-                Form form = (Form)Field(Splash028, null, "s_splashScreen");
-                thread = (Thread)Field(Splash028, null, "s_thread");
+                Form form = (Form)Field(ProgressSplashScreenType, null, "s_splashScreen");
+                thread = (Thread)Field(ProgressSplashScreenType, null, "s_thread");
                 // The splash thread signals when it has shown the form.
-                ((WaitHandle)Field(Splash028, null, "s_shown")).WaitOne(TimeSpan.FromMinutes(1));
+                ((WaitHandle)Field(ProgressSplashScreenType, null, "s_shown")).WaitOne(TimeSpan.FromMinutes(1));
                 shown = form.Visible ? form : null;
                 progress = ((ProgressBarAdv)Field(typeof(SfProgressSplashScreenForm), form, "m_barSplashProgress")).Value;
             }, dir);
@@ -51,7 +51,7 @@ namespace XCT.Tests.P028_SyncFusionUI
             Assert.True(shown.IsDisposed);
             // The splash thread has ended when the splash is closed: nothing of it runs on.
             Assert.False(thread.IsAlive);
-            Assert.Null(Field(Splash028, null, "s_splashScreen"));
+            Assert.Null(Field(ProgressSplashScreenType, null, "s_splashScreen"));
         }
 
         [Fact]
@@ -68,10 +68,10 @@ namespace XCT.Tests.P028_SyncFusionUI
                 // Closed before or after its thread has shown the form, as a fast start-up or a busy machine has it.
                 for (int i = 0; i < 20; i++)
                 {
-                    ISplashScreen splash = (ISplashScreen)Activator.CreateInstance(Splash028);
+                    ISplashScreen splash = (ISplashScreen)Activator.CreateInstance(ProgressSplashScreenType);
                     splash.ShowWindow();
-                    Form form = (Form)Field(Splash028, null, "s_splashScreen");
-                    Thread thread = (Thread)Field(Splash028, null, "s_thread");
+                    Form form = (Form)Field(ProgressSplashScreenType, null, "s_splashScreen");
+                    Thread thread = (Thread)Field(ProgressSplashScreenType, null, "s_thread");
                     splash.CloseWindow();
                     Assert.True(form.IsDisposed);
                     Assert.False(thread.IsAlive);
