@@ -46,7 +46,7 @@ namespace XCT.Tests.P001_AdvancedLogging
         public static void LogPad(string dir)
         {
             string saved = Path.Combine(dir, "saved.log");
-            GuiApp.Run(dir, MainWindowTests_Plugin, window =>
+            GuiApp.Run(dir, MenuPlugin, window =>
             {
                 SAF.New<ICommand>("Application.GUI.Commands.ShowApplicationLog").Run();
                 DefaultApplicationLog.AddEntry("First entry", MessageType.Info);
@@ -93,6 +93,6 @@ namespace XCT.Tests.P001_AdvancedLogging
             });
         }
 
-        private static string MainWindowTests_Plugin { get { return XCT.Tests.P028_SyncFusionUI.MainWindowTests.MenuPlugin; } }
+        private static string MenuPlugin { get { return XCT.Tests.P028_SyncFusionUI.MainWindowTests.MenuPlugin; } }
     }
 }
