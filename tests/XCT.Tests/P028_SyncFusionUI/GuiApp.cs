@@ -15,9 +15,8 @@ using App = XCT.Tests.P016_FrameworkCore.TestApplication;
 namespace XCT.Tests.P028_SyncFusionUI
 {
     /// <summary>
-    /// A test application with the GUI layer: the framework services in the main description, the
-    /// shipped plug-in descriptions of the GUI parts (their assembly names made absolute) and a test
-    /// plug-in; the steps run once the main window is idle, then the window is closed.
+    /// Runs a static method of the test assembly in the application domain it was created in and
+    /// returns the method's failure as text, or null.
     /// </summary>
     public class DomainRunner : MarshalByRefObject
     {
@@ -35,6 +34,11 @@ namespace XCT.Tests.P028_SyncFusionUI
         }
     }
 
+    /// <summary>
+    /// A test application with the GUI layer: the framework services in the main description, the
+    /// shipped plug-in descriptions of the GUI parts (their assembly names made absolute) and a test
+    /// plug-in; the steps run once the main window is idle, then the window is closed.
+    /// </summary>
     public class GuiApp : App
     {
         public static readonly string[] GuiPlugins = { "SyncFusionUI.plugin.xml", "Solrolin.GUI.Logging.AdvancedLoggingCtrl.plugin.xml", "Solrolin.GUI.Logging.AdvancedLoggingPad.plugin.xml" };
