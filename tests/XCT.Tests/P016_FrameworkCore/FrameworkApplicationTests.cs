@@ -8,7 +8,7 @@ using App = XCT.Tests.P016_FrameworkCore.TestApplication;
 
 namespace XCT.Tests.P016_FrameworkCore
 {
-    public class Recorder { }
+    public class PluginObject { }
 
     public class AutostartRecorder : IAutostartCommand
     {
@@ -39,7 +39,7 @@ namespace XCT.Tests.P016_FrameworkCore
             get
             {
                 return App.Extension("Application.Autostart", App.Reflect("A", typeof(AutostartRecorder)))
-                     + App.Extension("Test.Base", App.Reflect("Single", typeof(Recorder), true));
+                     + App.Extension("Test.Base", App.Reflect("Single", typeof(PluginObject), true));
             }
         }
 
@@ -49,7 +49,7 @@ namespace XCT.Tests.P016_FrameworkCore
             string dir = App.NewDir();
             File.WriteAllText(Path.Combine(dir, "a.plugin.xml"), App.Plugin("A", "<Requires><ExtensionPoint path=\"Test.Late\"/></Requires>"
                 + App.Extension("Application", App.Reflect("EntryPoint", typeof(EntryPointRecorder)))));
-            File.WriteAllText(Path.Combine(dir, "b.plugin.xml"), App.Plugin("B", App.Extension("Test.Late", App.Reflect("X", typeof(Recorder)))));
+            File.WriteAllText(Path.Combine(dir, "b.plugin.xml"), App.Plugin("B", App.Extension("Test.Late", App.Reflect("X", typeof(PluginObject)))));
             File.WriteAllText(Path.Combine(dir, "c.xml"), "not a plug-in");
             return dir;
         }
@@ -62,7 +62,7 @@ namespace XCT.Tests.P016_FrameworkCore
             {
                 a.ApplicationDownEvent += () => a.Calls.Add("down");
                 Assert.True(SAF.HasNode("Test.Late.X"));
-                Assert.Same(SAF.New<Recorder>("Test.Base.Single"), SAF.New<Recorder>("Test.Base.Single"));
+                Assert.Same(SAF.New<PluginObject>("Test.Base.Single"), SAF.New<PluginObject>("Test.Base.Single"));
                 Assert.Equal(Path.Combine(a.Dir, "Framework.xml"), Path.Combine(a.GetDirectory(FrameworkDirectory.Start), "Framework.xml"));
             }, PluginsDir());
 

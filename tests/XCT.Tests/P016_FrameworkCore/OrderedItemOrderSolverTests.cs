@@ -12,7 +12,7 @@ namespace XCT.Tests.P016_FrameworkCore
     {
         private static string Ordered(string name, string order)
         {
-            return "<OrderedReflect extension=\"" + name + "\" type=\"" + typeof(Recorder).FullName + "\" assembly=\"" + typeof(Recorder).Assembly.Location + "\" " + order + "/>";
+            return "<OrderedReflect extension=\"" + name + "\" type=\"" + typeof(PluginObject).FullName + "\" assembly=\"" + typeof(PluginObject).Assembly.Location + "\" " + order + "/>";
         }
 
         [Fact]
@@ -26,7 +26,7 @@ namespace XCT.Tests.P016_FrameworkCore
                     names.Add(node.ExtensionName);
 
                 Assert.Equal(new[] { "D", "A", "B", "C" }, names);
-                Assert.IsType<Recorder>(SAF.New<Recorder>("Test.Menu.D"));
+                Assert.IsType<PluginObject>(SAF.New<PluginObject>("Test.Menu.D"));
             });
         }
 
