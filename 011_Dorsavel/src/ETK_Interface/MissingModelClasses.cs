@@ -1,4 +1,4 @@
-// Generated-model classes of the OHI ETK/XETK data model that the first commit names but does not hold
+// Generated-model classes of the OHI ETK/XETK data model that the code uses and no generated file holds
 // (RASTERSRASTER and its subtree, the ETK_XETK_DATA* sub-classes, TP_BLOBDATA_FREEZE, ERROR_ENTRY,
 // DynamicParameters). Written from their uses and the XPath strings of the code; XmlSerializer names equal the
 // element names. Global namespace, where their users name them.
