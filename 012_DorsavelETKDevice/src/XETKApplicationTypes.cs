@@ -4,8 +4,8 @@ namespace Dorsavel.ETKDevice
     using System.Xml;
     using System.Xml.Serialization;
 
-    // Classes of the XETK application information (XETKAppData) that xetkDataModel.cs and HWCOptions.cs use and the
-    // first commit does not hold, written from their uses in the style of the generated classes around them.
+    // Classes of the XETK application information (XETKAppData) that xetkDataModel.cs and HWCOptions.cs use and no
+    // generated file holds, written from their uses in the style of the generated classes around them.
 
     /// <remarks/>
     [Serializable]
