@@ -3,7 +3,7 @@ namespace Dorsavel.HWConfiguration.Framework
     using System;
     using System.Xml.Serialization;
 
-    // Types the framework's callers use and the first commit does not hold, written from their uses.
+    // Types the framework's callers use that no other file of the framework holds, written from their uses.
 
     /// <summary>
     /// Handler of the configuration manager's information events (suggested changes, visualization changes,
