@@ -1,5 +1,5 @@
 // Managed shell of the ValreRex ASAP2 parser: the element wrapper and the members of the block, type, enum and
-// file wrappers that the first commit's callers use but its files do not hold. They read the native structs of
+// file wrappers that the callers use and the other wrapper files do not hold. They read the native structs of
 // the parser core (stand-in: stubs/ValreRex.ASAP2.Parser.Native).
 using System;
 using System.Runtime.InteropServices;

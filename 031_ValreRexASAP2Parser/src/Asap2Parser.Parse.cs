@@ -1,5 +1,5 @@
-// Managed shell of the ValreRex ASAP2 parser: the life cycle and parse entry points that the first commit's
-// Asap2Parser.cs does not hold. Parsing goes to the native core (stand-in: stubs/ValreRex.ASAP2.Parser.Native);
+// Managed shell of the ValreRex ASAP2 parser: the life cycle and parse entry points, beside the members in
+// Asap2Parser.cs. Parsing goes to the native core (stand-in: stubs/ValreRex.ASAP2.Parser.Native);
 // the licence state set by SetKey is kept there and never reports a licence.
 using System;
 using System.Text;

@@ -1,4 +1,4 @@
-// Managed shell types of the ValreRex ASAP2 parser that the first commit's files name but do not hold
+// Managed shell types of the ValreRex ASAP2 parser that the other files name but do not hold
 // (error codes, callback delegates, A2ML interfaces, writer helpers). Written from their uses.
 namespace ValreRex.ASAP2.Parser
 {
