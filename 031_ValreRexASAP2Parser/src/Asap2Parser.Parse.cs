@@ -39,7 +39,7 @@ namespace ValreRex.ASAP2.Parser
         {
             schemeVersion = eVersion;
             parserStateA->SchemeVersion = (int)eVersion;
-            optionFlag1 = bKeepOptional;
+            keepOptionalElements = bKeepOptional;
         }
 
         /// <summary>

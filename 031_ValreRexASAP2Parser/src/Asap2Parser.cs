@@ -24,7 +24,7 @@ namespace ValreRex.ASAP2.Parser
         private unsafe NativeCommentTable* commentTable;
         private unsafe LicenseState* licenseState;
         private bool doNotUseStandardDefaultA2MLs;
-        private bool optionFlag1;
+        private bool keepOptionalElements;
         private bool optionFlag2;
 
         public event ErrorDelegate OnError;

@@ -35,7 +35,7 @@ namespace ValreRex.ASAP2.Parser
         }
 
         /// <summary>Writes the elements of a block: values after the keyword, embedded blocks on their own lines.</summary>
-        private void eoq(string sIndent, ref Asap2Block block)
+        private void WriteBlockElements(string sIndent, ref Asap2Block block)
         {
             for (uint i = 0; i < block.Count; i++)
             {

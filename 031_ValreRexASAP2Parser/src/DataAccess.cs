@@ -304,7 +304,7 @@ namespace ValreRex.ASAP2.Parser
 				output.Append("/begin ");
 			}
 			output.Append(text);
-			eoq(indentString, ref block);
+			WriteBlockElements(indentString, ref block);
 			Asap2BlockType endType = new Asap2BlockType(block.schemeHandle);
 			if (endType.IsBlocked) {
 				output.Append("\r\n");
@@ -520,7 +520,7 @@ namespace ValreRex.ASAP2.Parser
 			// written in full.
 			if (symIdent.String.Length > 0) {
 				for (int num = 0; num < declaredTypes.Count; num++) {
-					if (declaredTypes[num].ffw == eType && declaredTypes[num].ffx.IsEqual(ref symIdent)) {
+					if (declaredTypes[num].typeKind == eType && declaredTypes[num].typeName.IsEqual(ref symIdent)) {
 						return true;
 					}
 				}
@@ -536,7 +536,7 @@ namespace ValreRex.ASAP2.Parser
 		{
 			if (symIdent.String.Length > 0) {
 				for (int num = 0; num < declaredTypes.Count; num++) {
-					if (declaredTypes[num].ffw == eType && declaredTypes[num].ffx.IsEqual(ref symIdent)) {
+					if (declaredTypes[num].typeKind == eType && declaredTypes[num].typeName.IsEqual(ref symIdent)) {
 						return false;
 					}
 				}
@@ -1204,7 +1204,7 @@ namespace ValreRex.ASAP2.Parser
 			output.Append(sBlockName);
 			// Contents of the embedded block are indented one level deeper than the block's own
 			// keyword.
-			eoq(sIndent + indentString, ref blockEmbedded);
+			WriteBlockElements(sIndent + indentString, ref blockEmbedded);
 			if (bIsBlocked) {
 				output.Append("\r\n");
 				output.Append(sIndent);
@@ -1221,7 +1221,7 @@ namespace ValreRex.ASAP2.Parser
 			// The stored file header is written first, before the root block contents, which have
 			// no indent.
 			output.Append(fileHeader);
-			eoq("", ref rootBlock);
+			WriteBlockElements("", ref rootBlock);
 		}
 	}
 }

@@ -51,13 +51,13 @@ namespace ValreRex.ASAP2.Parser
     /// <summary>A type already declared in the A2ML output: its kind and name.</summary>
     internal struct TTypeIdent
     {
-        internal Placeholders.ElementKind ffw;
-        internal Asap2Symbol ffx;
+        internal Placeholders.ElementKind typeKind;
+        internal Asap2Symbol typeName;
 
         internal TTypeIdent(Placeholders.ElementKind eType, ref Asap2Symbol symIdent)
         {
-            ffw = eType;
-            ffx = symIdent;
+            typeKind = eType;
+            typeName = symIdent;
         }
     }
 }
