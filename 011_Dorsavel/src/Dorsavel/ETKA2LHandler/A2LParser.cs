@@ -236,17 +236,17 @@ namespace Dorsavel.ETKA2LHandler
             info.Name = nameElement.GetIdent(0).String;
 
             Asap2Element dataTypeElement = block.GetElementByKey(a2lData.Datatype);
-            string tmp = dataTypeElement.GetIdent(0).String;
+            string dataTypeName = dataTypeElement.GetIdent(0).String;
 
-            info.DataType = ConvertDataType(tmp);
+            info.DataType = ConvertDataType(dataTypeName);
             // An unknown data type aborts the whole measurement parse rather than skipping the
             // entry.
             if (info.DataType == -1)
             {
                 throw ErrorManager.CreateA2LError("Text.MeasurementError.InvalidType",
-                                                  new object[] { tmp, info.Name });
+                                                  new object[] { dataTypeName, info.Name });
             }
-            info.Size = ConvertSize(tmp);
+            info.Size = ConvertSize(dataTypeName);
 
             Asap2Element addressElement = block.GetElementByKey(a2lData.ECU_ADDRESS);
             // The address is treated as given only when the element is both non-null and existing;
@@ -261,14 +261,14 @@ namespace Dorsavel.ETKA2LHandler
             }
             
 
-            Asap2Block tmpBlock;
+            Asap2Block addressBlock;
             if (info.EcuAddressSpecified)
             {
-                tmpBlock = addressElement.GetEmbeddedBlock(0);
-                Asap2Element tmp2 = tmpBlock.GetElementByKey(a2lData.Address);
+                addressBlock = addressElement.GetEmbeddedBlock(0);
+                Asap2Element addressValueElement = addressBlock.GetElementByKey(a2lData.Address);
                 // The integer is cast straight to ulong, so a negative value in the file becomes a
                 // very large address.
-                info.EcuAddress = (ulong)tmp2.GetInteger(0);
+                info.EcuAddress = (ulong)addressValueElement.GetInteger(0);
             }
 
             Asap2Element adexElement = block.GetElementByKey(a2lData.ECU_ADDRESS_EXTENSION);
@@ -282,9 +282,9 @@ namespace Dorsavel.ETKA2LHandler
             }
             if (info.EcuAddressExtensionSpecified)
             {
-                tmpBlock = adexElement.GetEmbeddedBlock(0);
-                Asap2Element tmp2 = tmpBlock.GetElementByKey(a2lData.Extension);
-                info.EcuAddressExtension = tmp2.GetInteger(0);
+                addressBlock = adexElement.GetEmbeddedBlock(0);
+                Asap2Element extensionValueElement = addressBlock.GetElementByKey(a2lData.Extension);
+                info.EcuAddressExtension = extensionValueElement.GetInteger(0);
                 // The extension is stored as a long but must fit a signed 16-bit range, for
                 // example -32768 to 32767.
                 if (info.EcuAddressExtension > (long) short.MaxValue ||
@@ -409,8 +409,8 @@ namespace Dorsavel.ETKA2LHandler
                     for (uint j = 0; j < cntOfBoatts; j++)
                     {
                         Asap2Element boattElement = attBlock.GetElement(j);
-                        string tmp = boattElement.Type.TypeName.String;
-                        if (tmp.Equals("BUFFER_OFFSET"))
+                        string attributeName = boattElement.Type.TypeName.String;
+                        if (attributeName.Equals("BUFFER_OFFSET"))
                         {
                             Asap2Element offsetAddressElement = boattElement.GetEmbeddedBlock(0).GetElement(0);
 
@@ -419,7 +419,7 @@ namespace Dorsavel.ETKA2LHandler
                             // them.
                             info.BypassOffsetAddress = offsetAddressElement.GetString(0);
                         }
-                        else if (tmp.Equals("SOURCE_ID"))
+                        else if (attributeName.Equals("SOURCE_ID"))
                         {
                             Asap2Element offsetAddressElement = boattElement.GetEmbeddedBlock(0).GetElement(0);
 

@@ -1058,14 +1058,14 @@ namespace Dorsavel.ETKA2LHandler
 
             timings.Start();
 
-            string temp = xml.OuterXml;
+            string dataModelXml = xml.OuterXml;
             // Logged before validation so that a failing model can still be inspected.
-            this.PrintLogFile(temp, TRANSFORMED_LOG_FILE);
+            this.PrintLogFile(dataModelXml, TRANSFORMED_LOG_FILE);
 
             // only validate if complete model is the requested one
             if (((sections & 2) != 0) &&
                 ((sections & 16) != 0) &&
-                (!this.IsXmlValid(temp, this.GetCompleteModelSchema())))
+                (!this.IsXmlValid(dataModelXml, this.GetCompleteModelSchema())))
             {
                 throw ErrorManager.CreateA2LError("Text.DataModel.ValidationFailed", this.lastValidationError);
             }
