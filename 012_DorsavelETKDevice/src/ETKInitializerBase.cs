@@ -779,9 +779,9 @@ namespace Dorsavel.ETKDevice
             if (nextState.Availability != null && !string.IsNullOrEmpty(nextState.Availability.XPath) && nlsString.Contains("{0}"))
             {
                //Get the substitution string accoring to the availability element
-               string x = DataModelHandler.ToString(etkModel);
+               string dataModelXml = DataModelHandler.ToString(etkModel);
                XmlDocument xdoc = new XmlDocument();
-               xdoc.LoadXml(x);
+               xdoc.LoadXml(dataModelXml);
                string substitutionVal = xdoc.SelectSingleNode(nextState.Availability.XPath).InnerText;
                nlsString = string.Format(nlsString, substitutionVal);
             }
