@@ -168,15 +168,15 @@ namespace FunctionLibrary
     }
     private static void TransformNodeToHex(XmlNode node)
     {
-      ulong dummy;
+      ulong number;
       // Only leaf nodes are checked, so the text of an element whose only content is a number is
       // rewritten. Values up to 0xff stay decimal, while 4096 becomes "0x1000".
-      if (!node.HasChildNodes && TryGetULongValue(node.InnerText, out dummy))
+      if (!node.HasChildNodes && TryGetULongValue(node.InnerText, out number))
       {
         // try to transform it to Hex only when it is big enough
-        if (dummy > 0xff)
+        if (number > 0xff)
         {
-          node.InnerText = string.Format("0x{0}", dummy.ToString("X"));
+          node.InnerText = string.Format("0x{0}", number.ToString("X"));
         }
       }
       foreach (XmlNode subnode in node)
