@@ -960,22 +960,22 @@ namespace ValreRex.ASAP2.Parser
 			output.Append("\r\n");
 			WriteIndent(nIndent);
 			Asap2Symbol typeName2 = block.TypeName;
-			output.AppendFormat("TypeName: {0}", (object)typeName2);
+			output.AppendFormat("TypeName: {0}", typeName2);
 			output.Append("\r\n");
 			WriteIndent(nIndent);
-			output.AppendFormat("Count: {0}", (object)block.Count);
+			output.AppendFormat("Count: {0}", block.Count);
 			output.Append("\r\n");
 			WriteIndent(nIndent);
-			output.AppendFormat("IsBlocked: {0}", (object)block.IsBlocked);
+			output.AppendFormat("IsBlocked: {0}", block.IsBlocked);
 			output.Append("\r\n");
 			WriteIndent(nIndent);
-			output.AppendFormat("IsNamed: {0}", (object)block.IsNamed);
+			output.AppendFormat("IsNamed: {0}", block.IsNamed);
 			output.Append("\r\n");
 			WriteIndent(nIndent);
-			output.AppendFormat("IsNULL: {0}", (object)block.IsNULL);
+			output.AppendFormat("IsNULL: {0}", block.IsNULL);
 			output.Append("\r\n");
 			WriteIndent(nIndent);
-			output.AppendFormat("IsUnion: {0}", (object)block.IsUnion);
+			output.AppendFormat("IsUnion: {0}", block.IsUnion);
 			object[] args = new object[0];
 			output.AppendFormat("\r\n", args);
 			WriteIndent(nIndent);
@@ -985,7 +985,7 @@ namespace ValreRex.ASAP2.Parser
 				Asap2ElementType elementType = block.GetElementType(num);
 				output.Append("\r\n");
 				WriteIndent(nIndent);
-				output.AppendFormat("IsNULL: {0}", (object)elementType.IsNULL);
+				output.AppendFormat("IsNULL: {0}", elementType.IsNULL);
 				// For a null element type only the IsNULL line is written, and its other
 				// properties are skipped.
 				if (elementType.IsNULL) {
@@ -994,86 +994,86 @@ namespace ValreRex.ASAP2.Parser
 				output.Append("\r\n");
 				WriteIndent(nIndent);
 				Asap2Symbol typeName = elementType.TypeName;
-				output.AppendFormat("TypeName: {0}", (object)typeName);
+				output.AppendFormat("TypeName: {0}", typeName);
 				output.Append("\r\n");
 				WriteIndent(nIndent);
-				output.AppendFormat("Description: {0}", (object)elementType.Description);
+				output.AppendFormat("Description: {0}", elementType.Description);
 				if (elementType.IsEnum) {
 					output.Append("\r\n");
 					WriteIndent(nIndent);
 					Asap2EnumType enumType = elementType.EnumType;
-					output.AppendFormat("EnumType: {0}", (object)enumType);
+					output.AppendFormat("EnumType: {0}", enumType);
 				}
 				output.Append("\r\n");
 				WriteIndent(nIndent);
-				output.AppendFormat("IsArray: {0}", (object)elementType.IsArray);
+				output.AppendFormat("IsArray: {0}", elementType.IsArray);
 				if (elementType.IsArray) {
 					output.Append("\r\n");
 					WriteIndent(nIndent);
-					output.AppendFormat("ArraySize: {0}", (object)elementType.ArraySize);
+					output.AppendFormat("ArraySize: {0}", elementType.ArraySize);
 				}
 				if (elementType.IsEmbeddedBlock || (elementType.IsIdent && !elementType.IsEnum)) {
 					output.Append("\r\n");
 					WriteIndent(nIndent);
 					Asap2BlockType blockType = elementType.BlockType;
-					output.AppendFormat("BlockType: {0}", (object)blockType);
+					output.AppendFormat("BlockType: {0}", blockType);
 				}
 				if (elementType.IsReal || elementType.IsInteger) {
 					output.Append("\r\n");
 					WriteIndent(nIndent);
-					output.AppendFormat("ByteSize: {0}", (object)elementType.ByteSize);
+					output.AppendFormat("ByteSize: {0}", elementType.ByteSize);
 				}
 				output.Append("\r\n");
 				WriteIndent(nIndent);
-				output.AppendFormat("HasDecimalFormatting: {0}", (object)elementType.HasDecimalFormatting);
+				output.AppendFormat("HasDecimalFormatting: {0}", elementType.HasDecimalFormatting);
 				output.Append("\r\n");
 				WriteIndent(nIndent);
-				output.AppendFormat("HasDefaultFormatting: {0}", (object)elementType.HasDefaultFormatting);
+				output.AppendFormat("HasDefaultFormatting: {0}", elementType.HasDefaultFormatting);
 				output.Append("\r\n");
 				WriteIndent(nIndent);
-				output.AppendFormat("HasHexFormatting: {0}", (object)elementType.HasHexFormatting);
+				output.AppendFormat("HasHexFormatting: {0}", elementType.HasHexFormatting);
 				output.Append("\r\n");
 				WriteIndent(nIndent);
-				output.AppendFormat("HasUnsignedFormatting: {0}", (object)elementType.HasUnsignedFormatting);
+				output.AppendFormat("HasUnsignedFormatting: {0}", elementType.HasUnsignedFormatting);
 				output.Append("\r\n");
 				WriteIndent(nIndent);
-				output.AppendFormat("IsEnum: {0}", (object)elementType.IsEnum);
+				output.AppendFormat("IsEnum: {0}", elementType.IsEnum);
 				output.Append("\r\n");
 				WriteIndent(nIndent);
-				output.AppendFormat("IsIdent: {0}", (object)elementType.IsIdent);
+				output.AppendFormat("IsIdent: {0}", elementType.IsIdent);
 				output.Append("\r\n");
 				WriteIndent(nIndent);
-				output.AppendFormat("IsInteger: {0}", (object)elementType.IsInteger);
+				output.AppendFormat("IsInteger: {0}", elementType.IsInteger);
 				output.Append("\r\n");
 				WriteIndent(nIndent);
-				output.AppendFormat("IsList: {0}", (object)elementType.IsList);
+				output.AppendFormat("IsList: {0}", elementType.IsList);
 				output.Append("\r\n");
 				WriteIndent(nIndent);
-				output.AppendFormat("IsOptional: {0}", (object)elementType.IsOptional);
+				output.AppendFormat("IsOptional: {0}", elementType.IsOptional);
 				output.Append("\r\n");
 				WriteIndent(nIndent);
-				output.AppendFormat("IsReal: {0}", (object)elementType.IsReal);
+				output.AppendFormat("IsReal: {0}", elementType.IsReal);
 				if (elementType.IsReal || elementType.IsInteger) {
 					output.Append("\r\n");
 					WriteIndent(nIndent);
-					output.AppendFormat("IsSigned: {0}", (object)elementType.IsSigned);
+					output.AppendFormat("IsSigned: {0}", elementType.IsSigned);
 				}
 				output.Append("\r\n");
 				WriteIndent(nIndent);
-				output.AppendFormat("IsString: {0}", (object)elementType.IsString);
+				output.AppendFormat("IsString: {0}", elementType.IsString);
 				output.Append("\r\n");
 				WriteIndent(nIndent);
-				output.AppendFormat("IsSubBlock: {0}", (object)elementType.IsSubBlock);
+				output.AppendFormat("IsSubBlock: {0}", elementType.IsSubBlock);
 				output.Append("\r\n");
 				WriteIndent(nIndent);
 				Asap2BlockType parent = elementType.Parent;
-				output.AppendFormat("Parent: {0}", (object)parent);
+				output.AppendFormat("Parent: {0}", parent);
 				output.Append("\r\n");
 				WriteIndent(nIndent);
-				output.AppendFormat("IsRef: {0}", (object)elementType.IsRef);
+				output.AppendFormat("IsRef: {0}", elementType.IsRef);
 				output.Append("\r\n");
 				WriteIndent(nIndent);
-				output.AppendFormat("IsEmbeddedBlock: {0}", (object)elementType.IsEmbeddedBlock);
+				output.AppendFormat("IsEmbeddedBlock: {0}", elementType.IsEmbeddedBlock);
 				if (elementType.IsEmbeddedBlock || (elementType.IsIdent && !elementType.IsEnum)) {
 					Asap2BlockType nestedType = elementType.BlockType;
 					if (!nestedType.IsNULL) {
