@@ -547,29 +547,27 @@ namespace ValreRex.ASAP2.Parser
 
 		private void WriteEnumType(Asap2ElementType elem, int nIndent)
 		{
-			Asap2EnumType val = elem.EnumType;
+			Asap2EnumType enumType = elem.EnumType;
 			output.Append("enum ");
-			Asap2Symbol val2 = val.TypeName;
-			output.Append(val2.String);
-			Asap2Symbol val3 = val.TypeName;
+			output.Append(enumType.TypeName.String);
+			Asap2Symbol typeName = enumType.TypeName;
 			// A named enum is expanded with its members only the first time; later occurrences
 			// write just the enum name.
-			if (TryDeclareType(Placeholders.ElementKind.Enum, ref val3)) {
+			if (TryDeclareType(Placeholders.ElementKind.Enum, ref typeName)) {
 				output.Append("{\r\n");
-				int num2 = nIndent + 1;
-				for (uint num = 0; num < val.CountMembers; num++) {
-					Asap2EnumMember enumMember = val.GetEnumMember(num);
-					WriteIndent(num2);
+				int memberIndent = nIndent + 1;
+				for (uint memberIndex = 0; memberIndex < enumType.CountMembers; memberIndex++) {
+					Asap2EnumMember enumMember = enumType.GetEnumMember(memberIndex);
+					WriteIndent(memberIndent);
 					output.Append('"');
 					Asap2Symbol memberName = enumMember.MemberName;
 					output.Append(memberName.String);
 					output.Append("\" = ");
-					long num4 = enumMember.MemberValue;
-					string text = num4.ToString(System.Globalization.CultureInfo.InvariantCulture);
+					string text = enumMember.MemberValue.ToString(System.Globalization.CultureInfo.InvariantCulture);
 					output.Append(text);
 					// The last member ends with a bare line break and every other member with a
 					// comma, so no trailing comma is produced.
-					if (num + 1 >= val.CountMembers) {
+					if (memberIndex + 1 >= enumType.CountMembers) {
 						output.Append("\r\n");
 					} else {
 						output.Append(",\r\n");
@@ -592,15 +590,15 @@ namespace ValreRex.ASAP2.Parser
 			bool bHasFixedArray = false;
 			// Pre-scan that decides whether the block has a fixed (non-optional) part and a
 			// fixed-size array; the loop stops early once both are known.
-			for (uint num3 = 0; num3 < block.Count; num3++) {
-				Asap2ElementType val5 = block.GetElementType(num3);
-				if (!val5.IsOptional && val5.IsArray && !val5.IsList) {
+			for (uint scanIndex = 0; scanIndex < block.Count; scanIndex++) {
+				Asap2ElementType scannedType = block.GetElementType(scanIndex);
+				if (!scannedType.IsOptional && scannedType.IsArray && !scannedType.IsList) {
 					bHasFixedArray = true;
 					if (bHasFixedPart) {
 						break;
 					}
 				}
-				if (!val5.IsOptional || val5.IsSubBlock) {
+				if (!scannedType.IsOptional || scannedType.IsSubBlock) {
 					bHasFixedPart = true;
 					if (bHasFixedArray) {
 						break;
@@ -1119,47 +1117,46 @@ namespace ValreRex.ASAP2.Parser
 				// long and cannot hold values above long.MaxValue; decimal formatting then
 				// reinterprets the bits as signed, so 0xFFFFFFFFFFFFFFFF prints as -1.
 				if (elemType.ByteSize == 8 && !elemType.IsSigned) {
-					ulong num5 = elem.GetUInt64(dwIdx);
+					ulong value = elem.GetUInt64(dwIdx);
 					if (elemType.HasHexFormatting) {
-						text = "0x" + num5.ToString("X", System.Globalization.CultureInfo.InvariantCulture);
+						text = "0x" + value.ToString("X", System.Globalization.CultureInfo.InvariantCulture);
 					} else if (elemType.HasDecimalFormatting) {
-						long num6 = (long)num5;
-						text = num6.ToString(System.Globalization.CultureInfo.InvariantCulture);
+						long signedValue = (long)value;
+						text = signedValue.ToString(System.Globalization.CultureInfo.InvariantCulture);
 					} else {
-						text = num5.ToString(System.Globalization.CultureInfo.InvariantCulture);
+						text = value.ToString(System.Globalization.CultureInfo.InvariantCulture);
 					}
 				} else {
 					long integer = elem.GetInteger(dwIdx);
 					if (elemType.HasHexFormatting) {
-						ulong num3;
+						ulong maskedValue;
 						uint byteSize = elemType.ByteSize;
 						// Hex output masks a negative value to its declared width so it prints as
 						// the two's complement of that width: a 1-byte -1 becomes 0xFF and a
 						// 2-byte -2 becomes 0xFFFE, instead of sixteen hex digits.
 						switch (byteSize) {
 						case 1:
-							num3 = (ulong)(integer & 0xFF);
+							maskedValue = (ulong)(integer & 0xFF);
 							break;
 						case 2:
-							num3 = (ulong)(integer & 0xFFFF);
+							maskedValue = (ulong)(integer & 0xFFFF);
 							break;
 						case 4:
-							num3 = (ulong)(integer & 0xFFFFFFFFu);
+							maskedValue = (ulong)(integer & 0xFFFFFFFFu);
 							break;
 						default:
-							num3 = (ulong)integer;
+							maskedValue = (ulong)integer;
 							break;
 						}
-						text = "0x" + num3.ToString("X", System.Globalization.CultureInfo.InvariantCulture);
+						text = "0x" + maskedValue.ToString("X", System.Globalization.CultureInfo.InvariantCulture);
 					} else if (elemType.HasUnsignedFormatting) {
 						// Unsigned formatting reinterprets the long bit pattern, so a negative
 						// value of any width prints as its 64-bit unsigned form; -1 prints as
 						// 18446744073709551615.
-						ulong num2 = (ulong)integer;
-						text = num2.ToString(System.Globalization.CultureInfo.InvariantCulture);
+						ulong unsignedValue = (ulong)integer;
+						text = unsignedValue.ToString(System.Globalization.CultureInfo.InvariantCulture);
 					} else {
-						long num2 = integer;
-						text = num2.ToString(System.Globalization.CultureInfo.InvariantCulture);
+						text = integer.ToString(System.Globalization.CultureInfo.InvariantCulture);
 					}
 				}
 				output.Append(text);
