@@ -346,10 +346,10 @@ namespace Dorsavel.ETKDevice
          // QM-Claim A0000098794: Create TIMER_CFG node in TP_BLOB if it is missing in the A2L.
          if (timerCfgNode == null)
          {
-            XmlElement timerCfgNode2 = doc.CreateElement("TIMER_CFG");
+            XmlElement newTimerCfgNode = doc.CreateElement("TIMER_CFG");
             XmlNode tpBlobNode = doc.SelectSingleNode("ETK_XETK_DATA/TP_BLOB");
             XmlNode predecessorNode = tpBlobNode.SelectSingleNode("DISTAB_CFG");
-            tpBlobNode.InsertAfter(timerCfgNode2, predecessorNode);
+            tpBlobNode.InsertAfter(newTimerCfgNode, predecessorNode);
          }
       }
 
