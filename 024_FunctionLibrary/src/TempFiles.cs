@@ -164,8 +164,7 @@ namespace FunctionLibrary
       foreach (var file in files)
       {
         // Also remove the directories that may contain resynced data
-        var file1 = file;
-        saveDelete(() => File.Delete(file1));
+        saveDelete(() => File.Delete(file));
 
         var parentDir = Path.GetDirectoryName(file);
         var filename = Path.GetFileNameWithoutExtension(file);
@@ -175,8 +174,7 @@ namespace FunctionLibrary
         var dirs = Directory.GetDirectories(parentDir, pattern);
         foreach (var dir in dirs)
         {
-          var dir1 = dir;
-          saveDelete(() => Directory.Delete(dir1, true));
+          saveDelete(() => Directory.Delete(dir, true));
         }
       }
 
@@ -184,8 +182,7 @@ namespace FunctionLibrary
       files = Directory.GetFiles(DorsavelGeneralDll.getDorsavelTempFilePath(), string.Format(INI_FILE, "*"));
       foreach (var file in files)
       {
-        var file1 = file;
-        saveDelete(() => File.Delete(file1));
+        saveDelete(() => File.Delete(file));
       }
     }
 
