@@ -11,7 +11,7 @@ namespace FunctionLibrary
             // The newest AML version is always the one before last in the enumeration.
 
             Dorsavel.ETKA2LHandler.AMLVersion[] versions = ((Dorsavel.ETKA2LHandler.AMLVersion[]) Enum.GetValues(typeof(Dorsavel.ETKA2LHandler.AMLVersion)))
-                .Cast<Dorsavel.ETKA2LHandler.AMLVersion>().Distinct()
+                .Distinct()
                 .ToArray();
 
             // Relies on the enumeration holding at least two values, with the newest second to
