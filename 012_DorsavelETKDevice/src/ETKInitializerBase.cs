@@ -1990,11 +1990,11 @@ namespace Dorsavel.ETKDevice
                   // EMULATION_TYPE is used.
                   if (traceWindow != null)
                   {
-                     writer.Write((ushort)(uint)ETK_XETK_ACCESS_TYPE.COD_VAR);
+                     writer.Write((ushort)ETK_XETK_ACCESS_TYPE.COD_VAR);
                   }
                   else
                   {
-                     writer.Write((ushort)(uint)memSeg.IF_DATA_ETK_XETK.ETK_XETK_ACCESS[0].EMULATION_TYPE);
+                     writer.Write((ushort)memSeg.IF_DATA_ETK_XETK.ETK_XETK_ACCESS[0].EMULATION_TYPE);
                   }
 
                   // The set removes duplicate references declared across several access elements,
