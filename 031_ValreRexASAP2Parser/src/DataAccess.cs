@@ -268,9 +268,9 @@ namespace ValreRex.ASAP2.Parser
 			if (asCommentLines != null) {
 				// Each header line is emitted as a // comment ahead of the file header and the
 				// data.
-				for (int num = 0; num < asCommentLines.Count; num++) {
+				for (int i = 0; i < asCommentLines.Count; i++) {
 					output.Append("// ");
-					output.Append(asCommentLines[num]);
+					output.Append(asCommentLines[i]);
 					output.AppendLine();
 				}
 			}
@@ -443,7 +443,7 @@ namespace ValreRex.ASAP2.Parser
 		private void WriteIndent(int nIndent)
 		{
 			// Zero or negative indent levels write nothing.
-			for (int num = nIndent; num > 0; num--) {
+			for (int level = nIndent; level > 0; level--) {
 				output.Append(indentString);
 			}
 		}
@@ -452,11 +452,11 @@ namespace ValreRex.ASAP2.Parser
 		{
 			// Integer widths without a listed name write nothing.
 			if (elemType.IsInteger) {
-				bool flag = elemType.IsSigned;
-				int num = (int)elemType.ByteSize;
+				bool isSigned = elemType.IsSigned;
+				int byteSize = (int)elemType.ByteSize;
 				string text = null;
-				if (flag) {
-					switch (num) {
+				if (isSigned) {
+					switch (byteSize) {
 					case 1:
 						text = "char";
 						break;
@@ -471,7 +471,7 @@ namespace ValreRex.ASAP2.Parser
 						break;
 					}
 				} else {
-					switch (num) {
+					switch (byteSize) {
 					case 1:
 						text = "uchar";
 						break;
@@ -519,8 +519,8 @@ namespace ValreRex.ASAP2.Parser
 			// Anonymous types, with an empty name, are never recorded, so each occurrence is
 			// written in full.
 			if (symIdent.String.Length > 0) {
-				for (int num = 0; num < declaredTypes.Count; num++) {
-					if (declaredTypes[num].typeKind == eType && declaredTypes[num].typeName.IsEqual(ref symIdent)) {
+				for (int i = 0; i < declaredTypes.Count; i++) {
+					if (declaredTypes[i].typeKind == eType && declaredTypes[i].typeName.IsEqual(ref symIdent)) {
 						return true;
 					}
 				}
@@ -535,8 +535,8 @@ namespace ValreRex.ASAP2.Parser
 		private bool TryDeclareType(Placeholders.ElementKind eType, ref Asap2Symbol symIdent)
 		{
 			if (symIdent.String.Length > 0) {
-				for (int num = 0; num < declaredTypes.Count; num++) {
-					if (declaredTypes[num].typeKind == eType && declaredTypes[num].typeName.IsEqual(ref symIdent)) {
+				for (int i = 0; i < declaredTypes.Count; i++) {
+					if (declaredTypes[i].typeKind == eType && declaredTypes[i].typeName.IsEqual(ref symIdent)) {
 						return false;
 					}
 				}
@@ -580,7 +580,7 @@ namespace ValreRex.ASAP2.Parser
 
 		private void WriteBlockTypeBody(ref Asap2BlockType block, int nIndent)
 		{
-			uint num = 0;
+			uint elementIndex = 0;
 			bool bSubBlockMode = false;
 			bool bHasFixedPart = false;
 			bool bIsStruct = false;
@@ -640,12 +640,12 @@ namespace ValreRex.ASAP2.Parser
 					nIndent++;
 				}
 			}
-			while (num < block.Count) {
+			while (elementIndex < block.Count) {
 				if (bHasFixedPart) {
 					if (bStructDeclared) {
 						bool bNestedList = false;
-						while (num < block.Count) {
-							Asap2ElementType elementType = block.GetElementType(num);
+						while (elementIndex < block.Count) {
+							Asap2ElementType elementType = block.GetElementType(elementIndex);
 							if (elementType.IsOptional) {
 								break;
 							}
@@ -656,7 +656,7 @@ namespace ValreRex.ASAP2.Parser
 								// A list element followed by further mandatory elements is wrapped
 								// in an anonymous struct repeated with [*]; a trailing list is
 								// written as a parenthesised group followed by )*.
-								if (elementType.IsList && num < block.Count - 1 && !block.GetElementType(num + 1).IsOptional) {
+								if (elementType.IsList && elementIndex < block.Count - 1 && !block.GetElementType(elementIndex + 1).IsOptional) {
 									bNestedList = true;
 									output.Append("struct{\r\n");
 									nIndent++;
@@ -694,7 +694,7 @@ namespace ValreRex.ASAP2.Parser
 							if (bIsStruct) {
 								output.Append(";\r\n");
 							}
-							num++;
+							elementIndex++;
 						}
 						if (bNestedList) {
 							nIndent--;
@@ -704,13 +704,13 @@ namespace ValreRex.ASAP2.Parser
 					} else {
 						// The struct was already declared, so its mandatory elements are skipped
 						// without writing them again.
-						while (num < block.Count && !block.GetElementType(num).IsOptional) {
-							num++;
+						while (elementIndex < block.Count && !block.GetElementType(elementIndex).IsOptional) {
+							elementIndex++;
 						}
 					}
 					bFixedPartWritten = true;
 				}
-				if (num >= block.Count) {
+				if (elementIndex >= block.Count) {
 					break;
 				}
 				// The optional part is written only when the block starts with optional elements
@@ -728,8 +728,8 @@ namespace ValreRex.ASAP2.Parser
 					} else {
 						// Only the first optional element is checked: a non-sub-block there makes
 						// a taggedstruct, or suppresses the header when a fixed part exists.
-						for (uint num6 = 0; num6 < block.Count; num6++) {
-							Asap2ElementType firstOptional = block.GetElementType(num6);
+						for (uint optionalIndex = 0; optionalIndex < block.Count; optionalIndex++) {
+							Asap2ElementType firstOptional = block.GetElementType(optionalIndex);
 							if (firstOptional.IsOptional) {
 								if (!firstOptional.IsSubBlock) {
 									if (bHasFixedPart) {
@@ -750,11 +750,11 @@ namespace ValreRex.ASAP2.Parser
 					bool bDeclared = true;
 					if (bWriteHeader) {
 						if (bWriteName) {
-							Asap2Symbol typeName2 = block.TypeName;
-							output.Append(typeName2.String);
-							typeName2 = block.TypeName;
+							Asap2Symbol blockTypeName = block.TypeName;
+							output.Append(blockTypeName.String);
+							blockTypeName = block.TypeName;
 							Placeholders.ElementKind kind = block.IsUnion ? Placeholders.ElementKind.TaggedUnion : Placeholders.ElementKind.TaggedStruct;
-							bDeclared = TryDeclareType(kind, ref typeName2);
+							bDeclared = TryDeclareType(kind, ref blockTypeName);
 						}
 						if (bDeclared && !bSubBlockMode) {
 							output.Append("{\r\n");
@@ -762,8 +762,8 @@ namespace ValreRex.ASAP2.Parser
 						}
 					}
 					if (bDeclared) {
-						while (num < block.Count) {
-							Asap2ElementType optionalType = block.GetElementType(num);
+						while (elementIndex < block.Count) {
+							Asap2ElementType optionalType = block.GetElementType(elementIndex);
 							if (!optionalType.IsOptional) {
 								break;
 							}
@@ -826,13 +826,13 @@ namespace ValreRex.ASAP2.Parser
 							}
 							// The terminating semicolon is left off only for a trailing sub-block
 							// outside a struct, where the caller appends its own terminator.
-							if (!optionalType.IsSubBlock || num != block.Count - 1 || bIsStruct) {
+							if (!optionalType.IsSubBlock || elementIndex != block.Count - 1 || bIsStruct) {
 								output.Append(";\r\n");
 							}
 							if (optionalType.IsSubBlock) {
 								bSubBlockMode = true;
 							}
-							num++;
+							elementIndex++;
 						}
 						if (!bSubBlockMode) {
 							nIndent--;
@@ -844,13 +844,13 @@ namespace ValreRex.ASAP2.Parser
 							}
 						}
 					} else {
-						while (num < block.Count && block.GetElementType(num).IsOptional) {
-							num++;
+						while (elementIndex < block.Count && block.GetElementType(elementIndex).IsOptional) {
+							elementIndex++;
 						}
 					}
 				} else {
-					while (num < block.Count && !block.GetElementType(num).IsOptional) {
-						num++;
+					while (elementIndex < block.Count && !block.GetElementType(elementIndex).IsOptional) {
+						elementIndex++;
 					}
 				}
 			}
@@ -884,16 +884,16 @@ namespace ValreRex.ASAP2.Parser
 		/// </summary>
 		private void WriteTypeDeclarations(ref Asap2BlockType block, int nIndent)
 		{
-			for (uint num = 0; num < block.Count; num++) {
-				Asap2ElementType elementType = block.GetElementType(num);
+			for (uint i = 0; i < block.Count; i++) {
+				Asap2ElementType elementType = block.GetElementType(i);
 				if (elementType.IsEnum) {
 					Asap2EnumType enumType = elementType.EnumType;
 					Asap2Symbol typeName = enumType.TypeName;
 					if (string.IsNullOrEmpty(typeName.String)) {
 						continue;
 					}
-					Asap2Symbol typeName3 = enumType.TypeName;
-					if (IsTypeDeclared(Placeholders.ElementKind.Enum, ref typeName3)) {
+					Asap2Symbol enumName = enumType.TypeName;
+					if (IsTypeDeclared(Placeholders.ElementKind.Enum, ref enumName)) {
 						continue;
 					}
 					WriteEnumType(elementType, nIndent);
@@ -906,16 +906,16 @@ namespace ValreRex.ASAP2.Parser
 					if (string.IsNullOrEmpty(typeName.String)) {
 						continue;
 					}
-					Asap2Symbol typeName2 = blockType.TypeName;
-					if (IsTypeDeclared(Placeholders.ElementKind.Struct, ref typeName2)) {
+					Asap2Symbol blockTypeName = blockType.TypeName;
+					if (IsTypeDeclared(Placeholders.ElementKind.Struct, ref blockTypeName)) {
 						continue;
 					}
-					typeName2 = blockType.TypeName;
-					if (IsTypeDeclared(Placeholders.ElementKind.TaggedStruct, ref typeName2)) {
+					blockTypeName = blockType.TypeName;
+					if (IsTypeDeclared(Placeholders.ElementKind.TaggedStruct, ref blockTypeName)) {
 						continue;
 					}
-					typeName2 = blockType.TypeName;
-					if (IsTypeDeclared(Placeholders.ElementKind.TaggedUnion, ref typeName2)) {
+					blockTypeName = blockType.TypeName;
+					if (IsTypeDeclared(Placeholders.ElementKind.TaggedUnion, ref blockTypeName)) {
 						continue;
 					}
 					// The length check drops the separator when WriteBlockTypeBody wrote nothing
@@ -957,8 +957,8 @@ namespace ValreRex.ASAP2.Parser
 			output.Append(block.Description);
 			output.Append("\r\n");
 			WriteIndent(nIndent);
-			Asap2Symbol typeName2 = block.TypeName;
-			output.AppendFormat("TypeName: {0}", typeName2);
+			Asap2Symbol blockTypeName = block.TypeName;
+			output.AppendFormat("TypeName: {0}", blockTypeName);
 			output.Append("\r\n");
 			WriteIndent(nIndent);
 			output.AppendFormat("Count: {0}", block.Count);
@@ -979,8 +979,8 @@ namespace ValreRex.ASAP2.Parser
 			WriteIndent(nIndent);
 			output.Append("E[");
 			nIndent++;
-			for (uint num = 0; num < block.Count; num++) {
-				Asap2ElementType elementType = block.GetElementType(num);
+			for (uint i = 0; i < block.Count; i++) {
+				Asap2ElementType elementType = block.GetElementType(i);
 				output.Append("\r\n");
 				WriteIndent(nIndent);
 				output.AppendFormat("IsNULL: {0}", elementType.IsNULL);
@@ -1213,8 +1213,8 @@ namespace ValreRex.ASAP2.Parser
 		private unsafe void WriteAll()
 		{
 			Asap2Block rootBlock = RootBlock;
-			FileInfo val = new FileInfo(fileInfoRoot);
-			string fileHeader = val.GetFileHeader();
+			FileInfo rootFileInfo = new FileInfo(fileInfoRoot);
+			string fileHeader = rootFileInfo.GetFileHeader();
 			// The stored file header is written first, before the root block contents, which have
 			// no indent.
 			output.Append(fileHeader);
