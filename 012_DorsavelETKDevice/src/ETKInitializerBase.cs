@@ -346,10 +346,10 @@ namespace Dorsavel.ETKDevice
          // QM-Claim A0000098794: Create TIMER_CFG node in TP_BLOB if it is missing in the A2L.
          if (timerCfgNode == null)
          {
-            XmlElement timerCfgNode2 = doc.CreateElement("TIMER_CFG");
+            XmlElement newTimerCfgNode = doc.CreateElement("TIMER_CFG");
             XmlNode tpBlobNode = doc.SelectSingleNode("ETK_XETK_DATA/TP_BLOB");
             XmlNode predecessorNode = tpBlobNode.SelectSingleNode("DISTAB_CFG");
-            tpBlobNode.InsertAfter(timerCfgNode2, predecessorNode);
+            tpBlobNode.InsertAfter(newTimerCfgNode, predecessorNode);
          }
       }
 
@@ -779,9 +779,9 @@ namespace Dorsavel.ETKDevice
             if (nextState.Availability != null && !string.IsNullOrEmpty(nextState.Availability.XPath) && nlsString.Contains("{0}"))
             {
                //Get the substitution string accoring to the availability element
-               string x = DataModelHandler.ToString(etkModel);
+               string dataModelXml = DataModelHandler.ToString(etkModel);
                XmlDocument xdoc = new XmlDocument();
-               xdoc.LoadXml(x);
+               xdoc.LoadXml(dataModelXml);
                string substitutionVal = xdoc.SelectSingleNode(nextState.Availability.XPath).InnerText;
                nlsString = string.Format(nlsString, substitutionVal);
             }
@@ -1990,11 +1990,11 @@ namespace Dorsavel.ETKDevice
                   // EMULATION_TYPE is used.
                   if (traceWindow != null)
                   {
-                     writer.Write((ushort)(uint)ETK_XETK_ACCESS_TYPE.COD_VAR);
+                     writer.Write((ushort)ETK_XETK_ACCESS_TYPE.COD_VAR);
                   }
                   else
                   {
-                     writer.Write((ushort)(uint)memSeg.IF_DATA_ETK_XETK.ETK_XETK_ACCESS[0].EMULATION_TYPE);
+                     writer.Write((ushort)memSeg.IF_DATA_ETK_XETK.ETK_XETK_ACCESS[0].EMULATION_TYPE);
                   }
 
                   // The set removes duplicate references declared across several access elements,

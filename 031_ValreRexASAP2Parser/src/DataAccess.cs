@@ -268,9 +268,9 @@ namespace ValreRex.ASAP2.Parser
 			if (asCommentLines != null) {
 				// Each header line is emitted as a // comment ahead of the file header and the
 				// data.
-				for (int num = 0; num < asCommentLines.Count; num++) {
+				for (int i = 0; i < asCommentLines.Count; i++) {
 					output.Append("// ");
-					output.Append(asCommentLines[num]);
+					output.Append(asCommentLines[i]);
 					output.AppendLine();
 				}
 			}
@@ -304,7 +304,7 @@ namespace ValreRex.ASAP2.Parser
 				output.Append("/begin ");
 			}
 			output.Append(text);
-			eoq(indentString, ref block);
+			WriteBlockElements(indentString, ref block);
 			Asap2BlockType endType = new Asap2BlockType(block.schemeHandle);
 			if (endType.IsBlocked) {
 				output.Append("\r\n");
@@ -443,7 +443,7 @@ namespace ValreRex.ASAP2.Parser
 		private void WriteIndent(int nIndent)
 		{
 			// Zero or negative indent levels write nothing.
-			for (int num = nIndent; num > 0; num--) {
+			for (int level = nIndent; level > 0; level--) {
 				output.Append(indentString);
 			}
 		}
@@ -452,11 +452,11 @@ namespace ValreRex.ASAP2.Parser
 		{
 			// Integer widths without a listed name write nothing.
 			if (elemType.IsInteger) {
-				bool flag = elemType.IsSigned;
-				int num = (int)elemType.ByteSize;
+				bool isSigned = elemType.IsSigned;
+				int byteSize = (int)elemType.ByteSize;
 				string text = null;
-				if (flag) {
-					switch (num) {
+				if (isSigned) {
+					switch (byteSize) {
 					case 1:
 						text = "char";
 						break;
@@ -471,7 +471,7 @@ namespace ValreRex.ASAP2.Parser
 						break;
 					}
 				} else {
-					switch (num) {
+					switch (byteSize) {
 					case 1:
 						text = "uchar";
 						break;
@@ -519,8 +519,8 @@ namespace ValreRex.ASAP2.Parser
 			// Anonymous types, with an empty name, are never recorded, so each occurrence is
 			// written in full.
 			if (symIdent.String.Length > 0) {
-				for (int num = 0; num < declaredTypes.Count; num++) {
-					if (declaredTypes[num].ffw == eType && declaredTypes[num].ffx.IsEqual(ref symIdent)) {
+				for (int i = 0; i < declaredTypes.Count; i++) {
+					if (declaredTypes[i].typeKind == eType && declaredTypes[i].typeName.IsEqual(ref symIdent)) {
 						return true;
 					}
 				}
@@ -535,8 +535,8 @@ namespace ValreRex.ASAP2.Parser
 		private bool TryDeclareType(Placeholders.ElementKind eType, ref Asap2Symbol symIdent)
 		{
 			if (symIdent.String.Length > 0) {
-				for (int num = 0; num < declaredTypes.Count; num++) {
-					if (declaredTypes[num].ffw == eType && declaredTypes[num].ffx.IsEqual(ref symIdent)) {
+				for (int i = 0; i < declaredTypes.Count; i++) {
+					if (declaredTypes[i].typeKind == eType && declaredTypes[i].typeName.IsEqual(ref symIdent)) {
 						return false;
 					}
 				}
@@ -547,29 +547,27 @@ namespace ValreRex.ASAP2.Parser
 
 		private void WriteEnumType(Asap2ElementType elem, int nIndent)
 		{
-			Asap2EnumType val = elem.EnumType;
+			Asap2EnumType enumType = elem.EnumType;
 			output.Append("enum ");
-			Asap2Symbol val2 = val.TypeName;
-			output.Append(val2.String);
-			Asap2Symbol val3 = val.TypeName;
+			output.Append(enumType.TypeName.String);
+			Asap2Symbol typeName = enumType.TypeName;
 			// A named enum is expanded with its members only the first time; later occurrences
 			// write just the enum name.
-			if (TryDeclareType(Placeholders.ElementKind.Enum, ref val3)) {
+			if (TryDeclareType(Placeholders.ElementKind.Enum, ref typeName)) {
 				output.Append("{\r\n");
-				int num2 = nIndent + 1;
-				for (uint num = 0; num < val.CountMembers; num++) {
-					Asap2EnumMember enumMember = val.GetEnumMember(num);
-					WriteIndent(num2);
+				int memberIndent = nIndent + 1;
+				for (uint memberIndex = 0; memberIndex < enumType.CountMembers; memberIndex++) {
+					Asap2EnumMember enumMember = enumType.GetEnumMember(memberIndex);
+					WriteIndent(memberIndent);
 					output.Append('"');
 					Asap2Symbol memberName = enumMember.MemberName;
 					output.Append(memberName.String);
 					output.Append("\" = ");
-					long num4 = enumMember.MemberValue;
-					string text = num4.ToString(System.Globalization.CultureInfo.InvariantCulture);
+					string text = enumMember.MemberValue.ToString(System.Globalization.CultureInfo.InvariantCulture);
 					output.Append(text);
 					// The last member ends with a bare line break and every other member with a
 					// comma, so no trailing comma is produced.
-					if (num + 1 >= val.CountMembers) {
+					if (memberIndex + 1 >= enumType.CountMembers) {
 						output.Append("\r\n");
 					} else {
 						output.Append(",\r\n");
@@ -582,7 +580,7 @@ namespace ValreRex.ASAP2.Parser
 
 		private void WriteBlockTypeBody(ref Asap2BlockType block, int nIndent)
 		{
-			uint num = 0;
+			uint elementIndex = 0;
 			bool bSubBlockMode = false;
 			bool bHasFixedPart = false;
 			bool bIsStruct = false;
@@ -592,15 +590,15 @@ namespace ValreRex.ASAP2.Parser
 			bool bHasFixedArray = false;
 			// Pre-scan that decides whether the block has a fixed (non-optional) part and a
 			// fixed-size array; the loop stops early once both are known.
-			for (uint num3 = 0; num3 < block.Count; num3++) {
-				Asap2ElementType val5 = block.GetElementType(num3);
-				if (!val5.IsOptional && val5.IsArray && !val5.IsList) {
+			for (uint scanIndex = 0; scanIndex < block.Count; scanIndex++) {
+				Asap2ElementType scannedType = block.GetElementType(scanIndex);
+				if (!scannedType.IsOptional && scannedType.IsArray && !scannedType.IsList) {
 					bHasFixedArray = true;
 					if (bHasFixedPart) {
 						break;
 					}
 				}
-				if (!val5.IsOptional || val5.IsSubBlock) {
+				if (!scannedType.IsOptional || scannedType.IsSubBlock) {
 					bHasFixedPart = true;
 					if (bHasFixedArray) {
 						break;
@@ -642,12 +640,12 @@ namespace ValreRex.ASAP2.Parser
 					nIndent++;
 				}
 			}
-			while (num < block.Count) {
+			while (elementIndex < block.Count) {
 				if (bHasFixedPart) {
 					if (bStructDeclared) {
 						bool bNestedList = false;
-						while (num < block.Count) {
-							Asap2ElementType elementType = block.GetElementType(num);
+						while (elementIndex < block.Count) {
+							Asap2ElementType elementType = block.GetElementType(elementIndex);
 							if (elementType.IsOptional) {
 								break;
 							}
@@ -658,7 +656,7 @@ namespace ValreRex.ASAP2.Parser
 								// A list element followed by further mandatory elements is wrapped
 								// in an anonymous struct repeated with [*]; a trailing list is
 								// written as a parenthesised group followed by )*.
-								if (elementType.IsList && num < block.Count - 1 && !block.GetElementType(num + 1).IsOptional) {
+								if (elementType.IsList && elementIndex < block.Count - 1 && !block.GetElementType(elementIndex + 1).IsOptional) {
 									bNestedList = true;
 									output.Append("struct{\r\n");
 									nIndent++;
@@ -696,7 +694,7 @@ namespace ValreRex.ASAP2.Parser
 							if (bIsStruct) {
 								output.Append(";\r\n");
 							}
-							num++;
+							elementIndex++;
 						}
 						if (bNestedList) {
 							nIndent--;
@@ -706,13 +704,13 @@ namespace ValreRex.ASAP2.Parser
 					} else {
 						// The struct was already declared, so its mandatory elements are skipped
 						// without writing them again.
-						while (num < block.Count && !block.GetElementType(num).IsOptional) {
-							num++;
+						while (elementIndex < block.Count && !block.GetElementType(elementIndex).IsOptional) {
+							elementIndex++;
 						}
 					}
 					bFixedPartWritten = true;
 				}
-				if (num >= block.Count) {
+				if (elementIndex >= block.Count) {
 					break;
 				}
 				// The optional part is written only when the block starts with optional elements
@@ -730,8 +728,8 @@ namespace ValreRex.ASAP2.Parser
 					} else {
 						// Only the first optional element is checked: a non-sub-block there makes
 						// a taggedstruct, or suppresses the header when a fixed part exists.
-						for (uint num6 = 0; num6 < block.Count; num6++) {
-							Asap2ElementType firstOptional = block.GetElementType(num6);
+						for (uint optionalIndex = 0; optionalIndex < block.Count; optionalIndex++) {
+							Asap2ElementType firstOptional = block.GetElementType(optionalIndex);
 							if (firstOptional.IsOptional) {
 								if (!firstOptional.IsSubBlock) {
 									if (bHasFixedPart) {
@@ -752,11 +750,11 @@ namespace ValreRex.ASAP2.Parser
 					bool bDeclared = true;
 					if (bWriteHeader) {
 						if (bWriteName) {
-							Asap2Symbol typeName2 = block.TypeName;
-							output.Append(typeName2.String);
-							typeName2 = block.TypeName;
+							Asap2Symbol blockTypeName = block.TypeName;
+							output.Append(blockTypeName.String);
+							blockTypeName = block.TypeName;
 							Placeholders.ElementKind kind = block.IsUnion ? Placeholders.ElementKind.TaggedUnion : Placeholders.ElementKind.TaggedStruct;
-							bDeclared = TryDeclareType(kind, ref typeName2);
+							bDeclared = TryDeclareType(kind, ref blockTypeName);
 						}
 						if (bDeclared && !bSubBlockMode) {
 							output.Append("{\r\n");
@@ -764,8 +762,8 @@ namespace ValreRex.ASAP2.Parser
 						}
 					}
 					if (bDeclared) {
-						while (num < block.Count) {
-							Asap2ElementType optionalType = block.GetElementType(num);
+						while (elementIndex < block.Count) {
+							Asap2ElementType optionalType = block.GetElementType(elementIndex);
 							if (!optionalType.IsOptional) {
 								break;
 							}
@@ -828,13 +826,13 @@ namespace ValreRex.ASAP2.Parser
 							}
 							// The terminating semicolon is left off only for a trailing sub-block
 							// outside a struct, where the caller appends its own terminator.
-							if (!optionalType.IsSubBlock || num != block.Count - 1 || bIsStruct) {
+							if (!optionalType.IsSubBlock || elementIndex != block.Count - 1 || bIsStruct) {
 								output.Append(";\r\n");
 							}
 							if (optionalType.IsSubBlock) {
 								bSubBlockMode = true;
 							}
-							num++;
+							elementIndex++;
 						}
 						if (!bSubBlockMode) {
 							nIndent--;
@@ -846,13 +844,13 @@ namespace ValreRex.ASAP2.Parser
 							}
 						}
 					} else {
-						while (num < block.Count && block.GetElementType(num).IsOptional) {
-							num++;
+						while (elementIndex < block.Count && block.GetElementType(elementIndex).IsOptional) {
+							elementIndex++;
 						}
 					}
 				} else {
-					while (num < block.Count && !block.GetElementType(num).IsOptional) {
-						num++;
+					while (elementIndex < block.Count && !block.GetElementType(elementIndex).IsOptional) {
+						elementIndex++;
 					}
 				}
 			}
@@ -886,16 +884,16 @@ namespace ValreRex.ASAP2.Parser
 		/// </summary>
 		private void WriteTypeDeclarations(ref Asap2BlockType block, int nIndent)
 		{
-			for (uint num = 0; num < block.Count; num++) {
-				Asap2ElementType elementType = block.GetElementType(num);
+			for (uint i = 0; i < block.Count; i++) {
+				Asap2ElementType elementType = block.GetElementType(i);
 				if (elementType.IsEnum) {
 					Asap2EnumType enumType = elementType.EnumType;
 					Asap2Symbol typeName = enumType.TypeName;
 					if (string.IsNullOrEmpty(typeName.String)) {
 						continue;
 					}
-					Asap2Symbol typeName3 = enumType.TypeName;
-					if (IsTypeDeclared(Placeholders.ElementKind.Enum, ref typeName3)) {
+					Asap2Symbol enumName = enumType.TypeName;
+					if (IsTypeDeclared(Placeholders.ElementKind.Enum, ref enumName)) {
 						continue;
 					}
 					WriteEnumType(elementType, nIndent);
@@ -908,16 +906,16 @@ namespace ValreRex.ASAP2.Parser
 					if (string.IsNullOrEmpty(typeName.String)) {
 						continue;
 					}
-					Asap2Symbol typeName2 = blockType.TypeName;
-					if (IsTypeDeclared(Placeholders.ElementKind.Struct, ref typeName2)) {
+					Asap2Symbol blockTypeName = blockType.TypeName;
+					if (IsTypeDeclared(Placeholders.ElementKind.Struct, ref blockTypeName)) {
 						continue;
 					}
-					typeName2 = blockType.TypeName;
-					if (IsTypeDeclared(Placeholders.ElementKind.TaggedStruct, ref typeName2)) {
+					blockTypeName = blockType.TypeName;
+					if (IsTypeDeclared(Placeholders.ElementKind.TaggedStruct, ref blockTypeName)) {
 						continue;
 					}
-					typeName2 = blockType.TypeName;
-					if (IsTypeDeclared(Placeholders.ElementKind.TaggedUnion, ref typeName2)) {
+					blockTypeName = blockType.TypeName;
+					if (IsTypeDeclared(Placeholders.ElementKind.TaggedUnion, ref blockTypeName)) {
 						continue;
 					}
 					// The length check drops the separator when WriteBlockTypeBody wrote nothing
@@ -959,33 +957,33 @@ namespace ValreRex.ASAP2.Parser
 			output.Append(block.Description);
 			output.Append("\r\n");
 			WriteIndent(nIndent);
-			Asap2Symbol typeName2 = block.TypeName;
-			output.AppendFormat("TypeName: {0}", (object)typeName2);
+			Asap2Symbol blockTypeName = block.TypeName;
+			output.AppendFormat("TypeName: {0}", blockTypeName);
 			output.Append("\r\n");
 			WriteIndent(nIndent);
-			output.AppendFormat("Count: {0}", (object)block.Count);
+			output.AppendFormat("Count: {0}", block.Count);
 			output.Append("\r\n");
 			WriteIndent(nIndent);
-			output.AppendFormat("IsBlocked: {0}", (object)block.IsBlocked);
+			output.AppendFormat("IsBlocked: {0}", block.IsBlocked);
 			output.Append("\r\n");
 			WriteIndent(nIndent);
-			output.AppendFormat("IsNamed: {0}", (object)block.IsNamed);
+			output.AppendFormat("IsNamed: {0}", block.IsNamed);
 			output.Append("\r\n");
 			WriteIndent(nIndent);
-			output.AppendFormat("IsNULL: {0}", (object)block.IsNULL);
+			output.AppendFormat("IsNULL: {0}", block.IsNULL);
 			output.Append("\r\n");
 			WriteIndent(nIndent);
-			output.AppendFormat("IsUnion: {0}", (object)block.IsUnion);
+			output.AppendFormat("IsUnion: {0}", block.IsUnion);
 			object[] args = new object[0];
 			output.AppendFormat("\r\n", args);
 			WriteIndent(nIndent);
 			output.Append("E[");
 			nIndent++;
-			for (uint num = 0; num < block.Count; num++) {
-				Asap2ElementType elementType = block.GetElementType(num);
+			for (uint i = 0; i < block.Count; i++) {
+				Asap2ElementType elementType = block.GetElementType(i);
 				output.Append("\r\n");
 				WriteIndent(nIndent);
-				output.AppendFormat("IsNULL: {0}", (object)elementType.IsNULL);
+				output.AppendFormat("IsNULL: {0}", elementType.IsNULL);
 				// For a null element type only the IsNULL line is written, and its other
 				// properties are skipped.
 				if (elementType.IsNULL) {
@@ -994,86 +992,86 @@ namespace ValreRex.ASAP2.Parser
 				output.Append("\r\n");
 				WriteIndent(nIndent);
 				Asap2Symbol typeName = elementType.TypeName;
-				output.AppendFormat("TypeName: {0}", (object)typeName);
+				output.AppendFormat("TypeName: {0}", typeName);
 				output.Append("\r\n");
 				WriteIndent(nIndent);
-				output.AppendFormat("Description: {0}", (object)elementType.Description);
+				output.AppendFormat("Description: {0}", elementType.Description);
 				if (elementType.IsEnum) {
 					output.Append("\r\n");
 					WriteIndent(nIndent);
 					Asap2EnumType enumType = elementType.EnumType;
-					output.AppendFormat("EnumType: {0}", (object)enumType);
+					output.AppendFormat("EnumType: {0}", enumType);
 				}
 				output.Append("\r\n");
 				WriteIndent(nIndent);
-				output.AppendFormat("IsArray: {0}", (object)elementType.IsArray);
+				output.AppendFormat("IsArray: {0}", elementType.IsArray);
 				if (elementType.IsArray) {
 					output.Append("\r\n");
 					WriteIndent(nIndent);
-					output.AppendFormat("ArraySize: {0}", (object)elementType.ArraySize);
+					output.AppendFormat("ArraySize: {0}", elementType.ArraySize);
 				}
 				if (elementType.IsEmbeddedBlock || (elementType.IsIdent && !elementType.IsEnum)) {
 					output.Append("\r\n");
 					WriteIndent(nIndent);
 					Asap2BlockType blockType = elementType.BlockType;
-					output.AppendFormat("BlockType: {0}", (object)blockType);
+					output.AppendFormat("BlockType: {0}", blockType);
 				}
 				if (elementType.IsReal || elementType.IsInteger) {
 					output.Append("\r\n");
 					WriteIndent(nIndent);
-					output.AppendFormat("ByteSize: {0}", (object)elementType.ByteSize);
+					output.AppendFormat("ByteSize: {0}", elementType.ByteSize);
 				}
 				output.Append("\r\n");
 				WriteIndent(nIndent);
-				output.AppendFormat("HasDecimalFormatting: {0}", (object)elementType.HasDecimalFormatting);
+				output.AppendFormat("HasDecimalFormatting: {0}", elementType.HasDecimalFormatting);
 				output.Append("\r\n");
 				WriteIndent(nIndent);
-				output.AppendFormat("HasDefaultFormatting: {0}", (object)elementType.HasDefaultFormatting);
+				output.AppendFormat("HasDefaultFormatting: {0}", elementType.HasDefaultFormatting);
 				output.Append("\r\n");
 				WriteIndent(nIndent);
-				output.AppendFormat("HasHexFormatting: {0}", (object)elementType.HasHexFormatting);
+				output.AppendFormat("HasHexFormatting: {0}", elementType.HasHexFormatting);
 				output.Append("\r\n");
 				WriteIndent(nIndent);
-				output.AppendFormat("HasUnsignedFormatting: {0}", (object)elementType.HasUnsignedFormatting);
+				output.AppendFormat("HasUnsignedFormatting: {0}", elementType.HasUnsignedFormatting);
 				output.Append("\r\n");
 				WriteIndent(nIndent);
-				output.AppendFormat("IsEnum: {0}", (object)elementType.IsEnum);
+				output.AppendFormat("IsEnum: {0}", elementType.IsEnum);
 				output.Append("\r\n");
 				WriteIndent(nIndent);
-				output.AppendFormat("IsIdent: {0}", (object)elementType.IsIdent);
+				output.AppendFormat("IsIdent: {0}", elementType.IsIdent);
 				output.Append("\r\n");
 				WriteIndent(nIndent);
-				output.AppendFormat("IsInteger: {0}", (object)elementType.IsInteger);
+				output.AppendFormat("IsInteger: {0}", elementType.IsInteger);
 				output.Append("\r\n");
 				WriteIndent(nIndent);
-				output.AppendFormat("IsList: {0}", (object)elementType.IsList);
+				output.AppendFormat("IsList: {0}", elementType.IsList);
 				output.Append("\r\n");
 				WriteIndent(nIndent);
-				output.AppendFormat("IsOptional: {0}", (object)elementType.IsOptional);
+				output.AppendFormat("IsOptional: {0}", elementType.IsOptional);
 				output.Append("\r\n");
 				WriteIndent(nIndent);
-				output.AppendFormat("IsReal: {0}", (object)elementType.IsReal);
+				output.AppendFormat("IsReal: {0}", elementType.IsReal);
 				if (elementType.IsReal || elementType.IsInteger) {
 					output.Append("\r\n");
 					WriteIndent(nIndent);
-					output.AppendFormat("IsSigned: {0}", (object)elementType.IsSigned);
+					output.AppendFormat("IsSigned: {0}", elementType.IsSigned);
 				}
 				output.Append("\r\n");
 				WriteIndent(nIndent);
-				output.AppendFormat("IsString: {0}", (object)elementType.IsString);
+				output.AppendFormat("IsString: {0}", elementType.IsString);
 				output.Append("\r\n");
 				WriteIndent(nIndent);
-				output.AppendFormat("IsSubBlock: {0}", (object)elementType.IsSubBlock);
+				output.AppendFormat("IsSubBlock: {0}", elementType.IsSubBlock);
 				output.Append("\r\n");
 				WriteIndent(nIndent);
 				Asap2BlockType parent = elementType.Parent;
-				output.AppendFormat("Parent: {0}", (object)parent);
+				output.AppendFormat("Parent: {0}", parent);
 				output.Append("\r\n");
 				WriteIndent(nIndent);
-				output.AppendFormat("IsRef: {0}", (object)elementType.IsRef);
+				output.AppendFormat("IsRef: {0}", elementType.IsRef);
 				output.Append("\r\n");
 				WriteIndent(nIndent);
-				output.AppendFormat("IsEmbeddedBlock: {0}", (object)elementType.IsEmbeddedBlock);
+				output.AppendFormat("IsEmbeddedBlock: {0}", elementType.IsEmbeddedBlock);
 				if (elementType.IsEmbeddedBlock || (elementType.IsIdent && !elementType.IsEnum)) {
 					Asap2BlockType nestedType = elementType.BlockType;
 					if (!nestedType.IsNULL) {
@@ -1119,47 +1117,46 @@ namespace ValreRex.ASAP2.Parser
 				// long and cannot hold values above long.MaxValue; decimal formatting then
 				// reinterprets the bits as signed, so 0xFFFFFFFFFFFFFFFF prints as -1.
 				if (elemType.ByteSize == 8 && !elemType.IsSigned) {
-					ulong num5 = elem.GetUInt64(dwIdx);
+					ulong value = elem.GetUInt64(dwIdx);
 					if (elemType.HasHexFormatting) {
-						text = "0x" + num5.ToString("X", System.Globalization.CultureInfo.InvariantCulture);
+						text = "0x" + value.ToString("X", System.Globalization.CultureInfo.InvariantCulture);
 					} else if (elemType.HasDecimalFormatting) {
-						long num6 = (long)num5;
-						text = num6.ToString(System.Globalization.CultureInfo.InvariantCulture);
+						long signedValue = (long)value;
+						text = signedValue.ToString(System.Globalization.CultureInfo.InvariantCulture);
 					} else {
-						text = num5.ToString(System.Globalization.CultureInfo.InvariantCulture);
+						text = value.ToString(System.Globalization.CultureInfo.InvariantCulture);
 					}
 				} else {
 					long integer = elem.GetInteger(dwIdx);
 					if (elemType.HasHexFormatting) {
-						ulong num3;
+						ulong maskedValue;
 						uint byteSize = elemType.ByteSize;
 						// Hex output masks a negative value to its declared width so it prints as
 						// the two's complement of that width: a 1-byte -1 becomes 0xFF and a
 						// 2-byte -2 becomes 0xFFFE, instead of sixteen hex digits.
 						switch (byteSize) {
 						case 1:
-							num3 = (ulong)(integer & 0xFF);
+							maskedValue = (ulong)(integer & 0xFF);
 							break;
 						case 2:
-							num3 = (ulong)(integer & 0xFFFF);
+							maskedValue = (ulong)(integer & 0xFFFF);
 							break;
 						case 4:
-							num3 = (ulong)(integer & 0xFFFFFFFFu);
+							maskedValue = (ulong)(integer & 0xFFFFFFFFu);
 							break;
 						default:
-							num3 = (ulong)integer;
+							maskedValue = (ulong)integer;
 							break;
 						}
-						text = "0x" + num3.ToString("X", System.Globalization.CultureInfo.InvariantCulture);
+						text = "0x" + maskedValue.ToString("X", System.Globalization.CultureInfo.InvariantCulture);
 					} else if (elemType.HasUnsignedFormatting) {
 						// Unsigned formatting reinterprets the long bit pattern, so a negative
 						// value of any width prints as its 64-bit unsigned form; -1 prints as
 						// 18446744073709551615.
-						ulong num2 = (ulong)integer;
-						text = num2.ToString(System.Globalization.CultureInfo.InvariantCulture);
+						ulong unsignedValue = (ulong)integer;
+						text = unsignedValue.ToString(System.Globalization.CultureInfo.InvariantCulture);
 					} else {
-						long num2 = integer;
-						text = num2.ToString(System.Globalization.CultureInfo.InvariantCulture);
+						text = integer.ToString(System.Globalization.CultureInfo.InvariantCulture);
 					}
 				}
 				output.Append(text);
@@ -1204,7 +1201,7 @@ namespace ValreRex.ASAP2.Parser
 			output.Append(sBlockName);
 			// Contents of the embedded block are indented one level deeper than the block's own
 			// keyword.
-			eoq(sIndent + indentString, ref blockEmbedded);
+			WriteBlockElements(sIndent + indentString, ref blockEmbedded);
 			if (bIsBlocked) {
 				output.Append("\r\n");
 				output.Append(sIndent);
@@ -1216,12 +1213,12 @@ namespace ValreRex.ASAP2.Parser
 		private unsafe void WriteAll()
 		{
 			Asap2Block rootBlock = RootBlock;
-			FileInfo val = new FileInfo(fileInfoRoot);
-			string fileHeader = val.GetFileHeader();
+			FileInfo rootFileInfo = new FileInfo(fileInfoRoot);
+			string fileHeader = rootFileInfo.GetFileHeader();
 			// The stored file header is written first, before the root block contents, which have
 			// no indent.
 			output.Append(fileHeader);
-			eoq("", ref rootBlock);
+			WriteBlockElements("", ref rootBlock);
 		}
 	}
 }
