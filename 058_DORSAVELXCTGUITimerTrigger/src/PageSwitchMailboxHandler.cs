@@ -193,7 +193,7 @@ namespace DORSAVEL.XCT.GUI.TimerTrigger
                     // SW version
                     if (featureVal == NotUsedString)
                     {
-                        pageSwitchMethod.Version = (PsmVersion)(-1);
+                        pageSwitchMethod.Version = PsmVersion.VersionNotUsed;
                     }
                     else
                     {
@@ -676,7 +676,7 @@ namespace DORSAVEL.XCT.GUI.TimerTrigger
         private void SetDisplayValues()
         {
             // Version -1 is shown as the "not used" text instead of a number.
-            if (pageSwitchMethod.Version != (PsmVersion)(-1))
+            if (pageSwitchMethod.Version != PsmVersion.VersionNotUsed)
             {
                 SetDisplayValue(FEATURE_VERSION, (uint)pageSwitchMethod.Version, true);
             }
@@ -684,42 +684,42 @@ namespace DORSAVEL.XCT.GUI.TimerTrigger
             {
                 SetDisplayValue(FEATURE_VERSION, (object)NotUsedString, true);
             }
-            SetDisplayValue(FEATURE_AUTOSTART, pageSwitchMethod.AutostartBehavior, (pageSwitchMethod.Version != (PsmVersion)(-1)));
+            SetDisplayValue(FEATURE_AUTOSTART, pageSwitchMethod.AutostartBehavior, (pageSwitchMethod.Version != PsmVersion.VersionNotUsed));
             if (ModelData.VisualParameters.PageSwitchMethod.PageSwitchMailbox.IsAvailable)
             {
-                SetDisplayValue(FEATURE_PAGE_SWITCH_USING, pageSwitchMethod.PageSwitching, (pageSwitchMethod.Version != (PsmVersion)(-1)));
+                SetDisplayValue(FEATURE_PAGE_SWITCH_USING, pageSwitchMethod.PageSwitching, (pageSwitchMethod.Version != PsmVersion.VersionNotUsed));
                 if (pageSwitchMethod.Mailbox != null)
                 {
-                    SetDisplayValue(FEATURE_MBX_VERSION, pageSwitchMethod.Mailbox.Version, (pageSwitchMethod.Version != (PsmVersion)(-1)));
-                    SetDisplayValue(FEATURE_MBX_SETUP, pageSwitchMethod.Mailbox.SetupTime, (pageSwitchMethod.Version != (PsmVersion)(-1)));
-                    SetDisplayValue(FEATURE_MBX_ADDRESS, pageSwitchMethod.Mailbox.Address, (pageSwitchMethod.Version != (PsmVersion)(-1)));
+                    SetDisplayValue(FEATURE_MBX_VERSION, pageSwitchMethod.Mailbox.Version, (pageSwitchMethod.Version != PsmVersion.VersionNotUsed));
+                    SetDisplayValue(FEATURE_MBX_SETUP, pageSwitchMethod.Mailbox.SetupTime, (pageSwitchMethod.Version != PsmVersion.VersionNotUsed));
+                    SetDisplayValue(FEATURE_MBX_ADDRESS, pageSwitchMethod.Mailbox.Address, (pageSwitchMethod.Version != PsmVersion.VersionNotUsed));
                 }
                 // Reads OctWp, OctRp, Omd and Ebc without null checks, so those objects must exist
                 // whenever their group is available.
                 if (ModelData.VisualParameters.PageSwitchMethod.OCT.IsAvailable)
                 {
-                    SetDisplayValue(FEATURE_OCT_TYPE_WP, pageSwitchMethod.OctWp.Type, (pageSwitchMethod.Version != (PsmVersion)(-1)));
-                    SetDisplayValue(FEATURE_OCT_WP_ADDRESS, pageSwitchMethod.OctWp.Address, (pageSwitchMethod.Version != (PsmVersion)(-1)));
-                    SetDisplayValue(FEATURE_OCT_WP_LEN, pageSwitchMethod.OctWp.MaxLength, (pageSwitchMethod.Version != (PsmVersion)(-1)));
-                    SetDisplayValue(FEATURE_OCT_TYPE_RP, pageSwitchMethod.OctRp.Type, (pageSwitchMethod.Version != (PsmVersion)(-1)));
-                    SetDisplayValue(FEATURE_OCT_RP_ADDRESS, pageSwitchMethod.OctRp.Address, (pageSwitchMethod.Version != (PsmVersion)(-1)));
-                    SetDisplayValue(FEATURE_OCT_RP_LEN, pageSwitchMethod.OctRp.MaxLength, (pageSwitchMethod.Version != (PsmVersion)(-1)));
+                    SetDisplayValue(FEATURE_OCT_TYPE_WP, pageSwitchMethod.OctWp.Type, (pageSwitchMethod.Version != PsmVersion.VersionNotUsed));
+                    SetDisplayValue(FEATURE_OCT_WP_ADDRESS, pageSwitchMethod.OctWp.Address, (pageSwitchMethod.Version != PsmVersion.VersionNotUsed));
+                    SetDisplayValue(FEATURE_OCT_WP_LEN, pageSwitchMethod.OctWp.MaxLength, (pageSwitchMethod.Version != PsmVersion.VersionNotUsed));
+                    SetDisplayValue(FEATURE_OCT_TYPE_RP, pageSwitchMethod.OctRp.Type, (pageSwitchMethod.Version != PsmVersion.VersionNotUsed));
+                    SetDisplayValue(FEATURE_OCT_RP_ADDRESS, pageSwitchMethod.OctRp.Address, (pageSwitchMethod.Version != PsmVersion.VersionNotUsed));
+                    SetDisplayValue(FEATURE_OCT_RP_LEN, pageSwitchMethod.OctRp.MaxLength, (pageSwitchMethod.Version != PsmVersion.VersionNotUsed));
                 }
                 if (ModelData.VisualParameters.PageSwitchMethod.OMD.IsAvailable)
                 {
-                    SetDisplayValue(FEATURE_OMD_VERSION, pageSwitchMethod.Omd.Version, (pageSwitchMethod.Version != (PsmVersion)(-1)));
-                    SetDisplayValue(FEATURE_OMD_CID, pageSwitchMethod.Omd.CID, (pageSwitchMethod.Version != (PsmVersion)(-1)));
-                    SetDisplayValue(FEATURE_OMD_ADDRESS, pageSwitchMethod.Omd.Address, (pageSwitchMethod.Version != (PsmVersion)(-1)));
-                    SetDisplayValue(FEATURE_OMD_MAX_LEN, pageSwitchMethod.Omd.MaxLength, (pageSwitchMethod.Version != (PsmVersion)(-1)));
-                    SetDisplayValue(FEATURE_OMD_OVL_NUM, pageSwitchMethod.Omd.NumberOfEmuHandles, (pageSwitchMethod.Version != (PsmVersion)(-1)));
+                    SetDisplayValue(FEATURE_OMD_VERSION, pageSwitchMethod.Omd.Version, (pageSwitchMethod.Version != PsmVersion.VersionNotUsed));
+                    SetDisplayValue(FEATURE_OMD_CID, pageSwitchMethod.Omd.CID, (pageSwitchMethod.Version != PsmVersion.VersionNotUsed));
+                    SetDisplayValue(FEATURE_OMD_ADDRESS, pageSwitchMethod.Omd.Address, (pageSwitchMethod.Version != PsmVersion.VersionNotUsed));
+                    SetDisplayValue(FEATURE_OMD_MAX_LEN, pageSwitchMethod.Omd.MaxLength, (pageSwitchMethod.Version != PsmVersion.VersionNotUsed));
+                    SetDisplayValue(FEATURE_OMD_OVL_NUM, pageSwitchMethod.Omd.NumberOfEmuHandles, (pageSwitchMethod.Version != PsmVersion.VersionNotUsed));
 
                 }
                 if (ModelData.VisualParameters.PageSwitchMethod.EBC.IsAvailable)
                 {
-                    SetDisplayValue(FEATURE_EBC_VERSION, pageSwitchMethod.Ebc.Version, (pageSwitchMethod.Version != (PsmVersion)(-1)));
-                    SetDisplayValue(FEATURE_EBC_CID, pageSwitchMethod.Ebc.CID, (pageSwitchMethod.Version != (PsmVersion)(-1)));
-                    SetDisplayValue(FEATURE_EBC_ADDRESS, pageSwitchMethod.Ebc.Address, (pageSwitchMethod.Version != (PsmVersion)(-1)));
-                    SetDisplayValue(FEATURE_EBC_MAX_LEN, pageSwitchMethod.Ebc.MaxLength, (pageSwitchMethod.Version != (PsmVersion)(-1)));
+                    SetDisplayValue(FEATURE_EBC_VERSION, pageSwitchMethod.Ebc.Version, (pageSwitchMethod.Version != PsmVersion.VersionNotUsed));
+                    SetDisplayValue(FEATURE_EBC_CID, pageSwitchMethod.Ebc.CID, (pageSwitchMethod.Version != PsmVersion.VersionNotUsed));
+                    SetDisplayValue(FEATURE_EBC_ADDRESS, pageSwitchMethod.Ebc.Address, (pageSwitchMethod.Version != PsmVersion.VersionNotUsed));
+                    SetDisplayValue(FEATURE_EBC_MAX_LEN, pageSwitchMethod.Ebc.MaxLength, (pageSwitchMethod.Version != PsmVersion.VersionNotUsed));
                 }
             }
         }
