@@ -92,19 +92,19 @@ namespace DORSAVEL.XCT.GUI.ErrorHandling
                             switch (message.Level)
                             {
                                 case ErrorLevel.ERROR:
-                                    form.Image = (Image)ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.Error");
+                                    form.Image = ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.Error");
                                     break;
                                 case ErrorLevel.WARNING:
-                                    form.Image = (Image)ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.Warning");
+                                    form.Image = ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.Warning");
                                     break;
                                 case ErrorLevel.INFO:
-                                    form.Image = (Image)ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.Information");
+                                    form.Image = ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.Information");
                                     break;
                                 case ErrorLevel.OK:
-                                    form.Image = (Image)ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.Message");
+                                    form.Image = ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.Message");
                                     break;
                                 default:
-                                    form.Image = (Image)ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.Message");
+                                    form.Image = ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.Message");
                                     break;
                             }                             
                             form.Title = strTitle; 
