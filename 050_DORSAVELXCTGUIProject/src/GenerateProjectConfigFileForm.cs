@@ -208,14 +208,14 @@ namespace DORSAVEL.XCT.GUI.Project
 		#region IMessageForm Members
 		System.Drawing.Icon IMessageForm.Icon
 		{
-			get{return ((System.Windows.Forms.Form)this).Icon;}
-			set{((System.Windows.Forms.Form)this).Icon=value;}
+			get{return this.Icon;}
+			set{this.Icon=value;}
 		}
 
 		bool IMessageForm.ShowIcon
 		{
-			get{return ((System.Windows.Forms.Form)this).ShowIcon;}
-			set{((System.Windows.Forms.Form)this).ShowIcon=value;}
+			get{return this.ShowIcon;}
+			set{this.ShowIcon=value;}
 		}
 
 		DialogResult IMessageForm.ShowDialog()

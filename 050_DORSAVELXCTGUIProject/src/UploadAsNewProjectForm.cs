@@ -102,7 +102,7 @@ namespace DORSAVEL.XCT.GUI.Project
                 m_pDevice = value;
                 // A null device leaves the previously shown device name in the text box.
                 if (null != m_pDevice)
-                    m_pTextBoxDevice.Text = ((IIdentifiable) m_pDevice).Name;
+                    m_pTextBoxDevice.Text = m_pDevice.Name;
             }
         }
 
