@@ -327,7 +327,7 @@ namespace DORSAVEL.XCT.GUI.RasterEditor
             {
                 // The version comes from the project that owns the configuration, not from the
                 // raster. Every raster in a project therefore gets the same layout.
-                var version = ((IProjectAssignment)m_rasterGridObject.Configuration).Project.ProjectData.DistabConfiguration.Version;
+                var version = m_rasterGridObject.Configuration.Project.ProjectData.DistabConfiguration.Version;
 
                 switch (version)
                 {

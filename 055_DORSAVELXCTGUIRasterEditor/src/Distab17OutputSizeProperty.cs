@@ -34,7 +34,7 @@ namespace DORSAVEL.XCT.GUI.RasterEditor
             if (!ServiceProxy.ValidHexValue(value, out outputSize))
                 return;
 
-            if (m_configuration.ConfigData.ValidateDistab17DisplayOutputTableDefinition(m_data.OutputAddress, (ulong)outputSize))
+            if (m_configuration.ConfigData.ValidateDistab17DisplayOutputTableDefinition(m_data.OutputAddress, outputSize))
             {
                 m_data.IsOutputTableLocationValid = true;
             }

@@ -40,7 +40,7 @@ namespace DORSAVEL.XCT.GUI.RasterEditor
 
             // Validated against the current output address, so a later address change does not
             // recheck this length here.
-            if ( m_configuration.ConfigData.ValidateDisplayOutputTableDefinition( m_data.OutputAddress, (ulong)outputSize ) )
+            if ( m_configuration.ConfigData.ValidateDisplayOutputTableDefinition( m_data.OutputAddress, outputSize ) )
             {
                 m_data.IsOutputTableLocationValid = true;
             }

@@ -18,7 +18,7 @@ namespace DORSAVEL.XCT.GUI.RasterEditor
         }
 
         public override object GetValue(object component) {
-            return ((IDistabPerformance)m_data.Performance).BytesPerSecond.ToString();
+            return m_data.Performance.BytesPerSecond.ToString();
         }
 
         public override void SetValue(object component, object value) {
@@ -28,7 +28,7 @@ namespace DORSAVEL.XCT.GUI.RasterEditor
             if (!UInt64.TryParse((value as string), out bytesPerSecond)) {
                 return;
             }
-            ((IDistabPerformance)m_data.Performance).BytesPerSecond = bytesPerSecond;
+            m_data.Performance.BytesPerSecond = bytesPerSecond;
             base.SetValue(component, value);
         }
         public override object GetEditor(Type editorBaseType) {
