@@ -265,7 +265,7 @@ namespace DORSAVEL.XCT.GUI.Tabbing
       {
         // Each entry of SubNodes is a KeyValuePair of name and node. Entries with a null node are
         // skipped.
-        IEnumerator pEnumurator = (IEnumerator)pTabControlNode.SubNodes;
+        IEnumerator pEnumurator = pTabControlNode.SubNodes;
         pEnumurator.Reset();
 
         while (pEnumurator.MoveNext())
