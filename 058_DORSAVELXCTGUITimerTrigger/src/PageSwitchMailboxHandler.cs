@@ -682,7 +682,7 @@ namespace DORSAVEL.XCT.GUI.TimerTrigger
             }
             else
             {
-                SetDisplayValue(FEATURE_VERSION, (object)NotUsedString, true);
+                SetDisplayValue(FEATURE_VERSION, NotUsedString, true);
             }
             SetDisplayValue(FEATURE_AUTOSTART, pageSwitchMethod.AutostartBehavior, (pageSwitchMethod.Version != PsmVersion.VersionNotUsed));
             if (ModelData.VisualParameters.PageSwitchMethod.PageSwitchMailbox.IsAvailable)
