@@ -210,7 +210,7 @@ namespace DORSAVEL.XCT
 
 			if (cmdImportA2l is IFilePathAssignment)
 			{
-				(cmdImportA2l as IFilePathAssignment).FilePath = a2lFilePath;
+				cmdImportA2l.FilePath = a2lFilePath;
 			}
 
 			cmdImportA2l.Run();
@@ -220,7 +220,7 @@ namespace DORSAVEL.XCT
 
 			if (cmdOpenProject is IFilePathAssignment)
 			{
-				(cmdOpenProject as IFilePathAssignment).FilePath = cmdImportA2l.ProjectFilePath;
+				cmdOpenProject.FilePath = cmdImportA2l.ProjectFilePath;
 			}
 
 			cmdOpenProject.SelectedRefIds = deviceTreeNodeI035;

@@ -49,7 +49,7 @@ namespace DORSAVEL.XCT
         {
             // Every tagged message gets the "XCT: " prefix. The plain writer is used only for
             // progress dots.
-            ConsoleLogging.WritePlain(string.Format("XCT: {0}", (object) message), loggingType);
+            ConsoleLogging.WritePlain(string.Format("XCT: {0}", message), loggingType);
         }
 
         #endregion
