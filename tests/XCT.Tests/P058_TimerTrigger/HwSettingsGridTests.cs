@@ -89,7 +89,6 @@ namespace XCT.Tests.P058_TimerTrigger
                 // The rows of a switched-off section are grayed and take no edits.
                 config.ConfigData.CalibrationWakeupEnable.Enabled = true;
                 HwSettingsGrid settings = Show(config);
-                GridControl grid = Grid(settings);
                 Assert.Equal("0x1234", Edit(settings, "Cal Wake Up Pattern Addresss", "0x1234"));
                 Assert.Equal(0x1234ul, wakeUp.CalToolPresentAddress);
                 Assert.Equal("0", Edit(settings, "Cal Wake Up ECU Timeout", "5000000000"));
@@ -105,7 +104,6 @@ namespace XCT.Tests.P058_TimerTrigger
                 IAdvancedCodeCheck check = config.ConfigData.AdvancedCodeCheckEnable.Data;
                 config.ConfigData.AdvancedCodeCheckEnable.Enabled = true;
                 HwSettingsGrid settings = Show(config);
-                GridControl grid = Grid(settings);
                 Edit(settings, "ACC Pattern Length", "16");
                 Assert.Equal(16u, check.PatternLength);
             });
