@@ -293,11 +293,11 @@ namespace DORSAVEL.XCT.GUI.RasterEditor.Controls
 
         internal void DeleteSelectedRasters()
         {
-            string text1 = (ServiceProxy.ResourceService.LoadString("Text.RasterEditor.Dialog.Confirmation.DeleteRasters").Replace("&", ""));
-            string text2 = (ServiceProxy.ResourceService.LoadString("Text.RasterEditor.Edit.DeleteRasters").Replace("&", ""));
+            string message = (ServiceProxy.ResourceService.LoadString("Text.RasterEditor.Dialog.Confirmation.DeleteRasters").Replace("&", ""));
+            string title = (ServiceProxy.ResourceService.LoadString("Text.RasterEditor.Edit.DeleteRasters").Replace("&", ""));
             // Rasters are removed only after the user confirms with Yes. The caller must have a
             // DeleteProjectRaster handler attached or the call throws.
-            if (SAFWrapperProvider.New<IMessageFormExtended>("XCT.GUI.MessageForm").ShowDialog(text2, text2, text1,
+            if (SAFWrapperProvider.New<IMessageFormExtended>("XCT.GUI.MessageForm").ShowDialog(title, title, message,
                 ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.Warning"), System.Windows.Forms.MessageBoxButtons.YesNo) ==
                 System.Windows.Forms.DialogResult.Yes)
             {
@@ -965,9 +965,9 @@ namespace DORSAVEL.XCT.GUI.RasterEditor.Controls
                     m_triggerSourceValues.Add(timerTrigger.Name);
                 }
 
-                string text = ServiceProxy.ResourceService.LoadString(Constants.s_textNewTimer);
-                m_triggerSourceMap.Add(text, Constants.s_newTimerTrigger);
-                m_triggerSourceValues.Add(text);
+                string newTimerText = ServiceProxy.ResourceService.LoadString(Constants.s_textNewTimer);
+                m_triggerSourceMap.Add(newTimerText, Constants.s_newTimerTrigger);
+                m_triggerSourceValues.Add(newTimerText);
 
                 if (m_configuration.ModelData.VisualParameters.MemoryLayout.TraceWindows.Supported)
                 {
@@ -986,23 +986,23 @@ namespace DORSAVEL.XCT.GUI.RasterEditor.Controls
                         m_triggerSourceValues.Add(traceTrigger.Name);
                     }
 
-                    string text2 = ServiceProxy.ResourceService.LoadString(Constants.s_textNewTrace);
-                    m_triggerSourceMap.Add(text2, Constants.s_newTraceTrigger);
-                    m_triggerSourceValues.Add(text2);
+                    string newTraceText = ServiceProxy.ResourceService.LoadString(Constants.s_textNewTrace);
+                    m_triggerSourceMap.Add(newTraceText, Constants.s_newTraceTrigger);
+                    m_triggerSourceValues.Add(newTraceText);
                 }
 
                 if (stimEventSupported)
                 {
-                    string text3 = ServiceProxy.ResourceService.LoadString(Constants.s_textNewStim);
-                    m_triggerSourceMap.Add(text3, Constants.s_newStimEvent);
-                    m_triggerSourceValues.Add(text3);
+                    string newStimText = ServiceProxy.ResourceService.LoadString(Constants.s_textNewStim);
+                    m_triggerSourceMap.Add(newStimText, Constants.s_newStimEvent);
+                    m_triggerSourceValues.Add(newStimText);
                 }
                 
                 if (startMeasurementEventSupported)
                 {
-                    string text3 = ServiceProxy.ResourceService.LoadString(Constants.s_textNewStartMeasurement);
-                    m_triggerSourceMap.Add(text3, Constants.s_newStartMeasurementEvent);
-                    m_triggerSourceValues.Add(text3);
+                    string newStartMeasurementText = ServiceProxy.ResourceService.LoadString(Constants.s_textNewStartMeasurement);
+                    m_triggerSourceMap.Add(newStartMeasurementText, Constants.s_newStartMeasurementEvent);
+                    m_triggerSourceValues.Add(newStartMeasurementText);
                 }
             }
         }
