@@ -205,11 +205,11 @@ namespace DORSAVEL.XCT.GUI.TimerTrigger.Controls
 				foreach (IHwSettingsHandler handler in settingsHandlers)
 				{
 					// Handlers that need no lines get no rows and no separator.
-					int temp = handler.RequiredLineCount;
-					if (temp > 0)
+					int lineCount = handler.RequiredLineCount;
+					if (lineCount > 0)
 					{
 						handlers.Add(handler);
-						rows += temp;
+						rows += lineCount;
 						// For example, handlers needing 3 and 2 lines give a RowCount of 7.
 						++rows; // separation line before each submap
 					}
