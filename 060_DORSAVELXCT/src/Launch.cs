@@ -50,10 +50,10 @@ namespace DORSAVEL.XCT
 			{
 				engine.ExecuteFile(scriptPath, scope);
 			}
-			catch (SystemExitException SEX)
+			catch (SystemExitException exitException)
 			{
 				Object exceptionObject;
-				int exit_code = SEX.GetExitCode(out exceptionObject);
+				int exit_code = exitException.GetExitCode(out exceptionObject);
 				System.Environment.Exit(exit_code);
 			}
 		}

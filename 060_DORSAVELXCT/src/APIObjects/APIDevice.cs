@@ -282,9 +282,9 @@ namespace DORSAVEL.XCT.APIObjects
                                 {
                                     // For DM devices the first character is moved to the second
                                     // place, e.g. "AB3" becomes "BA3".
-                                    string tmpStr = hwInfoValue.Substring(0, 1);
+                                    string firstCharacter = hwInfoValue.Substring(0, 1);
                                     hwInfoValue = hwInfoValue.Remove(0, 1);
-                                    hwInfoValue = hwInfoValue.Insert(1, tmpStr);
+                                    hwInfoValue = hwInfoValue.Insert(1, firstCharacter);
                                 }
                                 break;
 
