@@ -99,15 +99,15 @@ namespace DORSAVEL.XCT.BLC.Model
       return null;
     }
 
-    /// <summary>
-    /// Returns the configuration feature for the MCU type, which is defined in ConfigFeature of the appropriate Type
-    /// </summary>
-    /// <returns>configFeature for the mcu type</returns>
     public IConfigFeature GetDeviceFeature()
     {
       return GetDedicatedFeature(Type.DeviceType);
     }
 
+    /// <summary>
+    /// Returns the configuration feature for the MCU type, which is defined in ConfigFeature of the appropriate Type
+    /// </summary>
+    /// <returns>configFeature for the mcu type</returns>
     public IConfigFeature GetMcuFeature ()
     {
       return GetDedicatedFeature (Type.McuType);

@@ -61,13 +61,13 @@ namespace DORSAVEL.XCT.BLC.Model
          set { this.isModifyMemoryAvailableField = value; }
       }
 
+      public bool IsCopyFlashAvailable { get; set; }
+
       /// <summary>
       /// Address and Page are replaced by new objects only when their elements are present.
       /// Otherwise they keep their previous value, which is null on a new instance. The flags are
       /// parsed with Boolean.Parse and throw on text other than true or false.
       /// </summary>
-      public bool IsCopyFlashAvailable { get; set; }
-
       public void Load(XmlElement pHexEditorElement)
       {
          foreach (XmlNode nodeHexEditor in pHexEditorElement.ChildNodes)

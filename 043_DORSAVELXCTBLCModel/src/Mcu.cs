@@ -126,12 +126,12 @@ namespace DORSAVEL.XCT.BLC.Model
          return string.Empty;
       }
 
+      public EmulationType EmulationType { get; set; }
+
       /// <summary>
       /// Children are handled in document order, so a later description element can replace memory
       /// data or feature tables set by an earlier one.
       /// </summary>
-      public EmulationType EmulationType { get; set; }
-
       public void Load(XmlElement pMcuElement)
       {
          foreach (XmlNode nodeMcu in pMcuElement.ChildNodes)

@@ -220,9 +220,6 @@ namespace DORSAVEL.XCT.BLC.Model
         /// </summary>
         private readonly List<string> _supportedMicroControllers = new List<string>();
 
-		/// <summary>
-		/// Returns a copy, so callers cannot change the internal list.
-		/// </summary>
 		public uint GroupId { get; set; }
 
 		/// <summary>
@@ -230,6 +227,9 @@ namespace DORSAVEL.XCT.BLC.Model
 		/// </summary>
 		public string TemplatePath { get; set; }
 
+		/// <summary>
+		/// Returns a copy, so callers cannot change the internal list.
+		/// </summary>
 		public String[] SupportedMicroControllers
         {
             get
