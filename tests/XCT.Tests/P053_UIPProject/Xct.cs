@@ -15,7 +15,7 @@ using App = XCT.Tests.P016_FrameworkCore.TestApplication;
 namespace XCT.Tests.P053_UIPProject
 {
     /// <summary>
-    /// A stand-in for an interface of the parts that are not built yet (workspace, project, device...):
+    /// A stand-in for an interface of another part (workspace, project, device...):
     /// a set property reads back, a property of interface type is another stand-in (the same one on
     /// every read), other results are defaults unless Calls answers them; every call is logged.
     /// </summary>
