@@ -575,10 +575,8 @@ namespace DORSAVEL.XCT.BLC.Project
 
             foreach (ETK_XETK_ACCESS access in ohiSegment.IF_DATA_ETK_XETK.ETK_XETK_ACCESS)
             {
-                // The ETK_XCP access type is written with the XCP keyword. All other types are
-                // written under their own enum name.
-                xetkAccessType xetkAccessType = access.EMULATION_TYPE == global::xetkAccessType.ETK_XETK_EMULATION_MEMORY ? global::xetkAccessType.ETK_XETK_EMULATION_MEMORY : access.EMULATION_TYPE;
-                string curAccess = A2L_MEMORY_ACCESS.Replace("%Type%", xetkAccessType.ToString());
+                // Every access type is written under its own enum name.
+                string curAccess = A2L_MEMORY_ACCESS.Replace("%Type%", access.EMULATION_TYPE.ToString());
 
                 // A physical address of 0 is treated as unset, and its whole line is dropped.
                 if (access.PHYSICAL_ADDRESS != 0)
