@@ -422,16 +422,16 @@ namespace DORSAVEL.XCT.BLC.Project
         /// <returns>memory segment as string</returns>
         public string CreateXcpMemorySegmentSections(MEMORY_SEGMENT ohiSegment)
         {
-            // Segments whose first access entry has EMULATION_TYPE NOT_AVAILABLE yield an empty
+            // Segments whose first access entry has EMULATION_TYPE NOT_MAPPED yield an empty
             // string and do not consume a segment number.
             string segment = A2L_SEGMENT;
 
             if (ohiSegment.IF_DATA_ETK_XETK.ETK_XETK_ACCESS[0].EMULATION_TYPE !=
                 xetkAccessType.NOT_MAPPED)
             {
-                // Mixed code and data segments get two pages: reference page 0 and working page 1,
+                // DATA segments get two pages: reference page 0 and working page 1,
                 // plus a CHECKSUM block with the configured algorithm.
-                if ((ohiSegment.PRG_TYPE == prgType.DATA) || (ohiSegment.PRG_TYPE == prgType.DATA))
+                if (ohiSegment.PRG_TYPE == prgType.DATA)
                 {
                     System.Text.StringBuilder sb = new System.Text.StringBuilder();
                     sb.Append(CreateXcpMemoryPage(0, XcpPageType.ReferencePage));
@@ -444,7 +444,7 @@ namespace DORSAVEL.XCT.BLC.Project
                     checkSum = checkSum.Replace("%XcpChecksumAlgorithm%", _checksumAlgorithm);
                     segment = segment.Replace("%Checksum%", checkSum);
                 }
-                else if(ohiSegment.PRG_TYPE == prgType.VARIABLES || ohiSegment.PRG_TYPE == prgType.VARIABLES)
+                else if(ohiSegment.PRG_TYPE == prgType.VARIABLES)
                 {
                     segment = segment.Replace("%NumberOfPages%", "0x1");
                     segment = segment.Replace("%Pages%", CreateXcpMemoryPage(0, XcpPageType.WorkingPage));
