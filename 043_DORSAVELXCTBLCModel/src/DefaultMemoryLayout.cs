@@ -77,8 +77,8 @@ namespace DORSAVEL.XCT.BLC.Model
 		{
 			switch (descriptorAccess)
 			{
-				// Read-only maps to NO_ACCESS; write-only and every other value fall through to
-				// FULL_ACCESS.
+				// Read-only maps to NOT_RELEVANT_FOR_ETK_XETK; write-only and every other value fall
+				// through to ETK_XETK_EMULATION_MEMORY.
 				case MemoryDescriptorAccess.READ_ONLY: return xetkAccessType.NOT_RELEVANT_FOR_ETK_XETK;
 				case MemoryDescriptorAccess.WRITE_ONLY: return xetkAccessType.ETK_XETK_EMULATION_MEMORY;
 				default: break;
@@ -175,7 +175,7 @@ namespace DORSAVEL.XCT.BLC.Model
 				}
 			}
 
-			// Segments replace the current layout only when at least one region has type NA;
+			// Segments replace the current layout only when at least one region has type RESERVED;
 			// otherwise _memorySegments keeps its previous value, possibly null.
 			if (detectedNaInLayout)
 			{
@@ -265,7 +265,7 @@ namespace DORSAVEL.XCT.BLC.Model
 					}
 
 					// Any Type other than CODE, DATA or DATA_NO_OVL, and a missing Type, map to
-					// NA.
+					// RESERVED.
 					return prgType.RESERVED;
 				}
 			}

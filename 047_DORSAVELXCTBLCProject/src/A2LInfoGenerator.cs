@@ -211,7 +211,7 @@ namespace DORSAVEL.XCT.BLC.Project
 
             foreach (CALIBRATION_HANDLE handle in handles)
             {
-                // Null entries and handles with invalid usage are skipped, so the output can hold
+                // Null entries and handles with usage NOT_USED are skipped, so the output can hold
                 // fewer handles than the input.
                 if (handle != null && handle.USAGE != CALIBRATION_HANDLEUSAGE.NOT_USED)
                 {

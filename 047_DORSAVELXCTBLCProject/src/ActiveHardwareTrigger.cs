@@ -155,7 +155,7 @@ namespace DORSAVEL.XCT.BLC.Project
         public void Populate(TP_BLOBTRIGGER_CFGTRIGGER trigger)
         {
             number = trigger.TRIGGER_NUMBER;
-            // Any type other than RISING_EDGE is read as FallingEdge.
+            // Any type other than DIRECT is read as FallingEdge.
             trgType = (trigger.TRIGGER_TYPE == triggerType.DIRECT ? ETriggerType.RisingEdge :
                                                                                      ETriggerType.FallingEdge);
             ecuId = -1;

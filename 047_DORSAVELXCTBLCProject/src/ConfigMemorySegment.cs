@@ -295,7 +295,7 @@ namespace DORSAVEL.XCT.BLC.Project
         /// <returns>current MemorySegmentStatus</returns>
         private MemorySegmentStatus EnsureDataConsistency(MemoryProperty eProperty)
         {
-            // Switching to NO_ACCESS with no physical address set makes the physical address equal
+            // Switching to Ignore with no physical address set makes the physical address equal
             // to the virtual address. The status returned is always Valid.
             if (eProperty == MemoryProperty.Access && _access == MemorySegmentAccess.Ignore && _physicalAddress == 0)
             {

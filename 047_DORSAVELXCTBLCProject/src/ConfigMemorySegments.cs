@@ -99,7 +99,7 @@ namespace DORSAVEL.XCT.BLC.Project
 
         /// <summary>
         /// This is the reverse of Ohi2Access, but only for Serial and Ignore. Every other access is
-        /// written out as IGNORE.
+        /// written out as NONE.
         /// </summary>
         private global::xetkAccessType Access2Ohi(MemorySegmentAccess access)
         {
@@ -273,7 +273,7 @@ namespace DORSAVEL.XCT.BLC.Project
         }
 
         /// <summary>
-        /// Every file segment still lacking an access entry at slot index gets an IGNORE entry for
+        /// Every file segment still lacking an access entry at slot index gets a NONE entry for
         /// this device. This fills the slots of segments that the project does not contain. The
         /// access array must already be at least index+1 long.
         /// </summary>

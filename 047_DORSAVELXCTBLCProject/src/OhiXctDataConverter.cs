@@ -106,7 +106,7 @@ namespace DORSAVEL.XCT.BLC.Project
         /// <returns>XCT MemorySegmentType</returns>
         public static MemorySegmentType Ohi2XctType(prgType type, memoryType memType)
         {
-            // Shared RAM is checked first, so it always gives a shared code block whatever the
+            // NOT_IN_ECU is checked first, so it always gives a shared code block whatever the
             // program type is. Xct2OhiType turns that back into CODE.
             if (memType == memoryType.NOT_IN_ECU)
             {
@@ -123,7 +123,7 @@ namespace DORSAVEL.XCT.BLC.Project
                 case prgType.VARIABLES:
                     return MemorySegmentType.Var;
                 case prgType.OFFLINE_DATA:
-                    // Only the INTERNAL memory type gives the internal calibration ROM. Every
+                    // Only the ROM memory type gives the internal calibration ROM. Every
                     // other memory type gives the external one.
                     return memType == memoryType.ROM ? MemorySegmentType.CALIBRATION_ROM : MemorySegmentType.CALIBRATION_ROM_EXTERNAL;
                 case prgType.RESERVED:
@@ -229,7 +229,7 @@ namespace DORSAVEL.XCT.BLC.Project
                 case MemorySegmentType.LOADER_BOOT_ROM:
                     return prgType.EXCLUDE_FROM_FLASH;
                 // Shared code blocks are written as CODE. The segment is still recognised as
-                // shared when read back, because Xct2OhiMemType gives SHARED_RAM.
+                // shared when read back, because Xct2OhiMemType gives NOT_IN_ECU.
                 case MemorySegmentType.CODE_BLOCK_SHARED:
                     return prgType.CODE;
                 // All reserved variants are written as RESERVED. Which variant it was is carried
@@ -248,7 +248,7 @@ namespace DORSAVEL.XCT.BLC.Project
         {
             switch (type)
             {
-                // Calibration RAM is written as EXTERNAL. On reading back, Ohi2XctType decides
+                // Calibration RAM is written as FLASH. On reading back, Ohi2XctType decides
                 // from the program type, so the memory type makes no difference there.
                 case MemorySegmentType.CALIBRATION_RAM:
                 case MemorySegmentType.CALIBRATION_ROM_EXTERNAL:
@@ -260,7 +260,7 @@ namespace DORSAVEL.XCT.BLC.Project
                 case MemorySegmentType.CODE_BLOCK_SHARED:
                     return memoryType.NOT_IN_ECU;
                 case MemorySegmentType.MEMORY_SEGMENT_2:
-                // Every type not listed above is written as INTERNAL, which keeps calibration ROM
+                // Every type not listed above is written as ROM, which keeps calibration ROM
                 // internal when it is read back.
                 default:
                     return memoryType.ROM;
@@ -386,7 +386,7 @@ namespace DORSAVEL.XCT.BLC.Project
         {
             switch (ohiAccess)
             {
-                // Every access value that is not READ, including unknown ones, is treated as
+                // Every access value that is not SERIAL_INTERFACE, including unknown ones, is treated as
                 // READ_WRITE.
                 default:
                 case xetkAccessType.ETK_XETK_EMULATION_MEMORY:

@@ -119,7 +119,7 @@ namespace DORSAVEL.XCT.BLC.Project
                     // The revision address is applied before the pattern because the pattern
                     // setter does nothing without an existing revision.
                     HandleSoftwareRevision(memSegmentData, ohiSegment);
-                    // This runs after the common data is set, so a FLASH_DATA write mode can
+                    // This runs after the common data is set, so a DATA write mode can
                     // override the type the converter assigned.
                     HandleWriteAtDataUpdate(memSegmentData, ohiSegment);
                 }
@@ -246,7 +246,7 @@ namespace DORSAVEL.XCT.BLC.Project
 
         private void HandleWriteAtDataUpdate(ProjectMemorySegment projectSegment, global::MEMORY_SEGMENT ohiSegment)
         {
-            // Only FLASH_DATA segments with an explicitly specified write mode are retyped.
+            // Only DATA segments with an explicitly specified write mode are retyped.
             // Unknown modes leave the type unchanged.
             if (ohiSegment.PRG_TYPE != global::prgType.DATA)
             {
