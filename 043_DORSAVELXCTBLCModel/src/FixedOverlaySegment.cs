@@ -117,8 +117,8 @@ namespace DORSAVEL.XCT.BLC.Model
                     }
                     else if (name == "Address")
                     {
-                        // The Try parsers leave the field unchanged when the text does not
-                        // convert, so a bad address keeps its previous value.
+                        // The Try parsers set the field to 0 when the text does not convert,
+                        // so a bad address reads as 0.
                         Converters.TryGetULongValue(childNode.InnerText, out addressField);
                     }
                     else if (name == "AlternateAddress")
