@@ -54,10 +54,6 @@ namespace DORSAVEL.XCT.BLC.Model
         /// <summary>
         /// Read name of A2L file content to be written.
         /// </summary>
-        /// <param name="extendedUserMode">
-        /// False: name of the file with basic user mode will be return.
-        /// True: name of the file with extended user mode will be return.
-        /// </param>
         string IncludeFileName();
 
         /// <summary>
