@@ -251,14 +251,14 @@ namespace Interop.Asap1bAccess
         /// </summary>
         internal bool IsReachableFrom(IPAddress adapter, IPAddress mask)
         {
-            byte[] a = adapter.GetAddressBytes(), m = mask.GetAddressBytes(), d = IPAddress.GetAddressBytes();
-            if (a.Length != 4 || m.Length != 4 || d.Length != 4)
+            byte[] adapterBytes = adapter.GetAddressBytes(), maskBytes = mask.GetAddressBytes(), deviceBytes = IPAddress.GetAddressBytes();
+            if (adapterBytes.Length != 4 || maskBytes.Length != 4 || deviceBytes.Length != 4)
             {
                 return false;
             }
             for (int i = 0; i < 4; i++)
             {
-                if ((a[i] & m[i]) != (d[i] & m[i]))
+                if ((adapterBytes[i] & maskBytes[i]) != (deviceBytes[i] & maskBytes[i]))
                 {
                     return false;
                 }
@@ -319,9 +319,9 @@ namespace Interop.Asap1bAccess
             Dictionary<uint, byte[]> blocks = LoadMemory(page, space);
             for (uint i = 0; i < size; i++)
             {
-                uint a = address + i;
+                uint byteAddress = address + i;
                 byte[] block;
-                result[i] = blocks.TryGetValue(a / BlockSize, out block) ? block[a % BlockSize] : (byte)0xFF;
+                result[i] = blocks.TryGetValue(byteAddress / BlockSize, out block) ? block[byteAddress % BlockSize] : (byte)0xFF;
             }
             return result;
         }
@@ -331,14 +331,14 @@ namespace Interop.Asap1bAccess
             Dictionary<uint, byte[]> blocks = LoadMemory(page, space);
             for (uint i = 0; i < data.Length; i++)
             {
-                uint a = address + i;
+                uint byteAddress = address + i;
                 byte[] block;
-                if (!blocks.TryGetValue(a / BlockSize, out block))
+                if (!blocks.TryGetValue(byteAddress / BlockSize, out block))
                 {
                     block = Enumerable.Repeat((byte)0xFF, BlockSize).ToArray();
-                    blocks[a / BlockSize] = block;
+                    blocks[byteAddress / BlockSize] = block;
                 }
-                block[a % BlockSize] = data[i];
+                block[byteAddress % BlockSize] = data[i];
             }
 
             Directory.CreateDirectory(StateFolder);
