@@ -979,9 +979,9 @@ namespace DORSAVEL.XCT.BLC.Model
             {
                 return;
             }
-            var assDefaultRasters = new DefaultRasters();
-            assDefaultRasters.Load(defaultRastersNode);
-            _defaultRasters = assDefaultRasters;
+            var defaultRasters = new DefaultRasters();
+            defaultRasters.Load(defaultRastersNode);
+            _defaultRasters = defaultRasters;
         }
     }
 }
