@@ -496,10 +496,10 @@ namespace DORSAVEL.XCT.BLC.Project
                 return;
             }
 
-            var hyper = m_lstConfigFeatures.Find(p => p.Key == modelConfigFeatureKey);
+            var conditionFeature = m_lstConfigFeatures.Find(p => p.Key == modelConfigFeatureKey);
             // A missing feature, or a value that differs from ValueCondition, leaves every enable
             // state unchanged.
-            if (hyper == null || hyper.Value != enableTable.ValueCondition)
+            if (conditionFeature == null || conditionFeature.Value != enableTable.ValueCondition)
             {
                 return;
             }
@@ -550,10 +550,10 @@ namespace DORSAVEL.XCT.BLC.Project
                     continue;
                 }
 
-                var hyper = m_lstConfigFeatures.Find(c => c.Key == modelConfigFeatureKey);
+                var conditionFeature = m_lstConfigFeatures.Find(c => c.Key == modelConfigFeatureKey);
                 // A non-matching value re-enables the related features. This can override what an
                 // enabling table set earlier.
-                bool disableFeature = (hyper != null && hyper.Value == currentDisableTable.ValueCondition);
+                bool disableFeature = (conditionFeature != null && conditionFeature.Value == currentDisableTable.ValueCondition);
 
                 foreach (string relatedFeatureKey in currentDisableTable.RelatedFeatureKeys)
                 {
@@ -566,7 +566,7 @@ namespace DORSAVEL.XCT.BLC.Project
                             // This records which feature caused the disable. It can be null only
                             // when disableFeature is false, so this line is never reached with
                             // null.
-                            feature.DisablingConfigFeature = hyper;
+                            feature.DisablingConfigFeature = conditionFeature;
                         }
                     }
                 }

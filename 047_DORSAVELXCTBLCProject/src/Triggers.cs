@@ -728,14 +728,14 @@ namespace DORSAVEL.XCT.BLC.Project
 
 	    // extend existing array by one element.
 
-	    var acu =
+	    var extendedTimers =
               new TP_BLOBTIMER_CFGTIMER[ohiTimerCfg.TIMER.Length + 1];
 
-	    ohiTimerCfg.TIMER.CopyTo(acu, 0);
+	    ohiTimerCfg.TIMER.CopyTo(extendedTimers, 0);
 
-	    acu[acu.Length - 1] = ohiTP_BLOBTIMER_CFGTIMER;
+	    extendedTimers[extendedTimers.Length - 1] = ohiTP_BLOBTIMER_CFGTIMER;
 
-        ohiTimerCfg.TIMER = acu;
+        ohiTimerCfg.TIMER = extendedTimers;
 	  }
 
 	  private void FillStimEvents(IModelData model)

@@ -166,12 +166,12 @@ namespace DORSAVEL.XCT.BLC.Project
 
         var xslTransform = new System.Xml.Xsl.XslCompiledTransform(true /* generate debug info for relative path calculations */);
 
-        var dukXsltDocument = new XmlDocument();
+        var xsltDocument = new XmlDocument();
         // Loading the stylesheet or the input throws for malformed XML, because only the transform
         // step below is caught.
-        dukXsltDocument.LoadXml(xsltTransform);
+        xsltDocument.LoadXml(xsltTransform);
 
-        xslTransform.Load(dukXsltDocument);
+        xslTransform.Load(xsltDocument);
 
         var inputData = new XmlDocument();
         inputData.LoadXml(inputXml);
