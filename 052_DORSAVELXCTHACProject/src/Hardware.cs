@@ -387,10 +387,10 @@ namespace DORSAVEL.XCT.HAC.Project
                 else {
                   // If one of the pair is already in a group, both take the larger index, which
                   // merges them into that group.
-                  uint cimin = ( ( com.ConflictIndex > dev.ConflictIndex) ? com.ConflictIndex : dev.ConflictIndex );
+                  uint largerIndex = ( ( com.ConflictIndex > dev.ConflictIndex) ? com.ConflictIndex : dev.ConflictIndex );
 
-                  dev.ConflictIndex = cimin;
-                  com.ConflictIndex = cimin;
+                  dev.ConflictIndex = largerIndex;
+                  com.ConflictIndex = largerIndex;
                 }
               }
             }
