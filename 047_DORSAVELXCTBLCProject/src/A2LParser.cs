@@ -318,8 +318,7 @@ namespace DORSAVEL.XCT.BLC.Project
         {
             // A fresh GUID on every save gives each written project file its own identifier.
             completeDataModel.UNIQUE_DATA_ID = Guid.NewGuid().ToString();
-            var fe = new XcpA2lExportData();
-            OhiDataTransformer.SaveToFile(completeDataModel, fe, filename);
+            OhiDataTransformer.SaveToFile(completeDataModel, new XcpA2lExportData(), filename);
         }
 
         /// <summary>
