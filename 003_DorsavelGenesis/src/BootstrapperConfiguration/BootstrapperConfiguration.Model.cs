@@ -1,7 +1,7 @@
 namespace Dorsavel.Genesis.BootstrapperConfiguration
 {
     // The parts of the installation configuration model (InstallationConfiguration) that the xsd-generated files
-    // in this folder do not hold, written from their uses; XmlSerializer names are the element and attribute names.
+    // in this folder do not hold; XmlSerializer names are the element and attribute names.
     using System.Xml.Serialization;
     using DORSAVEL.GENESIS.Bootstrapper;
 

@@ -1,7 +1,7 @@
 namespace Dorsavel.Genesis.BootstrapperDefaultSettings
 {
-    // The installation default settings model (InstallationDefaultSettings.xml), written from its uses;
-    // XmlSerializer names are the element and attribute names.
+    // The installation default settings model (InstallationDefaultSettings.xml); XmlSerializer names are
+    // the element and attribute names.
     using System.Xml.Serialization;
 
     /// <summary>"true" comes first: InstallerPackage takes SelectForTypicalInstallation 0 as selected.</summary>

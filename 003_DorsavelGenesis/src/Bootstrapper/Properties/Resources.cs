@@ -3,8 +3,8 @@ namespace DORSAVEL.GENESIS.Bootstrapper.Properties
     using System.Drawing;
 
     /// <summary>
-    /// The images of the setup (tray icon, welcome image, language flags). The first commit holds no image
-    /// resources, so each is a blank placeholder of the size the pages show.
+    /// The images of the setup (tray icon, welcome image, language flags). No image resources ship with
+    /// the setup, so each is a blank placeholder of the size the pages show.
     /// </summary>
     internal static class Resources
     {

@@ -9,10 +9,10 @@ namespace DORSAVEL.GENESIS.Bootstrapper
     using DORSAVEL.GENESIS.Bootstrapper.Interfaces;
     using DORSAVEL.GENESIS.Bootstrapper.WizardPages;
 
-    // The wizard pages that BootstrapperLogic.CreateWizardPages creates and that the first commit does not
-    // hold; each shows its texts from NLS/Main and applies its choice to the global variables.
+    // Wizard pages that BootstrapperLogic.CreateWizardPages creates; each shows its texts from NLS/Main and
+    // applies its choice to the global variables.
 
-    /// <summary>Base of the pages written here: a page with the standard buttons.</summary>
+    /// <summary>Base of the pages in this file: a page with the standard buttons.</summary>
     public class SimpleWizardPage : InternalBasePage, IWizardPage
     {
         protected SimpleWizardPage(Type resourceType)
