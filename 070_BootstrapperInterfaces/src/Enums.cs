@@ -2,7 +2,7 @@ using System.ComponentModel;
 
 namespace DORSAVEL.GENESIS.Bootstrapper.Interfaces
 {
-    // The enumerations of the setup, written from their callers in BootstrapperLogic (003).
+    // The enumerations of the setup (BootstrapperLogic, 003) and its package DLLs.
     // Where callers name one member in two spellings, the second name is an alias of the first.
 
     /// <summary>Setup languages; the description is the culture name given on the command line (/SetupLanguage).</summary>

@@ -1,6 +1,6 @@
 namespace DORSAVEL.GENESIS.Bootstrapper.Interfaces
 {
-    // The interfaces of the setup, written from their callers and implementations in BootstrapperLogic (003).
+    // The interfaces between the setup (BootstrapperLogic, 003) and the package DLLs (custom pages and checks).
     using System;
     using System.Collections.Generic;
     using System.Collections.Specialized;
