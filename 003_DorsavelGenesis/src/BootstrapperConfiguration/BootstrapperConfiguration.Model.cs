@@ -240,35 +240,6 @@ namespace Dorsavel.Genesis.BootstrapperConfiguration
         IgnoreHigherOrSameVersions
     }
 
-
-
-
-
-
-
-
-
-
-
-
-
-
-
-
-
-
-
-
-
-
-
-
-
-
-
-
-
-
     [System.SerializableAttribute()]
     [XmlRoot(Namespace = "", IsNullable = false)]
     public partial class Configuration

@@ -48,7 +48,3 @@ namespace Utilities.Common
         bool OnModify { get; set; }
     }
 }
-namespace DORSAVEL.GENESIS.Bootstrapper
-{
-    using System;
-}
