@@ -24,27 +24,3 @@ namespace DORSAVEL.GENESIS.Bootstrapper.Utilities
         void DeleteSubKey(string subKeyName, bool throwOnMissingValue);
     }
 }
-namespace DORSAVEL.GENESIS.Bootstrapper.Utilities.IPC
-{
-    /// <summary>One end of the setup's named pipe.</summary>
-    public interface INamedPipeCommunication
-    {
-        void Connect(string pipeName);
-        void Disconnect();
-        string Read();
-        void Write(string message);
-    }
-}
-namespace Utilities.Common
-{
-    /// <summary>A return code of a package and the operations it applies to.</summary>
-    public interface IErrorCode
-    {
-        long Code { get; set; }
-        string ErrorMessage { get; set; }
-        bool OnInstall { get; set; }
-        bool OnUninstall { get; set; }
-        bool OnRepair { get; set; }
-        bool OnModify { get; set; }
-    }
-}
