@@ -2294,9 +2294,9 @@ namespace DORSAVEL.GENESIS.Bootstrapper
                 return;
             }
 
-            int int32;
-            // When parsing fails, TryParse leaves 0 in int32, so such pages sort as order 0.
-            if (!int.TryParse(page.OrderId, out int32))
+            int orderId;
+            // When parsing fails, TryParse leaves 0 in orderId, so such pages sort as order 0.
+            if (!int.TryParse(page.OrderId, out orderId))
             {
                 try
                 {
@@ -2310,15 +2310,15 @@ namespace DORSAVEL.GENESIS.Bootstrapper
 
             // Duplicate order IDs are moved up until a free key exists. For example, two pages
             // with 5 become 5 and 6, and a third becomes 7.
-            while (packagePages.ContainsKey(int32))
+            while (packagePages.ContainsKey(orderId))
             {
                 var message = "Double Defined Custom Wizard Page order ID";
                 var logMessage = this.AddMessageToLogs(package, feature);
                 LogWriter.WriteLogWarning(message + (string.IsNullOrEmpty(logMessage) ? string.Empty : $" in {logMessage}") + ".");
-                int32++;
+                orderId++;
             }
 
-            packagePages.Add(int32, new PageObjectForSorting(package, feature, page));
+            packagePages.Add(orderId, new PageObjectForSorting(package, feature, page));
         }
 
         private string AddMessageToLogs(IInstallerPackage package, IPackageFeature feature)

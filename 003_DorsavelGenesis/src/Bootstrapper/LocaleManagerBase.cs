@@ -254,9 +254,9 @@ namespace DORSAVEL.GENESIS.Bootstrapper
 
             // Same parent reduction as TryToSwitchToOSLanguage, so a stored "fr-FR" resolves to
             // the fr locale.
-            var locale2 = ConvertLanguage(cultureInfo.IsNeutralCulture ? cultureInfo : cultureInfo.Parent);
+            var storedLocale = ConvertLanguage(cultureInfo.IsNeutralCulture ? cultureInfo : cultureInfo.Parent);
 
-            this.SwitchLanguage(locale2);
+            this.SwitchLanguage(storedLocale);
             return true;
         }
 

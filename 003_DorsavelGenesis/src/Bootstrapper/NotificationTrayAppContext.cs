@@ -579,23 +579,23 @@ namespace DORSAVEL.GENESIS.Bootstrapper
             }
 
             // This is to include length of "???? %" with hover text
-            var setupTrayHoverText1 = string.Format(CultureInfo.InvariantCulture, "{0} {1}\n{2}: ", globalVariables.ProductName, globalVariables.ProductVersionLabel, modeText);
-            if (setupTrayHoverText1.Length + 5 <= 64)
+            var hoverTextWithVersion = string.Format(CultureInfo.InvariantCulture, "{0} {1}\n{2}: ", globalVariables.ProductName, globalVariables.ProductVersionLabel, modeText);
+            if (hoverTextWithVersion.Length + 5 <= 64)
             {
-                return setupTrayHoverText1;
+                return hoverTextWithVersion;
             }
 
             // Fallback drops the version label, then uses the installer name if the product name
             // is still too long.
-            var setupTrayHoverText2 = string.Format(CultureInfo.InvariantCulture, "{0}\n{1}: ", globalVariables.ProductName, modeText);
-            if (setupTrayHoverText2.Length + 5 > 64)
+            var hoverTextWithoutVersion = string.Format(CultureInfo.InvariantCulture, "{0}\n{1}: ", globalVariables.ProductName, modeText);
+            if (hoverTextWithoutVersion.Length + 5 > 64)
             {
                 // @IMPORTANT: No Product name must exceed by this length
                 // Note: this condition is still possible, when Product name + Mode size exceeds 64 characters limit
-                setupTrayHoverText2 = string.Format(CultureInfo.InvariantCulture, "{0}\n{1}: ", Genesis, modeText);
+                hoverTextWithoutVersion = string.Format(CultureInfo.InvariantCulture, "{0}\n{1}: ", Genesis, modeText);
             }
 
-            return setupTrayHoverText2;
+            return hoverTextWithoutVersion;
         }
 
         /// <summary>
