@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using Dorsavel.Genesis.BootstrapperConfiguration;
 using DORSAVEL.GENESIS.Bootstrapper;
+using DORSAVEL.GENESIS.Bootstrapper.Interfaces;
 using Microsoft.Win32;
 using Xunit;
 
@@ -21,7 +22,7 @@ namespace XCT.Tests.P003_Bootstrapper
 
         // A changed configuration no longer matches the sample's checksum file.
         private const string SilentChanged = Silent + " /SkipChecksum";
-        private const int Blocked = 65539 & 0xFF;   // PackageBlocksSetup
+        private const int Blocked = (int)EExitReturnType.PackageBlocksSetup & 0xFF;
 
         private static void AddBlockerCheck(SetupRunner setup, CheckBase check)
         {
@@ -173,7 +174,7 @@ namespace XCT.Tests.P003_Bootstrapper
             using (var setup = new SetupRunner())
             {
                 File.AppendAllText(Path.Combine(setup.Folder, "Packages", "SampleAddOn", "SampleAddOn.msi"), "ProductName=changed\n");
-                Assert.Equal(65559 & 0xFF, setup.Run(Silent));   // ExecutableCorrupted
+                Assert.Equal((int)EExitReturnType.NotValidSignatureOfSetupMsi & 0xFF, setup.Run(Silent));
                 Assert.Equal(0, setup.Run(Silent + " /SkipChecksum"));
             }
         }
@@ -188,11 +189,11 @@ namespace XCT.Tests.P003_Bootstrapper
                 try
                 {
                     Registry.LocalMachine.CreateSubKey(inProgress).Dispose();
-                    Assert.Equal(65562 & 0xFF, setup.Run(Silent + " /WaitForInstallationInProgress"));
+                    Assert.Equal((int)EExitReturnType.PreviousSetupStillInProgress & 0xFF, setup.Run(Silent + " /WaitForInstallationInProgress"));
                     Registry.LocalMachine.DeleteSubKeyTree(inProgress);
 
                     Registry.LocalMachine.CreateSubKey(rebootRequired).Dispose();
-                    Assert.Equal(65561 & 0xFF, setup.Run(Silent + " /WaitForPendingRestart"));
+                    Assert.Equal((int)EExitReturnType.PreviousInstallationPendingRestart & 0xFF, setup.Run(Silent + " /WaitForPendingRestart"));
                     Registry.LocalMachine.DeleteSubKeyTree(rebootRequired);
 
                     Assert.Equal(0, setup.Run(Silent + " /WaitForInstallationInProgress /WaitForPendingRestart"));
@@ -210,7 +211,7 @@ namespace XCT.Tests.P003_Bootstrapper
         {
             using (var setup = new SetupRunner(new string('p', 200) + Path.DirectorySeparatorChar + new string('q', 60)))
             {
-                Assert.Equal(65553 & 0xFF, setup.Run(Silent));   // MaxPathExceeded
+                Assert.Equal((int)EExitReturnType.PathLengthsMustNotExceedMaxPath & 0xFF, setup.Run(Silent));
             }
         }
 

@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using Dorsavel.Genesis.BootstrapperConfiguration;
+using DORSAVEL.GENESIS.Bootstrapper.Interfaces;
 using Microsoft.Win32;
 using Xunit;
 
@@ -52,7 +53,7 @@ namespace XCT.Tests.P003_Bootstrapper
         }
 
         [Theory]
-        [InlineData("/silent /NoRestart /SkipOSCheck", 65538)]                   // EULA not accepted
+        [InlineData("/silent /NoRestart /SkipOSCheck", (int)EExitReturnType.SilentInstallAbortedWithoutEnforceEulaAccept)]   // EULA not accepted
         [InlineData("/silent /verysilent /EULAAccepted /NoRestart", 65572)]      // both silent switches
         [InlineData("/silent /EULAAccepted /NoRestart /AllowRestart", 65549)]    // contradicting restart switches
         public void SilentRunsEndWithTheirExitCodes(string arguments, int exitCode)
