@@ -114,7 +114,7 @@ namespace Dorsavel.PerformanceLogger {
             _Mutex.WaitOne();
             try {
 
-                bool firstInit = false;
+                bool alreadyInitialized = false;
 
                 // If the first log write fails, Initialize returns false before any state is
                 // changed.
@@ -129,9 +129,8 @@ namespace Dorsavel.PerformanceLogger {
                 if (_PerformanceLogItems != null) {
                     Logger.LogInfo("PerformanceLogger has already been initialized new items will be added to existing configuration");
                     // The flag is set when a configuration already exists, so existing ids and
-                    // running measurements are kept and only new ids are added. The name reads the
-                    // opposite way.
-                    firstInit = true;
+                    // running measurements are kept and only new ids are added.
+                    alreadyInitialized = true;
                 }
 
                 if (!readConfigFile(ConfigFilePath, SchemaFilePath)) {
@@ -144,7 +143,7 @@ namespace Dorsavel.PerformanceLogger {
                 _isLoggerActive = _PerformanceLogItems.LogActive;
                 PerformanceLogItemsItem[] configItems = _PerformanceLogItems.Item ?? new PerformanceLogItemsItem[0];
 
-                if (!firstInit) {
+                if (!alreadyInitialized) {
                     // Only for a first initialization; on later calls the dictionary keeps earlier
                     // entries. A file with no Item elements gives an empty item list.
                     _IdToComment = new Dictionary<string, string>(configItems.Length);
@@ -160,7 +159,7 @@ namespace Dorsavel.PerformanceLogger {
                     }
                 }
 
-                if (!firstInit) {
+                if (!alreadyInitialized) {
                     _IdToStartTime = new Dictionary<string, DateTime>();
                 }
 
