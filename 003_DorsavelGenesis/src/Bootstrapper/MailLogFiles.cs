@@ -290,8 +290,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
         [SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes", Justification = "It is not designed to throw an exception.")]
         public static bool PackAndSendLogs()
         {
-            // Despite its name, DoNotSendLogs returns true when a mail should be sent.
-            if (!DoNotSendLogs())
+            if (!ShouldSendLogs())
             {
                 return false;
             }
@@ -436,7 +435,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
         /// Returns true only if every check allows a mail; the order matters little because any
         /// failed check vetoes it.
         /// </summary>
-        private static bool DoNotSendLogs()
+        private static bool ShouldSendLogs()
         {
             // Don't send any mail for dryrun action.
             if (((GlobalVariables)BootstrapperLogic.Instance.GlobalVariables).DryRun || ((GlobalVariables)BootstrapperLogic.Instance.GlobalVariables).SystemTest)

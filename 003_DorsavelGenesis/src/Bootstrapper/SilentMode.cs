@@ -399,9 +399,8 @@ namespace DORSAVEL.GENESIS.Bootstrapper
         {
             var restartStarted = false;
 
-            // Despite its name, IsRebootNeeded returns true when no restart should happen: on a
-            // failing code, or when no restart flag is set.
-            if (IsRebootNeeded(silentInstallationErrorCode))
+            // True on a failing code, or when no restart flag is set.
+            if (IsRebootNotNeeded(silentInstallationErrorCode))
             {
                 return restartStarted;
             }
@@ -499,7 +498,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
             }
         }
 
-        private static bool IsRebootNeeded(int silentInstallationErrorCode)
+        private static bool IsRebootNotNeeded(int silentInstallationErrorCode)
         {
             // Example: Success with both restart flags false returns true (no restart), and
             // PackageBlocksSetup returns true whatever the flags are.
