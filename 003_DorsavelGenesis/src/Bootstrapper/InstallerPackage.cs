@@ -656,7 +656,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
 
             // retVal starts at 0 and only becomes non-zero through the post-install result or an
             // exception. A package that needs no install therefore returns true.
-            return retVal == (int)ErrorCode.OK;
+            return retVal == ErrorCode.OK;
         }
 
         private bool HandleUninstallPreviousSharedResult(EUninstallPreviousVersionResult uninstallPreviousSharedResult, InstallationProgressPage ipp)
@@ -672,7 +672,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
                 // was removed successfully.
                 int returnCode = Installer.Instance.InstallPackage(this);
 
-                if (returnCode != (int)ErrorCode.OK)
+                if (returnCode != ErrorCode.OK)
                 {
                     this.NotifyFailedPackageExecution(ipp, returnCode);
 
@@ -715,7 +715,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
 
         private int GetResultOfPostInstall(InstallationProgressPage ipp)
         {
-            int retVal = (int)ErrorCode.OK;
+            int retVal = ErrorCode.OK;
 
             // Every failing feature is logged and notified, not just the first one. The result
             // stays -1 if any of them failed.
@@ -755,12 +755,12 @@ namespace DORSAVEL.GENESIS.Bootstrapper
         {
             // An error code that is already set is kept. UnknownError fills in only when nothing
             // more specific was recorded.
-            if (BootstrapperLogic.Instance.GlobalVariables.GlobalErrorCode == (int)ErrorCode.OK)
+            if (BootstrapperLogic.Instance.GlobalVariables.GlobalErrorCode == ErrorCode.OK)
             {
-                BootstrapperLogic.Instance.GlobalVariables.GlobalErrorCode = (int)ErrorCode.UnknownError;
+                BootstrapperLogic.Instance.GlobalVariables.GlobalErrorCode = ErrorCode.UnknownError;
             }
 
-            int retVal = (int)BootstrapperLogic.Instance.GlobalVariables.GlobalErrorCode;
+            int retVal = BootstrapperLogic.Instance.GlobalVariables.GlobalErrorCode;
             LogWriter.WriteLogError(
                 "Installation caused an exception. Error Code:" + retVal.ToString(),
                 e);
@@ -994,7 +994,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
                 {
                     Installer.CacheData(this);
                     int ret = Installer.RepairPackage(this);
-                    if (ret != (int)ErrorCode.OK)
+                    if (ret != ErrorCode.OK)
                     {
                         if (ipp != null)
                         {
@@ -1017,7 +1017,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
 
                         // This is always false at this point, because the surrounding branch only
                         // runs on failure.
-                        return ret == (int)ErrorCode.OK;
+                        return ret == ErrorCode.OK;
                     }
 
                     iprm.RegisterPackage(this);
@@ -1039,18 +1039,18 @@ namespace DORSAVEL.GENESIS.Bootstrapper
             }
             catch (Exception e)
             {
-                if (BootstrapperLogic.Instance.GlobalVariables.GlobalErrorCode == (int)ErrorCode.OK)
+                if (BootstrapperLogic.Instance.GlobalVariables.GlobalErrorCode == ErrorCode.OK)
                 {
-                    BootstrapperLogic.Instance.GlobalVariables.GlobalErrorCode = (int)ErrorCode.UnknownError;
+                    BootstrapperLogic.Instance.GlobalVariables.GlobalErrorCode = ErrorCode.UnknownError;
                 }
 
-                retVal = (int)BootstrapperLogic.Instance.GlobalVariables.GlobalErrorCode;
+                retVal = BootstrapperLogic.Instance.GlobalVariables.GlobalErrorCode;
                 LogWriter.WriteLogError(
                     "Repair caused an exception. Error Code:" + retVal.ToString(),
                     e);
             }
 
-            return retVal == (int)ErrorCode.OK;
+            return retVal == ErrorCode.OK;
         }
 
         private bool DoesItSatisfySelectiveRepair(ESelectiveInstallType selectiveInstallType)
@@ -1107,7 +1107,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
                             return EUninstallPreviousVersionResult.ExecutedButHigherVersionInstalled;
                         }
 
-                        if (returnCode != (int)ErrorCode.OK)
+                        if (returnCode != ErrorCode.OK)
                         {
                             // The installer's code is published globally so that callers which
                             // read GlobalErrorCode report the real failure instead of a generic
@@ -1179,12 +1179,12 @@ namespace DORSAVEL.GENESIS.Bootstrapper
                     {
                         if (!feature.UninstallDependencies(page))
                         {
-                            if (BootstrapperLogic.Instance.GlobalVariables.GlobalErrorCode == (int)ErrorCode.OK)
+                            if (BootstrapperLogic.Instance.GlobalVariables.GlobalErrorCode == ErrorCode.OK)
                             {
-                                BootstrapperLogic.Instance.GlobalVariables.GlobalErrorCode = (int)ErrorCode.UnknownError;
+                                BootstrapperLogic.Instance.GlobalVariables.GlobalErrorCode = ErrorCode.UnknownError;
                             }
 
-                            retVal = (int)BootstrapperLogic.Instance.GlobalVariables.GlobalErrorCode;
+                            retVal = BootstrapperLogic.Instance.GlobalVariables.GlobalErrorCode;
                         }
                     }
 
@@ -1192,16 +1192,16 @@ namespace DORSAVEL.GENESIS.Bootstrapper
                     // children.
                     if (string.IsNullOrEmpty(this.UninstallationCommand))
                     {
-                        return retVal == (int)ErrorCode.OK;
+                        return retVal == ErrorCode.OK;
                     }
 
                     // handle dependent packages
                     if (!this.UninstallLinkedChildPackages(page))
                     {
-                        retVal = (int)BootstrapperLogic.Instance.GlobalVariables.GlobalErrorCode;
+                        retVal = BootstrapperLogic.Instance.GlobalVariables.GlobalErrorCode;
                     }
 
-                    return retVal == (int)ErrorCode.OK;
+                    return retVal == ErrorCode.OK;
                 }
 
                 InstallationProgressMonitor.ScheduleNextPackage(this);
@@ -1226,7 +1226,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
                 // Actual Msi/Exe call and reference counting
                 int returnCode = Installer.Instance.UninstallPackage(this);
 
-                if (returnCode != (int)ErrorCode.OK)
+                if (returnCode != ErrorCode.OK)
                 {
                     if (ipp != null)
                     {
@@ -1262,7 +1262,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
 
                     // On a real failure this returns false. With the accepted 1619 code it returns
                     // true, but without the cleanup below.
-                    return retVal == (int)ErrorCode.OK;
+                    return retVal == ErrorCode.OK;
                 }
 
                 InstallationProgressMonitor.UpdatePackageInfo(this);
@@ -1279,12 +1279,12 @@ namespace DORSAVEL.GENESIS.Bootstrapper
                 {
                     if (!feature.Uninstall(page))
                     {
-                        if (BootstrapperLogic.Instance.GlobalVariables.GlobalErrorCode == (int)ErrorCode.OK)
+                        if (BootstrapperLogic.Instance.GlobalVariables.GlobalErrorCode == ErrorCode.OK)
                         {
-                            BootstrapperLogic.Instance.GlobalVariables.GlobalErrorCode = (int)ErrorCode.UnknownError;
+                            BootstrapperLogic.Instance.GlobalVariables.GlobalErrorCode = ErrorCode.UnknownError;
                         }
 
-                        retVal = (int)BootstrapperLogic.Instance.GlobalVariables.GlobalErrorCode;
+                        retVal = BootstrapperLogic.Instance.GlobalVariables.GlobalErrorCode;
                         LogWriter.WriteLogError("Uninstallation of the features caused an error. Error Code:" + retVal.ToString());
                     }
                 }
@@ -1293,24 +1293,24 @@ namespace DORSAVEL.GENESIS.Bootstrapper
                 // install order.
                 if (!this.UninstallLinkedChildPackages(page))
                 {
-                    retVal = (int)BootstrapperLogic.Instance.GlobalVariables.GlobalErrorCode;
+                    retVal = BootstrapperLogic.Instance.GlobalVariables.GlobalErrorCode;
                     LogWriter.WriteLogError("Uninstallation of direct dependency caused an error. Error Code:" + retVal.ToString());
                 }
             }
             catch (Exception e)
             {
-                if (BootstrapperLogic.Instance.GlobalVariables.GlobalErrorCode == (int)ErrorCode.OK)
+                if (BootstrapperLogic.Instance.GlobalVariables.GlobalErrorCode == ErrorCode.OK)
                 {
-                    BootstrapperLogic.Instance.GlobalVariables.GlobalErrorCode = (int)ErrorCode.UnknownError;
+                    BootstrapperLogic.Instance.GlobalVariables.GlobalErrorCode = ErrorCode.UnknownError;
                 }
 
-                retVal = (int)BootstrapperLogic.Instance.GlobalVariables.GlobalErrorCode;
+                retVal = BootstrapperLogic.Instance.GlobalVariables.GlobalErrorCode;
                 LogWriter.WriteLogError(
                     "Uninstallation caused an exception. Error Code:" + retVal.ToString(),
                     e);
             }
 
-            return retVal == (int)ErrorCode.OK;
+            return retVal == ErrorCode.OK;
         }
 
         /// <summary>
@@ -2773,17 +2773,17 @@ namespace DORSAVEL.GENESIS.Bootstrapper
                 {
                     if (!instPack.Uninstall(page))
                     {
-                        if (BootstrapperLogic.Instance.GlobalVariables.GlobalErrorCode == (int)ErrorCode.OK)
+                        if (BootstrapperLogic.Instance.GlobalVariables.GlobalErrorCode == ErrorCode.OK)
                         {
-                            BootstrapperLogic.Instance.GlobalVariables.GlobalErrorCode = (int)ErrorCode.UnknownError;
+                            BootstrapperLogic.Instance.GlobalVariables.GlobalErrorCode = ErrorCode.UnknownError;
                         }
 
-                        retVal = (int)BootstrapperLogic.Instance.GlobalVariables.GlobalErrorCode;
+                        retVal = BootstrapperLogic.Instance.GlobalVariables.GlobalErrorCode;
                     }
                 }
             }
 
-            return retVal == (int)ErrorCode.OK;
+            return retVal == ErrorCode.OK;
         }
     }
 }

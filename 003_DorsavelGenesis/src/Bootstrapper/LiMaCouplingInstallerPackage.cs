@@ -117,7 +117,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
                 // recorded.
                 if (BootstrapperLogic.Instance.GlobalVariables.GlobalErrorCode == 0)
                 {
-                    BootstrapperLogic.Instance.GlobalVariables.GlobalErrorCode = (int)ErrorCode.UnknownError;
+                    BootstrapperLogic.Instance.GlobalVariables.GlobalErrorCode = ErrorCode.UnknownError;
                 }
 
                 installationErrorCode = BootstrapperLogic.Instance.GlobalVariables.GlobalErrorCode;
@@ -174,7 +174,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
             {
                 if (BootstrapperLogic.Instance.GlobalVariables.GlobalErrorCode == 0)
                 {
-                    BootstrapperLogic.Instance.GlobalVariables.GlobalErrorCode = (int)ErrorCode.UnknownError;
+                    BootstrapperLogic.Instance.GlobalVariables.GlobalErrorCode = ErrorCode.UnknownError;
                 }
 
                 errorCode = BootstrapperLogic.Instance.GlobalVariables.GlobalErrorCode;
