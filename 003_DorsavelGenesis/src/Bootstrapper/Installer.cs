@@ -109,7 +109,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
         /// </summary>
         private static int Evaluate(InstallerPackage package, int returnCode, Func<global::Utilities.Common.IErrorCode, bool> appliesNow)
         {
-            if (returnCode != 0 && package.RebootErrorCodes?.Any(code => code.Code == returnCode && appliesNow(code)) == true)
+            if (returnCode != ErrorCode.OK && package.RebootErrorCodes?.Any(code => code.Code == returnCode && appliesNow(code)) == true)
             {
                 LogWriter.WriteLogInfo("'" + package.DisplayName + "' returned " + returnCode + ": it needs a restart.");
                 package.RebootRequested = true;
@@ -118,13 +118,13 @@ namespace DORSAVEL.GENESIS.Bootstrapper
                     BootstrapperLogic.Instance.GlobalVariables.RestartNeededAfterInstall = true;
                 }
 
-                return 0;
+                return ErrorCode.OK;
             }
 
-            if (returnCode != 0 && package.IgnorableErrorCodes?.Any(code => code.Code == returnCode && appliesNow(code)) == true)
+            if (returnCode != ErrorCode.OK && package.IgnorableErrorCodes?.Any(code => code.Code == returnCode && appliesNow(code)) == true)
             {
                 LogWriter.WriteLogWarning("'" + package.DisplayName + "' returned " + returnCode + ", which it lists as ignorable.");
-                return 0;
+                return ErrorCode.OK;
             }
 
             return returnCode;
@@ -133,7 +133,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
         /// <summary>A previous version of a shared package is left to Windows Installer's upgrade; 0 = go on.</summary>
         internal int UninstallPreviousVersion(InstallerPackage package, IBootstrapperConfiguration configuration)
         {
-            return 0;
+            return ErrorCode.OK;
         }
 
         internal static bool ShallPackageBeInstalled(IInstallerPackage package)
@@ -204,14 +204,14 @@ namespace DORSAVEL.GENESIS.Bootstrapper
         /// <summary>Runs an older setup.exe silently to remove its product.</summary>
         internal static bool UninstallBootstrapperFile(string bootstrapperPath, bool dryRun, out int exitCode)
         {
-            exitCode = 0;
+            exitCode = ErrorCode.OK;
             if (dryRun)
             {
                 return true;
             }
 
             exitCode = RunCommand(bootstrapperPath, "/uninstall /verysilent");
-            return exitCode == 0;
+            return exitCode == ErrorCode.OK;
         }
 
         private static string ValueOf(IInstallerPackage package, string name)
@@ -224,7 +224,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
 
         private static int ErrorOf(IGlobalVariables globalVariables)
         {
-            return globalVariables.GlobalErrorCode != 0 ? globalVariables.GlobalErrorCode : ErrorCode.UnknownError;
+            return globalVariables.GlobalErrorCode != ErrorCode.OK ? globalVariables.GlobalErrorCode : ErrorCode.UnknownError;
         }
 
         private static string PackageFile(InstallerPackage package, string command)

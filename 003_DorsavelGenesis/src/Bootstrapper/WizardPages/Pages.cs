@@ -319,7 +319,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
 
         protected override string SubHeadlineText => string.Format(
             System.Globalization.CultureInfo.CurrentCulture,
-            GetLocalisedString("SubHeadlineComplete" + (GlobalVariables.GlobalErrorCode == 0 ? Mode : Mode.Replace("UnInstall", "Uninstall") + "Interrupted") + ".Text"),
+            GetLocalisedString("SubHeadlineComplete" + (GlobalVariables.GlobalErrorCode == ErrorCode.OK ? Mode : Mode.Replace("UnInstall", "Uninstall") + "Interrupted") + ".Text"),
             GlobalVariables.ProductName,
             // The full path of the installation folder: Program Files by default, which Mono leaves empty (the root then).
             Path.GetFullPath(InternalGlobalVariables.InstallationPath + Path.DirectorySeparatorChar));
@@ -329,7 +329,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
         public override void Initialize()
         {
             string mode = Mode == "UnInstall" ? "Uninstall" : Mode;
-            labelResult.Text = GlobalVariables.GlobalErrorCode == 0
+            labelResult.Text = GlobalVariables.GlobalErrorCode == ErrorCode.OK
                 ? string.Format(System.Globalization.CultureInfo.CurrentCulture, GetLocalisedString(mode + "Successful.Text"), GlobalVariables.ProductName)
                 : string.Format(System.Globalization.CultureInfo.CurrentCulture, GetLocalisedString(mode + "Failed.Text"), GlobalVariables.ProductName, ErrorCode.TranslateErrorCode(GlobalVariables.GlobalErrorCode))
                   + Environment.NewLine + string.Join(Environment.NewLine, BootstrapperConfiguration.FailureMessages);
