@@ -578,7 +578,7 @@ namespace Solrolin.GUI.Logging.AdvancedLoggingCtrl
 				// manager, which throws if the node is missing; doing it twice registers twice.
 				if (value == true)
 				{
-					FrameworkApplication.Instance.GetLoggingManager().AddObserver(LogServiceID, (ILogObserver) this);
+					FrameworkApplication.Instance.GetLoggingManager().AddObserver(LogServiceID, this);
 
 				    m_EventsManager = (ITrackingEventsManager)FrameworkApplication.Instance.GetExtensionManager().
 						GetNode("Application.TrackingEventsManager").CreateInstance(ErrorPolicy.ThrowException);
