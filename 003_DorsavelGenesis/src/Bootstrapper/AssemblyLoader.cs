@@ -21,7 +21,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
         public static Assembly LoadAssembly(string asmPath)
         {
             // Neither the version nor the references are checked.
-            return LoadAssembly(asmPath, (Version)null, 0, null);
+            return LoadAssembly(asmPath, null, 0, null);
         }
 
         /// <summary>
@@ -44,7 +44,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
         /// <returns>loaded assembly</returns>
         public static Assembly LoadAssembly(string asmPath, AssemblyName asmName)
         {
-            return LoadAssembly(asmPath, (Version)null, 0, asmName);
+            return LoadAssembly(asmPath, null, 0, asmName);
         }
 
         /// <summary>

@@ -44,31 +44,31 @@ namespace DORSAVEL.GENESIS.Bootstrapper
                 fileVersionCheck.Deserialize(newCheck);
                 // Every check starts as NotAvailable, so a check that is never executed counts
                 // against availability. Configuration types not listed here are silently ignored.
-                this.AvailabilityChecks.Add((Check)fileVersionCheck, EAvailabilityCheckResult.NotAvailable);
+                this.AvailabilityChecks.Add(fileVersionCheck, EAvailabilityCheckResult.NotAvailable);
             }
             else if (newCheck is Dorsavel.Genesis.BootstrapperConfiguration.CheckMsiProductVersion)
             {
                 MSIProductVersionCheck productVersionCheck = new MSIProductVersionCheck();
                 productVersionCheck.Deserialize(newCheck);
-                this.AvailabilityChecks.Add((Check)productVersionCheck, EAvailabilityCheckResult.NotAvailable);
+                this.AvailabilityChecks.Add(productVersionCheck, EAvailabilityCheckResult.NotAvailable);
             }
             else if (newCheck is Dorsavel.Genesis.BootstrapperConfiguration.CheckPathExistence)
             {
                 PathExistanceCheck existanceCheck = new PathExistanceCheck(this.Package);
                 existanceCheck.Deserialize(newCheck);
-                this.AvailabilityChecks.Add((Check)existanceCheck, EAvailabilityCheckResult.NotAvailable);
+                this.AvailabilityChecks.Add(existanceCheck, EAvailabilityCheckResult.NotAvailable);
             }
             else if(newCheck is Dorsavel.Genesis.BootstrapperConfiguration.CheckRegistryKeyValue)
             {
                 RegistryCheck registryCheck = new RegistryCheck(this.Package);
                 registryCheck.Deserialize(newCheck);
-                this.AvailabilityChecks.Add((Check)registryCheck, EAvailabilityCheckResult.NotAvailable);
+                this.AvailabilityChecks.Add(registryCheck, EAvailabilityCheckResult.NotAvailable);
             }
             else if (newCheck is Dorsavel.Genesis.BootstrapperConfiguration.CheckMsiProductInstalledByRange)
             {
                 CheckMsiProductInstalledByRange productVersionCheck = new CheckMsiProductInstalledByRange();
                 productVersionCheck.Deserialize(newCheck);
-                this.AvailabilityChecks.Add((Check)productVersionCheck, EAvailabilityCheckResult.NotAvailable);
+                this.AvailabilityChecks.Add(productVersionCheck, EAvailabilityCheckResult.NotAvailable);
             }
         }
 
@@ -156,16 +156,16 @@ namespace DORSAVEL.GENESIS.Bootstrapper
 
             if (result == ECheckResult.Succeeded)
             {
-                this.AvailabilityChecks[(Check)check] = EAvailabilityCheckResult.Available;
+                this.AvailabilityChecks[check] = EAvailabilityCheckResult.Available;
                 LogWriter.WriteLogInfo("The component '" + this.Package.DisplayNameInEnglishWithVersionLabel + "' is already installed. Found Installation with Product Code '" + check.MSIProductCode + "'.");
             }
             else
             {
-                this.AvailabilityChecks[(Check)check] = EAvailabilityCheckResult.NotAvailable;
+                this.AvailabilityChecks[check] = EAvailabilityCheckResult.NotAvailable;
                 LogWriter.WriteLogInfo("The component '" + this.Package.DisplayNameInEnglishWithVersionLabel + "' is not installed. ");
             }
 
-            return this.AvailabilityChecks[(Check)check];
+            return this.AvailabilityChecks[check];
         }
 
         private EAvailabilityCheckResult ExecuteCheck(CheckMsiProductInstalledByRange check)
@@ -177,16 +177,16 @@ namespace DORSAVEL.GENESIS.Bootstrapper
 
             if (result == ECheckResult.Succeeded)
             {
-                this.AvailabilityChecks[(Check)check] = EAvailabilityCheckResult.Available;
+                this.AvailabilityChecks[check] = EAvailabilityCheckResult.Available;
                 LogWriter.WriteLogInfo("The component '" + this.Package.DisplayNameInEnglishWithVersionLabel + "' is already installed. Found Installation with Upgrade Code '" + check.MsiUpgradeCode + "'.");
             }
             else
             {
-                this.AvailabilityChecks[(Check)check] = EAvailabilityCheckResult.NotAvailable;
+                this.AvailabilityChecks[check] = EAvailabilityCheckResult.NotAvailable;
                 LogWriter.WriteLogInfo("The component '" + this.Package.DisplayNameInEnglishWithVersionLabel + "' is not installed. ");
             }
 
-            return this.AvailabilityChecks[(Check)check];
+            return this.AvailabilityChecks[check];
         }
 
         private EAvailabilityCheckResult ExecuteCheck(FileVersionCheck check)
@@ -198,17 +198,17 @@ namespace DORSAVEL.GENESIS.Bootstrapper
 
             if (result == ECheckResult.Succeeded)
             {
-                this.AvailabilityChecks[(Check)check] = EAvailabilityCheckResult.Available;
+                this.AvailabilityChecks[check] = EAvailabilityCheckResult.Available;
                 // ActualFileVersionInfo is read only on success, where the checked file was found.
                 LogWriter.WriteLogInfo("The component '" + this.Package.DisplayNameWithVersionLabel + "' is already installed. The file version is '" + check.ActualFileVersionInfo.FileVersion + "'.");
             }
             else
             {
-                this.AvailabilityChecks[(Check)check] = EAvailabilityCheckResult.NotAvailable;
+                this.AvailabilityChecks[check] = EAvailabilityCheckResult.NotAvailable;
                 LogWriter.WriteLogInfo("The component '" + this.Package.DisplayNameWithVersionLabel + "' is not installed. ");
             }
 
-            return this.AvailabilityChecks[(Check)check];
+            return this.AvailabilityChecks[check];
         }
 
         private EAvailabilityCheckResult ExecuteCheck(PathExistanceCheck check)
@@ -219,16 +219,16 @@ namespace DORSAVEL.GENESIS.Bootstrapper
             // other than Succeeded means not available.
             if (check.Result == ECheckResult.Succeeded)
             {
-                this.AvailabilityChecks[(Check)check] = EAvailabilityCheckResult.Available;
+                this.AvailabilityChecks[check] = EAvailabilityCheckResult.Available;
                 LogWriter.WriteLogInfo("The component '" + this.Package.DisplayNameWithVersionLabel + "' is already installed. The file/path '" + check.Path + "' exist");
             }
             else
             {
-                this.AvailabilityChecks[(Check)check] = EAvailabilityCheckResult.NotAvailable;
+                this.AvailabilityChecks[check] = EAvailabilityCheckResult.NotAvailable;
                 LogWriter.WriteLogInfo("The component '" + this.Package.DisplayNameWithVersionLabel + "' is not installed. The file/path '" + check.Path + "' does not exist.");
             }
 
-            return this.AvailabilityChecks[(Check)check];
+            return this.AvailabilityChecks[check];
         }
 
         // overall cehck availability:

@@ -418,7 +418,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
                         return parseDefaultSettingsReturnCode;
                     }
 
-                    BootstrapperConfiguration = new BootstrapperConfiguration((Dorsavel.Genesis.BootstrapperConfiguration.Configuration)null, newDefaultSettings);
+                    BootstrapperConfiguration = new BootstrapperConfiguration(null, newDefaultSettings);
                     pageContainer = new PageContainer();
                     pageContainer.Add(typeof(HelpPage));
                     return RunInGUIMode();

@@ -493,7 +493,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
                 object value = null;
                 if (subKey != null)
                 {
-                    value = subKey.GetValue(this.KeyName, notFoundIdx) as object;
+                    value = subKey.GetValue(this.KeyName, notFoundIdx);
                 }
 
                 // Any stored value whose text equals the sentinel is also reported as missing.

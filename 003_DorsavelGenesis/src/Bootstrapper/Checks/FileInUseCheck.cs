@@ -23,7 +23,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper.Checks
             this.FileName = file.fileName;
             this.FilePath = file.filePath;
             // Config value 0 maps to Success; any other value maps to Error.
-            this.ResultIfCheckNotExecutable = (int)file.resultIfCheckNotExecutable == 0 ?
+            this.ResultIfCheckNotExecutable = file.resultIfCheckNotExecutable == 0 ?
                 ECheckResult.Success : ECheckResult.Error;
             base.Deserialize(rootDataModelObject);
         }
