@@ -40,7 +40,7 @@ namespace Dorsavel.Chap.CodingFramework.LogViewerCL
             // Values are cut off at 254 characters plus the terminating null, which also caps the
             // length of paths that can be read back.
             StringBuilder Value = new StringBuilder(255);
-            GetPrivateProfileString(sSectionName, sKeyName, DefaultValue, Value, (uint)255, Path);
+            GetPrivateProfileString(sSectionName, sKeyName, DefaultValue, Value, 255, Path);
             return Value.ToString();
         }
 
