@@ -362,7 +362,7 @@ namespace Dorsavel.Chap.CodingFramework.LogViewerGui
         protected override void OnRetrieveVirtualItem(RetrieveVirtualItemEventArgs e)
         {
             base.OnRetrieveVirtualItem(e);
-            e.Item = (ListViewItem)m_LineBuffer[e.ItemIndex].TruncateForDisplay();
+            e.Item = m_LineBuffer[e.ItemIndex].TruncateForDisplay();
         }
 
         private void localItemSelectionChanged(object sender, ListViewItemSelectionChangedEventArgs e)

@@ -202,7 +202,7 @@ namespace Dorsavel.Chap.CodingFramework.LogViewerGui
             rBNone.Checked = m_LoggingSettings.FilterType.TypeNone;
             UpdateCategoryCheckBoxCheckStates();
 
-            saveAsCSVDialog.FilterIndex = (int)m_Logger.CSVDelimiter;
+            saveAsCSVDialog.FilterIndex = m_Logger.CSVDelimiter;
             loadSuccess = DoLoad();
             if (loadSuccess)
             {
@@ -1298,7 +1298,7 @@ namespace Dorsavel.Chap.CodingFramework.LogViewerGui
                     if (listViewLogger.SelectedIndices.Count == 1)
                     {
                         listViewLogger.EnsureVisible(listViewLogger.SelectedIndices[0]);
-                        listViewLogger.FocusedItem = listViewLogger.Items[listViewLogger.SelectedIndices[0]] as ListViewItem;
+                        listViewLogger.FocusedItem = listViewLogger.Items[listViewLogger.SelectedIndices[0]];
                     }
 
                     // After a rebuild, the reference time returns to the first visible entry, and
