@@ -306,10 +306,10 @@ namespace Dorsavel.Base.Shared
 										  m_ResourceManger,
 										  category,
 										  messageId,
-										  (ILogContext)new LogContext(
-											AppDomain.CurrentDomain.FriendlyName,
-											System.Reflection.Assembly.GetCallingAssembly().GetName().Name,
-											GetCallingMethodString()));
+                                          new LogContext(
+                                            AppDomain.CurrentDomain.FriendlyName,
+                                            System.Reflection.Assembly.GetCallingAssembly().GetName().Name,
+                                            GetCallingMethodString()));
 
 			Logger.LogMessage(entry);
 		}
@@ -326,10 +326,10 @@ namespace Dorsavel.Base.Shared
 										  m_ResourceManger, 
 										  category,
 										  messageId,
-										  (ILogContext)new LogContext(
-											  AppDomain.CurrentDomain.FriendlyName, 
-											  System.Reflection.Assembly.GetCallingAssembly().GetName().Name,
-											  GetCallingMethodString()),
+                                          new LogContext(
+                                              AppDomain.CurrentDomain.FriendlyName,
+                                              System.Reflection.Assembly.GetCallingAssembly().GetName().Name,
+                                              GetCallingMethodString()),
 										  args);
 
 			Logger.LogMessage(entry);
