@@ -482,10 +482,10 @@ namespace Dorsavel.Base.UI.Framework.Help.HelpCore {
 				if (this.HelpOpeners.ContainsKey(helpFileExtensionUpper)) {
 					// We have a HelpOpener for this file
 					if(HelpConstants.DEFAULT_TOPIC.Equals(foundTopic)) {
-						((IHelpOpener)this.HelpOpeners[helpFileExtensionUpper]).OpenDefaultTopic(myAppInfo.HelpDirPath
+                        this.HelpOpeners[helpFileExtensionUpper].OpenDefaultTopic(myAppInfo.HelpDirPath
 						                                                                         + Path.DirectorySeparatorChar + localizedFileName);
 					} else {
-						((IHelpOpener)this.HelpOpeners[helpFileExtensionUpper]).OpenHelp(foundTopic,
+                        this.HelpOpeners[helpFileExtensionUpper].OpenHelp(foundTopic,
 						                                                                 myAppInfo.HelpDirPath
 						                                                                 + Path.DirectorySeparatorChar + localizedFileName);
 					}
