@@ -287,7 +287,7 @@ namespace Dorsavel.ETKA2LHandler
                 info.EcuAddressExtension = extensionValueElement.GetInteger(0);
                 // The extension is stored as a long but must fit a signed 16-bit range, for
                 // example -32768 to 32767.
-                if (info.EcuAddressExtension > (long) short.MaxValue ||
+                if (info.EcuAddressExtension > short.MaxValue ||
                     info.EcuAddressExtension < short.MinValue)
                 {
                     throw ErrorManager.CreateA2LError("Text.Measurement.EcuAddressExtensionOutOfRange",
@@ -386,7 +386,7 @@ namespace Dorsavel.ETKA2LHandler
                     // This ETK-specific extension is kept apart from the A2L ECU_ADDRESS_EXTENSION
                     // and has the same 16-bit range check.
                     info.EtkEcuAddressExtension = adxElement.GetInteger(0);
-                    if ((info.EtkEcuAddressExtension > (long) short.MaxValue) ||
+                    if ((info.EtkEcuAddressExtension > short.MaxValue) ||
                         (info.EtkEcuAddressExtension < short.MinValue))
                     {
                         throw ErrorManager.CreateA2LError("Text.Measurement.EtkEcuAddressExtensionOutOfRange",

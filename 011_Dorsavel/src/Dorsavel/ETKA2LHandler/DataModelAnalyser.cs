@@ -264,7 +264,7 @@ namespace Dorsavel.ETKA2LHandler
 			{
 				// Reference comparison excludes only the exact source object, so an identical copy
 				// elsewhere in the model is still added.
-				if ((object)current != (object)traceWindow)
+				if (current != traceWindow)
 				{
 					if (CompareTraceConfig(traceWindow, current))
 					{

@@ -229,7 +229,7 @@ namespace Dorsavel.ETKA2LHandler
                     measurement.AppendChild(rastersNode);
                     foreach (uint withRaster in info.DefaultRasters)
                     {
-                        ulong rasterId = (ulong)withRaster;
+                        ulong rasterId = withRaster;
                         XmlNode rasterNode = measurementList.CreateElement("RASTER");
                         rastersNode.AppendChild(rasterNode);
                         rasterNode.InnerText = rasterId.ToString();
@@ -375,7 +375,7 @@ namespace Dorsavel.ETKA2LHandler
             {
                 // A transformer without a parser is enough to produce the schema, so this works
                 // even before any file has been loaded.
-                xmlTransformer = new XmlTransformer((A2LParser)null);
+                xmlTransformer = new XmlTransformer(null);
             }
             return xmlTransformer.GetCompleteModelSchema(amlVersion);
         }
@@ -573,7 +573,7 @@ namespace Dorsavel.ETKA2LHandler
                                     string errorText)
         {
             if (this.OnParsingError != null)
-                this.OnParsingError((string)pathName, (uint)line, (uint)column, (ParseErrorSeverity)severity, (uint)errorNo, (string)errorText);
+                this.OnParsingError(pathName, line, column, (ParseErrorSeverity)severity, errorNo, errorText);
 
             // Returns false to the parser for every error and every progress notification.
             return false;
@@ -582,7 +582,7 @@ namespace Dorsavel.ETKA2LHandler
         private bool OnProgressHandler(string pathName, uint line)
         {
             if (this.OnParsingProgress != null)
-                this.OnParsingProgress((string)pathName, (uint)line);
+                this.OnParsingProgress(pathName, line);
 
             return false;
         }
@@ -753,7 +753,7 @@ namespace Dorsavel.ETKA2LHandler
                 // BYPASS_METHODS at the end of ETK_XETK_DATA.
                 doc.SelectSingleNode("ETK_XETK_DATA").InsertBefore(bypassMethodsNode, doc.SelectSingleNode("ETK_XETK_DATA/DynamicParameters"));
                 bypassInfoMethodNode.ParentNode.RemoveChild(bypassInfoMethodNode);
-                XmlNode etkBypassinfoMethodNode = bypassMethodsNode.AppendChild((XmlNode)doc.CreateElement("ETK_BYPASS"));
+                XmlNode etkBypassinfoMethodNode = bypassMethodsNode.AppendChild(doc.CreateElement("ETK_BYPASS"));
                 etkBypassinfoMethodNode.AppendChild(bypassInfoMethodNode);
             }
 

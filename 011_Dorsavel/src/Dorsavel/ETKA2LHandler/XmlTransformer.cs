@@ -561,7 +561,7 @@ namespace Dorsavel.ETKA2LHandler
             // The same id selects both the stylesheet and the schema, and it matches section bit
             // 32.
             uint transformationId = 32;
-            this.transformedIfData = this.GetValidTransformation((XmlNode)xmlDoc, transformationId, transformationId);
+            this.transformedIfData = this.GetValidTransformation(xmlDoc, transformationId, transformationId);
             if (this.transformedIfData == null)
             {
                 throw ErrorManager.CreateA2LError("Text.DataModel.ValidationFailed", this.lastValidationError);
@@ -596,7 +596,7 @@ namespace Dorsavel.ETKA2LHandler
             {
                 XmlDocument xmlDoc = this.LoadGenericMemorySegmentSections();
                 uint transformationId = 2;
-                this.transformedMemorySegments = this.GetValidTransformation((XmlNode)xmlDoc, transformationId, transformationId);
+                this.transformedMemorySegments = this.GetValidTransformation(xmlDoc, transformationId, transformationId);
                 if (this.transformedMemorySegments == null)
                 {
                     throw ErrorManager.CreateA2LError("Text.DataModel.ValidationFailed", this.lastValidationError);
