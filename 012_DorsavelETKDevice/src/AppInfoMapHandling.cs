@@ -257,7 +257,7 @@ namespace Dorsavel.ETKDevice
         {
           DigitFactor = 100;
         }
-        baseID = Convert.ToUInt32(etkIDValue) * (uint)DigitFactor + Convert.ToUInt32(etkSubIDValue);
+        baseID = Convert.ToUInt32(etkIDValue) * DigitFactor + Convert.ToUInt32(etkSubIDValue);
         returnValue = baseID.ToString();
       }
       return returnValue;

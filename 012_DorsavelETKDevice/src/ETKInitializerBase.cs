@@ -934,11 +934,11 @@ namespace Dorsavel.ETKDevice
             ulong defaultRef = 0ul;
             if (firstDevices.Length > 0)
             {
-               defaultRef = (ulong)GetDeviceID(firstDevices[0]);
+               defaultRef = GetDeviceID(firstDevices[0]);
             }
             else if (secondDevices.Length > 0)
             {
-               defaultRef = (ulong)GetDeviceID(secondDevices[0]);
+               defaultRef = GetDeviceID(secondDevices[0]);
             }
 
             var xetkSelect = new Select();
@@ -1356,7 +1356,7 @@ namespace Dorsavel.ETKDevice
 
             CodeCheckPattern codeCheckPattern = new CodeCheckPatternClass();
             codeCheckPattern.StartAddress = etkModel.TP_BLOB.CODE_CHK.DATA_ADDRESS;
-            codeCheckPattern.Length = (ulong)etkModel.TP_BLOB.CODE_CHK.DATA_LENGTH;
+            codeCheckPattern.Length = etkModel.TP_BLOB.CODE_CHK.DATA_LENGTH;
             codeCheckPattern.Page = DatasetPage.DatasetPageRamActive;
             codeCheckPatterns[0] = codeCheckPattern;
 
