@@ -115,7 +115,7 @@ namespace WebInstaller.Common
                 resources.Add(resource.Id, resource);
                 // Skips Size bytes after each header, so the map format places each entry's data
                 // right after its header.
-                stream.Seek((long) resource.Size, SeekOrigin.Current);
+                stream.Seek(resource.Size, SeekOrigin.Current);
             }
             return true;
         }                
