@@ -41,7 +41,7 @@ namespace Solrolin.Framework.Core.Assemblies
       }
       catch (SecurityException ex)
       {
-        DefaultApplicationLog.AddEntry(string.Format((IFormatProvider) CultureInfo.InvariantCulture, "Call to unsecured member was stopped by code access security! {0}", (object) ex.Message), MessageType.Warning);
+        DefaultApplicationLog.AddEntry(string.Format(CultureInfo.InvariantCulture, "Call to unsecured member was stopped by code access security! {0}", ex.Message), MessageType.Warning);
         throw;
       }
     }
@@ -58,14 +58,14 @@ namespace Solrolin.Framework.Core.Assemblies
       // Only local file URIs are searched; other schemes are logged and skipped.
       if (!uri.IsFile)
       {
-        DefaultApplicationLog.AddEntry(string.Format((IFormatProvider) CultureInfo.InvariantCulture, "AssemblyResolver: Ignoring {0} because it's not a file", (object) path), MessageType.Debug);
+        DefaultApplicationLog.AddEntry(string.Format(CultureInfo.InvariantCulture, "AssemblyResolver: Ignoring {0} because it's not a file", path), MessageType.Debug);
       }
       else
       {
         // Each folder is added once, which also stops the recursive walk from revisiting a folder.
-        if (m_paths.ContainsKey((object) uri.ToString()))
+        if (m_paths.ContainsKey(uri.ToString()))
           return;
-        m_paths.Add((object) uri.ToString(), (object) null);
+        m_paths.Add(uri.ToString(), null);
         // Scans DLLs before descending, so a parent folder's assembly wins over a same-named one
         // in a subfolder.
         FindAssemblies(uri);
@@ -112,7 +112,7 @@ namespace Solrolin.Framework.Core.Assemblies
       catch (Exception)
       {
       }
-      return (Assembly) null;
+      return null;
     }
 
     /// <summary>
@@ -130,22 +130,22 @@ namespace Solrolin.Framework.Core.Assemblies
           try
           {
             Assembly assembly = Assembly.LoadFrom(path2);
-            if (assembly != (Assembly) null)
+            if (assembly != null)
             {
-              DefaultApplicationLog.AddEntry(string.Format((IFormatProvider) CultureInfo.InvariantCulture, "AssemblyResolver: Loaded assembly from path {0}", (object) path2), MessageType.Debug);
+              DefaultApplicationLog.AddEntry(string.Format(CultureInfo.InvariantCulture, "AssemblyResolver: Loaded assembly from path {0}", path2), MessageType.Debug);
               return assembly;
             }
           }
           catch (Exception ex)
           {
-            DefaultApplicationLog.AddEntry(string.Format((IFormatProvider) CultureInfo.InvariantCulture, "AssemblyResolver: Failed to load assembly from path {0} because of {1}", (object) path2, (object) ex.Message), MessageType.Debug);
+            DefaultApplicationLog.AddEntry(string.Format(CultureInfo.InvariantCulture, "AssemblyResolver: Failed to load assembly from path {0} because of {1}", path2, ex.Message), MessageType.Debug);
           }
         }
       }
       // Reached only when no folder held a loadable file; the AppDomain then reports the
       // resolution failure.
-      DefaultApplicationLog.AddEntry(string.Format((IFormatProvider) CultureInfo.InvariantCulture, "AssemblyResolver: No suitable assembly found for {0}", (object) str), MessageType.Debug);
-      return (Assembly) null;
+      DefaultApplicationLog.AddEntry(string.Format(CultureInfo.InvariantCulture, "AssemblyResolver: No suitable assembly found for {0}", str), MessageType.Debug);
+      return null;
     }
 
     /// <summary>Event zum Auflösen einer Assembly-Abhängigkeit.</summary>
@@ -153,7 +153,7 @@ namespace Solrolin.Framework.Core.Assemblies
 
     /// <summary>
     /// Event zum Auflösen einer Resource</summary>
-    private static Assembly OnResolveResource(object sender, ResolveEventArgs args) => (Assembly) null;
+    private static Assembly OnResolveResource(object sender, ResolveEventArgs args) => null;
 
     /// <summary>
     /// Methode zum automatischen Laden einer Assembly aus den bekannten Suchpfaden.
@@ -164,12 +164,12 @@ namespace Solrolin.Framework.Core.Assemblies
       // Satellite resource assemblies are never resolved here, which avoids a costly folder search
       // for every missing culture.
       if (name.Contains(".resources"))
-        return (Assembly) null;
-      Assembly assembly = (Assembly) null;
+        return null;
+      Assembly assembly = null;
       if (m_assemblies.ContainsKey(infos[0]))
         assembly = LoadFromName(infos);
       // Also covers the case where the indexed file failed to load.
-      if (assembly == (Assembly) null)
+      if (assembly == null)
         assembly = LoadFromPath(infos);
       return assembly;
     }

@@ -19,7 +19,7 @@ namespace Solrolin.Framework.Core.ExceptionHandling
     }
 
     public ExtensionNodeNotFoundException(string nodePath)
-      : base(string.Format((IFormatProvider) CultureInfo.InvariantCulture, "The requested node {0} could not be found.", (object) nodePath), "None of the loaded plug-ins created such a node in the extension manager.", "Check the spelling in plug-in configuration and the node request.\r\nMake sure the plug-in providing the path gets loaded.")
+      : base(string.Format(CultureInfo.InvariantCulture, "The requested node {0} could not be found.", nodePath), "None of the loaded plug-ins created such a node in the extension manager.", "Check the spelling in plug-in configuration and the node request.\r\nMake sure the plug-in providing the path gets loaded.")
     {
       // Only this overload records the path; the inner-exception overload leaves ExtensionNodePath
       // null.
@@ -27,7 +27,7 @@ namespace Solrolin.Framework.Core.ExceptionHandling
     }
 
     public ExtensionNodeNotFoundException(string nodePath, Exception innerException)
-      : base(string.Format((IFormatProvider) CultureInfo.InvariantCulture, "The requested node {0} could not be found.", (object) (nodePath ?? "???")), innerException)
+      : base(string.Format(CultureInfo.InvariantCulture, "The requested node {0} could not be found.", nodePath ?? "???"), innerException)
     {
     }
 
@@ -43,7 +43,7 @@ namespace Solrolin.Framework.Core.ExceptionHandling
     public override void GetObjectData(SerializationInfo info, StreamingContext context)
     {
       // Adds the path before the base data; the base class then adds reason and troubleshooting.
-      info.AddValue("m_extensionNodePath", (object) this.m_extensionNodePath);
+      info.AddValue("m_extensionNodePath", m_extensionNodePath);
       base.GetObjectData(info, context);
     }
 

@@ -36,12 +36,12 @@ namespace Solrolin.Framework.Core.ExceptionHandling
     /// built.
     /// </summary>
     public ExtensionPointAlreadyRegisteredException(string extension, IClassFactory classFactoryToRegister, IClassFactory classFactoryRegistered)
-      : base(string.Format((IFormatProvider) CultureInfo.InvariantCulture, "The extension '{0}' has already an extension point.", (object) extension), string.Format((IFormatProvider) CultureInfo.InvariantCulture, "The extension point is already registered by '{0}' - '{1}'.\r\nIt can not be registered twice by '{2}' - '{3}'.", new object[4]
+      : base(string.Format(CultureInfo.InvariantCulture, "The extension '{0}' has already an extension point.", extension), string.Format(CultureInfo.InvariantCulture, "The extension point is already registered by '{0}' - '{1}'.\r\nIt can not be registered twice by '{2}' - '{3}'.", new object[4]
       {
-        (object) (classFactoryRegistered != null ? classFactoryRegistered.GetType().ToString() : "???"),
-        (object) (classFactoryRegistered != null ? classFactoryRegistered.GetType().Assembly.Location : "???"),
-        (object) (classFactoryToRegister != null ? classFactoryToRegister.GetType().ToString() : "???"),
-        (object) (classFactoryToRegister != null ? classFactoryToRegister.GetType().Assembly.Location : "???")
+         classFactoryRegistered != null ? classFactoryRegistered.GetType().ToString() : "???",
+         classFactoryRegistered != null ? classFactoryRegistered.GetType().Assembly.Location : "???",
+         classFactoryToRegister != null ? classFactoryToRegister.GetType().ToString() : "???",
+         classFactoryToRegister != null ? classFactoryToRegister.GetType().Assembly.Location : "???"
       }), "Fix the double definitions at the plugin configuration.")
     {
       m_extension = extension;
@@ -64,11 +64,11 @@ namespace Solrolin.Framework.Core.ExceptionHandling
     [SecurityPermission(SecurityAction.Demand, SerializationFormatter = true)]
     public override void GetObjectData(SerializationInfo info, StreamingContext context)
     {
-      info.AddValue("m_extension", (object) m_extension);
+      info.AddValue("m_extension", m_extension);
       // Both factories are serialized as objects, so their runtime types must be serializable or
       // GetObjectData fails.
-      info.AddValue("m_classFactoryToRegister", (object) m_classFactoryToRegister);
-      info.AddValue("m_classFactoryRegistered", (object) m_classFactoryRegistered);
+      info.AddValue("m_classFactoryToRegister", m_classFactoryToRegister);
+      info.AddValue("m_classFactoryRegistered", m_classFactoryRegistered);
       base.GetObjectData(info, context);
     }
 

@@ -30,7 +30,7 @@ namespace Solrolin.Framework.Core.ExceptionHandling
     /// A null node is shown as "???" in the message.
     /// </summary>
     public ExtensionPointNotFoundException(IExtensionManagerNode node)
-      : base(string.Format((IFormatProvider) CultureInfo.InvariantCulture, "No extension point found in node: {0}", (object) (node != null ? node.ExtensionPath : "???")), "An extension point is required for the program to work properly", "Check if this is the right node path or \r\nmake sure the plug-in providing the node also provides an extension point for the node.\r\n")
+      : base(string.Format(CultureInfo.InvariantCulture, "No extension point found in node: {0}", node != null ? node.ExtensionPath : "???"), "An extension point is required for the program to work properly", "Check if this is the right node path or \r\nmake sure the plug-in providing the node also provides an extension point for the node.\r\n")
     {
     }
 

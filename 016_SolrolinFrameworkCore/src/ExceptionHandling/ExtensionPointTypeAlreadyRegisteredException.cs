@@ -35,10 +35,10 @@ namespace Solrolin.Framework.Core.ExceptionHandling
     /// libraries.
     /// </summary>
     public ExtensionPointTypeAlreadyRegisteredException(string extensionPointType, System.Type typeToRegister, System.Type typeRegistered)
-      : base(string.Format((IFormatProvider) CultureInfo.InvariantCulture, "The extension point type '{0}' is already registered.", (object) extensionPointType), string.Format((IFormatProvider) CultureInfo.InvariantCulture, "The extension point is already registered by '{0}'.\r\nIt can not be registered twice by '{1}'.", new object[2]
+      : base(string.Format(CultureInfo.InvariantCulture, "The extension point type '{0}' is already registered.", extensionPointType), string.Format(CultureInfo.InvariantCulture, "The extension point is already registered by '{0}'.\r\nIt can not be registered twice by '{1}'.", new object[2]
       {
-        (object) (typeRegistered != (System.Type) null ? typeRegistered.FullName : "???"),
-        (object) (typeToRegister != (System.Type) null ? typeToRegister.FullName : "???")
+         typeRegistered !=  null ? typeRegistered.FullName : "???",
+         typeToRegister !=  null ? typeToRegister.FullName : "???"
       }), "*) Fix double definitions of the typelibraries.\r\n*) Change the ExceptionPoint-Attribute of one the extension point types.")
     {
       m_extensionPointType = extensionPointType;
@@ -58,9 +58,9 @@ namespace Solrolin.Framework.Core.ExceptionHandling
     [SecurityPermission(SecurityAction.Demand, SerializationFormatter = true)]
     public override void GetObjectData(SerializationInfo info, StreamingContext context)
     {
-      info.AddValue("m_extensionPointType", (object) m_extensionPointType);
-      info.AddValue("m_typeToRegister", (object) m_typeToRegister);
-      info.AddValue("m_typeRegistered", (object) m_typeRegistered);
+      info.AddValue("m_extensionPointType", m_extensionPointType);
+      info.AddValue("m_typeToRegister", m_typeToRegister);
+      info.AddValue("m_typeRegistered", m_typeRegistered);
       // Base data is written last, after this class's own fields.
       base.GetObjectData(info, context);
     }

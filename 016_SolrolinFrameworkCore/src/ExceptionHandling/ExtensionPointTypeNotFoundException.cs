@@ -20,7 +20,7 @@ namespace Solrolin.Framework.Core.ExceptionHandling
     /// RegisterTypeLibrary and the plug-in configuration.
     /// </summary>
     public ExtensionPointTypeNotFoundException(string typeName)
-      : base(string.Format((IFormatProvider) CultureInfo.InvariantCulture, "{0} not registered.", (object) typeName), "No assembly registered before with a call to RegisterTypeLibrary ( ) contained an extension point of this type.", "Check the spelling in the plug-in configuration. The listed extension point may has the wrong key/name.\r\nMake sure the typelibrary holding an extension point of this type is listed in a plug-in configuration so it can be registered.")
+      : base(string.Format(CultureInfo.InvariantCulture, "{0} not registered.", typeName), "No assembly registered before with a call to RegisterTypeLibrary ( ) contained an extension point of this type.", "Check the spelling in the plug-in configuration. The listed extension point may has the wrong key/name.\r\nMake sure the typelibrary holding an extension point of this type is listed in a plug-in configuration so it can be registered.")
     {
     }
 
@@ -28,7 +28,7 @@ namespace Solrolin.Framework.Core.ExceptionHandling
     /// This overload leaves reason and troubleshooting as "N/A".
     /// </summary>
     public ExtensionPointTypeNotFoundException(string typeName, Exception innerException)
-      : base(string.Format((IFormatProvider) CultureInfo.InvariantCulture, "{0} not registered.", (object) typeName), innerException)
+      : base(string.Format(CultureInfo.InvariantCulture, "{0} not registered.", typeName), innerException)
     {
     }
 

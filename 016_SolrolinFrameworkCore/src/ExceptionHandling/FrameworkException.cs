@@ -94,8 +94,8 @@ namespace Solrolin.Framework.Core.ExceptionHandling
     {
       // Writes the two extra fields, then lets Exception add its own data; derived classes follow
       // the same order.
-      info.AddValue("m_reason", (object) this.m_reason);
-      info.AddValue("m_troubleshooting", (object) this.m_troubleshooting);
+      info.AddValue("m_reason", m_reason);
+      info.AddValue("m_troubleshooting", m_troubleshooting);
       base.GetObjectData(info, context);
     }
 
@@ -114,6 +114,6 @@ namespace Solrolin.Framework.Core.ExceptionHandling
     /// example, error "X" with the default constructors yields "Error: X", then "Reason:" and
     /// "Troubleshooting:" sections that each read "N/A".
     /// </summary>
-    public override string Message => string.Format((IFormatProvider) CultureInfo.InvariantCulture, "Error: {0}\r\n\r\nReason:\r\n{1}\r\n\r\nTroubleshooting:\r\n{2}", (object) base.Message, (object) this.m_reason, (object) this.m_troubleshooting);
+    public override string Message => string.Format(CultureInfo.InvariantCulture, "Error: {0}\r\n\r\nReason:\r\n{1}\r\n\r\nTroubleshooting:\r\n{2}", base.Message, m_reason, m_troubleshooting);
   }
 }

@@ -35,13 +35,13 @@ namespace Solrolin.Framework.Core.ExceptionHandling
     /// The constraint text becomes the Reason section of Message.
     /// </summary>
     public InvalidArgumentException(string parameter, string constraint, string troubleshooting, Exception innerException)
-      : base(string.Format((IFormatProvider) CultureInfo.InvariantCulture, "The parameter '{0}' has an invalid value", (object) parameter), constraint, troubleshooting, innerException)
+      : base(string.Format(CultureInfo.InvariantCulture, "The parameter '{0}' has an invalid value", parameter), constraint, troubleshooting, innerException)
     {
       this.m_parameter = parameter;
     }
 
     public InvalidArgumentException(string parameter, string constraint, string troubleshooting)
-      : base(string.Format((IFormatProvider) CultureInfo.InvariantCulture, "The parameter '{0}' has an invalid value", (object) parameter), constraint, troubleshooting)
+      : base(string.Format(CultureInfo.InvariantCulture, "The parameter '{0}' has an invalid value", parameter), constraint, troubleshooting)
     {
       this.m_parameter = parameter;
     }
@@ -51,7 +51,7 @@ namespace Solrolin.Framework.Core.ExceptionHandling
     /// Parameter.
     /// </summary>
     public InvalidArgumentException(ArgumentException exception)
-      : base(string.Format((IFormatProvider) CultureInfo.InvariantCulture, "The parameter '{0}' has an invalid value", (object) (exception != null ? exception.ParamName : "???")))
+      : base(string.Format(CultureInfo.InvariantCulture, "The parameter '{0}' has an invalid value", exception != null ? exception.ParamName : "???"))
     {
       this.m_parameter = exception?.ParamName;
     }
@@ -60,7 +60,7 @@ namespace Solrolin.Framework.Core.ExceptionHandling
     /// Null-argument variant; the troubleshooting text is fixed and the reason is "N/A".
     /// </summary>
     public InvalidArgumentException(ArgumentNullException exception)
-      : base(string.Format((IFormatProvider) CultureInfo.InvariantCulture, "The parameter '{0}' is null", (object) (exception != null ? exception.ParamName : "???")), "N/A", "The parameter must not be null")
+      : base(string.Format(CultureInfo.InvariantCulture, "The parameter '{0}' is null", exception != null ? exception.ParamName : "???"), "N/A", "The parameter must not be null")
     {
       this.m_parameter = exception?.ParamName;
     }
@@ -75,7 +75,7 @@ namespace Solrolin.Framework.Core.ExceptionHandling
     [SecurityPermission(SecurityAction.Demand, SerializationFormatter = true)]
     public override void GetObjectData(SerializationInfo info, StreamingContext context)
     {
-      info.AddValue("m_parameter", (object) this.m_parameter);
+      info.AddValue("m_parameter", m_parameter);
       base.GetObjectData(info, context);
     }
 

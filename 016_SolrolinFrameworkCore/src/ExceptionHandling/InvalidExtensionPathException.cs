@@ -19,7 +19,7 @@ namespace Solrolin.Framework.Core.ExceptionHandling
     /// differently if no extension manager is available yet.
     /// </summary>
     public InvalidExtensionPathException(string path)
-      : base(string.Format((IFormatProvider) CultureInfo.InvariantCulture, "\"{0}\" not allowed in extension manager node name: {1}", (object) FrameworkApplication.Instance.GetExtensionManager().Delimiter, (object) path), "Tree traversion may fail with such invalid node names.", string.Format((IFormatProvider) CultureInfo.InvariantCulture, "Choose a node name not containing \"{0}\"", (object) FrameworkApplication.Instance.GetExtensionManager().Delimiter))
+      : base(string.Format(CultureInfo.InvariantCulture, "\"{0}\" not allowed in extension manager node name: {1}", FrameworkApplication.Instance.GetExtensionManager().Delimiter, path), "Tree traversion may fail with such invalid node names.", string.Format(CultureInfo.InvariantCulture, "Choose a node name not containing \"{0}\"", FrameworkApplication.Instance.GetExtensionManager().Delimiter))
     {
     }
 

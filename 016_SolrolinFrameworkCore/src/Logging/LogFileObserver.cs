@@ -152,7 +152,7 @@ namespace Solrolin.Framework.Core.Logging
                 // Keeps the kept history clearly below the limit so shortening frees space.
                 // Example: max 10240 with history 9500 or more becomes 5120.
                 if (filePolicy == LogFilePolicy.Shortened && minHistorySize >= maxLogFileSize * 0.9)
-                    minHistorySize = (long)(maxLogFileSize / 2);
+                    minHistorySize = maxLogFileSize / 2;
 
                 // Test for default file name behaviour
                 // ==========================================================================================

@@ -270,7 +270,7 @@ namespace Solrolin.Framework.Core.Logging
 		{
 			if (handlers != null)
 				foreach (AddEntryHandler handler in handlers.GetInvocationList())
-					if (handler.Target == (object)observer)
+					if (handler.Target == observer)
 						handlers -= handler;
 		}
 
@@ -283,7 +283,7 @@ namespace Solrolin.Framework.Core.Logging
 		{
 			if (handlers != null)
 				foreach (AddStringEntryHandler handler in handlers.GetInvocationList())
-					if (handler.Target == (object)observer)
+					if (handler.Target == observer)
 						handlers -= handler;
 		}
 
@@ -296,7 +296,7 @@ namespace Solrolin.Framework.Core.Logging
 		{
 			if (handlers != null)
 				foreach (AddLogEntryHandler handler in handlers.GetInvocationList())
-					if (handler.Target == (object)observer)
+					if (handler.Target == observer)
 						handlers -= handler;
 		}
 
@@ -309,7 +309,7 @@ namespace Solrolin.Framework.Core.Logging
 		{
 			if (handlers != null)
 				foreach (AddExceptionEntryHandler handler in handlers.GetInvocationList())
-					if (handler.Target == (object)observer)
+					if (handler.Target == observer)
 						handlers -= handler;
 		}
 
