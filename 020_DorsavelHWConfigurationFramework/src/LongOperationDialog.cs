@@ -22,7 +22,7 @@ namespace Dorsavel.HWConfiguration.Framework
       public LongOperationDialog(String title, String message, bool dialogCanBeCanceled = true)
       {
          // Outside an interactive session no form is shown, and Canceled always stays false.
-         m_dialog = Environment.UserInteractive ? (ILongOperationDialog) new InteractiveDialog(title, message, dialogCanBeCanceled) : (ILongOperationDialog) new NonInteractiveDialog();
+         m_dialog = Environment.UserInteractive ? new InteractiveDialog(title, message, dialogCanBeCanceled) : new NonInteractiveDialog();
       }
 
       /// <summary>
