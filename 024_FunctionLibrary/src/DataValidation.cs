@@ -121,7 +121,7 @@ namespace FunctionLibrary
         {
             // Port 0 is rejected; 1 to 65535 is accepted.
             return multicastPort >= 1
-                 && multicastPort <= (ulong)IPEndPoint.MaxPort;
+                 && multicastPort <= IPEndPoint.MaxPort;
         }
     }
 }
