@@ -64,7 +64,7 @@ namespace Solrolin.Framework.Core.GAL.SyncFusionUI{
 			m_mainFrameBarManager.Form = this;
 
 			this.Text = this.ExtractTitle();
-			this.Icon = (Icon)ServiceProvider.ResourceService.LoadIcon("Icon.MainWindow");
+			this.Icon = ServiceProvider.ResourceService.LoadIcon("Icon.MainWindow");
     }
 
     /// <summary>
@@ -483,7 +483,7 @@ namespace Solrolin.Framework.Core.GAL.SyncFusionUI{
 
 			// Without a hint the pad docks on the left of the main window.
 			DockingStyle dockingStyle = DockingStyle.Left;
-      Control parent = this as Control;
+      Control parent = this;
 			AbstractMdiMainWindow.ExtractPadPosition(pad.PositionHint, ref dockingStyle, ref parent);
       this.ShowPad(pad, parent, dockingStyle);
     }
@@ -501,7 +501,7 @@ namespace Solrolin.Framework.Core.GAL.SyncFusionUI{
 			AbstractMdiMainWindow.CheckPadPosition(position);
 
 			DockingStyle dockingStyle = DockingStyle.Left;
-      Control parent = this as Control;
+      Control parent = this;
 
 			// An explicit position overrides the pad's own hint.
 			AbstractMdiMainWindow.ExtractPadPosition(position != null ? position : pad.PositionHint, ref dockingStyle, ref parent);

@@ -30,7 +30,7 @@ namespace Solrolin.Framework.Core.GAL.SyncFusionUI
 			// is left blank rather than showing the raw placeholder.
 			if ( m_txtSplashText.Text == c_strSplashText ) m_txtSplashText.Text = string.Empty;
 			
-            ((FrameworkApplication) FrameworkApplication.Instance).ApplicationStateChangedEvent += new ApplicationStateChangedEventHandler(OnStartupStateChanged);
+            FrameworkApplication.Instance.ApplicationStateChangedEvent += new ApplicationStateChangedEventHandler(OnStartupStateChanged);
         }
         
         protected override void Dispose(bool disposing)
