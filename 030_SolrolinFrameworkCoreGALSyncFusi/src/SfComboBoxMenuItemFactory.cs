@@ -83,7 +83,7 @@ namespace Solrolin.Framework.Core.GAL.SyncFusionUI
 				ctx.Tooltip = this.Tooltip;
 				ctx.Shortcut = this.m_strShortcut;
 				// The cast passes null through when the command is null.
-				ctx.Command = (IMenuCommand)command;
+				ctx.Command = command;
 				ctx.Icon = this.Icon;
 				ctx.Enabled = this.Enabled;
 				ctx.Customizable = this.Customizable;
