@@ -122,7 +122,7 @@ namespace DORSAVEL.XCT.GUI.DistabEditor.Controls
                     this.configuration = value;
                     if (value != null)
                     {
-                        this.project = ((BLC.Project.IProjectAssignment)this.configuration).Project;
+                        this.project = configuration.Project;
                         // distabConfig must be replaced before RegisterConfiguration, so the
                         // modification handler attaches to the new one.
                         this.distabConfig = project.ProjectData.DistabConfiguration;
@@ -232,7 +232,7 @@ namespace DORSAVEL.XCT.GUI.DistabEditor.Controls
                 configuration.AfterModelIdentifierChanged -= new BLC.Project.ConfigEventHandler(this.AfterModelIdentifierChanged);
                 if (distabConfig != null)
                 {
-                    ((BLC.Project.IModifiable)distabConfig).ModificationController.OnModifiedEventHandler -= new BLC.Project.ModificationEventHandler(this.OnDistabConfigModified);
+                    distabConfig.ModificationController.OnModifiedEventHandler -= new BLC.Project.ModificationEventHandler(this.OnDistabConfigModified);
                 }
             }
         }
@@ -249,7 +249,7 @@ namespace DORSAVEL.XCT.GUI.DistabEditor.Controls
                 configuration.AfterModelIdentifierChanged += new BLC.Project.ConfigEventHandler(this.AfterModelIdentifierChanged);
                 if (distabConfig != null)
                 {
-                    ((BLC.Project.IModifiable)distabConfig).ModificationController.OnModifiedEventHandler += new BLC.Project.ModificationEventHandler(this.OnDistabConfigModified);
+                    distabConfig.ModificationController.OnModifiedEventHandler += new BLC.Project.ModificationEventHandler(this.OnDistabConfigModified);
                 }
             }
         }

@@ -1881,7 +1881,7 @@ namespace DORSAVEL.XCT.GUI.DistabEditor.Controls
         message.Title = this.LoadString("RemoveTrigger");
         message.Caption = this.LoadString("RemoveActiveTriggerFailed");
         message.Message = ex.Message;
-        message.Image = (Image) ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.Error");
+        message.Image = ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.Error");
         message.Buttons = MessageBoxButtons.OK;
         ServiceProxy.Logging.AddEntry(ex);
         message.ShowDialog();
@@ -1997,7 +1997,7 @@ namespace DORSAVEL.XCT.GUI.DistabEditor.Controls
         message.Title = this.LoadString("AddAllTriggers");
         message.Caption = this.LoadString("AddAllTriggersFailed");
         message.Message = ex.Message;
-        message.Image = (Image) ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.Error");
+        message.Image = ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.Error");
         message.Buttons = MessageBoxButtons.OK;
         ServiceProxy.Logging.AddEntry(ex);
         message.ShowDialog();
@@ -2033,7 +2033,7 @@ namespace DORSAVEL.XCT.GUI.DistabEditor.Controls
       IMessageFormExtended dialog = SAFWrapperProvider.New<IMessageFormExtended>("XCT.GUI.MessageForm");
       // Only Yes confirms; closing the dialog any other way counts as No.
       return (DialogResult.Yes == dialog.ShowDialog(title, title, caption,
-          (Image)ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.Warning"), MessageBoxButtons.YesNo));
+          ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.Warning"), MessageBoxButtons.YesNo));
     }
 
     /// <summary>
@@ -2127,7 +2127,7 @@ namespace DORSAVEL.XCT.GUI.DistabEditor.Controls
         message.Title = this.LoadString("RemoveEcuArea");
         message.Caption = this.LoadString("RemoveActiveTriggerFailed");
         message.Message = ex.Message;
-        message.Image = (Image) ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.Error");
+        message.Image = ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.Error");
         message.Buttons = MessageBoxButtons.OK;
         ServiceProxy.Logging.AddEntry(ex);
         message.ShowDialog();
