@@ -374,8 +374,8 @@ namespace DORSAVEL.XCT.GUI.HardwareList
                     pListViewItem.SubItems[2].Text = pDevice.SerialNumber;
 
                     // Column 3
-                    System.Net.IPAddress ipAddress = new System.Net.IPAddress((long)pDevice.IPSettings.Address);
-                    System.Net.IPAddress subnetMask = new System.Net.IPAddress((long)pDevice.IPSettings.SubnetMask);
+                    System.Net.IPAddress ipAddress = new System.Net.IPAddress(pDevice.IPSettings.Address);
+                    System.Net.IPAddress subnetMask = new System.Net.IPAddress(pDevice.IPSettings.SubnetMask);
 
                     SetListItemIPAddress(pDevice, pListViewItem, ipAddress, subnetMask);
 
@@ -436,8 +436,8 @@ namespace DORSAVEL.XCT.GUI.HardwareList
                     // State conflict auto-correction -> Force initial visual representation
                     pListViewItem.BackColor   = Color.White;
 
-                    System.Net.IPAddress ipAddress = new System.Net.IPAddress((long)pDevice.IPSettings.Address);
-                    System.Net.IPAddress subnetMask = new System.Net.IPAddress((long)pDevice.IPSettings.SubnetMask);
+                    System.Net.IPAddress ipAddress = new System.Net.IPAddress(pDevice.IPSettings.Address);
+                    System.Net.IPAddress subnetMask = new System.Net.IPAddress(pDevice.IPSettings.SubnetMask);
 
                     SetListItemIPAddress(pDevice, pListViewItem, ipAddress, subnetMask);
                 }
