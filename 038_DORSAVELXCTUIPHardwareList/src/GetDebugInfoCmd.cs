@@ -47,7 +47,7 @@ namespace DORSAVEL.XCT.UIP.HardwareList
                 _selectedDevice?.WriteDebugInfoToFiles(path);
                 messageDlg.Caption = ServiceProxy.ResourceService.LoadString("Text.Dialog.DebugInfo.CaptionSuccess");
                 messageDlg.Message = string.Format(ServiceProxy.ResourceService.LoadString("Text.Dialog.DebugInfo.MessageSuccess"), path);
-                messageDlg.Image = (Image)ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.Message");
+                messageDlg.Image = ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.Message");
                 messageDlg.Buttons = MessageBoxButtons.YesNo;
 
                 // Yes opens the log folder through the shell; No just closes the dialog.
@@ -60,7 +60,7 @@ namespace DORSAVEL.XCT.UIP.HardwareList
             {
                 messageDlg.Caption = ServiceProxy.ResourceService.LoadString("Text.Dialog.DebugInfo.CaptionFailed");
                 messageDlg.Message = ServiceProxy.ResourceService.LoadString("Text.Dialog.DebugInfo.MessageFailed");
-                messageDlg.Image = (Image)ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.Error");
+                messageDlg.Image = ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.Error");
                 messageDlg.Buttons = MessageBoxButtons.OK;
                 // The failure text is logged as well as shown, so the error stays on record after
                 // the dialog closes.

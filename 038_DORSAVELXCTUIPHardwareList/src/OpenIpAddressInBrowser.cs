@@ -59,7 +59,7 @@ namespace DORSAVEL.XCT.UIP.HardwareList
 				// breaks after the exception text is inserted.
 				var message = string.Format(ServiceProxy.ResourceService.LoadString("Text.Dialog.OpenIpAddress.Error.Message"), e.Message).Replace("\\n", "\n");
 				testMessageForm.Message = message;
-				testMessageForm.Image = (System.Drawing.Image)ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.Error");
+				testMessageForm.Image = ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.Error");
 				testMessageForm.Buttons = MessageBoxButtons.OK;
 				testMessageForm.ShowDialog();
 			}

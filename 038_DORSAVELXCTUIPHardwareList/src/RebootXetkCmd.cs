@@ -67,14 +67,14 @@ namespace DORSAVEL.XCT.UIP.HardwareList
                     messageBox.Title = ServiceProxy.ResourceService.LoadString("Text.Dialog.RebootDevice.Warning.Title");
                     messageBox.Caption = ServiceProxy.ResourceService.LoadString("Text.Dialog.RebootDevice.Warning.Caption");
                     messageBox.Message = ServiceProxy.ResourceService.LoadString("Text.Dialog.RebootDevice.Warning.Message");
-                    messageBox.Image = (System.Drawing.Image)ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.Warning");
+                    messageBox.Image = ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.Warning");
                     messageBox.Buttons = MessageBoxButtons.YesNo;
                     res = messageBox.ShowDialog();
                     // we will continue only if user clicks Yes in a dialog box
                     busyBox = Solrolin.Framework.Core.SAF.Try<IBusyMessageForm>("XCT.GUI.BusyMessageForm");
                     busyBox.Title = ServiceProxy.ResourceService.LoadString("Text.Dialog.RebootDevice.Title");
                     busyBox.Caption = ServiceProxy.ResourceService.LoadString("Text.Dialog.RebootDevice.Caption");
-                    busyBox.Image = (System.Drawing.Image)ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.RebootDevice");
+                    busyBox.Image = ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.RebootDevice");
                     busyBox.Message = ServiceProxy.ResourceService.LoadString("Text.Dialog.RebootDevice.Message");
                     busyBox.ShowNonModal();
                 }

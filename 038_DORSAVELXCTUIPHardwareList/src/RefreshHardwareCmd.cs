@@ -31,7 +31,7 @@ namespace DORSAVEL.XCT.UIP.HardwareList
             IBusyMessageForm busyDlg = SAFWrapperProvider.New<IBusyMessageForm>("XCT.GUI.BusyMessageForm");
             busyDlg.Title = ServiceProxy.ResourceService.LoadString("Text.Dialog.SearchForHardware");
             busyDlg.Caption = busyDlg.Title;
-            busyDlg.Image = (Image)ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.SearchForHardware");
+            busyDlg.Image = ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.SearchForHardware");
             busyDlg.Message = ServiceProxy.ResourceService.LoadString("Text.Dialog.SearchingForDevices");
 
             BackgroundWorker wsScan = new BackgroundWorker();

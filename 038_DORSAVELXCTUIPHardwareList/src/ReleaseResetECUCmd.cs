@@ -84,7 +84,7 @@ namespace DORSAVEL.XCT.UIP.HardwareList
                             messageBox.Title    = ServiceProxy.ResourceService.LoadString("Text.Dialog.ResetECU.Warning.Title");
                             messageBox.Caption  = ServiceProxy.ResourceService.LoadString("Text.Dialog.ResetECU.Warning.Caption");
                             messageBox.Message  = ServiceProxy.ResourceService.LoadString("Text.Dialog.ResetECU.Warning.Message");
-                            messageBox.Image    = (Image)ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.Warning");
+                            messageBox.Image    = ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.Warning");
                             messageBox.Buttons  = MessageBoxButtons.YesNo;
                             res = messageBox.ShowDialog();
                             // we will continue only if user clicks Yes in a dialog box

@@ -60,7 +60,7 @@ namespace DORSAVEL.XCT.UIP.HardwareList
                         messageBox.Title = ServiceProxy.ResourceService.LoadString("Text.Dialog.ResetECU.Warning.Title");
                         messageBox.Caption = ServiceProxy.ResourceService.LoadString("Text.Dialog.ResetECU.Warning.Caption");
                         CreateDialogMessage(messageBox, device);
-                        messageBox.Image = (Image) ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.Warning");
+                        messageBox.Image = ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.Warning");
                         messageBox.Buttons = MessageBoxButtons.YesNo;
                         res = messageBox.ShowDialog();
                         // we will continue only if user clicks Yes in a dialog box

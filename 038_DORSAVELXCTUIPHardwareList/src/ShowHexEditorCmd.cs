@@ -85,7 +85,7 @@ namespace DORSAVEL.XCT.UIP.HardwareList
                                 message.Title = ServiceProxy.ResourceService.LoadString("Text.Dialog.HexEditor.Warning.Title");
                                 message.Caption = ServiceProxy.ResourceService.LoadString("Text.Dialog.HexEditor.Warning.Caption");
                                 message.Message = ServiceProxy.ResourceService.LoadString("Text.Dialog.HexEditor.Warning.Message");
-                                message.Image = (Image)ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.Warning");
+                                message.Image = ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.Warning");
                                 message.Buttons = MessageBoxButtons.YesNo;
 
                                 if (message.ShowDialog() == DialogResult.Yes)
