@@ -192,7 +192,7 @@ namespace DORSAVEL.XCT.GUI.MainWindow {
                 bool createProject = (dragDropItem.Action == DragDropAction.OpenA2lFile);
 
                 IImportA2LFileCmd importA2LFileCmd = SAFWrapperProvider.New<IImportA2LFileCmd>("XCT.BLW.ImportA2lFileCmd");
-                (importA2LFileCmd as IFilePathAssignment).FilePath = dragDropItem.PrimaryFilePath;
+                importA2LFileCmd.FilePath = dragDropItem.PrimaryFilePath;
 
                 // The import must run first, since its Descriptors and ProjectFilePath feed the
                 // selection command below.
