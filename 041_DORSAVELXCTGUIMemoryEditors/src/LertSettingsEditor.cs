@@ -1055,7 +1055,7 @@ namespace DORSAVEL.XCT.GUI.MemoryEditors
 
                 // Only handles of type IFlashSpecificCalibrationHandle are removed from the model;
                 // the control is removed and disposed in every case.
-                if (((LertCalibrationHandle)controlToDelete).CalibrationHandle is IFlashSpecificCalibrationHandle)
+                if (controlToDelete.CalibrationHandle is IFlashSpecificCalibrationHandle)
                 {
                     IFlashSpecificCalibrationHandle handle = (controlToDelete).CalibrationHandle as IFlashSpecificCalibrationHandle;
                     flashRangeSpecificSettings.DeleteCalibrationHandle(handle);
@@ -1242,7 +1242,7 @@ namespace DORSAVEL.XCT.GUI.MemoryEditors
 
                 messageForm.Message = ServiceProxy.ResourceService.LoadString("Text.CalibrationHandlesEditor.DiscardCurrentHandles");
 
-                messageForm.Image = (Image)ResourceService.LoadBitmap("Image.Dialog.Warning");
+                messageForm.Image = ResourceService.LoadBitmap("Image.Dialog.Warning");
                 messageForm.Buttons = MessageBoxButtons.YesNo;
 
                 if (messageForm.ShowDialog() == DialogResult.No)
