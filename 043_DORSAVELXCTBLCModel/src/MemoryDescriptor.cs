@@ -148,7 +148,7 @@ namespace DORSAVEL.XCT.BLC.Model
         public void UpdateTypeMask()
         {
 			// Reset first so types removed from the list no longer contribute bits.
-			_typeMask = (MemoryDescriptorType)0;
+			_typeMask = 0;
             
             foreach (MemoryDescriptorType type in _types)
 			_typeMask |= type;
