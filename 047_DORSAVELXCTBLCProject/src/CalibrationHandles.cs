@@ -2007,7 +2007,7 @@ namespace DORSAVEL.XCT.BLC.Project
         public void Add(ICalibrationHandle item)
         {
             item.Parent = this;
-            ((IModifiable)item).ModificationController.Parent = this;
+            item.ModificationController.Parent = this;
             this.activeCalibrationHandles.Add(item);
             // Lists stay sorted by CalibrationHandlesComparer after every add, so callers can rely
             // on index order.
@@ -2017,7 +2017,7 @@ namespace DORSAVEL.XCT.BLC.Project
         public void Add(ICalibrationHandle item, bool nonMoveable)
         {
             item.Parent = this;
-            ((IModifiable)item).ModificationController.Parent = this;
+            item.ModificationController.Parent = this;
             if (nonMoveable)
             {
                 this.fixedSizeNonMoveableHandles.Add(item);

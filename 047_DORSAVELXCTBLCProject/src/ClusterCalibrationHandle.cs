@@ -73,16 +73,16 @@ namespace DORSAVEL.XCT.BLC.Project
             for (int i = 0; i < TargetRanges.Count; i++)
             {
                 clustOverlay.TARGET_RANGES[i] = new RangePair();
-                clustOverlay.TARGET_RANGES[i].START_ADDRESS = (ulong)TargetRanges[i].Address;
-                clustOverlay.TARGET_RANGES[i].SIZE = (ulong)TargetRanges[i].Size;
+                clustOverlay.TARGET_RANGES[i].START_ADDRESS = TargetRanges[i].Address;
+                clustOverlay.TARGET_RANGES[i].SIZE = TargetRanges[i].Size;
             }
             clustOverlay.EMULATION_RANGE_COUNT = (uint)EmuRanges.Count;
             clustOverlay.EMULATION_RANGES = new RangePair[EmuRanges.Count];
             for (int i = 0; i < EmuRanges.Count; i++)
             {
                 clustOverlay.EMULATION_RANGES[i] = new RangePair();
-                clustOverlay.EMULATION_RANGES[i].START_ADDRESS = (ulong)EmuRanges[i].Address;
-                clustOverlay.EMULATION_RANGES[i].SIZE = (ulong)EmuRanges[i].Size;
+                clustOverlay.EMULATION_RANGES[i].START_ADDRESS = EmuRanges[i].Address;
+                clustOverlay.EMULATION_RANGES[i].SIZE = EmuRanges[i].Size;
             }
             return clustOverlay;
         }

@@ -9,8 +9,8 @@ namespace DORSAVEL.XCT.BLC.Project
         public ColdstartHandshake(ProjectData parent)
         {
             projectData = parent;
-            ModificationController.Owner = (IModifiable) this;
-            ModificationController.Parent = (IModifiable) parent;
+            ModificationController.Owner = this;
+            ModificationController.Parent = parent;
             csPatternAddress = 0;
             // Both patterns start as a single zero byte, so an unset pattern shows as "0x00".
             csWaitPattern[0] = 0;

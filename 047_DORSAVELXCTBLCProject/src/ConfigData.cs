@@ -452,7 +452,7 @@ namespace DORSAVEL.XCT.BLC.Project
                     // hardware trigger, the maximum count is 0.
                     if (modelData.VisualParameters != null && modelData.VisualParameters.TriggerLayout.HardwareTrigger.IsAvailable)
                     {
-                        m_activeTriggers.MaxHwTriggerCount = (int)modelData.VisualParameters.TriggerLayout.HardwareTrigger.MaxLines;
+                        m_activeTriggers.MaxHwTriggerCount = modelData.VisualParameters.TriggerLayout.HardwareTrigger.MaxLines;
                     }
                     else
                     {

@@ -118,8 +118,8 @@ namespace DORSAVEL.XCT.BLC.Project
       // The new configuration gets the current project, which may still be null. Identifier and
       // name start out equal.
       IConfiguration configuration = new Configuration(m_pProject);
-      (configuration as IIdentifiable).Identifier = identifier;
-      (configuration as IIdentifiable).Name = identifier;
+      configuration.Identifier = identifier;
+      configuration.Name = identifier;
       return configuration;
     }
     
@@ -156,8 +156,8 @@ namespace DORSAVEL.XCT.BLC.Project
         // before-add event still see it outside the list.
         m_pConfigurations.Add(c);
 
-        // Inits
-        ((IProjectAssignment)c).Project = this.Project;
+                // Inits
+                c.Project = this.Project;
         c.ModificationController.Parent = this;
         // Selection and notification go to the project, while modification goes to this list. A
         // change in the configuration then marks the list as modified and reaches the project
@@ -206,8 +206,8 @@ namespace DORSAVEL.XCT.BLC.Project
         // the before-add event has already fired.
         m_pConfigurations.Insert(i, c);
 
-        // Inits
-        ((IProjectAssignment)c).Project = this.Project;
+                // Inits
+                c.Project = this.Project;
         c.ModificationController.Parent = this;
         c.SelectionController.Parent = this.Project;
         c.NotificationController.Parent = this.Project;

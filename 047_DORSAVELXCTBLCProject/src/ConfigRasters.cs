@@ -763,7 +763,7 @@ namespace DORSAVEL.XCT.BLC.Project
                             // The raster's share is used up, so the next raster's share grows when
                             // earlier ones were capped. Example: 50 * 4 + 16 = 216 taken from 984
                             // leaves 768 for 2 rasters.
-                            remainingDistabConfigSizeInByte -= (ulong)(pair.Value.Length * 4) + (ulong)4 * 4;
+                            remainingDistabConfigSizeInByte -= pair.Value.Length * 4 + (ulong)4 * 4;
                         }
                     }
                     else
@@ -1375,10 +1375,10 @@ namespace DORSAVEL.XCT.BLC.Project
             using (new PlausibilityCheckSuppressor())
             {
                 IConfigRaster take = _overallValidity[PRIORITY_PROPERTY_NAME][0];
-                ((IModifiable)take.ProjectRaster.ProjectRasters).ModificationController.BeginModification();
+                take.ProjectRaster.ProjectRasters.ModificationController.BeginModification();
                 take.ProjectRaster.ProjectRasters.SolvePriorityConflict(this);
                 SolveTimeConflict(take);
-                ((IModifiable)take.ProjectRaster.ProjectRasters).ModificationController.EndModification();
+                take.ProjectRaster.ProjectRasters.ModificationController.EndModification();
             }
             PlausibilityCheck();
         }
@@ -1390,9 +1390,9 @@ namespace DORSAVEL.XCT.BLC.Project
         {
             using (new PlausibilityCheckSuppressor())
             {
-                ((IModifiable)configRaster.ProjectRaster.ProjectRasters).ModificationController.BeginModification();
+                configRaster.ProjectRaster.ProjectRasters.ModificationController.BeginModification();
                 SolveTimeConflict(configRaster);
-                ((IModifiable)configRaster.ProjectRaster.ProjectRasters).ModificationController.EndModification();
+                configRaster.ProjectRaster.ProjectRasters.ModificationController.EndModification();
             }
             PlausibilityCheck();
         }
@@ -1660,7 +1660,7 @@ namespace DORSAVEL.XCT.BLC.Project
                     break;
                 case DefaultRasterTriggerSource.ValueBasedTrigger:
                     // Without trace-by-value data the address is 0.
-                    ulong triggerAddress = (ulong) (defaultRasters.TraceByValueData?.TriggerAddress ?? 0);
+                    ulong triggerAddress = defaultRasters.TraceByValueData?.TriggerAddress ?? 0;
                     Dictionary<string, string> configFeatures = defaultRasters.TraceByValueData?.ConfigFeatures;
                     triggers.CreateTraceTrigger(raster, defaultRaster.TriggerNumber, triggerAddress, configFeatures, null, true);
 
@@ -2656,7 +2656,7 @@ namespace DORSAVEL.XCT.BLC.Project
                         // The sample count must cover the DAQ task duration: at least 2 and at
                         // most 30. Example: duration 25 and RasterMinTime 10 give ceil(2.5) = 3,
                         // so the range is 3..30.
-                        uint value = Convert.ToUInt32(Math.Ceiling((double)modelData.A2LExport.DaqTaskDuration / (double)raster.ProjectRaster.RasterMinTime));
+                        uint value = Convert.ToUInt32(Math.Ceiling(modelData.A2LExport.DaqTaskDuration / (double)raster.ProjectRaster.RasterMinTime));
 
                         uint minCount = Math.Max(2, value);
                         uint maxCount = Math.Min(30u, 255u);

@@ -986,7 +986,7 @@ namespace DORSAVEL.XCT.BLC.Project
                     // The cast requires HardwareConfiguration to be set and to implement
                     // IProjectAssignment. A null value throws NullReferenceException, and any
                     // other type throws InvalidCastException.
-                    ICalibrationHandle handle = ((IProjectAssignment)HardwareConfiguration).Project.ProjectData.CalibrationHandles.GetContainingActiveCalibrationHandle(ulStartAddress);
+                    ICalibrationHandle handle = HardwareConfiguration.Project.ProjectData.CalibrationHandles.GetContainingActiveCalibrationHandle(ulStartAddress);
                     if (null == handle)
                     {
                         // set reference memory patterns for the 'undefined' area which does not belong to
@@ -1165,9 +1165,9 @@ namespace DORSAVEL.XCT.BLC.Project
                 // The wakeup data are widened or narrowed to the types the hardware interface
                 // expects.
                 bool bWakeupFinished = m_pHardwareDevice.CalibrationWakeup(calibrationWakeup.Enabled,
-                                                       (ulong)calibrationWakeup.CalibrationWakeupData.CalToolPresentAddress,
-                                                       (ulong)calibrationWakeup.CalibrationWakeupData.CalToolPresentPattern,
-                                                       (uint)calibrationWakeup.CalibrationWakeupData.EcuTimeout);
+                                                       calibrationWakeup.CalibrationWakeupData.CalToolPresentAddress,
+                                                       calibrationWakeup.CalibrationWakeupData.CalToolPresentPattern,
+                                                       calibrationWakeup.CalibrationWakeupData.EcuTimeout);
 
                 if (bWakeupFinished)
                 {
@@ -1582,7 +1582,7 @@ namespace DORSAVEL.XCT.BLC.Project
                     String msgOutput;
                     // An EventId of 0 marks a plain message. Any other id is printed in hex, for
                     // example 26 becomes "1A".
-                    if (hwEvent.EventId == (uint)0)
+                    if (hwEvent.EventId == 0)
                     {
                         msgOutput = String.Format(hwMsgFormatstr, SerialNumber, hwEvent.Message);
                     }
@@ -1679,7 +1679,7 @@ namespace DORSAVEL.XCT.BLC.Project
             UInt32 ulOffsetTableIndex;
 
             m_pHardwareDevice.GetDebugInfo(SysLogBufferKey, SysLogBufferSubKey, out ulSize, out ulOffsetTableIndex);
-            byte[] rawData =  m_pHardwareDevice.GetRawBytes(EMemoryPage.Debugging, (UInt64)ulSize , (UInt64)ulOffsetTableIndex, 0xFF);
+            byte[] rawData =  m_pHardwareDevice.GetRawBytes(EMemoryPage.Debugging, ulSize, ulOffsetTableIndex, 0xFF);
             // The buffer is decoded as UTF-8, so a null buffer throws.
             return System.Text.Encoding.UTF8.GetString(rawData);
         }

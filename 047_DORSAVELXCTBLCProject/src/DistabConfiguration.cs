@@ -373,7 +373,7 @@ namespace DORSAVEL.XCT.BLC.Project
               // Only the payload past the 8-byte output header counts toward the byte rate. An
               // output length of 8 or less counts as 0 bytes, so the unsigned subtraction can
               // never wrap.
-              uint headerLength = currentDistab.OutputLength > EVENT_OUTPUT_AREA_DISTAB17_HEADER_SIZE ? (uint)currentDistab.OutputLength - EVENT_OUTPUT_AREA_DISTAB17_HEADER_SIZE : 0;
+              uint headerLength = currentDistab.OutputLength > EVENT_OUTPUT_AREA_DISTAB17_HEADER_SIZE ? currentDistab.OutputLength - EVENT_OUTPUT_AREA_DISTAB17_HEADER_SIZE : 0;
               // Both rates are scaled by 1000000 per RasterMinTime. For example, Length 50 with
               // RasterMinTime 10000 gives 5000 variables, and OutputLength 208 gives (200 *
               // 1000000) / 10000 = 20000 bytes.
@@ -808,7 +808,7 @@ namespace DORSAVEL.XCT.BLC.Project
 
                 // The rate is computed in double and truncated to ulong. A RasterMinTime of 0 is
                 // not excluded here.
-                ulong variablesPerSecond = (ulong)((double)((ulong)currentDistab.Length * 1000000) / (double)configRaster.ProjectRaster.RasterMinTime);
+                ulong variablesPerSecond = (ulong)((ulong)currentDistab.Length * 1000000 / (double)configRaster.ProjectRaster.RasterMinTime);
 
                 if (variablesPerSecond > configRaster.EcuProperty.Performance.VariablesPerSecond)
                 {
@@ -825,7 +825,7 @@ namespace DORSAVEL.XCT.BLC.Project
                   ulong bytesPerSecond = 0;
                   // The 8-byte output header is excluded from the byte rate, matching the fixed
                   // statistics above.
-                  bytesPerSecond = (ulong)((double)((ulong)(currentDistab.OutputLength - 8) * 1000000) / (double)configRaster.ProjectRaster.RasterMinTime);
+                  bytesPerSecond = (ulong)((ulong)(currentDistab.OutputLength - 8) * 1000000 / (double)configRaster.ProjectRaster.RasterMinTime);
                   if (bytesPerSecond > configRaster.EcuProperty.Performance.BytesPerSecond)
                   {
                     ulong outputMemFree = (configRaster.EcuProperty.Performance.BytesPerSecond * configRaster.ProjectRaster.RasterMinTime) / 1000000;
@@ -1491,10 +1491,10 @@ namespace DORSAVEL.XCT.BLC.Project
         this.project = project;
         project.AfterCreateProjectEventHandler += new ProjectEventHandler(AfterProjectCreated);
         project.AfterOpenProjectEventHandler += new ProjectEventHandler(AfterProjectOpened);
-        ((IModifiable)project).ModificationController.OnModifiedEventHandler += new ModificationEventHandler(OnProjectModified);
+                project.ModificationController.OnModifiedEventHandler += new ModificationEventHandler(OnProjectModified);
         if (project.Configurations != null)
         {
-          ((INotifiable)project.Configurations).NotificationController.OnNotifyEventHandler += new NotificationEventHandler(OnProjectNotified);
+                    project.Configurations.NotificationController.OnNotifyEventHandler += new NotificationEventHandler(OnProjectNotified);
           // Plausibility is checked once on attach, and only when configurations exist.
           CheckPlausibility();
         }

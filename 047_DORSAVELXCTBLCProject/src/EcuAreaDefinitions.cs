@@ -304,7 +304,7 @@ namespace DORSAVEL.XCT.BLC.Project
                 }
                 else
                 {
-                    ulong local_distab_area_id = (ulong)ohiData.TP_BLOB.EVENT_CONFIG_OUTPUT_AREA[areaIndex].LOCAL_DISTAB_AREA_ID;
+                    ulong local_distab_area_id = ohiData.TP_BLOB.EVENT_CONFIG_OUTPUT_AREA[areaIndex].LOCAL_DISTAB_AREA_ID;
                     // Ids 0 to 16 are cast straight to EDistabMemId. Anything larger becomes
                     // eUndefined, so no id above 16 is kept.
                     if (local_distab_area_id <= 16) // <= Distab0 - Distab16

@@ -44,7 +44,7 @@ namespace DORSAVEL.XCT.BLC.Project
                 {
                     // uint.MaxValue marks a handle without an emulated address; such handles are
                     // not checked.
-                    if (handle.EmulatedAddress != (ulong)uint.MaxValue)
+                    if (handle.EmulatedAddress != uint.MaxValue)
                     {
                         var flashRangeHandle = GetCorrespondingFlashRangeHandle(handle);
 

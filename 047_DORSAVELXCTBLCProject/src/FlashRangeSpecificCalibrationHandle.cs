@@ -182,7 +182,7 @@ namespace DORSAVEL.XCT.BLC.Project
                                 // 32 bits. For example, start 0xFFFFFFFF with count 1 gives last
                                 // index 0xFFFFFFFF and passes, while count 2 gives 0x100000000,
                                 // and the checked cast throws.
-                                var idx = (UInt64)StartIndex + (UInt64)Count - 1;
+                                var idx = StartIndex + (UInt64)Count - 1;
                                 // The cast exists only so that the checked block throws
                                 // OverflowException. The value is never used.
                                 UInt32 x = (UInt32)idx;
@@ -251,7 +251,7 @@ namespace DORSAVEL.XCT.BLC.Project
                                     // 32 bits. For example, address 0xFFFFFF00 with size 0x100
                                     // ends at 0xFFFFFFFF and passes, while size 0x101 overflows
                                     // the cast.
-                                    var idx = (UInt64)m.Size + (UInt64)m.Address - 1;
+                                    var idx = m.Size + (UInt64)m.Address - 1;
                                     // The cast is kept only to trigger the overflow check. Summing
                                     // in UInt64 keeps the addition from wrapping, so only the
                                     // narrowing to UInt32 can fail.
@@ -315,7 +315,7 @@ namespace DORSAVEL.XCT.BLC.Project
                                 {
                                     // Same end-of-range rule as for emu ranges. Target ranges are
                                     // checked the same way, only with the larger size limit.
-                                    var idx = (UInt64)m.Size + (UInt64)m.Address - 1;
+                                    var idx = m.Size + (UInt64)m.Address - 1;
                                     UInt32 x = (UInt32)idx;
                                 }
                             }
@@ -420,14 +420,14 @@ namespace DORSAVEL.XCT.BLC.Project
         protected string LoadErrorMessage(string errorString)
         {
             string errorMsgKey = string.Format("Text.FlashRangeSpecific.Plausibility.{0}", errorString);
-            string errorMessage = (string)ServiceProxy.ResourceService.LoadString(errorMsgKey);
+            string errorMessage = ServiceProxy.ResourceService.LoadString(errorMsgKey);
             return errorMessage;
         }
 
         protected string LoadErrorMessage(string errorString, UInt64 objectValue, UInt64 mcuValue)
         {
             string errorMsgKey = string.Format("Text.FlashRangeSpecific.Plausibility.{0}", errorString);
-            string errorMessage = (string)ServiceProxy.ResourceService.LoadString(errorMsgKey);
+            string errorMessage = ServiceProxy.ResourceService.LoadString(errorMsgKey);
             // The resource text may use {0} for the object value and {1} for the MCU value.
             return string.Format(errorMessage, objectValue, mcuValue);
         }

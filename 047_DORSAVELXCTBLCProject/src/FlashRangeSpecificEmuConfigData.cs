@@ -228,7 +228,7 @@ namespace DORSAVEL.XCT.BLC.Project
                     retval = false;
                 }
                 // Inclusive end address, for example 0x1000 + 0x100 - 1 = 0x10FF.
-                maxAddr = (long)(emuRange.Address + emuRange.Size - 1);
+                maxAddr = emuRange.Address + emuRange.Size - 1;
             }
 
             return retval;
@@ -400,7 +400,7 @@ namespace DORSAVEL.XCT.BLC.Project
                     ServiceProxy.Logging.AddEntry(plausibiltyMessage, LoggingLevel.Error);
                     retval = false;
                 }
-                maxAddr = (long)(emuRange.Address + emuRange.Size - 1);
+                maxAddr = emuRange.Address + emuRange.Size - 1;
             }
 
             return retval;
@@ -608,7 +608,7 @@ namespace DORSAVEL.XCT.BLC.Project
                     {
                         // Assumes Seizures is a List<object> whose first element is the segment
                         // attached above. Only ranges seized exactly once are named.
-                        var segment = (IProjectMemorySegment)(((List<object>)range.Seizures)[0]);
+                        var segment = (IProjectMemorySegment)(range.Seizures[0]);
                         inputFilesWithErrors.Add(segment.Name);
                     }
                 }

@@ -209,7 +209,7 @@ namespace DORSAVEL.XCT.BLC.Project
                 ETK_XETK_DATAXCT_PROJECT_DATANETWORK_SETTINGS network_settings = ohiData.XCT_PROJECT_DATA.NETWORK_SETTINGS;
                 // Without the XCP_PORT element the port falls back to 1802; it is assigned to the
                 // field, so unlike the setters below it does not mark the data as modified.
-                _xcpPort = network_settings.XCP_PORTSpecified ? (uint)network_settings.XCP_PORT : DefaultXcpPort;
+                _xcpPort = network_settings.XCP_PORTSpecified ? network_settings.XCP_PORT : DefaultXcpPort;
                 // These go through the property setters, so a null from the file is stored as an
                 // empty string and any change sets Modified.
                 IPAddress = network_settings.IP_ADDRESS;

@@ -81,8 +81,8 @@ namespace DORSAVEL.XCT.BLC.Project
             for (int i = 0; i < EmuRanges.Count; i++)
             {
                 ohiData.EMULATION_RANGES[i] = new RangePair();
-                ohiData.EMULATION_RANGES[i].START_ADDRESS = (ulong)EmuRanges[i].Address;
-                ohiData.EMULATION_RANGES[i].SIZE = (ulong)EmuRanges[i].Size;
+                ohiData.EMULATION_RANGES[i].START_ADDRESS = EmuRanges[i].Address;
+                ohiData.EMULATION_RANGES[i].SIZE = EmuRanges[i].Size;
             }
 
             return ohiData;

@@ -276,7 +276,7 @@ namespace DORSAVEL.XCT.BLC.Project
             {
                 configData.RANGES[index] = new ETK_XETK_DATARECONFIGURABLE_CALIBRATION_METHODCALIBRATION_SETTINGSRANGE();
                 configData.RANGES[index].START_ADDRESS = range.Address;
-                configData.RANGES[index].SIZE = (uint)range.Size;
+                configData.RANGES[index].SIZE = range.Size;
                 index++;
             }
         }

@@ -754,7 +754,7 @@ namespace DORSAVEL.XCT.BLC.Project
                             pConfigMemSeg.ProjectMemorySegment = pProjectMemorySegment;
                         }
 
-                        ((IProjectAssignment)config).Project = this;
+                        config.Project = this;
                         Configurations.Add(config);
                         configurationAdded = true;
                         Configurations.NotificationController.Notify(config, new ConfigNotifyEventArgs(ConfigNotification.AfterCreate));

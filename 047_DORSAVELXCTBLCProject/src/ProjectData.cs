@@ -69,7 +69,7 @@ namespace DORSAVEL.XCT.BLC.Project
             amlVersion = VersionHandling.GetNewestAmlVersion();
 
             _projectRasters = new ProjectRasters(this);
-            ((IModifiable)_projectRasters).ModificationController.Parent = this;
+            _projectRasters.ModificationController.Parent = this;
             _bypassMethods = new BypassMethods(this);
             _projectIdentification = new ProjectIdentification(this);
             _generalProjectData = new GeneralProjectData(this);
@@ -322,7 +322,7 @@ namespace DORSAVEL.XCT.BLC.Project
             _projectRasters.ExtractXcpA2LExportData(exportData);
             // The smallest per-raster DAQ limit across configurations is used; Min throws if there
             // are no configurations.
-            exportData.MaxDaqList = (uint)Project.Configurations.Select(c => c.ModelData.RasterCheck.MaxDaqPerRaster).Min();
+            exportData.MaxDaqList = Project.Configurations.Select(c => c.ModelData.RasterCheck.MaxDaqPerRaster).Min();
         }
 
         public void PopulateXcpA2lExportData(XcpA2lExportData exportData)

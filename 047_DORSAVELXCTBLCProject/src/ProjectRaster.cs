@@ -375,7 +375,7 @@ namespace DORSAVEL.XCT.BLC.Project
 
          // Units above 10 are not mapped; the stored QP_BLOB time is used as is and a warning is
          // logged.
-         if (ohiRaster.CSE_UNIT > (uint)10)
+         if (ohiRaster.CSE_UNIT > 10)
          {
             ServiceProxy.Logging.AddResourceEntry("Text.A2LParsing.Raster.InvalidCSEUnit", DORSAVEL.XCT.ASC.Logging.LoggingLevel.Warning, new object[] { ohiRaster.RASTER_NAME, cse_unit, ohiRaster.QP_BLOB.RASTER_MIN_TIME });
             return ohiRaster.QP_BLOB.RASTER_MIN_TIME;
@@ -424,7 +424,7 @@ namespace DORSAVEL.XCT.BLC.Project
 
          // When the blob carries a time that disagrees with the computed one, the blob value wins;
          // 0 in the blob means it is absent.
-         if (ohiRaster.QP_BLOB.RASTER_MIN_TIME != 0 && !ret.Equals((ulong)ohiRaster.QP_BLOB.RASTER_MIN_TIME))
+         if (ohiRaster.QP_BLOB.RASTER_MIN_TIME != 0 && !ret.Equals(ohiRaster.QP_BLOB.RASTER_MIN_TIME))
          {
             ServiceProxy.Logging.AddResourceEntry("Text.A2LParsing.Raster.DifferentCSEUnit", DORSAVEL.XCT.ASC.Logging.LoggingLevel.Warning, new object[] { ret, ohiRaster.RASTER_NAME, ohiRaster.QP_BLOB.RASTER_MIN_TIME });
             ret = ohiRaster.QP_BLOB.RASTER_MIN_TIME;

@@ -142,8 +142,8 @@ namespace DORSAVEL.XCT.BLC.Project
          // file lacks them.
          this.enabled = false;
          this.performance.CoreNumber = 0;
-         ((IDistabPerformance)this.performance).VariablesPerSecond = 0;
-         ((IDistabPerformance)this.performance).BytesPerSecond = 0;
+            performance.VariablesPerSecond = 0;
+            performance.BytesPerSecond = 0;
          notAllowed8 = false;
          notAllowed16 = false;
          notAllowed32 = false;
@@ -153,8 +153,8 @@ namespace DORSAVEL.XCT.BLC.Project
             if (specific.ECU_PROPERTY.PERFORMANCE != null)
             {
                this.performance.CoreNumber = specific.ECU_PROPERTY.PERFORMANCE.CORE;
-               ((IDistabPerformance)this.performance).VariablesPerSecond = specific.ECU_PROPERTY.PERFORMANCE.VARIABLES_PERSECOND;
-               ((IDistabPerformance)this.performance).BytesPerSecond = specific.ECU_PROPERTY.PERFORMANCE.BYTES_PERSECOND;
+                    performance.VariablesPerSecond = specific.ECU_PROPERTY.PERFORMANCE.VARIABLES_PERSECOND;
+                    performance.BytesPerSecond = specific.ECU_PROPERTY.PERFORMANCE.BYTES_PERSECOND;
             }
 
             if (specific.ECU_PROPERTY.NOT_ALLOWED_BITS != null)
@@ -204,8 +204,8 @@ namespace DORSAVEL.XCT.BLC.Project
                specific.ECU_PROPERTY.PERFORMANCE = new RASTERSRASTERQP_BLOBETK_XETK_SPECIFICECU_PROPERTYPERFORMANCE();
             }
             specific.ECU_PROPERTY.PERFORMANCE.CORE = this.performance.CoreNumber;
-            specific.ECU_PROPERTY.PERFORMANCE.VARIABLES_PERSECOND = ((IDistabPerformance)this.performance).VariablesPerSecond;
-            specific.ECU_PROPERTY.PERFORMANCE.BYTES_PERSECOND = ((IDistabPerformance)this.performance).BytesPerSecond;
+            specific.ECU_PROPERTY.PERFORMANCE.VARIABLES_PERSECOND = performance.VariablesPerSecond;
+            specific.ECU_PROPERTY.PERFORMANCE.BYTES_PERSECOND = performance.BytesPerSecond;
             
             var forbiddenTypes = new System.Collections.Generic.List<NOT_ALLOWED_BITS>();
             if (notAllowed8)

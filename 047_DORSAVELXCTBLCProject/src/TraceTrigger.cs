@@ -252,7 +252,7 @@ namespace DORSAVEL.XCT.BLC.Project
             {
                 foreach (TP_BLOBTRACE_TRIGGER_CFG tmp in traceTriggerCfgs)
                 {
-                    if (ArrayFunctions.ContainsElement((ulong[]) tmp.ETK_XETK_REF, deviceId, true))
+                    if (ArrayFunctions.ContainsElement(tmp.ETK_XETK_REF, deviceId, true))
                     {
                         return tmp;
                     }

@@ -28,7 +28,7 @@ namespace DORSAVEL.XCT.BLC.Project
             this.owner = owner;
             this.modificationController = new ModificationController();
             this.modificationController.Owner = this;
-            this.modificationController.Parent = owner as IModifiable;
+            this.modificationController.Parent = owner;
             this.configuration = config;
         }
 

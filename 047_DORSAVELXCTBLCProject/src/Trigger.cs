@@ -152,12 +152,12 @@ namespace DORSAVEL.XCT.BLC.Project
         public static bool IsValidTriggerId(long value)
         {
             // Zero and 0xFFFFFFFF are rejected; trace trigger ids and event ids allow zero.
-            return (value > 0 && value != (long) 0xFFFFFFFF);
+            return (value > 0 && value != 0xFFFFFFFF);
         }
 
         public static bool IsValidTraceTriggerId(long value)
         {
-            return (value >= 0) && (value != (long)0xFFFFFFFF);
+            return (value >= 0) && (value != 0xFFFFFFFF);
         }
 
         /// <summary>
@@ -167,7 +167,7 @@ namespace DORSAVEL.XCT.BLC.Project
         /// <returns>true if the event exists, false otherwise.</returns>
         public static bool IsEventExisting(long value)
         {
-            return (value >= 0) && (value != (long)0xFFFFFFFF);
+            return (value >= 0) && (value != 0xFFFFFFFF);
         }
 
         /// <summary>
@@ -178,7 +178,7 @@ namespace DORSAVEL.XCT.BLC.Project
         public static bool IsEventExisting(ulong value)
         {
             // For ulong the test value >= 0 is always true, so only 0xFFFFFFFF is rejected.
-            return (value >= 0) && (value != (ulong)0xFFFFFFFF);
+            return (value >= 0) && (value != 0xFFFFFFFF);
         }
         #endregion
 

@@ -865,7 +865,7 @@ namespace DORSAVEL.XCT.BLC.Project
 
 		foreach(var triggerNumber in restriction.AvailableTriggers.TriggerNumbers )
 		{
-			availableTriggerIds.Add((ulong)triggerNumber);
+			availableTriggerIds.Add(triggerNumber);
 		}
         return availableTriggerIds;
       }
