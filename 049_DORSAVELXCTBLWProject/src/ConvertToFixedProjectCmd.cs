@@ -26,7 +26,7 @@ namespace DORSAVEL.XCT.BLW.Project
                 return;
             }
 
-            ((IModifiable)Project).ModificationController.BeginModification();
+            Project.ModificationController.BeginModification();
             try
             {
                 var applicator =
@@ -50,7 +50,7 @@ namespace DORSAVEL.XCT.BLW.Project
             }
             finally
             {
-                ((IModifiable)Project).ModificationController.EndModification();
+                Project.ModificationController.EndModification();
             }
         }
     }
