@@ -121,7 +121,7 @@ namespace DORSAVEL.XCT.GUI.Project
                 {
                     // Every uint fits the long constructor's range, so the catch clears the field
                     // only if the constructor or the TextBoxIPv4 text assignment throws.
-                    System.Net.IPAddress ipAddress = new System.Net.IPAddress((long)value);
+                    System.Net.IPAddress ipAddress = new System.Net.IPAddress(value);
 
                     //
                     // Show IP Address
@@ -146,7 +146,7 @@ namespace DORSAVEL.XCT.GUI.Project
             {
                 try
                 {
-                    System.Net.IPAddress ipAddress = new System.Net.IPAddress((long)value);
+                    System.Net.IPAddress ipAddress = new System.Net.IPAddress(value);
 
                     //
                     // Show IP Address
@@ -188,7 +188,7 @@ namespace DORSAVEL.XCT.GUI.Project
             {
                 try
                 {
-                    System.Net.IPAddress ipAddress = new System.Net.IPAddress((long)value);
+                    System.Net.IPAddress ipAddress = new System.Net.IPAddress(value);
 
                     //
                     // Show IP Address
@@ -209,7 +209,7 @@ namespace DORSAVEL.XCT.GUI.Project
             {
                 try
                 {
-                    System.Net.IPAddress ipAddress = new System.Net.IPAddress((long)value);
+                    System.Net.IPAddress ipAddress = new System.Net.IPAddress(value);
 
                     //
                     // Show IP Address
