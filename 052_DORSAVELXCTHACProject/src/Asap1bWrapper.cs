@@ -367,11 +367,11 @@ namespace DORSAVEL.XCT.HAC.Project
 
             // Layout: 4-byte service ID, 1 length byte, then ASCII path. Example: a 40-char path
             // gives 45 bytes. The length byte truncates paths longer than 255 characters.
-            int requestSize = (int)(filepath.Length + 1 + 4); //4 bytes for the service ID, 1 byte for filepath length and the rest for the file path
+            int requestSize = filepath.Length + 1 + 4; //4 bytes for the service ID, 1 byte for filepath length and the rest for the file path
             byte[] request = new byte[requestSize];
             int index = 0;
 
-            byte[] bytes = BitConverter.GetBytes((uint)Asap1bServices.XCT_GET_DEVICE_INFO);		// 4 bytes
+            byte[] bytes = BitConverter.GetBytes(Asap1bServices.XCT_GET_DEVICE_INFO);		// 4 bytes
             ArrayConverter.CopyBuffer(bytes, request, ref index);
 
             request[index++] = (byte)(filepath.Length);		// 1 byte
