@@ -117,7 +117,7 @@ namespace DORSAVEL.XCT.UIP.Project
                             messageForm.Title = invalidityType == EInvalidtyType.None ? ServiceProxy.ResourceService.LoadString("Text.Dialog.SaveBeforeClosing.Title") : ServiceProxy.ResourceService.LoadString("Text.Dialog.SaveBeforeClosing.Title1");
                             messageForm.Caption = invalidityType == EInvalidtyType.None ? ServiceProxy.ResourceService.LoadString("Text.Dialog.SaveBeforeClosing.Caption") :  string.Format(ServiceProxy.ResourceService.LoadString("Text.Dialog.InvalidConfigurationBeforeClosing.Caption"), m_pProject.Name);
                             messageForm.Message = invalidityType == EInvalidtyType.None ? ServiceProxy.ResourceService.LoadString("Text.Dialog.SaveBeforeClosing.Message") : string.Format(ServiceProxy.ResourceService.LoadString("Text.Dialog.InvalidConfigurationBeforeClosing.Message"), invalidConfigurationName, InvalidConfigurations.GetString(invalidityType));
-                            messageForm.Image = invalidityType == EInvalidtyType.None ?  (System.Drawing.Image)ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.Unsaved") : (System.Drawing.Image)ServiceProxy.ResourceService.LoadBitmap("Image.Save.ConfigFeature.Error128x128");
+                            messageForm.Image = invalidityType == EInvalidtyType.None ? ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.Unsaved") : ServiceProxy.ResourceService.LoadBitmap("Image.Save.ConfigFeature.Error128x128");
                             messageForm.Buttons = MessageBoxButtons.YesNoCancel;
                             ret = messageForm.ShowDialog();
 

@@ -108,7 +108,7 @@ namespace DORSAVEL.XCT.UIP.Project
             var openCmd = SAFWrapperProvider.New<DORSAVEL.XCT.BLW.Project.IOpenProjectCmd>("XCT.BLW.OpenProjectCmd");
             if (openCmd is IFilePathAssignment)
             {
-                (openCmd as IFilePathAssignment).FilePath = filePath;
+                openCmd.FilePath = filePath;
             }
             openCmd.UseHardwareFeatures = true;
             openCmd.ApplyProjectExtension = _applyProjectConfigurationExtension;

@@ -41,7 +41,7 @@ namespace DORSAVEL.XCT.UIP.Project
             messageForm.Title = ServiceProxy.ResourceService.LoadString("Text.Dialog.ConvertToFixedProject.Title");
             messageForm.Caption = ServiceProxy.ResourceService.LoadString("Text.Dialog.ConvertToFixedProject.Caption");
             messageForm.Message = ServiceProxy.ResourceService.LoadString("Text.Dialog.ConvertToFixedProject.Message");
-            messageForm.Image = (System.Drawing.Image)ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.Warning");
+            messageForm.Image = ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.Warning");
 
             // The extra option appears only for distab version 17 when at least one configuration
             // supports memory distribution in the device. It starts from the project's current
@@ -57,7 +57,7 @@ namespace DORSAVEL.XCT.UIP.Project
             {
                 var command = SAFWrapperProvider.New<IConvertToFixedProjectCmd>("XCT.BLW.ConvertToFixedProjectCmd");
 
-                IProjectAssignment projAsz = command as IProjectAssignment;
+                IProjectAssignment projAsz = command;
                 if (projAsz != null)
                 {
                     projAsz.Project = project;

@@ -59,12 +59,12 @@ namespace DORSAVEL.XCT.UIP.Project
                             message += Environment.NewLine + Environment.NewLine;
                             message += ServiceProxy.ResourceService.LoadString("Text.Dialog.DeleteUnsavedConfig.Message");
                             messageForm.Message = message;
-                            messageForm.Image = (System.Drawing.Image)ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.Warning");
+                            messageForm.Image = ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.Warning");
                         }
                         else
                         {
                             messageForm.Message = ServiceProxy.ResourceService.LoadString("Text.Dialog.DeleteConfiguration.Message");
-                            messageForm.Image = (System.Drawing.Image)ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.OK");
+                            messageForm.Image = ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.OK");
                         }
                         messageForm.Buttons = MessageBoxButtons.OKCancel;
 

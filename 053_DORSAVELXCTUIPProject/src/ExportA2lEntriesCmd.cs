@@ -71,7 +71,7 @@ namespace DORSAVEL.XCT.UIP.Project
                         form.Title = ServiceProxy.ResourceService.LoadString("Text.A2LExport.Title");
                         form.Caption = ServiceProxy.ResourceService.LoadString("Text.A2lExport.Message");
                         form.Message = ServiceProxy.ResourceService.LoadString("Text.A2lExport.AdditionalMessage");
-                        form.Image = (System.Drawing.Image)ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.Export");
+                        form.Image = ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.Export");
                         form.Buttons = MessageBoxButtons.OKCancel;
                         form.IncludeTDMForXCP = WorkspaceProxy.ApplicationSettings.ExportTDMforXCP;
 

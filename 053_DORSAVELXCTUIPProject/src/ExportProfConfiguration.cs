@@ -55,7 +55,7 @@ namespace DORSAVEL.XCT.UIP.Project
                     messageForm.Title = caption;
                     messageForm.Caption = caption;
                     messageForm.Message = text;
-                    messageForm.Image = (Image)ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.Error");
+                    messageForm.Image = ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.Error");
                     messageForm.Buttons = MessageBoxButtons.OK;
                     messageForm.ShowDialog();
                     return;
@@ -83,7 +83,7 @@ namespace DORSAVEL.XCT.UIP.Project
                             messageForm.Title = ServiceProxy.ResourceService.LoadString("Text.IncaProfConfigExport.ConfigCreatedSucessfully");
                             messageForm.Caption = ServiceProxy.ResourceService.LoadString("Text.IncaProfConfigExport.ConfigCreatedSucessfully");
                             messageForm.Message = string.Format(ServiceProxy.ResourceService.LoadString("Text.IncaProfConfigExport.OpenFolder"), directoryPath);
-                            messageForm.Image = (Image)ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.Message");
+                            messageForm.Image = ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.Message");
                             messageForm.Buttons = MessageBoxButtons.YesNo;
                             if (messageForm.ShowDialog() == DialogResult.Yes)
                             {

@@ -68,7 +68,7 @@ namespace DORSAVEL.XCT.UIP.Project
             msgForm.Title = title;
             msgForm.Caption = title;
             msgForm.Message = message;
-            msgForm.Image = (Image)ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.Error");
+            msgForm.Image = ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.Error");
             msgForm.Buttons = MessageBoxButtons.OK;
             msgForm.ShowDialog();
         }
@@ -173,7 +173,7 @@ namespace DORSAVEL.XCT.UIP.Project
                                             pMsgForm_.Title = ServiceProxy.ResourceService.LoadString("Text.XcpDeviceConfigExport.ConfigCreatedSucessfully");
                                             pMsgForm_.Caption = ServiceProxy.ResourceService.LoadString("Text.XcpDeviceConfigExport.ConfigCreatedSucessfully");
                                             pMsgForm_.Message = string.Format(ServiceProxy.ResourceService.LoadString("Text.XcpDeviceConfigExport.OpenFolder"), sTargetPath);
-                                            pMsgForm_.Image = (Image)ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.Message");
+                                            pMsgForm_.Image = ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.Message");
                                             pMsgForm_.Buttons = MessageBoxButtons.YesNo;
 
                                             if (pMsgForm_.ShowDialog() == DialogResult.Yes)

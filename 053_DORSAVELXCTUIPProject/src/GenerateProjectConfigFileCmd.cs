@@ -83,7 +83,7 @@ namespace DORSAVEL.XCT.UIP.Project
                         pFileForm.Title = ServiceProxy.ResourceService.LoadString("Text.Dialog.SaveProjectConfigFile.Title");
                         pFileForm.Caption = ServiceProxy.ResourceService.LoadString("Text.Dialog.SaveProjectConfigFileBeforeClosing.Caption");
                         pFileForm.Message = ServiceProxy.ResourceService.LoadString("Text.Dialog.SaveProjectConfigFileBeforeClosing.Message");
-                        pFileForm.Image = (Image)ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.Unsaved");
+                        pFileForm.Image = ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.Unsaved");
                         // The calibration handle choice is offered only when at least one active
                         // version is neither None nor UCB16; with no active versions it stays
                         // disabled.
@@ -99,8 +99,8 @@ namespace DORSAVEL.XCT.UIP.Project
                         {
                             // The dialog's project name becomes both the name and the identifier
                             // of the project before the file is written.
-                            pActiveProject.Name = ((IProjectNameAssignment)pFileForm).ProjectName;
-                            pActiveProject.Identifier = ((IProjectNameAssignment)pFileForm).ProjectName;
+                            pActiveProject.Name = pFileForm.ProjectName;
+                            pActiveProject.Identifier = pFileForm.ProjectName;
                             sTargetFilePath = pFileForm.FilePath;
 
                             if (sTargetFilePath != null)
@@ -123,8 +123,8 @@ namespace DORSAVEL.XCT.UIP.Project
                                     // The form is cast directly here, so it must implement
                                     // IProjectConfigFileRadioButtonsSelection or this throws and
                                     // lands in the catch below.
-                                    casted.RadioButtonCalibrationHandlesSelection = ((IProjectConfigFileRadioButtonsSelection)pFileForm).RadioButtonCalibrationHandlesSelection;
-                                    casted.RadioButtonFixedDistabSelection = ((IProjectConfigFileRadioButtonsSelection)pFileForm).RadioButtonFixedDistabSelection;
+                                    casted.RadioButtonCalibrationHandlesSelection = pFileForm.RadioButtonCalibrationHandlesSelection;
+                                    casted.RadioButtonFixedDistabSelection = pFileForm.RadioButtonFixedDistabSelection;
                                 }
                                 pCommand.Run();
 
@@ -135,7 +135,7 @@ namespace DORSAVEL.XCT.UIP.Project
                                 pMsgForm_.Title = ServiceProxy.ResourceService.LoadString("Text.GenerateProjectConfigFile.FileCreatedSucessfully");
                                 pMsgForm_.Caption = ServiceProxy.ResourceService.LoadString("Text.GenerateProjectConfigFile.FileCreatedSucessfully");
                                 pMsgForm_.Message = string.Format(ServiceProxy.ResourceService.LoadString("Text.GenerateProjectConfigFile.OpenFile"), sTargetFilePath);
-                                pMsgForm_.Image = (Image)ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.Message");
+                                pMsgForm_.Image = ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.Message");
                                 pMsgForm_.Buttons = MessageBoxButtons.YesNo;
 
                                 if (pMsgForm_.ShowDialog() == DialogResult.Yes)

@@ -59,7 +59,7 @@ namespace DORSAVEL.XCT.UIP.Project
                             //Show busy form
                             pMsgForm.Title = pA2LFileDialog.Title;
                             pMsgForm.Caption = ServiceProxy.ResourceService.LoadString("Text.A2LImport.Caption");
-                            pMsgForm.Image = (Image)ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.Import");
+                            pMsgForm.Image = ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.Import");
                             pMsgForm.Message = ServiceProxy.ResourceService.LoadString("Text.A2LImport.Message");
                             // Non-modal so the import below can run while the busy form stays
                             // visible.
@@ -70,7 +70,7 @@ namespace DORSAVEL.XCT.UIP.Project
 
                             if (pImportCommand is IFilePathAssignment)
                             {
-                                ((IFilePathAssignment)pImportCommand).FilePath = pA2LFileDialog.FileName;
+                                pImportCommand.FilePath = pA2LFileDialog.FileName;
                             }
 
                             //Run open the A2L file
@@ -95,7 +95,7 @@ namespace DORSAVEL.XCT.UIP.Project
                             if (Descriptors != null)
                             {
                                 pSelectConfigCmd.Descriptors = Descriptors;
-                                ((IFilePathAssignment)pSelectConfigCmd).FilePath = pImportCommand.ProjectFilePath;
+                                pSelectConfigCmd.FilePath = pImportCommand.ProjectFilePath;
                                 pSelectConfigCmd.Run();
                             }
 

@@ -37,7 +37,7 @@ namespace DORSAVEL.XCT.UIP.Project
                         //Change busy form title
                         msgForm.Title = pForm.Title;
                         msgForm.Caption = ServiceProxy.ResourceService.LoadString("Text.A2LImport.Caption");
-                        msgForm.Image = (System.Drawing.Image)ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.Import");
+                        msgForm.Image = ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.Import");
                         msgForm.Message = ServiceProxy.ResourceService.LoadString("Text.A2LImport.Message");
                         // The busy form is shown only after a file was chosen; on cancel nothing
                         // is displayed.
@@ -49,7 +49,7 @@ namespace DORSAVEL.XCT.UIP.Project
 
                         if (pCommand is IFilePathAssignment)
                         {
-                            ((IFilePathAssignment)pCommand).FilePath = pForm.FileName;
+                            pCommand.FilePath = pForm.FileName;
                         }
 
                         pCommand.Run();
@@ -71,7 +71,7 @@ namespace DORSAVEL.XCT.UIP.Project
                             pConfigCmd.ApplyProjectConfigurationExtension(true);
 
                             pConfigCmd.Descriptors = Descriptors;
-                            ((IFilePathAssignment)pConfigCmd).FilePath = pCommand.ProjectFilePath;
+                            pConfigCmd.FilePath = pCommand.ProjectFilePath;
                             pConfigCmd.Run();
                         }
 

@@ -34,7 +34,7 @@ namespace DORSAVEL.XCT.UIP.Project
                 // The message is filled with the name of the invalid configuration and the
                 // localized text for the kind of invalidity.
                 invalidConfigurationForm.Message = (String.Format(ServiceProxy.ResourceService.LoadString("Text.Dialog.InvalidConfiguration.Message"), configId, GetString(invalidType)));
-                invalidConfigurationForm.Image = (System.Drawing.Image)ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.Error");
+                invalidConfigurationForm.Image = ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.Error");
                 invalidConfigurationForm.Buttons = MessageBoxButtons.YesNo;
 
                 DialogResult dlgResult = invalidConfigurationForm.ShowDialog();

@@ -86,7 +86,7 @@ namespace DORSAVEL.XCT.UIP.Project
                         messageform.Caption = messageform.Title;
                         messageform.Message = ServiceProxy.ResourceService.LoadString("Text.Dialog.ConfirmMove.Message");
                         messageform.Buttons = MessageBoxButtons.YesNo;
-                        messageform.Image = (Image)ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.Warning");
+                        messageform.Image = ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.Warning");
                         // Only an explicit No cancels; any other result from the dialog carries on
                         // with the move.
                         if (messageform.ShowDialog() == DialogResult.No)

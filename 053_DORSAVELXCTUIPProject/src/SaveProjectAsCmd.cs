@@ -53,7 +53,7 @@ namespace DORSAVEL.XCT.UIP.Project
         {
             // OK is enabled only while a non-empty file path is entered.
             bool name_invalid = string.IsNullOrEmpty(sender.FilePath);
-            ((IProjectMessageForm)sender).EnableButton(DialogResult.OK, !name_invalid);
+            sender.EnableButton(DialogResult.OK, !name_invalid);
         }
 
 
@@ -107,8 +107,8 @@ namespace DORSAVEL.XCT.UIP.Project
                                               project.Name);
                             messageform.Message = valid ? ServiceProxy.ResourceService.LoadString("Text.Dialog.SaveBeforeClosing.Message") :
                                 ServiceProxy.ResourceService.LoadString("Text.Dialog.InvalidConfigurationSaveAs.Message");
-                            messageform.Image = (valid ? (Image)ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.Unsaved") :
-                                (Image)ServiceProxy.ResourceService.LoadBitmap("Image.Save.ConfigFeature.Error128x128"));
+                            messageform.Image = (valid ? ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.Unsaved") :
+                                ServiceProxy.ResourceService.LoadBitmap("Image.Save.ConfigFeature.Error128x128"));
                             messageform.Buttons = MessageBoxButtons.OKCancel;
                             // OK starts disabled and is enabled by OnFilePathChanged once a path
                             // is entered.

@@ -58,7 +58,7 @@ namespace DORSAVEL.XCT.UIP.Project
                     messageform.Title = ServiceProxy.ResourceService.LoadString("Text.ConfigFeatures.ResetExtended.Title");
                     messageform.Caption = messageform.Title;
                     messageform.Message = ServiceProxy.ResourceService.LoadString("Text.ConfigFeatures.ResetExtended.Message");
-                    messageform.Image = (Image)ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.Message");
+                    messageform.Image = ServiceProxy.ResourceService.LoadBitmap("Image.Dialog.Message");
                     messageform.Buttons = MessageBoxButtons.YesNo;
 
                     // Declining keeps extended mode; agreeing resets the features before the

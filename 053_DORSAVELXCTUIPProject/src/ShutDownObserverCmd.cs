@@ -79,7 +79,7 @@ namespace DORSAVEL.XCT.UIP.Project
                                     else
                                     {
                                         prjMessageFrom = SAFWrapperProvider.New<IProjectMessageForm>("XCT.GUI.ProjectMessageForm");
-                                        ((IProjectAssignment)prjMessageFrom).Project = prj;
+                                        prjMessageFrom.Project = prj;
                                     }
 
                                     // The dialog texts and image switch between the plain unsaved
@@ -117,9 +117,9 @@ namespace DORSAVEL.XCT.UIP.Project
                                             // The form is cast to the temporary form interface
                                             // here; these casts rely on the temporary form having
                                             // been created above for the same condition.
-                                            prj.Name = ((IProjectNameAssignment)(prjMessageFrom as ITempProjectMessageForm)).ProjectName;
+                                            prj.Name = (prjMessageFrom as ITempProjectMessageForm).ProjectName;
                                             prj.Identifier = prj.Name;
-                                            prj.FilePath = ((IFilePathAssignment)(prjMessageFrom as ITempProjectMessageForm)).FilePath;
+                                            prj.FilePath = (prjMessageFrom as ITempProjectMessageForm).FilePath;
                                             // Reset only after the name and path are copied, so a
                                             // later pass treats the project as a normal one with a
                                             // file.
@@ -130,7 +130,7 @@ namespace DORSAVEL.XCT.UIP.Project
                                             ICommand cmdSaveProject = SAFWrapperProvider.New<ICommand>("XCT.BLW.SaveProjectCmd");
                                             if (cmdSaveProject is IProjectAssignment)
                                             {
-                                                ((IProjectAssignment)(cmdSaveProject as IProjectAssignment)).Project = prj;
+                                                (cmdSaveProject as IProjectAssignment).Project = prj;
                                             }
                                             cmdSaveProject.Run();
                                         }
@@ -196,7 +196,7 @@ namespace DORSAVEL.XCT.UIP.Project
                                         ICommand cmdCloseProject = SAFWrapperProvider.New<ICommand>("XCT.BLW.CloseProjectCmd");
                                         if (cmdCloseProject is IProjectAssignment)
                                         {
-                                            ((IProjectAssignment)(cmdCloseProject as IProjectAssignment)).Project = prj;
+                                            (cmdCloseProject as IProjectAssignment).Project = prj;
                                         }
                                         cmdCloseProject.Run();
                                     }
