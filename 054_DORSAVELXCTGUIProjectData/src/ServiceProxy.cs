@@ -150,7 +150,7 @@ namespace DORSAVEL.XCT.GUI.ProjectData
                 newValue = 0;
                 return false;
             }
-            return (ulong.TryParse(value.ToString().Replace("0x", ""), NumberStyles.HexNumber, null as IFormatProvider, out newValue));
+            return (ulong.TryParse(value.ToString().Replace("0x", ""), NumberStyles.HexNumber, null, out newValue));
         }
 
         internal static bool ValidHexValue(object value, out uint newValue)
@@ -161,7 +161,7 @@ namespace DORSAVEL.XCT.GUI.ProjectData
                 return false;
             }
             // Text with more than eight hex digits overflows uint, so this returns false.
-            return (uint.TryParse(value.ToString().Replace("0x", ""), NumberStyles.HexNumber, null as IFormatProvider, out newValue));
+            return (uint.TryParse(value.ToString().Replace("0x", ""), NumberStyles.HexNumber, null, out newValue));
         }
 
         internal static bool ValidUlongValue(object value, out ulong newValue)
