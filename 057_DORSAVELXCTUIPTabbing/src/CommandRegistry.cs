@@ -313,7 +313,7 @@ namespace DORSAVEL.XCT.UIP.Tabbing
         {
             // Iterate over a snapshot of the project's configurations, so the enumeration is
             // unaffected if the project collection changes while tabs are being closed.
-            foreach (IConfiguration pConfig in (List<IConfiguration>)pProject.Configurations.ToList()) {
+            foreach (IConfiguration pConfig in pProject.Configurations.ToList()) {
                 Close(pConfig);
             }
         }
