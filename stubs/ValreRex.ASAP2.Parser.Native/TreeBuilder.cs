@@ -98,7 +98,7 @@ namespace ValreRex.ASAP2.Parser
 
         static object ValueOf(Token t, int kind)
         {
-            if (kind == ElementKind.Real) return t.Kind == TokenKind.Real ? t.RealValue : (double)t.IntValue;
+            if (kind == ElementKind.Real) return t.Kind == TokenKind.Real ? t.RealValue : t.IntValue;
             if (kind == ElementKind.Integer) return t.IntValue;
             return t.Text;
         }
@@ -141,7 +141,7 @@ namespace ValreRex.ASAP2.Parser
                 if (!Fits(t, p.Kind))
                 {
                     Report(t, 1, 3, string.Format("Parameter '{0}' of '{1}' has a wrong type: '{2}'", p.Name, blk.Type, t.Text));
-                    e.Values.Add(p.Kind == ElementKind.Integer ? (object)0L : p.Kind == ElementKind.Real ? (object)0.0 : t.Text);
+                    e.Values.Add(p.Kind == ElementKind.Integer ? 0L : p.Kind == ElementKind.Real ? 0.0 : t.Text);
                     continue;
                 }
                 e.Hex |= t.Hex;

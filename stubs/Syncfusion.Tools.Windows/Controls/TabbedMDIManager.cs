@@ -77,7 +77,7 @@ namespace Syncfusion.Windows.Forms.Tools {
     private void MarkActiveChild(Form next) {
       Form active = m_container.ActiveMdiChild;
       if (active != null) {
-        m_container.ActiveControl = active != next ? active : (Control)m_client;
+        m_container.ActiveControl = active != next ? active : m_client;
       }
     }
 
