@@ -22,7 +22,7 @@ namespace XCT.Tests.P053_UIPProject
                 Xct.All(form).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
                 // clicked after this answer returns, so a question the dialog asks is answered as well
                 Button ok = Xct.All(form).OfType<Button>().First(b => b.Text.Contains("Save") || b.Text.Contains("Open"));
-                form.BeginInvoke((System.Action)ok.PerformClick);
+                form.BeginInvoke(ok.PerformClick);
             };
         }
 
