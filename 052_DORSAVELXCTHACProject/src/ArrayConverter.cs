@@ -40,18 +40,18 @@ namespace DORSAVEL.XCT.HAC.Project
         {
             int inputLength = source.Length;
             int outputLength = 0;
-            int remainder = inputLength % 2;
+            int remainder = inputLength % 4;
             if (remainder == 0)
             {
-                outputLength = inputLength / 2;
+                outputLength = inputLength / 4;
             }
             else
             {
-                outputLength = (inputLength + 1) / 2;
+                outputLength = (inputLength + 4 - remainder) / 4;
             }
 
-            // Each ulong holds four words, yet the size is computed for two per element; only the
-            // bytes given are copied.
+            // Each ulong holds four words; only the bytes given are copied, so a partial last
+            // element is padded with zeros.
             ulong[] destination = new ulong[outputLength];
             Buffer.BlockCopy(source, 0, destination, 0, inputLength * 2);
             return destination;
@@ -60,7 +60,7 @@ namespace DORSAVEL.XCT.HAC.Project
         public static ushort[] LongToWord(ulong[] source)
         {
             int inputLength = source.Length;
-            int outputLength = inputLength * 2;
+            int outputLength = inputLength * 4;
 
             ushort[] destination = new ushort[outputLength];
             Buffer.BlockCopy(source, 0, destination, 0, outputLength * 2);
@@ -68,22 +68,22 @@ namespace DORSAVEL.XCT.HAC.Project
         }
 
         /// <summary>
-        /// Output length is the byte count rounded up to a multiple of 4 then divided by 4;
-        /// example: 6 bytes give 2 elements.
+        /// Output length is the byte count rounded up to a multiple of 8 then divided by 8;
+        /// example: 10 bytes give 2 elements.
         /// </summary>
         public static ulong[] ByteToLong(byte[] source)
         {
             int inputLength = source.Length;
-            int remainder         = inputLength % 4;
+            int remainder         = inputLength % 8;
             int outputLength = 0;
 
             if (remainder == 0)
             {
-                outputLength = inputLength / 4;
+                outputLength = inputLength / 8;
             }
             else
             {
-                outputLength = (inputLength + 4 - remainder) / 4;
+                outputLength = (inputLength + 8 - remainder) / 8;
             }
 
             ulong[] destination = new ulong[outputLength];
@@ -94,7 +94,7 @@ namespace DORSAVEL.XCT.HAC.Project
         public static byte[] LongToByte(ulong[] source)
         {
             int inputLength = source.Length;
-            int outputLength = inputLength * 4;
+            int outputLength = inputLength * 8;
 
             byte[] destination = new byte[outputLength];
             Buffer.BlockCopy(source, 0, destination, 0, outputLength);
@@ -115,12 +115,11 @@ namespace DORSAVEL.XCT.HAC.Project
         }
 
         /// <summary>
-        /// Copies source.Length bytes starting at startIndex, so startIndex must be 0 for the read
-        /// to stay in range.
+        /// Copies the source bytes from startIndex to its end.
         /// </summary>
         public static void CopyBuffer(byte[] source, byte[] destination, int startIndex, ref int index)
         {
-            for (int i = 0; i < source.Length; ++i)
+            for (int i = 0; i < source.Length - startIndex; ++i)
             {
                 destination[index] = source[startIndex + i];
                 ++index;
