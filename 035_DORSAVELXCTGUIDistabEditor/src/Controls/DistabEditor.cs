@@ -55,6 +55,7 @@ namespace DORSAVEL.XCT.GUI.DistabEditor.Controls
 
             this.distabVersionStringMap.Add((uint)BLC.Project.DistabVersion.Disabled, ServiceProxy.ResourceService.LoadString("Text.DistabEditor.DistabVersion.Disabled"));
             this.distabVersionStringMap.Add((uint)BLC.Project.DistabVersion.DISTAB13, ServiceProxy.ResourceService.LoadString("Text.DistabEditor.DistabVersion.13"));
+            this.distabVersionStringMap.Add((uint)BLC.Project.DistabVersion.LEGACY_DISTAB15, ServiceProxy.ResourceService.LoadString("Text.DistabEditor.DistabVersion.15"));
             this.distabVersionStringMap.Add((uint)BLC.Project.DistabVersion.DISTAB16, ServiceProxy.ResourceService.LoadString("Text.DistabEditor.DistabVersion.16"));
             this.distabVersionStringMap.Add((uint)BLC.Project.DistabVersion.DISTAB17, ServiceProxy.ResourceService.LoadString("Text.DistabEditor.DistabVersion.17"));
 
@@ -171,7 +172,7 @@ namespace DORSAVEL.XCT.GUI.DistabEditor.Controls
         private void SelectDetailsEditor()
         {
             // This map also has a key for LEGACY_DISTAB15, so that version gets a details panel
-            // even though it has no display string.
+            // even though the combo box does not offer it.
             var newDetailsEditor = detailedDialogsMap[distabConfig.Version];
             // Editors are compared by reference. Versions sharing an editor instance keep the
             // panel without rebuilding it. Clear only detaches the old editor; it stays in the map

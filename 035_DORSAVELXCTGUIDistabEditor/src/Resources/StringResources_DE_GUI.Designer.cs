@@ -413,6 +413,15 @@ namespace DORSAVEL.XCT.GUI.DistabEditor.Resources {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to 15.
+        /// </summary>
+        internal static string Text_DistabEditor_DistabVersion_15 {
+            get {
+                return ResourceManager.GetString("Text.DistabEditor.DistabVersion.15", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to 16.
         /// </summary>
         internal static string Text_DistabEditor_DistabVersion_16 {

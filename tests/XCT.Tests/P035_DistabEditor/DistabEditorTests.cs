@@ -90,6 +90,19 @@ namespace XCT.Tests.P035_DistabEditor
         }
 
         [Fact]
+        public void LegacyDistab15_OfTheConfiguration_IsShownWithItsDetails()
+        {
+            Run(ws =>
+            {
+                Editor editor = NewEditor(ws);
+                IDistabConfiguration distab = editor.Configuration.Project.ProjectData.DistabConfiguration;
+                distab.Version = (uint)DistabVersion.LEGACY_DISTAB15;
+                Assert.IsType<EmptyDistabEditor>(Field<GroupBox>(editor, "grpDetails").Controls.Cast<Control>().Single());
+                Assert.Equal(15u, distab.Version);
+            });
+        }
+
+        [Fact]
         public void Distab17Areas_MemoryIdsAddressesAlignment_AreEditedAndSaved_ARejectedValueKeepsTheOld()
         {
             Run(ws =>
