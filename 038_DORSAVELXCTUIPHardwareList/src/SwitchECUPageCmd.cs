@@ -119,17 +119,17 @@ namespace DORSAVEL.XCT.UIP.HardwareList
                 }
                 else
                 {
-                    // The label is chosen from the current page. Working shows the
-                    // SwitchToWorkingPage text and Reference shows SwitchToReferencePage. Run
-                    // moves to the opposite page.
+                    // The label is chosen from the current page and names the opposite page, the
+                    // one Run moves to. Working shows the SwitchToReferencePage text and Reference
+                    // shows SwitchToWorkingPage.
                     switch (pDevice.CurrentDevicePage)
                     {
                         case EMemoryPage.Working:
-                            context.Text = ServiceProxy.ResourceService.LoadString("Text.ContextMenu.Hardware.SwitchToWorkingPage");
+                            context.Text = ServiceProxy.ResourceService.LoadString("Text.ContextMenu.Hardware.SwitchToReferencePage");
                             break;
 
                         case EMemoryPage.Reference:
-                            context.Text = ServiceProxy.ResourceService.LoadString("Text.ContextMenu.Hardware.SwitchToReferencePage");
+                            context.Text = ServiceProxy.ResourceService.LoadString("Text.ContextMenu.Hardware.SwitchToWorkingPage");
                             break;
 
                         default:

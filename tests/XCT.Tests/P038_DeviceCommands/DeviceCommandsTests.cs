@@ -219,6 +219,27 @@ namespace XCT.Tests.P038_DeviceCommands
                 Assert.Equal(new object[] { EMemoryPage.Reference, EMemoryPage.Working }, written);
             }, typeof(SwitchECUPageCmd), typeof(MessageForm));
         }
+
+        /// <summary>With two pages the menu names the page that Run switches to.</summary>
+        [Fact]
+        public void SwitchPage_MenuNamesTheOtherPage()
+        {
+            Xct.Run(Forms, a =>
+            {
+                IDevice device = Device(new List<object>());
+                Fake.Get(device).Values["AvailablePageCount"] = 2;
+                SwitchECUPageCmd cmd = new SwitchECUPageCmd();
+                cmd.SetContext(device);
+                Fake context = new Fake(typeof(Solrolin.Framework.Core.GAL.IMenuItemContext));
+
+                device.CurrentDevicePage = EMemoryPage.Working;
+                cmd.OnUpdateUI((Solrolin.Framework.Core.GAL.IMenuItemContext)context.Proxy);
+                Assert.Equal("Switch To Reference Page", context.Values["Text"]);
+                device.CurrentDevicePage = EMemoryPage.Reference;
+                cmd.OnUpdateUI((Solrolin.Framework.Core.GAL.IMenuItemContext)context.Proxy);
+                Assert.Equal("Switch To Working Page", context.Values["Text"]);
+            }, typeof(SwitchECUPageCmd), typeof(DORSAVEL.XCT.GUI.HardwareList.HardwareListControl));
+        }
             /// <summary>
         /// Download to a device of the context: the warning on a configuration that is not fixed (while the user
         /// wants it) can stop it; confirmed, the configuration goes to that device, and a ticked "do not show
