@@ -231,26 +231,27 @@ namespace DORSAVEL.XCT.BLC.Model
         }
 
         /// <summary>
-        /// Each polynomial is evaluated at 1, so only the sums matter. For coefficients 0 2 0 0 0 1
-        /// the numerator is 2 and the denominator 1, and the result is value * 0.5.
+        /// The coefficients give raw = (a*phys^2 + b*phys + c) / (d*phys^2 + e*phys + f), so the
+        /// invertible form (a and d zero) is solved for phys: phys = (f*raw - c) / (b - e*raw).
+        /// For coefficients 0 2 0 0 0 1 the result is value * 0.5.
         /// </summary>
         private double Calculate(double value)
         {
             double retVal = 0;
 
-            double a = (_coeff_a * 1 * 1) + (_coeff_b * 1) + (_coeff_c);
-            double b = (_coeff_d * 1 * 1) + (_coeff_e * 1) + (_coeff_f);
+            double a = (_coeff_b) - (_coeff_e * value);
+            double b = (_coeff_f * value) - (_coeff_c);
 
             double fact1 = (a / b);
-            // A zero denominator gives infinity and a zero numerator gives an infinite reciprocal;
-            // both cases give 0 instead of a value.
+            // A zero numerator of phys gives infinity (phys is 0) and a zero denominator gives an
+            // infinite reciprocal; both cases give 0 instead of a value.
             if (!Double.IsInfinity(fact1))
             {
                 double fact2 = 1 / fact1;
 
                 if (!Double.IsInfinity(fact2))
                 {
-                    retVal = fact2 * value;
+                    retVal = fact2;
                 }
                 else
                 {

@@ -115,6 +115,18 @@ namespace XCT.Tests.P043_Model
             Assert.Equal("12.500000000000", new XetkMonitoringCompuMethod().GetPhysString(12.5));
         }
 
+        /// <summary>The coefficients give raw = (b*phys + c) / f, as in the A2L file; the raw value is turned back.</summary>
+        [Fact]
+        public void MonitoringValue_IsTheRawValueConvertedBack_WithScaleAndOffset()
+        {
+            var compu = new XetkMonitoringCompuMethod { Coeffs = "0 2 0 0 0 1" };
+            Assert.Equal(50.0, compu.Calculate(1, new byte[] { 100 }), 9);
+            compu.Coeffs = "0 2 10 0 0 1";
+            Assert.Equal(45.0, compu.Calculate(1, new byte[] { 100 }), 9);
+            compu.Coeffs = "0 1 -40 0 0 2";
+            Assert.Equal(160.0, compu.Calculate(2, new byte[] { 60, 0 }), 9);
+        }
+
         static System.Xml.XmlElement Xml(string text)
         {
             var doc = new System.Xml.XmlDocument();
