@@ -193,9 +193,8 @@ namespace Solrolin.Framework.Core.Logging
         {
             foreach (var keyValuePair in m_ServiceCollection)
             {
-                // Compares a LogService with an observer. The removal and re-add only happen when
-                // Equals reports them equal.
-                if (keyValuePair.Value.Equals(observer))
+                // Only services that hold the observer re-register it.
+                if (keyValuePair.Value.ContainsObserver(observer))
                 {
                     m_ServiceCollection[keyValuePair.Key].RemoveObserver(observer);
                     m_ServiceCollection[keyValuePair.Key].AddObserver(observer, observer.LogLevel);

@@ -262,6 +262,15 @@ namespace Solrolin.Framework.Core.Logging
 		}
 
 		/// <summary>
+		/// Tells whether the observer is added. Every observer gets the level 0 slot.
+		/// </summary>
+		/// <param name="observer">The observer</param>
+		internal bool ContainsObserver(ILogObserver observer)
+		{
+			return m_addEntryHandlerMap[0] != null && Array.Exists(m_addEntryHandlerMap[0].GetInvocationList(), handler => handler.Target == observer);
+		}
+
+		/// <summary>
 		/// Removes handlers of the given observer 
 		/// </summary>
 		/// <param name="handlers">The entry handler container</param>
