@@ -185,7 +185,7 @@ namespace Solrolin.Framework.Core {
 
 	public class OrderedItemSortableCollection
 	{
-		struct Item : IComparable
+		internal struct Item : IComparable
 		{
 			public double m_key;
 			public OrderedItemOrderSolverItem m_item;
@@ -216,11 +216,10 @@ namespace Solrolin.Framework.Core {
 		}
 
 		/// <summary>
-		/// Stores solver items, not Item structs, so GetByIndex's cast to Item fails and is
-		/// rethrown as FrameworkException.
+		/// Stores an Item keyed by its position, so Sort keeps the order of the adds.
 		/// </summary>
 		public void Add(OrderedItemOrderSolverItem value) {
-			m_items.Add(value);
+			m_items.Add(new Item(m_items.Count, value));
 		}
 
 		public void Sort() {
@@ -251,7 +250,7 @@ namespace Solrolin.Framework.Core {
 		public void Reset()		{ m_enumerator.Reset(); }
 
 		public OrderedItemOrderSolverItem Current {
-			get { return (OrderedItemOrderSolverItem)m_enumerator.Current; }
+			get { return ((OrderedItemSortableCollection.Item)m_enumerator.Current).m_item; }
 		}
 	}
 

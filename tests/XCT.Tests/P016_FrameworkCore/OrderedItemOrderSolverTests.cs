@@ -43,5 +43,23 @@ namespace XCT.Tests.P016_FrameworkCore
                 Assert.Equal(new[] { "A", "X", "Y" }, names.OrderBy(n => n));
             });
         }
+
+        [Fact]
+        public void SortableCollection_SortsAndHandsBackTheAddedItems()
+        {
+            var first = new OrderedItemOrderSolverItem(null);
+            var second = new OrderedItemOrderSolverItem(null);
+            var items = new OrderedItemSortableCollection();
+            items.Add(first);
+            items.Add(second);
+
+            items.Sort();
+
+            Assert.Same(first, items.GetByIndex(0));
+            Assert.Same(second, items.GetByIndex(1));
+            OrderedItemSortableCollectionEnumerator e = items.GetEnumerator();
+            Assert.True(e.MoveNext());
+            Assert.Same(first, e.Current);
+        }
     }
 }
