@@ -24,6 +24,8 @@ namespace Dorsavel.Chap.CodingFramework.LogViewerCL
       private DateTime m_lastReadTime;
       private long m_lastFileLength;
       private FileInfo m_fileInfo;
+      // An entry still being written stays here until a later update reads its end.
+      private StringBuilder m_lineBuffer = new StringBuilder();
 
       public enum FileStatus
       {
@@ -424,10 +426,9 @@ namespace Dorsavel.Chap.CodingFramework.LogViewerCL
          {
             LogLine logLine = null;
             string line;
-            StringBuilder lineBuffer = new StringBuilder();
             while ((line = m_srInputFile.ReadLine()) != null)
             {
-               logLine = CreateLogLine(line, lineBuffer);
+               logLine = CreateLogLine(line, m_lineBuffer);
                if (logLine != null)
                {
                   logLines.Add(logLine);
