@@ -368,7 +368,10 @@ namespace Dorsavel.Chap.CodingFramework.LogViewerCL
             //Get the first logline again
             using (StreamReader logFileReader = OpenInputFileUnlocked(FullFileName, m_encoding))
             {
+                // The accumulator may hold an entry still being written; it is kept for the next read.
+                string pendingText = m_logLineTextAccumulator.ToString();
                 logLine = ReadLogLine(logFileReader);
+                m_logLineTextAccumulator.Clear().Append(pendingText);
                 if ((logLine == null) || (logLine.Count == 0))
                 {
                     return true;
