@@ -63,6 +63,18 @@ namespace XCT.Tests.P011_ETKA2LHandler
             Assert.Empty(checker.Warnings);
         }
 
+        [Fact]
+        public void ImportA2L_KeepsTheMeasurementConversionsAndGroups()
+        {
+            DataModelHandler handler = Load(SampleText.Replace("    /begin RECORD_LAYOUT",
+                "    /begin COMPU_METHOD CM_Speed \"Speed\" LINEAR \"%6.2\" \"km/h\"\n      COEFFS_LINEAR 2 0\n    /end COMPU_METHOD\n"
+                + "    /begin GROUP Chassis \"Chassis signals\"\n      /begin REF_MEASUREMENT Speed\n      /end REF_MEASUREMENT\n    /end GROUP\n    /begin RECORD_LAYOUT"));
+
+            Assert.StartsWith("<MEASUREMENTS", handler.MeasurementContentModel);
+            Assert.Contains("CM_Speed", handler.MeasurementConversionModel);
+            Assert.Contains("Chassis", handler.MeasurementGroupModel);
+        }
+
         [Theory]
         [InlineData("MEMORY_SEGMENT CalRam \"Calibration data\"", "MEMORY_SEGMENT Code \"Calibration data\"",
             "Check Memory Segments: Name Already Exists (Code).")]

@@ -24,9 +24,9 @@ namespace Dorsavel.ETKA2LHandler
         string logFileName;
         protected XmlDocument _a2lDataModelXML;
         private MeasurementList measurementList;
-        private readonly XmlDocument measurementContentModel;
-        private readonly XmlDocument measurementConversionModel;
-        private readonly XmlDocument measurementGroupModel;
+        private XmlDocument measurementContentModel;
+        private XmlDocument measurementConversionModel;
+        private XmlDocument measurementGroupModel;
         private AMLVersion amlVersion;
         protected XmlTransformer xmlTransformer;
         private List<String> warnings = new List<string>();
@@ -292,6 +292,9 @@ namespace Dorsavel.ETKA2LHandler
                 // The sections bitmask is passed through to the transformer, which decides which
                 // parts of the model get built.
                 _a2lDataModelXML = xmlTransformer.GetXmlDataModel(dataDecl, sections);
+                measurementContentModel = xmlTransformer.LoadMeasurementContent();
+                measurementConversionModel = xmlTransformer.LoadMeasurementConversion();
+                measurementGroupModel = xmlTransformer.LoadMeasurementGroups();
 
                 timings.Start();
 

@@ -371,7 +371,7 @@ namespace Dorsavel.ETKA2LHandler
             return _genericXml.SelectSingleNode(IF_DATA_XPATH + ifDataId);
         }
 
-        protected XmlDocument LoadMeasurementContent()
+        protected internal XmlDocument LoadMeasurementContent()
         {
             if (_genericXml == null)
             {
@@ -394,7 +394,7 @@ namespace Dorsavel.ETKA2LHandler
             return measurementContent;
         }
 
-        protected XmlDocument LoadMeasurementConversion()
+        protected internal XmlDocument LoadMeasurementConversion()
         {
             if (_genericXml == null)
             {
@@ -415,7 +415,7 @@ namespace Dorsavel.ETKA2LHandler
             return measurementConversion;
         }
 
-        protected XmlDocument LoadMeasurementGroups()
+        protected internal XmlDocument LoadMeasurementGroups()
         {
             if (_genericXml == null)
             {
