@@ -69,13 +69,17 @@ namespace DORSAVEL.XCT.BLC.Project
         /// <param name="e"></param>
         private void AfterModelIdentifierChanged(IConfiguration sender, EventArgs e)
         {
-            // The model can be null here, and then the previous table and the feature states are
-            // kept unchanged.
+            // The model can be null here, and then the previous table is dropped with it, so no
+            // combination is matched until a model comes back.
             model = sender.ModelData;
             if (model != null)
             {
                 this.memoryLayoutTable = model.ConfigFeatureHandling.MemoryLayoutTable;
                 Initialize();
+            }
+            else
+            {
+                this.memoryLayoutTable = null;
             }
         }
 
@@ -127,9 +131,10 @@ namespace DORSAVEL.XCT.BLC.Project
         /// <param name="e"></param>
         private void AfterFeatureValueChanged(IConfigFeature sender, EventArgs e)
         {
-            // The indexer throws when the sender's key was never tracked, because only keys taken
-            // from the table are ever added.
-            if (actualConfigFeatureStates[sender.Key] != sender.Value)
+            // A feature subscribed under an earlier table may no longer be tracked, and then its
+            // change does not count.
+            string actualValue;
+            if (actualConfigFeatureStates.TryGetValue(sender.Key, out actualValue) && actualValue != sender.Value)
             {
                 actualConfigFeatureStates[sender.Key] = sender.Value;
                 UpdateMemoryConfigIdentifier();
@@ -190,9 +195,10 @@ namespace DORSAVEL.XCT.BLC.Project
         {
             foreach (IMltFeatureState state in combination.FeatureStates)
             {
-                // The indexer throws KeyNotFoundException when a combination names a feature key
-                // that the config features do not supply.
-                if (state.FeatureValue != actualConfigFeatureStates[state.FeatureKey])
+                // A combination that names a feature key the config features do not supply does
+                // not match.
+                string actualValue;
+                if (!actualConfigFeatureStates.TryGetValue(state.FeatureKey, out actualValue) || state.FeatureValue != actualValue)
                 {
                     return false;
                 }
