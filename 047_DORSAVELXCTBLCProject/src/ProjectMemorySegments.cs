@@ -106,16 +106,25 @@ namespace DORSAVEL.XCT.BLC.Project
 
         public void Populate(global::ETK_XETK_DATA pOhi, bool overwriteProjectData)
         {
-            // When overwriteProjectData is false, nothing survives this Clear for
-            // CreateMemorySegment to match, so every segment is rebuilt from the input.
-            MemorySegment.Clear();
+            // When overwriteProjectData is false, the existing segments are kept for
+            // CreateMemorySegment to match, and only the missing ones are built from the input.
+            if (overwriteProjectData)
+            {
+                MemorySegment.Clear();
+            }
             if (null != pOhi.MEMORY_SEGMENTS)
             {
                 int nSegments = pOhi.MEMORY_SEGMENTS.Length;
                 for (int n = 0; n < nSegments; ++n)
                 {
                     global::MEMORY_SEGMENT ohiSegment = pOhi.MEMORY_SEGMENTS[n];
+                    // An existing segment that is not overwritten keeps its revision and type too.
+                    bool keepProjectData = !overwriteProjectData && GetMatchingMemorySegment(ohiSegment.ADDRESS, ohiSegment.SIZE) != null;
                     ProjectMemorySegment memSegmentData = CreateMemorySegment(ohiSegment, overwriteProjectData) as ProjectMemorySegment;
+                    if (keepProjectData)
+                    {
+                        continue;
+                    }
                     // The revision address is applied before the pattern because the pattern
                     // setter does nothing without an existing revision.
                     HandleSoftwareRevision(memSegmentData, ohiSegment);
@@ -225,7 +234,7 @@ namespace DORSAVEL.XCT.BLC.Project
                 case DORSAVEL.XCT.BLC.Model.MemoryDescriptorType.CalibrationData:
                     return MemorySegmentType.MEMORY_SEGMENT_2;
                 case DORSAVEL.XCT.BLC.Model.MemoryDescriptorType.OfflineData:
-                    return MemorySegmentType.MEMORY_SEGMENT_3;
+                    return MemorySegmentType.OfflineData;
                 case DORSAVEL.XCT.BLC.Model.MemoryDescriptorType.Checksum:
                 case DORSAVEL.XCT.BLC.Model.MemoryDescriptorType.FlashCode:
                 case DORSAVEL.XCT.BLC.Model.MemoryDescriptorType.Calibration:
