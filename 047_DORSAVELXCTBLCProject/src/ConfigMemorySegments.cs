@@ -189,7 +189,7 @@ namespace DORSAVEL.XCT.BLC.Project
             ArrayList allTraceWindows = new ArrayList();
             // Existing windows from the file are collected first. That way an identical window
             // from another device is merged into the existing one, not duplicated.
-            if (ohiSegment.IF_DATA_ETK_XETK.TRACE_WINDOW != null)
+            if (ohiSegment.IF_DATA_ETK_XETK != null && ohiSegment.IF_DATA_ETK_XETK.TRACE_WINDOW != null)
             {
                 allTraceWindows.AddRange(ohiSegment.IF_DATA_ETK_XETK.TRACE_WINDOW);
             }
@@ -197,9 +197,8 @@ namespace DORSAVEL.XCT.BLC.Project
             // only need to check for trace windows if there are some in several segments -must be unset normally
             if (numTraceWindowsInProject > 0 && numTraceWindowsInSegment > 0)
             {
-                // This test comes after IF_DATA_ETK_XETK has already been read a few lines
-                // earlier. The freshly allocated TRACE_WINDOW array holds null entries, and these
-                // are replaced on the first append.
+                // The freshly allocated TRACE_WINDOW array holds null entries, and these are
+                // replaced on the first append.
                 if (ohiSegment.IF_DATA_ETK_XETK == null)
                 {
                     ohiSegment.IF_DATA_ETK_XETK = new global::IF_DATA_ETK_XETK();
