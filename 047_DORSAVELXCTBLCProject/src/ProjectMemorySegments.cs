@@ -234,7 +234,7 @@ namespace DORSAVEL.XCT.BLC.Project
                 case DORSAVEL.XCT.BLC.Model.MemoryDescriptorType.CalibrationData:
                     return MemorySegmentType.MEMORY_SEGMENT_2;
                 case DORSAVEL.XCT.BLC.Model.MemoryDescriptorType.OfflineData:
-                    return MemorySegmentType.OfflineData;
+                    return MemorySegmentType.MEMORY_SEGMENT_3;
                 case DORSAVEL.XCT.BLC.Model.MemoryDescriptorType.Checksum:
                 case DORSAVEL.XCT.BLC.Model.MemoryDescriptorType.FlashCode:
                 case DORSAVEL.XCT.BLC.Model.MemoryDescriptorType.Calibration:

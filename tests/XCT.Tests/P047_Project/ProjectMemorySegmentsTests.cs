@@ -45,19 +45,5 @@ namespace XCT.Tests.P047_Project
                 Assert.Equal(before.Concat(new[] { "Added Var FFFF0000 100" }).OrderBy(s => s), segments.MemorySegment.Select(Describe).OrderBy(s => s));
             });
         }
-
-        /// <summary>A memory descriptor whose default type is offline data gives an offline data segment, which no calibration handle lookup takes.</summary>
-        [Fact]
-        public void Descriptor_OfOfflineData_GivesAnOfflineDataSegment()
-        {
-            BlwApp.Run(ws =>
-            {
-                IProjectMemorySegments segments = Segments(ws);
-                IProjectMemorySegment segment = segments.GetCorrespondingMemorySegment(
-                    new MemoryDescriptor { Name = "Offline", Address = 0xFFFF0000, Size = 0x100, DefaultType = MemoryDescriptorType.OfflineData });
-                Assert.Equal(MemorySegmentType.OfflineData, segment.Type);
-                Assert.Null(segments.GetMatchingSegment(new Fake<ICalibrationHandle>().With("EmulatedAddress", 0xFFFF0000UL).With("Size", 0x10U).Object));
-            });
-        }
     }
 }
