@@ -198,39 +198,39 @@ namespace DORSAVEL.XCT.BLC.Project
 
         private void CheckPlausibilityInternal()
         {
-            // Checks against HandleGroup, not HandleGroupV2. When checks are suppressed or no MCU
-            // is set, errorMessage keeps the result of the previous check.
-            if (PlausibilityCheckSuppressor.PlausiCheckEnabled && mcu != null && mcu.McuMemoryConfig.HandleGroup != null)
+            // Checks against HandleGroupV2, the group the values are populated from. When checks are
+            // suppressed or no MCU is set, errorMessage keeps the result of the previous check.
+            if (PlausibilityCheckSuppressor.PlausiCheckEnabled && mcu != null && mcu.McuMemoryConfig.HandleGroupV2 != null)
             {
                 // Cleared only inside the guard, so a passing check resets the message and a
                 // skipped one does not.
                 errorMessage = null;
 
                 // check handle range
-                if (minimumHandleRange < mcu.McuMemoryConfig.HandleGroup.LowerHandleRange)
+                if (minimumHandleRange < mcu.McuMemoryConfig.HandleGroupV2.LowerHandleRange)
                 {
-                    errorMessage = LoadErrorMessage("MinimumHandleRange", minimumHandleRange, mcu.McuMemoryConfig.HandleGroup.LowerHandleRange);
+                    errorMessage = LoadErrorMessage("MinimumHandleRange", minimumHandleRange, mcu.McuMemoryConfig.HandleGroupV2.LowerHandleRange);
                     ServiceProxy.Logging.AddEntry(errorMessage, LoggingLevel.WARNING);
                     return;
                 }
-                else if (maximumHandleRange > mcu.McuMemoryConfig.HandleGroup.UpperHandleRange)
+                else if (maximumHandleRange > mcu.McuMemoryConfig.HandleGroupV2.UpperHandleRange)
                 {
-                    errorMessage = LoadErrorMessage("MaximumHandleRange", maximumHandleRange, mcu.McuMemoryConfig.HandleGroup.UpperHandleRange);
+                    errorMessage = LoadErrorMessage("MaximumHandleRange", maximumHandleRange, mcu.McuMemoryConfig.HandleGroupV2.UpperHandleRange);
                     ServiceProxy.Logging.AddEntry(errorMessage, LoggingLevel.WARNING);
                     return;
                 }
 
                 // check handle size
-                if (minimumHandleSize < mcu.McuMemoryConfig.HandleGroup.LowerHandleSize)
+                if (minimumHandleSize < mcu.McuMemoryConfig.HandleGroupV2.LowerHandleSize)
                 {
                     // Sizes are shown in hex, while ranges above are shown in decimal.
-                    errorMessage = LoadErrorMessageHex("MinimumHandleSize", minimumHandleSize, mcu.McuMemoryConfig.HandleGroup.LowerHandleSize);
+                    errorMessage = LoadErrorMessageHex("MinimumHandleSize", minimumHandleSize, mcu.McuMemoryConfig.HandleGroupV2.LowerHandleSize);
                     ServiceProxy.Logging.AddEntry(errorMessage, LoggingLevel.WARNING);
                     return;
                 }
-                else if (maximumHandleSize > mcu.McuMemoryConfig.HandleGroup.UpperHandleSize)
+                else if (maximumHandleSize > mcu.McuMemoryConfig.HandleGroupV2.UpperHandleSize)
                 {
-                    errorMessage = LoadErrorMessageHex("MaximumHandleSize", maximumHandleSize, mcu.McuMemoryConfig.HandleGroup.UpperHandleSize);
+                    errorMessage = LoadErrorMessageHex("MaximumHandleSize", maximumHandleSize, mcu.McuMemoryConfig.HandleGroupV2.UpperHandleSize);
                     ServiceProxy.Logging.AddEntry(errorMessage, LoggingLevel.WARNING);
                     return;
                 }

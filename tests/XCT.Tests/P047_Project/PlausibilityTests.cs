@@ -77,5 +77,36 @@ namespace XCT.Tests.P047_Project
                 Assert.Contains("The priority of raster '10ms' exceeds the maximum priority '16'.", raster.ErrorMessage);
             });
         }
+
+        /// <summary>
+        /// The fixed size calibration settings of full emulation are checked against the MCU's full emulation handle
+        /// group, from which they take their defaults: on an MCU that has no other handle group, and on one whose other
+        /// handle group allows fewer handles.
+        /// </summary>
+        [Fact]
+        public void LertV2_IsCheckedAgainstTheFullEmulationHandleGroup()
+        {
+            const string fullEmu = "<DATA_Emulation_FULLEMU><HandleGroupFullEmu><HandleRange_Lower>2</HandleRange_Lower><HandleRange_Upper>8</HandleRange_Upper>"
+                + "<HandleSize_Lower>0x100</HandleSize_Lower><HandleSize_Upper>0x1000</HandleSize_Upper><HandleSize_Active>0x400</HandleSize_Active></HandleGroupFullEmu></DATA_Emulation_FULLEMU>";
+            const string v3 = "<DATA_Emulation_V3><HandleGroup><HandleRange_Lower>0</HandleRange_Lower><HandleRange_Upper>4</HandleRange_Upper>"
+                + "<HandleSize_Lower>0x100</HandleSize_Lower><HandleSize_Upper>0x1000</HandleSize_Upper></HandleGroup></DATA_Emulation_V3>";
+            BlwApp.Run(ws =>
+            {
+                foreach (string groups in new[] { fullEmu, v3 + fullEmu })
+                {
+                    string file = Path.Combine(P016_FrameworkCore.TestApplication.NewDir(), "Cpu.xml");
+                    File.WriteAllText(file, "<XctCpuDescription>" + groups + "</XctCpuDescription>");
+                    var mcu = new DORSAVEL.XCT.BLC.Model.Mcu();
+                    mcu.LoadCpuDescriptionFile(file);
+
+                    var lert = new LertV2ConfigData(null);
+                    lert.Populate(mcu);
+                    lert.Mcu = mcu;
+                    Assert.Null(lert.ErrorMessage);
+                    lert.MaximumHandleRange = 9;
+                    Assert.Equal("The maximum handle range 9 is above the upper handle range 8 of the microcontroller.", lert.ErrorMessage);
+                }
+            });
+        }
     }
 }
