@@ -408,6 +408,12 @@ namespace DORSAVEL.XCT.BLC.Project
         /// <param name="folderPath">the folderpath</param>
         public void ImportFlashConfiguration(string folderPath)
         {
+            // A project that was never saved has no flashing folder to import into.
+            if (string.IsNullOrEmpty(configuration.Project.FilePath))
+            {
+                throw new ApplicationException(ServiceProxy.ResourceService.LoadString("Text.FlashConfig.ProjectNotSaved"));
+            }
+
             // Order matters: Initialize resets the metadata, ReadFlashConfiguration fills it from
             // the source folder, the match checks compare the loader files against those values,
             // and only then are files copied. A thrown mismatch stops the copy.

@@ -1,7 +1,9 @@
+using System;
 using System.IO;
 using System.Linq;
 using DORSAVEL.XCT.BLC.Project;
 using FunctionLibrary;
+using Solrolin.Framework.Core.Commands;
 using XCT.Tests.P049_BLW;
 using Xunit;
 
@@ -39,6 +41,19 @@ namespace XCT.Tests.P047_Project
 
                 project.Append(new IModel[] { model }, false);
                 Assert.Equal(4, project.Configurations.Select(c => c.ConfigData.DeviceId).Distinct().Count());
+            });
+        }
+
+        /// <summary>A flash configuration has no folder to go to in a project that was never saved: the import says so.</summary>
+        [Fact]
+        public void ImportFlashConfiguration_IntoAnUnsavedProject_AsksToSaveIt()
+        {
+            BlwApp.Run(ws =>
+            {
+                BlwApp.Cmd<ICommand>("RefreshModelsCmd");
+                IConfiguration config = ws.Projects.New("Unsaved").Create(ws.Models.Find("XETK-S30.1"), false, false);
+                var e = Assert.Throws<ApplicationException>(() => config.ConfigData.FlashConfiguration.ImportFlashConfiguration(P016_FrameworkCore.TestApplication.NewDir()));
+                Assert.Contains("Save it before importing a flash configuration", e.Message);
             });
         }
 
