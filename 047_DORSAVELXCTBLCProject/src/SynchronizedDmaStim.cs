@@ -30,13 +30,12 @@ namespace DORSAVEL.XCT.BLC.Project
 			selected = false;
 			version = 1;
 
-			// Runs before the modification controller exists. This works because
-			// SetToDefault(IConfiguration) only touches the controller when a value changed, and
-			// from the starting values here that can only be a differing mailbox default.
-			SetToDefault();
-
 			modificationController = new ModificationController();
 			modificationController.Owner = this;
+
+			// Runs after the modification controller exists, because SetToDefault(IConfiguration)
+			// marks it modified when the mailbox default differs from the starting value here.
+			SetToDefault();
 		}
 
 		public bool Selected
