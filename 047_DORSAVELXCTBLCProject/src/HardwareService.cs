@@ -103,8 +103,8 @@ namespace DORSAVEL.XCT.BLC.Project
     /// <summary>
     /// searches for hardware devices connected to the network
     /// </summary>
-    /// <param name="devices">If available, all devices found are added to this list</param>
-    /// <param name="projects">If available, all projects found are added to this list</param>
+    /// <param name="devices">Not filled here: the workspace adds the devices found to its list on its next Update</param>
+    /// <param name="projects">Not filled here: a search finds no projects</param>
     public void SearchForHardware(IDeviceList devices, IProjectList projects)
     {
       // The search needs a file next to the executable with the same name and ".bin" in place of
