@@ -84,6 +84,8 @@ namespace DORSAVEL.XCT.BLW.Project
                         // Merge project contains configurations does not match don't add contents to project
                         else
                         {
+                            // Close opened project
+                            pMergeProject.Close();
                             // Log append error
                             throw new DisplayableException(ServiceProxy.ResourceService.LoadString("Text.AppendProject.IncompatibleConfigurations"));
                         }  
@@ -95,8 +97,8 @@ namespace DORSAVEL.XCT.BLW.Project
             // ErrorHandling
             catch (Exception) 
             {
-                // An incompatible file throws before Close runs, so the temporary project stays
-                // open in that case.
+                // An incompatible file closes the temporary project before it throws; a file that
+                // fails to open is closed by Open itself.
                 throw;
             }
         }

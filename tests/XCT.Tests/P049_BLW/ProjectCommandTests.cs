@@ -2,6 +2,7 @@ using System.IO;
 using System.Linq;
 using DORSAVEL.XCT.BLC.Project;
 using DORSAVEL.XCT.BLW.Project;
+using FunctionLibrary;
 using Solrolin.Framework.Core.Commands;
 using Xunit;
 
@@ -53,6 +54,25 @@ namespace XCT.Tests.P049_BLW
                 Assert.False(reopened.ModificationController.Modified, Log);
                 BlwApp.Cmd<ICommand>("CloseAllCmd");
                 Assert.Equal(0, ws.Projects.Count);
+            });
+        }
+
+        /// <summary>A project file whose configurations cannot join the project is refused, and the copy read from it is closed.</summary>
+        [Fact]
+        public void AddExistingProject_Refused_ClosesTheProjectReadFromTheFile()
+        {
+            BlwApp.Run(ws =>
+            {
+                string file = NewFile("Source.xct");
+                BlwApp.Cmd<ICommand>("CloseProjectCmd", c => ((IProjectAssignment)c).Project = NewProject(ws, file));
+                string added = NewFile("Added.xct");
+                File.Copy(file, added);
+
+                IProject empty = ws.Projects.New("Empty");
+                Assert.Throws<DisplayableException>(() => BlwApp.Cmd<ICommand>("AddExistingProjectCmd", c => { ((IFilePathAssignment)c).FilePath = added; ((IProjectAssignment)c).Project = empty; }));
+                Assert.Empty(empty.Configurations);
+                lock (TestLog.Entries)
+                    Assert.Contains(TestLog.Entries, e => e.Contains("Project closed 'Added'"));
             });
         }
 
