@@ -646,8 +646,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
         }
 
         /// <summary>
-        /// This compares the combination ID with package IDs, so the result matches what
-        /// GetPackageByID finds, plus any duplicates.
+        /// Returns every package whose combination ID is the given ID.
         /// </summary>
         public IList<IInstallerPackage> GetPackagesByCombinationID(
             string packageCombinationID)
@@ -656,7 +655,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper
 
             foreach (IInstallerPackage installerPackage in Packages)
             {
-                if (installerPackage.ID == packageCombinationID)
+                if (installerPackage.CombinationID == packageCombinationID)
                 {
                     packages.Add(installerPackage);
                 }

@@ -52,6 +52,28 @@ namespace XCT.Tests.P003_Bootstrapper
             }
         }
 
+        [Fact]
+        public void PackageLinkedByItsCombinationIdInstallsWithItsParent()
+        {
+            using (var setup = new SetupRunner())
+            {
+                // The add-on is not preselected and comes first: only its link to the setup package selects it.
+                string defaults = Path.Combine(setup.Folder, "InstallationDefaultSettings.xml");
+                var settings = DORSAVEL.Genesis.BootstrapperXml.InstallationDefaultSettingsHandler.Deserialize(defaults);
+                settings.Package.First(p => p.ID == "SampleAddOn").SelectForTypicalInstallation = Dorsavel.Genesis.BootstrapperDefaultSettings.BoolType.@false;
+                DORSAVEL.Genesis.BootstrapperXml.InstallationDefaultSettingsHandler.Save(settings, defaults);
+                setup.ChangeConfiguration(configuration =>
+                {
+                    configuration.PackageSets[0].PackageOrder = configuration.PackageSets[0].PackageOrder.Reverse().ToArray();
+                    configuration.Packages.MSIPackage.First(p => p.ID == "SampleAddOn").combinationID = "SampleAddOns";
+                    configuration.Packages.MSIPackage.First(p => p.ID == "GENESISBootstrapperSetup").DependentPackages =
+                        new DependentPackages { PackageRef = new[] { new PackageRef { ID = "SampleAddOns" } } };
+                });
+                Assert.Equal(0, setup.Run("/silent /EULAAccepted /NoRestart /SkipOSCheck /SkipChecksum"));
+                Assert.True(setup.IsInstalled(SetupRunner.AddOnCode), setup.Output);
+            }
+        }
+
         [Theory]
         [InlineData("/silent /NoRestart /SkipOSCheck", (int)EExitReturnType.SilentInstallAbortedWithoutEnforceEulaAccept)]   // EULA not accepted
         [InlineData("/silent /verysilent /EULAAccepted /NoRestart", 65572)]      // both silent switches
