@@ -62,6 +62,11 @@ namespace DORSAVEL.GENESIS.Bootstrapper.Utilities.IPC
         public const uint GenericWrite = 0x40000000;
 
         /// <summary>
+        /// Windows api all access.
+        /// </summary>
+        public const uint GenericAll = 0x10000000;
+
+        /// <summary>
         /// Windows api existing.
         /// </summary>
         public const uint OpenExisting = 3;

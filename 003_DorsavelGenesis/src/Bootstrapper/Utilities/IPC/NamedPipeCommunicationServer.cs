@@ -3,6 +3,8 @@ namespace DORSAVEL.GENESIS.Bootstrapper.Utilities.IPC
     using System;
     using System.Globalization;
     using System.Runtime.InteropServices;
+    using System.Security.AccessControl;
+    using System.Security.Principal;
     using System.Threading;
     using DORSAVEL.GENESIS.Bootstrapper.Checks;
 
@@ -58,9 +60,17 @@ namespace DORSAVEL.GENESIS.Bootstrapper.Utilities.IPC
             string fullPipeName = string.Format(CultureInfo.CurrentCulture, @"\\.\pipe\{0}", pipeName);
 
             SecurityAttribute securityAttribute = default(SecurityAttribute);
+
+            // Only the user running the setup (the process that connects runs as the same user) may open the pipe.
+            RawAcl dacl = new RawAcl(GenericAcl.AclRevision, 1);
+            dacl.InsertAce(0, new CommonAce(AceFlags.None, AceQualifier.AccessAllowed, unchecked((int)GenericAll), WindowsIdentity.GetCurrent().User, false, null));
+            byte[] daclBytes = new byte[dacl.BinaryLength];
+            dacl.GetBinaryForm(daclBytes, 0);
+            IntPtr daclHandle = Marshal.AllocHGlobal(daclBytes.Length);
+            Marshal.Copy(daclBytes, 0, daclHandle, daclBytes.Length);
             if (NativeMethods.InitializeSecurityDescriptor(out SecurityDescriptor securityDescriptor, 1))
             {
-                if (!NativeMethods.SetSecurityDescriptorDacl(ref securityDescriptor, true, IntPtr.Zero, false))
+                if (!NativeMethods.SetSecurityDescriptorDacl(ref securityDescriptor, true, daclHandle, false))
                 {
                     throw new NamedPipeException();
                 }
@@ -114,6 +124,7 @@ namespace DORSAVEL.GENESIS.Bootstrapper.Utilities.IPC
             {
                 Marshal.FreeHGlobal(securityAttribute.lpSecurityDescriptor);
                 Marshal.FreeHGlobal(securityDescHandle);
+                Marshal.FreeHGlobal(daclHandle);
             }
         }
 
