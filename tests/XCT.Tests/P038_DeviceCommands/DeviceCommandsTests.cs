@@ -240,7 +240,8 @@ namespace XCT.Tests.P038_DeviceCommands
                 Assert.Equal("Switch To Working Page", context.Values["Text"]);
             }, typeof(SwitchECUPageCmd), typeof(DORSAVEL.XCT.GUI.HardwareList.HardwareListControl));
         }
-            /// <summary>
+
+        /// <summary>
         /// Download to a device of the context: the warning on a configuration that is not fixed (while the user
         /// wants it) can stop it; confirmed, the configuration goes to that device, and a ticked "do not show
         /// again" turns the warning off.
