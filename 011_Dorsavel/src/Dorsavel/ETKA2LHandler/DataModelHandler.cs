@@ -292,9 +292,10 @@ namespace Dorsavel.ETKA2LHandler
                 // The sections bitmask is passed through to the transformer, which decides which
                 // parts of the model get built.
                 _a2lDataModelXML = xmlTransformer.GetXmlDataModel(dataDecl, sections);
-                measurementContentModel = xmlTransformer.LoadMeasurementContent();
-                measurementConversionModel = xmlTransformer.LoadMeasurementConversion();
-                measurementGroupModel = xmlTransformer.LoadMeasurementGroups();
+                // The measurement models of the file just read are built when first asked for.
+                measurementContentModel = null;
+                measurementConversionModel = null;
+                measurementGroupModel = null;
 
                 timings.Start();
 
@@ -332,6 +333,8 @@ namespace Dorsavel.ETKA2LHandler
         {
             get
             {
+                if (measurementContentModel == null)
+                    measurementContentModel = xmlTransformer.LoadMeasurementContent();
                 return measurementContentModel.OuterXml;
             }
         }
@@ -340,6 +343,8 @@ namespace Dorsavel.ETKA2LHandler
         {
             get
             {
+                if (measurementConversionModel == null)
+                    measurementConversionModel = xmlTransformer.LoadMeasurementConversion();
                 return measurementConversionModel.OuterXml;
             }
         }
@@ -348,6 +353,8 @@ namespace Dorsavel.ETKA2LHandler
         {
             get
             {
+                if (measurementGroupModel == null)
+                    measurementGroupModel = xmlTransformer.LoadMeasurementGroups();
                 return measurementGroupModel.OuterXml;
             }
         }
