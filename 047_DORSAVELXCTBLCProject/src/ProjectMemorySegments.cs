@@ -118,10 +118,11 @@ namespace DORSAVEL.XCT.BLC.Project
                 for (int n = 0; n < nSegments; ++n)
                 {
                     global::MEMORY_SEGMENT ohiSegment = pOhi.MEMORY_SEGMENTS[n];
-                    // An existing segment that is not overwritten keeps its revision and type too.
-                    bool keepProjectData = !overwriteProjectData && GetMatchingMemorySegment(ohiSegment.ADDRESS, ohiSegment.SIZE) != null;
+                    int segmentCount = MemorySegment.Count;
                     ProjectMemorySegment memSegmentData = CreateMemorySegment(ohiSegment, overwriteProjectData) as ProjectMemorySegment;
-                    if (keepProjectData)
+                    // An existing segment (CreateMemorySegment added none) that is not overwritten
+                    // keeps its revision and type too.
+                    if (!overwriteProjectData && MemorySegment.Count == segmentCount)
                     {
                         continue;
                     }
