@@ -1644,13 +1644,11 @@ namespace DORSAVEL.XCT.BLC.Project
             foreach (IMemoryRange emuRange in activeLertV3ConfigData.EmuRanges)
             {
                 uint curHandleSize = (uint)avgSize;
-                // The count is worked out before any clamping to the maximum size. A size that is
-                // cut down to handleSizeMax still uses the count from the larger average size, so
-                // part of the range may stay uncovered.
                 uint curHandleCount = emuRange.Size / curHandleSize;
                 if (curHandleSize > handleSizeMax)
                 {
                     curHandleSize = (uint)handleSizeMax;
+                    curHandleCount = emuRange.Size / curHandleSize;
                 }
                 else if (curHandleSize < handleSizeMin)
                 {

@@ -57,6 +57,31 @@ namespace XCT.Tests.P047_Project
             });
         }
 
+        /// <summary>
+        /// Reconfigurable ranges made fixed size: where the average size of the allowed handles is above the maximum
+        /// handle size, handles of the maximum size cover the whole range.
+        /// </summary>
+        [Fact]
+        public void ConvertLertV3EmuRanges_AboveTheMaximumHandleSize_CoverTheWholeRange()
+        {
+            BlwApp.Run(ws =>
+            {
+                ICalibrationHandles handles = BlwApp.NewProject(ws, Path.Combine(P016_FrameworkCore.TestApplication.NewDir(), "L.xct")).ProjectData.CalibrationHandles;
+                ILertV3ConfigData lert = handles.LertV3ConfigData;
+                lert.MinimumHandleRange = 0;
+                lert.MaximumHandleRange = 1;
+                lert.MinimumHandleSize = 0x100;
+                lert.MaximumHandleSize = 0x1000;
+                lert.AddNewEmuRange();
+                lert.EmuRanges[0].Address = 0x80000000;
+                lert.EmuRanges[0].Size = 0x4000;
+
+                handles.ConvertLertV3EmuRangesToFixedSize();
+                Assert.Equal(new[] { 0x80000000UL, 0x80001000UL, 0x80002000UL, 0x80003000UL }, handles.Select(h => h.OriginalAddress).ToArray());
+                Assert.All(handles, h => Assert.Equal(0x1000u, h.Size));
+            });
+        }
+
         /// <summary>Start, end and size of a trace window agree with an inclusive end: an end equal to the start is one address.</summary>
         [Fact]
         public void TraceWindow_EndEqualToStart_HasSizeOne()
