@@ -1644,11 +1644,9 @@ namespace DORSAVEL.XCT.BLC.Project
             foreach (IMemoryRange emuRange in activeLertV3ConfigData.EmuRanges)
             {
                 uint curHandleSize = (uint)avgSize;
-                uint curHandleCount = emuRange.Size / curHandleSize;
                 if (curHandleSize > handleSizeMax)
                 {
                     curHandleSize = (uint)handleSizeMax;
-                    curHandleCount = emuRange.Size / curHandleSize;
                 }
                 else if (curHandleSize < handleSizeMin)
                 {
@@ -1662,8 +1660,8 @@ namespace DORSAVEL.XCT.BLC.Project
                     {
                         curHandleSize = (uint)handleSizeMin;
                     }
-                    curHandleCount = emuRange.Size / curHandleSize;
                 }
+                uint curHandleCount = emuRange.Size / curHandleSize;
 
                 for (uint i = 0; i < curHandleCount; i++)
                 {
